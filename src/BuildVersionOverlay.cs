@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class BuildVersionOverlay : MonoBehaviour
+{
+    private void Awake()
+    {
+        // When shown, the whole root survives scene loads; when not, this object removes itself on
+        // startup.
+        if (BuildInfo.Instance.ShowBetaOverlay)
+        {
+            GameObject obj = transform.root.gameObject;
+            DontDestroyOnLoad(obj);
+        }
+        else
+        {
+            gameObject.SetActive(false);
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Debug buttons that move the player's money by a fixed Step, never below zero.
+/// </summary>
+public class DebugMoneyChanger : MonoBehaviour
+{
+    [SerializeField] private TextMeshProUGUI ValueText;
+    [SerializeField] private int Step = 100;
+
+    public void Add()
+    {
+        // Before initialization GameManager.State is not ready, so the buttons do nothing.
+        if (!GameManager.GameInitialized)
+        {
+            return;
+        }
+
+        var form = GameManager.State.Jack.Money + Step;
+        // The lower bound stops Subtract going negative, e.g. 50 minus a Step of 100 gives 0.
+        form = Mathf.Clamp(form, 0, int.MaxValue);
+        GameManager.State.Jack.Money = form;
+        UpdateText();
+    }
+
+    public void Subtract()
+    {
+        if (!GameManager.GameInitialized)
+        {
+            return;
+        }
+
+        var form = GameManager.State.Jack.Money - Step;
+        form = Mathf.Clamp(form, 0, int.MaxValue);
+        GameManager.State.Jack.Money = form;
+        UpdateText();
+    }
+
+    private void Start()
+    {
+        UpdateText();
+    }
+
+    private void UpdateText()
+    {
+        if (!GameManager.GameInitialized)
+        {
+            return;
+        }
+
+        ValueText.text = TextFormatter.Money(GameManager.State.Jack.Money);
+    }
+}

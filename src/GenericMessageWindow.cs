@@ -1,0 +1,243 @@
+using System.Collections.Generic;
+using SVGImporter;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GenericMessageWindow : BaseWindowSingleton<GenericMessageWindow>
+{
+    [SerializeField]
+    private TextMeshProUGUI Title;
+
+    [SerializeField]
+    private Image Image;
+
+    [SerializeField]
+    private SVGImage VectorImage;
+
+    [SerializeField]
+    private TextMeshProUGUI From;
+
+    [SerializeField]
+    private GameObject FromOverlayObject;
+
+    [SerializeField]
+    private TextMeshProUGUI Message;
+
+    [SerializeField]
+    private TextMeshProUGUI CloseButtonText;
+
+    [SerializeField]
+    private Transform ResourcesListRoot;
+
+    [SerializeField]
+    private GameObject ResourcesScrollObject;
+
+    [SerializeField]
+    private GameObject EmployeeCardTemplate;
+
+    [SerializeField]
+    private AudioSource EffectAudioSource;
+
+    private System.Action callback;
+
+    private string title;
+    private string from;
+    private string message;
+    private string imagePath;
+    private string audioPath;
+
+    private List<Employee> employees = new List<Employee>();
+    private List<GameObject> cards = new List<GameObject>();
+
+    public int Show(string title, string from, string message, IEnumerable<string> ids, string imagePath, string audioPath, bool saveTobacklog, System.Action callback, string closeText = null)
+    {
+        return Show(title, from, message + GetSerializedIds(ids), imagePath, audioPath, saveTobacklog, callback, closeText);
+    }
+
+    public int Show(string title, string from, string message, string imagePath, string audioPath, bool saveTobacklog, System.Action callback, string closeText = null)
+    {
+        // While a message is showing, a new Show is chained after the current callback and returns
+        // 0 without saving to the backlog. The chained call drops the custom close text.
+        if (this.callback != null)
+        {
+            System.Action call = this.callback;
+            this.callback = () =>
+            {
+                call();
+                Show(title, from, message, imagePath, audioPath, saveTobacklog, callback, null);
+            };
+            return 0;
+        }
+
+        this.callback = callback;
+        this.title = title;
+        this.from = from;
+        this.imagePath = imagePath;
+        this.audioPath = audioPath;
+
+        // Pulls "[id]" markers out into employee cards. "Hi [a][b]" shows text "Hi" with cards for
+        // a and b.
+        ProcessMessage(message);
+
+        Open();
+
+        Title.text = this.title;
+
+        if (!string.IsNullOrEmpty(from))
+        {
+            FromOverlayObject.SetActive(true);
+            From.text = this.from;
+        }
+        else
+        {
+            FromOverlayObject.SetActive(false);
+        }
+
+        Message.text = this.message;
+        CloseButtonText.text = string.IsNullOrEmpty(closeText) ? TextDatabase.GetLocalizedText("Close") : closeText;
+
+        // Resets the message to the raw text with markers, which is what the backlog saves.
+        this.message = message;
+
+        SetImage(imagePath);
+
+        if (!string.IsNullOrEmpty(audioPath))
+        {
+            SoundUtility.Play(Resources.Load<AudioClip>(audioPath), EffectAudioSource);
+        }
+
+        AddCards();
+
+        if (saveTobacklog)
+        {
+            return SaveTobacklogIfNeeded();
+        }
+
+        return 0;
+    }
+
+    private void SetImage(string imagePath)
+    {
+        // Tries a bitmap sprite first. If none loads, it falls back to an SVG asset at the same
+        // path.
+        var sprite = Resources.Load<Sprite>(imagePath);
+        if (sprite != null)
+        {
+            Image.sprite = sprite;
+            Image.gameObject.SetActive(true);
+            VectorImage.gameObject.SetActive(false);
+        }
+        else
+        {
+            VectorImage.vectorGraphics = Resources.Load<SVGAsset>(imagePath);
+            Image.gameObject.SetActive(false);
+            VectorImage.gameObject.SetActive(true);
+        }
+    }
+
+    private static string GetSerializedIds(IEnumerable<string> ids)
+    {
+        string ret = string.Empty;
+
+        foreach (var id in ids)
+        {
+            ret += "[" + id + "]";
+        }
+
+        return ret;
+    }
+
+    private void ProcessMessage(string m)
+    {
+        this.message = m;
+        employees.Clear();
+
+        while (true)
+        {
+            // Uses the first '[' and first ']'. A ']' before the '[' makes the Substring length
+            // negative and throws.
+            int openBracket = message.IndexOf('[');
+            int close = message.IndexOf(']');
+
+            if (openBracket != -1 && close != -1)
+            {
+                string id = message.Substring(openBracket + 1, close - openBracket - 1);
+                Employee employee = GameManager.State.Employees[id];
+
+                // Ids not found in the game state get a temporary Employee, so the card can still
+                // be shown.
+                if (employee == null)
+                {
+                    employee = new Employee();
+                    employee.Initialize(id);
+                }
+
+                employees.Add(employee);
+                message = message.Remove(openBracket, close - openBracket + 1).Trim();
+            }
+            else
+            {
+                break;
+            }
+        }
+    }
+
+    private void AddCards()
+    {
+        if (employees.Count == 0)
+        {
+            ResourcesScrollObject.SetActive(false);
+            return;
+        }
+
+        ResourcesScrollObject.SetActive(true);
+        foreach (var employee in employees)
+        {
+            AddCopCard(employee);
+        }
+    }
+
+    private void AddCopCard(Employee cop)
+    {
+        var card = Instantiate(EmployeeCardTemplate).GetComponent<EmployeeCard>();
+        card.transform.SetParent(ResourcesListRoot);
+        card.transform.localScale = Vector3.one;
+        card.Initialize(cop);
+        cards.Add(card.gameObject);
+    }
+
+    protected override void OnClose()
+    {
+        // Cards are created on each Show and destroyed on close, so they never pile up across
+        // messages.
+        foreach (var card in cards)
+        {
+            Destroy(card);
+        }
+
+        cards.Clear();
+
+        if (callback != null)
+        {
+            var temp = callback;
+            callback = null;
+            temp();
+        }
+    }
+
+    /// <summary>
+    /// Returns whatever Backlog.AddMessage returns, and Show passes that back to its caller.
+    /// </summary>
+    private int SaveTobacklogIfNeeded()
+    {
+        var msg = new BacklogMessage();
+        msg.Day = GameManager.State.Day;
+        msg.Title = title;
+        msg.Sender = from;
+        msg.Text = message;
+        msg.ImagePath = imagePath;
+        msg.AudioPath = audioPath;
+        return GameManager.State.Backlog.AddMessage(msg);
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MessageList : MonoBehaviour
+{
+	private class ScheduledMessage
+	{
+		public float Time;
+		public string Title;
+		public string Message;
+		public Action ClickCallback;
+		public Action TimeCallback;
+	}
+
+	[SerializeField] private MessageListItem MessageItemTemplate;
+	[SerializeField] private Transform ListRoot;
+
+	private float timeSinceUpdate = 0.0f;
+
+	/// <summary>
+	/// Messages that arrive while a full-screen window is open wait here and are added in order
+	/// once it closes.
+	/// </summary>
+	private List<ScheduledMessage> messagesToAdd = new List<ScheduledMessage>();
+
+	/// <summary>
+	/// Messages timed to a game hour; they count as unread before they appear.
+	/// </summary>
+	private List<ScheduledMessage> sMessages = new List<ScheduledMessage>();
+
+	public static MessageList Instance
+	{
+		get; private set;
+	}
+
+	public event MessageDelegate OnNewMessag;
+
+	/// <summary>
+	/// Counts shown items plus timed ones not yet shown.
+	/// </summary>
+	public int NumUnreadMessages => ListRoot.childCount + sMessages.Count;
+
+	public bool CanAdd => !WindowManager.IsFullScreenWindowOpened;
+
+	public void AddNewMessage(string title, string message, Action clickCallback)
+	{
+		if (CanAdd)
+		{
+			AddMessageInternal(title, message, clickCallback);
+		}
+		else
+		{
+			var m = new ScheduledMessage();
+			m.Title = title;
+			m.Message = message;
+			m.ClickCallback = clickCallback;
+			messagesToAdd.Add(m);
+		}
+	}
+
+	public void ScheduleNewMessage(string title, string message, Action clickCallback, Action timeCallback, float time)
+	{
+		var m = new ScheduledMessage();
+		m.Title = title;
+		m.Message = message;
+		m.ClickCallback = clickCallback;
+		m.Time = time;
+		m.TimeCallback = timeCallback;
+		sMessages.Add(m);
+	}
+
+	public void ShowNotification()
+	{
+		for (int i = 0; i < ListRoot.childCount; i++)
+		{
+			var it = ListRoot.GetChild(i).GetComponent<MessageListItem>();
+			if (it != null)
+			{
+				it.PlayNotify();
+			}
+		}
+	}
+
+	private void Awake()
+	{
+		Instance = this;
+	}
+
+	private void Update()
+	{
+		if (!CanAdd)
+		{
+			return;
+		}
+
+		// Queued messages go in every frame, while timed ones are only checked once a second.
+		foreach (var it in messagesToAdd)
+		{
+			AddMessageInternal(it.Title, it.Message, it.ClickCallback);
+		}
+		messagesToAdd.Clear();
+
+		timeSinceUpdate += Time.deltaTime;
+
+		if (timeSinceUpdate < 1.0f)
+		{
+			return;
+		}
+
+		timeSinceUpdate = 0.0f;
+
+		AddScheduledMessages();
+		UpdateCardSizes();
+	}
+
+	private void OnDestroy()
+	{
+		Instance = null;
+	}
+
+	private void AddMessageInternal(string title, string message, Action clickCallback)
+	{
+		var item = Instantiate(MessageItemTemplate.gameObject).GetComponent<MessageListItem>();
+		item.transform.SetParent(ListRoot);
+		item.transform.SetAsFirstSibling();
+		item.Initialize(title, message, clickCallback);
+		UpdateCardSizes();
+		if (OnNewMessag != null)
+		{
+			OnNewMessag(item);
+		}
+	}
+
+	private void AddScheduledMessages()
+	{
+		for (int i = 0; i < sMessages.Count; i++)
+		{
+			var m = sMessages[i];
+			// A finished shift releases every timed message regardless of its hour.
+			if (GameManager.State.HoursPassed >= m.Time || GameManager.State.ShiftFinished)
+			{
+				// Only one message is removed per call, since the list is changed while it is
+				// being looped over; the rest follow on later seconds.
+				sMessages.Remove(m);
+				if (m.TimeCallback != null)
+				{
+					m.TimeCallback();
+				}
+				// Goes through AddNewMessage, so it is queued again if a full-screen window has
+				// opened.
+				AddNewMessage(m.Title, m.Message, m.ClickCallback);
+				break;
+			}
+		}
+	}
+
+	private void UpdateCardSizes()
+	{
+		float height = ListRoot.GetComponent<RectTransform>().rect.height;
+		int numChildren = ListRoot.childCount;
+		// Each card wants 90 units. Example: 6 cards in a 360-tall list give scale 360/540 ≈ 0.67;
+		// fewer cards clamp the scale to 1.
+		float expectedHeight = 90.0f * numChildren;
+		float scale = Mathf.Clamp(height / expectedHeight, 0.0f, 1.0f);
+
+		for (int i = 0; i < numChildren; i++)
+		{
+			var child = ListRoot.GetChild(i).GetComponent<MapListItem>();
+			child.SetListElementSize(scale);
+		}
+	}
+}
