@@ -1,0 +1,9 @@
+/// <summary>
+/// Achievements unlocked through AchievementsManager.
+/// </summary>
+public enum Achievements
+{
+    WhaleboatOnWater,
+    HarpoonedWhale,
+    SinkingPequod
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Parsed by name from the "race" column of the employee sheet.
+/// </summary>
+public enum RaceGroups
+{
+    African,
+    Asian
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised by BaseWindow once its open or close animation has finished.
+/// </summary>
+public delegate void WindowEvent();
