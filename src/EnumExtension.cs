@@ -5,7 +5,7 @@ public static class EnumExtension
   /// <summary>
   /// Case-sensitive; throws on unknown names.
   /// </summary>
-  public static T Parse<T> (string text)
+  public static T Parse<T> (this string text)
   {
     return (T)Enum.Parse(typeof(T), text);
   }
@@ -13,7 +13,7 @@ public static class EnumExtension
   /// <summary>
   /// Null, empty or unknown text gives default(T) and false, never an exception.
   /// </summary>
-  public static bool TryParse<T> (string text, out T output)
+  public static bool TryParse<T> (this string text, out T output)
   {
     if (string.IsNullOrEmpty(text))
     {

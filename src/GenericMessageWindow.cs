@@ -50,12 +50,12 @@ public class GenericMessageWindow : BaseWindowSingleton<GenericMessageWindow>
     private List<Employee> employees = new List<Employee>();
     private List<GameObject> cards = new List<GameObject>();
 
-    public int Show(string title, string from, string message, IEnumerable<string> ids, string imagePath, string audioPath, bool saveTobacklog, System.Action callback, string closeText = null)
+    public int Show(string title, string from, string message, IEnumerable<string> ids, string imagePath, string audioPath = null, bool saveTobacklog = false, System.Action callback = null, string closeText = null)
     {
         return Show(title, from, message + GetSerializedIds(ids), imagePath, audioPath, saveTobacklog, callback, closeText);
     }
 
-    public int Show(string title, string from, string message, string imagePath, string audioPath, bool saveTobacklog, System.Action callback, string closeText = null)
+    public int Show(string title, string from, string message, string imagePath, string audioPath = null, bool saveTobacklog = false, System.Action callback = null, string closeText = null)
     {
         // While a message is showing, a new Show is chained after the current callback and returns
         // 0 without saving to the backlog. The chained call drops the custom close text.
@@ -114,6 +114,32 @@ public class GenericMessageWindow : BaseWindowSingleton<GenericMessageWindow>
             return SaveTobacklogIfNeeded();
         }
 
+        return 0;
+    }
+
+    /// <summary>
+    /// Without isYesNo this is a plain message whose close runs yesCallback, then
+    /// confirmationCallback. A yes/no question goes to ConfirmationWithImageWindow: yesCallback
+    /// runs only on yes, confirmationCallback on either answer.
+    /// </summary>
+    public int Show(string title, string message = null, string image = null, bool isYesNo = false, System.Action yesCallback = null, System.Action confirmationCallback = null)
+    {
+        if (!isYesNo)
+        {
+            return Show(title, null, message, image, null, false, yesCallback + confirmationCallback);
+        }
+
+        BaseWindowSingleton<ConfirmationWithImageWindow>.Instance.Show(title, null, message, image, 0, accepted =>
+        {
+            if (accepted && yesCallback != null)
+            {
+                yesCallback();
+            }
+            if (confirmationCallback != null)
+            {
+                confirmationCallback();
+            }
+        });
         return 0;
     }
 

@@ -20,7 +20,7 @@ public class RainManager : MonoBehaviour
 	private SpriteRenderer SkyColorImage;
 
 	[SerializeField]
-	[InspectorButton("Toggle Rain")]
+	[InspectorButton("Toggle Rain", "ToggleRain")]
 	private RainDropManager RainDropManager;
 
 	[SerializeField]

@@ -1,6 +1,6 @@
 public static class ShiftsExtension
 {
-	public static Shifts GetShift(int day)
+	public static Shifts GetShift(this int day)
 	{
 		// Odd days are shift A, even days shift B.
 		return day % 2 == 1 ? Shifts.A : Shifts.B;

@@ -14,7 +14,7 @@ public class SnowManager : MonoBehaviour
 	[SerializeField]
 	private SpriteRenderer SkyColorImage;
 
-	[InspectorButton("Toggle Snow")]
+	[InspectorButton("Toggle Snow", "ToggleSnow")]
 	[SerializeField]
 	private float BlendTime = 1f;
 
