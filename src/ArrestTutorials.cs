@@ -38,7 +38,7 @@ public class ArrestTutorials : MonoBehaviour
 		    var count = 0;
 		    foreach (var employee in GameManager.State.Employees.CurrentShift)
 		    {
-		        if (employee.IsDead || employee.Type != EmployeeType.Investigator)
+		        if (employee.IsDead || employee.Type != ResourceTypes.Detective)
 		        {
 		            continue;
 		        }

@@ -66,7 +66,7 @@ public class CopSelectionCardList : CardList
         {
             list.AddRange(GameManager.State.Employees.CurrentShift);
         }
-        else if (this.Shift == Shifts.ShiftA)
+        else if (this.Shift == Shifts.A)
         {
             list.AddRange(GameManager.State.Employees.ShiftA);
         }

@@ -87,7 +87,7 @@ public class CopSelectionWindow : BaseWindowSingleton<CopSelectionWindow>
         else
         {
             Employee employee = card.Resource as Employee;
-            if (employee.Shift == Shifts.ShiftA)
+            if (employee.Shift == Shifts.A)
             {
                 cardList = this.ShiftA;
             }

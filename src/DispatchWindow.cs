@@ -263,7 +263,7 @@ public class DispatchWindow : BaseWindow
 			{
 				continue;
 			}
-			if (Slots[i].SlotType == ResourceTypes.Normal || Slots[i].SlotType == ResourceTypes.Detective)
+			if (Slots[i].SlotType == ResourceTypes.Officer || Slots[i].SlotType == ResourceTypes.Detective)
 			{
 				if (Slots[i].IsMandatory)
 				{
@@ -334,7 +334,7 @@ public class DispatchWindow : BaseWindow
 				break;
 			}
 
-			if (Slots[i].SlotType == ResourceTypes.Detective || Slots[i].SlotType == ResourceTypes.Normal)
+			if (Slots[i].SlotType == ResourceTypes.Detective || Slots[i].SlotType == ResourceTypes.Officer)
 			{
 				if (Slots[i].Card != null)
 				{

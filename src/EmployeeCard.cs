@@ -115,7 +115,7 @@ public class EmployeeCard : MonoBehaviour
         {
             return;
         }
-        if (this.Employee.Type == EmployeeTypes.Cop)
+        if (this.Employee.Type == ResourceTypes.Officer)
         {
             switch (knownPoliticalView)
             {
@@ -197,7 +197,7 @@ public class EmployeeCard : MonoBehaviour
         }
         else if (this.Employee.IsMovingToOtherShift)
         {
-            if (this.Employee.Shift == Shifts.ShiftA)
+            if (this.Employee.Shift == Shifts.A)
             {
                 this.TopLeftIcon.sprite = EmployeeDatabase.Instance.ToShiftBIcon;
             }
@@ -221,7 +221,7 @@ public class EmployeeCard : MonoBehaviour
             }
             else if (this.Employee.IsFromOtherShift)
             {
-                if (this.Employee.Shift == Shifts.ShiftA)
+                if (this.Employee.Shift == Shifts.A)
                 {
                     this.TopLeftIcon.sprite = EmployeeDatabase.Instance.ShiftAIcon;
                 }

@@ -289,7 +289,7 @@ public class EmployeeCollection
         CurrentShift.Add(e);
         CurrentShift.Sort();
 
-        if (GameManager.State.Shift == ShiftEnum.A) {
+        if (GameManager.State.Shift == Shifts.A) {
             ShiftA.Add(e);
             ShiftA.Sort();
         } else {

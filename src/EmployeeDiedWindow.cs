@@ -42,7 +42,7 @@ public class EmployeeDiedWindow : BaseWindowSingleton<EmployeeDiedWindow>
     {
         var title = TextDatabase.GetLocalizedText("FuneralMessageTitle");
         var message = string.Empty;
-        if (employee.Gender == Genders.Male)
+        if (employee.Gender == GenderTypes.Male)
         {
             message = TextDatabase.GetLocalizedText("FuneralMessageMan");
         }
@@ -124,7 +124,7 @@ public class EmployeeDiedWindow : BaseWindowSingleton<EmployeeDiedWindow>
         // Drunk takes precedence over zero energy, which takes precedence over the generic text.
         if (employee.IsDrunk)
         {
-            if (employee.Gender == Genders.Male)
+            if (employee.Gender == GenderTypes.Male)
             {
                 text = TextDatabase.GetLocalizedText("AccidentMessageDrunkMale");
             }
@@ -135,7 +135,7 @@ public class EmployeeDiedWindow : BaseWindowSingleton<EmployeeDiedWindow>
         }
         else if (employee.Energy == 0)
         {
-            if (employee.Gender == Genders.Male)
+            if (employee.Gender == GenderTypes.Male)
             {
                 text = TextDatabase.GetLocalizedText("AccidentMessageTiredMale");
             }
@@ -146,7 +146,7 @@ public class EmployeeDiedWindow : BaseWindowSingleton<EmployeeDiedWindow>
         }
         else
         {
-            if (employee.Gender == Genders.Male)
+            if (employee.Gender == GenderTypes.Male)
             {
                 text = TextDatabase.GetLocalizedText("AccidentMessageGenericMale");
             }

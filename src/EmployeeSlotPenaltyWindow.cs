@@ -154,7 +154,7 @@ public class EmployeeSlotPenaltyWindow : BaseWindowSingleton<EmployeeSlotPenalty
                 // Fires the employee and also removes that kind's slot, so the penalty costs the
                 // post as well as the person.
                 GameManager.State.Employees.FireLegally(employee);
-                if (employee.Type == EmployeeType.Cop)
+                if (employee.Type == ResourceTypes.Officer)
                     GameManager.State.Employees.CopSlots--;
                 else
                     GameManager.State.Employees.DetectivesSlots--;

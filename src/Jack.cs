@@ -165,7 +165,7 @@ public class Jack
       }
 
       // Fewer than two living patrol cops on the current shift flags an arrest.
-      if (GameManager.State.Employees.CurrentShift.FindAll(c => c.Type == CopTypes.Patrol && !c.IsDead).Count < 2)
+      if (GameManager.State.Employees.CurrentShift.FindAll(c => c.Type == ResourceTypes.Officer && !c.IsDead).Count < 2)
       {
          ShouldBeArrested = true;
       }
@@ -269,7 +269,7 @@ public class Jack
                {
                   { "count", 1 },
                   { "num_warnings", WarningsReceived},
-                  { "num_cops", GameManager.State.Employees.CurrentShift.FindAll(e => e.Type == CopTypes.Patrol && !e.IsDead).Count }
+                  { "num_cops", GameManager.State.Employees.CurrentShift.FindAll(e => e.Type == ResourceTypes.Officer && !e.IsDead).Count }
                };
                MyAnalytics.CustomEvent(customEvent, parameters);
             });

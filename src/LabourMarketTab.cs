@@ -72,7 +72,7 @@ public class LabourMarketTab : MonoBehaviour
 			Employee employee = cards[i].Employee;
 			bool isHired = GameManager.State.Employees.IsHired(employee);
 
-			if (employee.Type == ResourceTypes.Cop)
+			if (employee.Type == ResourceTypes.Officer)
 			{
 				cards[i].GetComponent<Button>().interactable = canHireCops && !isHired;
 			}

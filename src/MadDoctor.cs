@@ -54,7 +54,7 @@ public class MadDoctor
 
             foreach (var employee in dead)
             {
-                if (employee.Gender == Gender.Male)
+                if (employee.Gender == GenderTypes.Male)
                 {
                     ++menCount;
                 }
@@ -82,7 +82,7 @@ public class MadDoctor
         // Extra bodies of a gender that is already complete are skipped and stay undeclared.
         foreach (var employee in dead)
         {
-            if (employee.Gender == Gender.Male)
+            if (employee.Gender == GenderTypes.Male)
             {
                 if (menCount < numNeededMen)
                 {

@@ -3,11 +3,11 @@ using UnityEngine;
 using LitJson;
 
 /// <summary>
-/// The order matters: the default when parsing fails is NSG.
+/// The order matters: the default when parsing fails is TheFact.
 /// </summary>
 public enum NewspaperTypes
 {
-    NSG, SideKick
+    TheFact, GoldenBird, FreeburgTribune
 }
 
 /// <summary>

@@ -7,7 +7,7 @@ using LitJson;
 /// </summary>
 public enum SendCopAssignmentGivers
 {
-    Mafia, Stggiddle, NSG
+    CityHall, OldMafia, NewMafia, BothMafia
 }
 
 /// <summary>

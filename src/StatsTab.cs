@@ -56,7 +56,7 @@ public class StatsTab : MonoBehaviour
 		for (int i = 0; i < GameManager.State.Employees.Count; i++)
 		{
 			Employee e = GameManager.State.Employees[i];
-			if (e.Type == Enums.EmployeeType.Officer)
+			if (e.Type == ResourceTypes.Officer)
 			{
 				// Best Officer
 				if (bestOfficer == null || e.CompareTo(bestOfficer) > 0)
