@@ -1,0 +1,32 @@
+// Stands in for the engine's Gizmos: editor scene drawing, which does nothing here.
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
+
+		public static void DrawLine(Vector3 from, Vector3 to)
+		{
+		}
+
+		public static void DrawRay(Vector3 from, Vector3 direction)
+		{
+		}
+
+		public static void DrawSphere(Vector3 center, float radius)
+		{
+		}
+
+		public static void DrawWireSphere(Vector3 center, float radius)
+		{
+		}
+
+		public static void DrawCube(Vector3 center, Vector3 size)
+		{
+		}
+
+		public static void DrawWireCube(Vector3 center, Vector3 size)
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+// Stands in for the engine's SystemLanguage: the languages the game names, with the engine's values.
+namespace UnityEngine
+{
+	public enum SystemLanguage
+	{
+		English = 10,
+		German = 15,
+		Russian = 30
+	}
+}
