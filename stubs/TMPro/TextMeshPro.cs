@@ -1,0 +1,7 @@
+// Stands in for the text package's TextMeshPro: text placed in the world rather than on a canvas.
+namespace TMPro
+{
+    public class TextMeshPro : TMP_Text
+    {
+    }
+}
