@@ -1,4 +1,3 @@
-using MapBuilder;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

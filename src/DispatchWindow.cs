@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using SpriteGlow;
 using System.Collections.Generic;
 using TMPro;
-using Reporting;
 
 /// <summary>
 /// Assigns cards from the card list to a call's slots. Closing always resolves the call, either

@@ -1,4 +1,3 @@
-using UnityUtils.Localization;
 using System;
 using System.Xml.Serialization;
 using UnityEngine;
