@@ -3,6 +3,7 @@
 /// </summary>
 public enum RaceGroups
 {
+    Other,
     African,
     Asian
 }
