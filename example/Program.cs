@@ -12,7 +12,7 @@ public static class Program
     private const int FramesPerSecond = 60;
 
     /// <summary>Each scene's root components, one root object each.</summary>
-    private static readonly (string scene, string[] roots)[] Scenes =
+    public static readonly (string scene, string[] roots)[] Scenes =
     {
         ("Startup", new[] { "StartupScreen" }),
         ("MainMenu", new[] { "MainMenu", "WindowManager", "OptionsManager" }),
@@ -33,11 +33,7 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        var game = Assembly.Load("Game");
-        foreach (var (scene, roots) in Scenes)
-        {
-            EngineLoop.RegisterScene(scene, roots.Select(n => game.GetType(n)).Where(t => t != null).ToArray());
-        }
+        var game = RegisterScenes();
         EngineLoop.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.BeforeSceneLoad);
         EngineLoop.LoadSceneNow("Startup");
         EngineLoop.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);
@@ -69,6 +65,17 @@ public static class Program
             }
             EngineLoop.Frame(1f / FramesPerSecond);
         }
+    }
+
+    /// <summary>Gives the engine the scene table; returns the game's assembly.</summary>
+    public static Assembly RegisterScenes()
+    {
+        var game = Assembly.Load("Game");
+        foreach (var (scene, roots) in Scenes)
+        {
+            EngineLoop.RegisterScene(scene, roots.Select(n => game.GetType(n)).Where(t => t != null).ToArray());
+        }
+        return game;
     }
 
     private static bool Execute(Assembly game, string line)

@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Starts each test in a fresh world: an empty data folder, no objects, the clock at zero, and the host's scene table.
+/// </summary>
+public static class GameHost
+{
+	public static string DataPath { get; private set; }
+
+	public static void Reset()
+	{
+		EngineLoop.Reset();
+		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataPath);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+		Program.RegisterScenes();
+	}
+
+	/// <summary>Loads a scene at once, as the host does with the first one.</summary>
+	public static void Load(string scene)
+	{
+		EngineLoop.LoadSceneNow(scene);
+	}
+
+	/// <summary>Runs frames at 60 per second for the given seconds.</summary>
+	public static void Run(float seconds)
+	{
+		EngineLoop.Run(seconds, 60);
+	}
+
+	/// <summary>Runs frames until the condition holds, at most the given seconds; returns whether it held.</summary>
+	public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f)
+	{
+		for (int i = 0; i < maxSeconds * 60 && !condition(); i++)
+		{
+			EngineLoop.Frame(1f / 60);
+		}
+		return condition();
+	}
+}
