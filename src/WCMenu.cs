@@ -37,7 +37,7 @@ public class WCMenu : WCScreen
             return;
 
         // Only mouse users steer the crosshair in the menu.
-        if (InputManager.CurrentDevice == InputManager.Device.Mouse)
+        if (InputManager.CurrentDevice == InputDevices.MouseAndKeyboard)
         {
             WildCorruptionist.CrossHair.EnableControl();
         }
