@@ -5,9 +5,9 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Full-screen fade kept across scenes. Fades run one after another in the order they were asked
-/// for, each calling its callback once it has finished. The game starts faded out, and every
-/// loaded scene fades in. Screen visibility is passed on to AudioManager as the fade goes, so game
-/// sounds fade with the picture.
+/// for, each calling its callback once it has finished. The game starts faded out (the first scene
+/// fades itself in), and each scene loaded after that fades in. Screen visibility is passed on to
+/// AudioManager as the fade goes, so game sounds fade with the picture.
 /// </summary>
 public class ScreenFade : MonoBehaviour
 {
