@@ -261,7 +261,7 @@ public class DispatchWindow : BaseWindow
 			{
 				continue;
 			}
-			if (Slots[i].SlotType == ResourceTypes.Normal || Slots[i].SlotType == ResourceTypes.Detective)
+			if (Slots[i].SlotType == ResourceTypes.Officer || Slots[i].SlotType == ResourceTypes.Detective)
 			{
 				if (Slots[i].IsMandatory)
 				{
@@ -332,7 +332,7 @@ public class DispatchWindow : BaseWindow
 				break;
 			}
 
-			if (Slots[i].SlotType == ResourceTypes.Detective || Slots[i].SlotType == ResourceTypes.Normal)
+			if (Slots[i].SlotType == ResourceTypes.Detective || Slots[i].SlotType == ResourceTypes.Officer)
 			{
 				if (Slots[i].Card != null)
 				{
