@@ -3,5 +3,6 @@
 /// </summary>
 public enum InputDevices
 {
-    MouseAndKeyboard
+    MouseAndKeyboard,
+    Gamepad
 }
