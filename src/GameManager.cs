@@ -2,12 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// Holds the running game: the current GameState, the save of finished days, pause and time scale.
-/// A hidden persistent object advances the state's clock every frame while a day is started and the
-/// game is not paused.
+/// DayManager advances the state's clock while a day is started and the game is not paused.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
-	private static GameManager instance;
 	private static GameState state;
 	private static GameSave gameSave;
 
@@ -95,8 +93,6 @@ public class GameManager : MonoBehaviour
 	{
 		State.StartTheDay();
 		DayStarted = true;
-
-		RegisterGameObjectForUpdate();
 	}
 
 	public static void EndTheDay()
@@ -111,27 +107,5 @@ public class GameManager : MonoBehaviour
 	public static void GameOver()
 	{
 		State = null;
-	}
-
-	private static void RegisterGameObjectForUpdate()
-	{
-		if (instance != null)
-		{
-			return;
-		}
-
-		instance = new GameObject("GameManager").AddComponent<GameManager>();
-		// The clock keeps running across scene loads, e.g. from the map into a full-screen scene.
-		DontDestroyOnLoad(instance.gameObject);
-	}
-
-	private void Update()
-	{
-		if (state == null || !DayStarted || IsPaused)
-		{
-			return;
-		}
-
-		state.Update(Time.deltaTime * TimeScale);
 	}
 }
