@@ -37,17 +37,11 @@ public class Gang
 		}
 	}
 
-	/// <summary>
-	/// Returns the triangular number of the member count, not the count: 4 members give 10.
-	/// </summary>
 	public int NumAllMembers
 	{
 		get
 		{
-			var n = 0;
-			for (var i = 0; i < Members.Count; i++)
-				n += (i + 1);
-			return n;
+			return Members.Count;
 		}
 	}
 	

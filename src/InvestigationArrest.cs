@@ -34,14 +34,6 @@ public class InvestigationArrest : Assignment
         arrestTitle += ", ";
       }
     }
-    for (int i = 0; i < data.ActualOffenders.Length; i++)
-    {
-      arrestTitle += investigation.SuspectNames[data.ActualOffenders[i] - 1];
-      if (i < data.PossibleOffenders.Length - 1)
-      {
-        arrestTitle += ", ";
-      }
-    }
 
     // Location descriptions are keyed 1-based, so arrest index 0 reads the key ending in
     // "_LOCATIONDESC1".
@@ -208,11 +200,11 @@ public class InvestigationArrest : Assignment
 
         if (result == CrimeResults.BestResult)
         {
-          Result.ProfessionalismChanges[cop.Id] = new ProfessionalismChange(cop, GameParametersDatabase.Instance.InvestigationArrestProfessionalismAward);
+          Result.ProfessionalismChanges[cop.Id] = new ProfessionalismChange(cop, GameParametersDatabase.Instance.InvestigationArrestProfessionalismAward, false);
         }
         else
         {
-          Result.ProfessionalismChanges[cop.Id] = new ProfessionalismChange(cop, GameParametersDatabase.Instance.InvestigationArrestProfessionalismPenalty);
+          Result.ProfessionalismChanges[cop.Id] = new ProfessionalismChange(cop, GameParametersDatabase.Instance.InvestigationArrestProfessionalismPenalty, false);
         }
       }
     }
