@@ -1,0 +1,8 @@
+/// <summary>
+/// How long a press conference keeps Jack away from the shift.
+/// </summary>
+public enum PressConferenceDurations
+{
+    ThreeHours,
+    WholeDay
+}
