@@ -132,7 +132,7 @@ public class ClimaxData : BaseData
 			return;
 		}
 
-		Plan = (id < 1000) ? AssaultPlans.Heroin : AssaultPlans.Fail;
+		Plan = (id < 1000) ? AssaultPlans.SlaughterHouse : AssaultPlans.CityHall;
 
 		TryGetCleanedUpId(data, "location", out LocationId);
 		data.TryGetValue("day", out Day);

@@ -63,7 +63,7 @@ public class LastDayManager : MonoBehaviour
 
     private void ShowMessages()
     {
-        if (GameManager.State.Climax.AssaultPlan == Climax.Plan.SideWithChaffee)
+        if (GameManager.State.Climax.AssaultPlan == AssaultPlans.CityHall)
         {
             string title = TextDatabase.GetLocalizedText("FinalMessageChaffeeTitle");
             string from = TextDatabase.GetLocalizedText("ChaffeeSenderName");

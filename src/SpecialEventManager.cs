@@ -159,7 +159,7 @@ public class SpecialEventManager
             {
                 riot = new Riot(today, TodayEvent, (done) =>
                 {
-                    GameManager.State.Backlog.SetMessageProgress(backlogId, done ? BacklogItemProgress.Done : BacklogItemProgress.Failed);
+                    GameManager.State.Backlog.SetMessageProgress(backlogId, done ? BacklogItemProgress.Success : BacklogItemProgress.Fail);
                 });
 
                 Map.AddNewRiotPin(riot);
