@@ -254,7 +254,7 @@ public class PokerPlayerAI : PokerPlayer
             {
                 DoRaise(1);
             }
-            else if(!sameSuit && ourHandType == PokerHandTypes.HighCard)
+            else if(!sameSuit && ourHandType == PokerHandTypes.NoPair)
             {
                 PlaySafe();
             }
@@ -279,7 +279,7 @@ public class PokerPlayerAI : PokerPlayer
         {
             if(Game.Pot.Amount > HighPotValue)
             {
-                if(ourHandType >= PokerHandTypes.Pair)
+                if(ourHandType >= PokerHandTypes.OnePair)
                 {
                     Play();
                 }
