@@ -10,6 +10,15 @@ public class EndTheDayButton : LoadLevelButton
     string MafiaWarsLevelName = "MafiaWars";
     float shiftEndTime;
 
+    /// <summary>
+    /// The finished day is saved as the shift's end loads.
+    /// </summary>
+    public EndTheDayButton()
+    {
+        LevelName = "ShiftEnd";
+        SaveGame = true;
+    }
+
     protected override void JustBeforeLoadLevel()
     {
         GameManager.EndTheDay();

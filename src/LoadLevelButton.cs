@@ -9,10 +9,10 @@ using UnityEngine.UI;
 public class LoadLevelButton : MonoBehaviour
 {
     [SerializeField]
-    private string LevelName;
+    protected string LevelName;
 
     [SerializeField]
-    private bool SaveGame;
+    protected bool SaveGame;
 
     private bool loading;
 

@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The drive to work. Placed in the ShiftStart scene it plays by itself and leads to the map;
-/// instantiated by the day start screen it waits for Play.
+/// The drive to work or home. Placed in the ShiftStart scene it plays by itself and leads to the
+/// map, in the ShiftEnd scene to the next day; instantiated by the day start screen it waits for
+/// Play.
 /// </summary>
 public class StartCarAnimation : MonoBehaviour
 {
@@ -12,8 +14,6 @@ public class StartCarAnimation : MonoBehaviour
 	private Animator Animator;
 	[SerializeField]
 	private float Duration = 3f;
-	[SerializeField]
-	private string NextLevel = "Map";
 
 	private bool played;
 
@@ -34,7 +34,8 @@ public class StartCarAnimation : MonoBehaviour
 		yield return null;
 		if (!played && transform.parent == null)
 		{
-			Play(() => GameLevelManager.LoadLevel(NextLevel));
+			string nextLevel = SceneManager.GetActiveScene().name == "ShiftStart" ? "Map" : "DayStart";
+			Play(() => GameLevelManager.LoadLevel(nextLevel));
 		}
 	}
 
