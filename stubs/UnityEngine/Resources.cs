@@ -12,6 +12,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
+        private static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
         private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         private static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv" };
 
@@ -28,6 +29,7 @@ namespace UnityEngine
         internal static void ClearCache()
         {
             s_Cache.Clear();
+            s_Assets.Clear();
         }
 
         public static Object Load(string path)
@@ -129,7 +131,12 @@ namespace UnityEngine
                 var file = FindFile(path, ".asset");
                 if (file != null)
                 {
-                    var asset = LoadAsset(file);
+                    // One instance per asset, whatever type it is asked for as.
+                    if (!s_Assets.TryGetValue(path, out var asset) || !asset)
+                    {
+                        asset = LoadAsset(file);
+                        s_Assets[path] = asset;
+                    }
                     if (asset != null && type.IsInstanceOfType(asset))
                     {
                         return asset;
