@@ -173,9 +173,8 @@ public class EmployeeCollection
 
     public bool IsTeamLoyaltyLow
     {
-        // Strictly below threshold 1, while DoComplaints files at "<=", so a loyalty exactly at
-        // the threshold files without counting as low.
-        get { return TeamLoyalty < GameParametersDatabase.Instance.TLThresholdForComplaint1; }
+        // At or below threshold 1, the same bound DoComplaints files at.
+        get { return TeamLoyalty <= GameParametersDatabase.Instance.TLThresholdForComplaint1; }
     }
 
     public Snitch Snitch { get; set; }

@@ -119,9 +119,10 @@ public class NextShiftToggle : MonoBehaviour
         var wasUpdated = false;
         foreach (var cop in GameManager.State.Employees.Employees)
         {
-            // Skips people who stay on the current shift and do not work extra; only employees
-            // appearing on the next shift get cards.
-            if ((cop.Shift == GameManager.State.Shift) && (cop.WorksExtra == false) && (cop.IsMovingToOtherShift == false))
+            // Skips people who will not be on the next shift (their own shift, after a pending
+            // move, is today's) and do not work extra; only employees appearing on the next shift
+            // get cards.
+            if (!cop.WorksExtra && ((cop.Shift != GameManager.State.Shift) == cop.IsMovingToOtherShift))
             {
                 continue;
             }
