@@ -308,6 +308,7 @@ public class EmployeeCollection
         Snitch.StartTheDay();
         DoFunerals();
         DoComplaints();
+        DoDayOffRequests();
         DoChurchRageQuit();
     }
 
@@ -529,6 +530,31 @@ public class EmployeeCollection
                                           && GameManager.State.LabourUnion.HadRecentIllegalActivity) {
             GameManager.State.LabourUnion.FileAComplaint(TeamLoyalty <= GameParametersDatabase.Instance.TLThresholdForComplaint2);
             FiledAComplaintForCurrentTL = true;
+        }
+    }
+
+    /// <summary>
+    /// Each employee on today's shift who is tired, drunk or has a family problem asks to go home;
+    /// ComplaintWindow's answer sends them home (0), home but to work tomorrow (1), or keeps them
+    /// working (2).
+    /// </summary>
+    void DoDayOffRequests()
+    {
+        var requests = CurrentShift.FindAll((e) => {
+            return !e.IsDead && (e.Energy <= GameParametersDatabase.Instance.EmployeeTiredExcuseEnergyLevel || e.IsDrunk || e.FamilyProblemSeverity > 0);
+        });
+
+        foreach (var employee in requests) {
+            DayManager.Instance.DoActionWhenStartingDay((callback) => {
+                BaseWindowSingleton<ComplaintWindow>.Instance.Show(employee, (result) => {
+                    if (result == 2) {
+                        employee.DenyGoingHome();
+                    } else {
+                        SendHome(employee, result == 1);
+                    }
+                    callback();
+                });
+            });
         }
     }
 
