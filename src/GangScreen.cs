@@ -146,7 +146,7 @@ public class GangScreen : BaseWindowSingleton<GangScreen> {
             // opens.
             if (!GameManager.State.Mafia.ShownInvestigationWarning) {
                 GameManager.State.Mafia.ShownInvestigationWarning = true;
-                BaseWindowSingleton<DeputyGenericTutorialWindow>.Instance.Show(TextDatabase.GetLocalizedText("MafiaInvestigationWarning"));
+                BaseWindowSingleton<DeputyGenericTutorialWindow>.Instance.Show(TextDatabase.GetLocalizedText("MafiaInvestigationWarning"), true, null);
             }
         }
     }
