@@ -271,16 +271,14 @@ public class GangScreen : BaseWindowSingleton<GangScreen> {
             float startPosix = num * frameWidth + (num-1) * spacingH;
             float xPos = 52.5f - startPosix * 0.5f;
             for (int j = 0; j < num; j++) {
-                // The horizontal jitter adds onto xPos and carries into the frames after it in the
-                // row, so offsets drift rather than staying within ±30 of the grid.
+                // The horizontal jitter moves only this frame, within ±30 of the grid.
                 float randH = Random.Range(minRandH, maxRandH);
-                xPos += randH;
 
                 // Only the frame at currIndex shows a real member, the one for this level. The
                 // rest get empty GangMember decoys.
                 GangMember member = j == currIndex ? gang.Members[i] : new GangMember();
 
-                GangFrame frame = AddFrame(xPos, yPos + Random.Range(minRandV, maxRandV), member);
+                GangFrame frame = AddFrame(xPos + randH, yPos + Random.Range(minRandV, maxRandV), member);
                 frames[i].Add(frame);
                 xPos += frameWidth + spacingH;
 
