@@ -107,9 +107,9 @@ public class LabourUnionMission : TimedAssignment
     {
         get
         {
-            // The trigger flag selects the asset. Trigger missions load "LabourMission" and
-            // regular missions load "LabourTriggerMission".
-            return IsTriggerMission ? Resources.Load<SVGImporter.SVGAsset>("LabourUnion/LabourMission") : Resources.Load<SVGImporter.SVGAsset>("LabourUnion/LabourTriggerMission");
+            // The trigger flag selects the asset. Trigger missions load "LabourTriggerMission" and
+            // regular missions load "LabourMission".
+            return IsTriggerMission ? Resources.Load<SVGImporter.SVGAsset>("LabourUnion/LabourTriggerMission") : Resources.Load<SVGImporter.SVGAsset>("LabourUnion/LabourMission");
         }
     }
 
