@@ -14,8 +14,8 @@ public class MafiaBoughtService
         // Always scheduled for the next day, so the hour is drawn from the short-day window.
         Day = GameManager.State.Day + 1;
         // The int overload excludes the max, so the hour lies in [ShortDayStartHour,
-        // ShortDayLengthInHours - 1).
-        Time = UnityEngine.Random.Range(GameParametersDatabase.Instance.ShortDayStartHour, GameParametersDatabase.Instance.ShortDayLengthInHours - 1);
+        // ShortDayStartHour + ShortDayLengthInHours - 1).
+        Time = UnityEngine.Random.Range(GameParametersDatabase.Instance.ShortDayStartHour, GameParametersDatabase.Instance.ShortDayStartHour + GameParametersDatabase.Instance.ShortDayLengthInHours - 1);
     }
 
     public MafiaServices Service { get; set; }
