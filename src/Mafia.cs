@@ -259,8 +259,8 @@ public class Mafia
     }
 
     /// <summary>
-    /// Only the first non-crime assignment past its deadline fails per frame; the loop also stops
-    /// at the first crime assignment, so items after it are not checked that frame.
+    /// Only the first non-crime assignment past its deadline fails per frame; crime assignments
+    /// are skipped, as they have no deadline here.
     /// </summary>
     public void Update(float deltaTime)
     {
@@ -275,7 +275,7 @@ public class Mafia
 
             if (assignment.IsCrimeAssignment)
             {
-                return;
+                continue;
             }
             else if (assignment.HasPastDealine())
             {
@@ -587,7 +587,7 @@ public class Mafia
                 string spriteName = "Messages/MafiAssignment";
                 string text = string.Format(TextDatabase.GetLocalizedText("MafiaCrimeAssignmentText"), "<b>" + assignment.LocationName + "</b>",
                     "<b>" + assignment.CrimeTime + "</b>", "<b>" + TextFormatter.Money(assignment.Reward) + "</b>");
-                int id = BaseWindowSingleton<GenericMessageWindow>.Instance.Show(title, from, text, spriteName);
+                int id = BaseWindowSingleton<GenericMessageWindow>.Instance.Show(title, from, text, spriteName, null, true);
                 assignment.SetBacklogMessageId(id);
             }, () => 
             {
@@ -624,7 +624,7 @@ public class Mafia
                 string text = string.Format(TextDatabase.GetLocalizedText("MafiaInvestigationAssignmentText"), "<b>" + investigation.Title + "</b>",
                     "<b>" + TextFormatter.Money(assignment.Reward) + "</b>", "<b>" + time + "</b>");
 
-                int id = BaseWindowSingleton<GenericMessageWindow>.Instance.Show(title, from, text, spriteName);
+                int id = BaseWindowSingleton<GenericMessageWindow>.Instance.Show(title, from, text, spriteName, null, true);
 
                 UnityEngine.Debug.Log(">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>> Mafia assignment added!!!");
                 Assignments.Add(assignment);
