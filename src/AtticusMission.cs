@@ -119,7 +119,7 @@ public class AtticusMission : TimedAssignment
 			MessageList.Instance.AddNewMessage(Title, from, ShowMoneyMessage);
 		}
 
-		FinishCall(true);
+		FinishCall(true, false);
 	}
 
 	private void ShowMoneyMessage()

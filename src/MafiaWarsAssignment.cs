@@ -93,7 +93,7 @@ public class MafiaWarsAssignment: TimedAssignment
 	/// </summary>
 	protected override void OnOfficersArrived()
 	{
-		FinishCall(success: true);
+		FinishCall(true, false);
 
 		GameManager.State.Mafia.Wars.OnAssignmentDone(data.NewMafia);
 	}
