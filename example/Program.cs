@@ -23,7 +23,7 @@ public static class Program
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
         ("MapLastDay", new[] { "LastDayManager", "WindowManager" }),
-        ("PressConference", new[] { "PressConferenceScreen", "WindowManager" }),
+        ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
         ("Poker", new[] { "PokerGameManager", "WindowManager" }),
