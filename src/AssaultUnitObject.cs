@@ -48,7 +48,7 @@ public class AssaultUnitObject : MonoBehaviour, IBeginDragHandler, IDragHandler,
 
     void IBeginDragHandler.OnBeginDrag(PointerEventData eventData)
     {
-        plan.StartDragging(this);
+        plan.StartDragging(this, null);
     }
 
     void IDragHandler.OnDrag(PointerEventData eventData)

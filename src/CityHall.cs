@@ -355,7 +355,7 @@ public class CityHall
 
     private void ProcessAssignements()
     {
-        SpecialAssignmentData[] assignments = SpecialAssignmentDatabase.Instance.GetAssignmentsForDay( GameManager.State.Day );
+        List<SpecialAssignmentData> assignments = SpecialAssignmentDatabase.Instance.GetAssignmentsForDay( GameManager.State.Day );
 
         foreach( SpecialAssignmentData data in assignments )
         {

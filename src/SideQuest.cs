@@ -395,7 +395,7 @@ public class SideQuest : TimedAssignment
 			}
 		}
 
-		FinishCall(true);
+		FinishCall(true, false);
 	}
 
 	protected override void FailBecauseNoCopsArrived()
