@@ -57,9 +57,8 @@ public class ClimaxAssignment : TimedAssignment
 
     public override bool TimedOut
     {
-        // Missions without a deadline end with the shift; others also time out when Atticus is
-        // unavailable.
-        get { return HasNoDeadline ? GameManager.State.ShiftFinished : base.TimedOut || !GameManager.State.Atticus.IsAvailable; }
+        // Missions without a deadline end with the shift; others time out at their deadline.
+        get { return HasNoDeadline ? GameManager.State.ShiftFinished : base.TimedOut; }
     }
 
     public bool HasNoDeadline { get; private set; }
