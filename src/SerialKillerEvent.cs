@@ -352,11 +352,11 @@ public class SerialKillerEvent
 
 	private void SpawnPinsOnMap()
 	{
-		// Every day from the start day up to today is visited, but each looks up the current day's
-		// data, so at most one new murder is added per call; the Exists check stops duplicates.
+		// Every day from the start day up to today is visited, so a murder of a day without a shift
+		// is caught up; the Exists check stops duplicates.
 		for (int d = GameParametersDatabase.Instance.SerialKillerStartDay; d <= GameManager.State.Day; d++)
 		{
-			SerialKillerData murderData = SerialKillerDatabase.Instance.GetItemForDay(GameManager.State.Day);
+			SerialKillerData murderData = SerialKillerDatabase.Instance.GetItemForDay(d);
 
 			if (murderData == null || Murders.Exists(m => m.Id == murderData.Id))
 			{
