@@ -31,9 +31,9 @@ public class SpecialAssignment
         get 
         { 
             var message = TextDatabase.GetLocalizedText(Id + "_MESSAGE");
-            // DayStarted + Deadline - 1 is the last day before overdue; day 10 with deadline 3
-            // gives StartingDate + 12 days.
-            var date = GameParametersDatabase.Instance.StartingDate.AddDays(DayStarted + data.Deadline - 1).ToString("MMMM d");
+            // DayStarted + Deadline - 1 is the last day before overdue, and day n falls on
+            // StartingDate + n - 1 days; day 10 with deadline 3 gives StartingDate + 11 days.
+            var date = GameParametersDatabase.Instance.StartingDate.AddDays(DayStarted + data.Deadline - 2).ToString("MMMM d");
             switch (data.Assignment)
             {
                 case SpecialAssignmentTypes.TakeCareOfCop:
@@ -255,7 +255,7 @@ public class SpecialAssignment
                 return true;
             case SpecialAssignmentTypes.HireAsianCops:
                 var asianCount = 0;
-                foreach (var cop in GameManager.State.Employees.CurrentShift)
+                foreach (var cop in GameManager.State.Employees.Employees)
                 {
                     if (!cop.IsDead && !cop.IsFired && !cop.IsUnderInvestigation && cop.Race == RaceGroups.Asian)
                     {
@@ -264,10 +264,7 @@ public class SpecialAssignment
                 }
                 return asianCount >= 3;
             case SpecialAssignmentTypes.EliminateRedMask:
-                // Looks up the gang by a fixed id, not by SpecialAssignmentGangId used elsewhere
-                // in this class.
-                var redMaskGang = GameManager.State.Gangs["GANG0001"];
-                return redMaskGang != null && redMaskGang.IsEliminated;
+                return gang != null && gang.IsEliminated;
             case SpecialAssignmentTypes.HireFemaleCops:
                 var num = 0;
                 var numFemale = 0;
