@@ -83,10 +83,12 @@ public class AssaultScreenInputManager : MonoBehaviour
                             ScreenFade.FadeIn();
                         } else {
                             StoryScenePlayer.PlayScene("SSNIPER", delegate (int temp) {
-                                // Retry is called whatever the retry flag says.
+                                // Quitting leaves the screen as it is while the game ends.
                                 BaseWindowSingleton<AssaultFailedWindow>.Instance.Show(delegate (bool retry) {
-                                    Retry();
-                                    ScreenFade.FadeIn();
+                                    if (retry) {
+                                        Retry();
+                                        ScreenFade.FadeIn();
+                                    }
                                 });
                             });                            
                         }
