@@ -35,9 +35,7 @@ public class HearingData : BaseData
 			{
 				if (string.IsNullOrEmpty(answerFull))
 				{
-					// The reported index is i + 1, which is one higher than the column suffix in
-					// use.
-					Debug.LogError("No long answer for " + Id + " on index " + (i + 1));
+					Debug.LogError("No long answer for " + Id + " on index " + i);
 				}
 				else
 				{

@@ -135,7 +135,6 @@ public class SequenceSolvedWindow : BaseWindowSingleton<SequenceSolvedWindow>
 		component.Initialize(cop);
 		cards.Add(component.gameObject);
 		EmployeeCardReport component2 = component.GetComponent<EmployeeCardReport>();
-		changeUp = (changeDown = false);
 		ProfessionalismChange value;
 		if (investigation.SequenceFinishedProfessionalismChanges.TryGetValue(cop.Id, out value))
 		{
