@@ -26,9 +26,9 @@ public static class Program
         ("PressConference", new[] { "PressConferenceScreen", "WindowManager" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
-        ("Poker", new[] { "PokerGameManager", "WindowManager" }),
-        ("DrBoyd", new[] { "DrBoydGameScreen", "WindowManager" }),
-        ("WildCorruptionist", new[] { "WCScreen", "WindowManager" }),
+        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "WindowManager" }),
+        ("DrBoyd", new[] { "DrBoyd", "DrBoydGameScreen", "WindowManager" }),
+        ("WildCorruptionist", new[] { "WildCorruptionist", "WindowManager" }),
     };
 
     public static void Main(string[] args)

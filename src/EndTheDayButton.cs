@@ -79,6 +79,13 @@ public class EndTheDayButton : LoadLevelButton
             OnClick(MafiaWarsLevelName);
             return;
         }
+        // On an accepted poker night the evening is spent at the table; the poker scene goes on to
+        // the next day.
+        if (GameManager.State.LabourUnion.IsPokerNight)
+        {
+            OnClick("Poker");
+            return;
+        }
         base.OnClick();
     }
 }
