@@ -201,7 +201,7 @@ public class PokerGame
 			// pass.
 			this.ResetBettingPlayers();
 			//if there is still no one to bet for, break
-			if (bettingPlayers.Count < 2)
+			if (bettingPlayers.Count == 0)
 				return false;
 		}
 		
