@@ -42,7 +42,7 @@ public class TotemButton : ListUIItem
                 Title.text = string.Format(TextDatabase.GetLocalizedText("SpecialEventTotemTitle"), e.OfficerToBlame.FullName);
                 Description.text = e.BlameOfficerDescription;
                 Icon.sprite = e.BlameOfficerIcon.GetSprite();
-                price = e.BlameMafiaPrice;
+                price = e.BlameOfficerPrice;
                 // The button can only be used when Jack can pay the price.
                 button.interactable = GameManager.State.Jack.Money >= price;
 

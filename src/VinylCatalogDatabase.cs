@@ -37,8 +37,8 @@ public class VinylCatalogDatabase : BaseDatabase<VinylCatalogDatabase, VinylCata
         return i;
       }
     }
-    // Reaching the end with every issue out also returns 0.
-    return 0;
+    // Reaching the end, every issue is out.
+    return Instance.Items.Length;
   }
 
   /// <summary>
