@@ -28,7 +28,7 @@ public class StoryTextField : BaseStoryElement
 		else
 		{
 			this.UpdateText(text);
-			Show(null);
+			base.Show(null);
 		}
 	}
 

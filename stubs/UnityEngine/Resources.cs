@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists); art asked for is a blank placeholder.
+// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists, with fields laid out as JSON); art asked for is a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,15 +190,94 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                // A component name may be followed by a JSON object of the fields laid out in the editor.
+                string fields = null;
+                int space = name.IndexOf(' ');
+                if (space > 0)
+                {
+                    fields = name.Substring(space + 1);
+                    name = name.Substring(0, space);
+                }
                 var type = FindType(name);
                 if (type == null)
                 {
                     Debug.LogError("The prefab " + file + " names an unknown component: " + name);
                     continue;
                 }
-                go.AddComponent(type, true, 0);
+                var component = go.AddComponent(type, true, 0);
+                if (fields != null)
+                {
+                    using (var doc = JsonDocument.Parse(fields))
+                    {
+                        ReadPrefabFields(doc.RootElement, component, go);
+                    }
+                }
             }
             return go;
+        }
+
+        /// <summary>
+        /// Sets a prefab component's fields from JSON: a game field by its serialized name, an engine component's by its
+        /// public property; a JSON object for a component (or GameObject) is a child laid out with those fields.
+        /// </summary>
+        private static void ReadPrefabFields(JsonElement json, object target, GameObject owner)
+        {
+            var fields = SerializedFields.Of(target.GetType());
+            foreach (var prop in json.EnumerateObject())
+            {
+                var f = fields.FirstOrDefault(x => x.Name == prop.Name);
+                if (f != null)
+                {
+                    f.SetValue(target, PrefabValue(prop.Value, f.FieldType, prop.Name, owner, f.GetValue(target)));
+                    continue;
+                }
+                var p = target.GetType().GetProperty(prop.Name, BindingFlags.Instance | BindingFlags.Public);
+                if (p != null && p.CanWrite)
+                {
+                    p.SetValue(target, PrefabValue(prop.Value, p.PropertyType, prop.Name, owner, null));
+                }
+            }
+        }
+
+        private static object PrefabValue(JsonElement e, Type t, string name, GameObject owner, object current)
+        {
+            if (t.IsArray && e.ValueKind == JsonValueKind.Array)
+            {
+                var elem = t.GetElementType();
+                var items = e.EnumerateArray().Select((x, i) => PrefabValue(x, elem, name + i, owner, null)).ToArray();
+                var array = Array.CreateInstance(elem, items.Length);
+                for (int i = 0; i < items.Length; i++)
+                {
+                    array.SetValue(items[i], i);
+                }
+                return array;
+            }
+            if (e.ValueKind == JsonValueKind.Object && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
+            {
+                var component = current as Component;
+                if (component == null)
+                {
+                    var child = new GameObject(name, owner.m_IsAsset);
+                    child.transform.SetParent(owner.transform, false);
+                    // "m_Components" names the other components the child holds beside the field's.
+                    if (e.TryGetProperty("m_Components", out var others))
+                    {
+                        foreach (var other in others.EnumerateArray())
+                        {
+                            child.AddComponent(FindType(other.GetString()), true, 1);
+                        }
+                    }
+                    component = t == typeof(GameObject) ? child.transform : child.AddComponent(t, true, 1);
+                }
+                ReadPrefabFields(e, component, component.gameObject);
+                return t == typeof(GameObject) ? (object)component.gameObject : component;
+            }
+            if (t == typeof(AudioClip) && e.ValueKind == JsonValueKind.Number)
+            {
+                // A clip's length in seconds: a blank clip lasting that long.
+                return new AudioClip(name, e.GetSingle());
+            }
+            return FromJson(e, t);
         }
 
         internal static Type FindType(string name)
