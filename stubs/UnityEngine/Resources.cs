@@ -255,18 +255,21 @@ namespace UnityEngine
             if (e.ValueKind == JsonValueKind.Object && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
             {
                 var component = current as Component;
+                GameObject child = component != null ? component.gameObject : new GameObject(name, owner.m_IsAsset);
                 if (component == null)
                 {
-                    var child = new GameObject(name, owner.m_IsAsset);
                     child.transform.SetParent(owner.transform, false);
-                    // "m_Components" names the other components the child holds beside the field's.
-                    if (e.TryGetProperty("m_Components", out var others))
+                }
+                // "m_Components" names the other components the child holds beside the field's.
+                if (e.TryGetProperty("m_Components", out var others))
+                {
+                    foreach (var other in others.EnumerateArray())
                     {
-                        foreach (var other in others.EnumerateArray())
-                        {
-                            child.AddComponent(FindType(other.GetString()), true, 1);
-                        }
+                        child.AddComponent(FindType(other.GetString()), true, 1);
                     }
+                }
+                if (component == null)
+                {
                     component = t == typeof(GameObject) ? child.transform : child.AddComponent(t, true, 1);
                 }
                 ReadPrefabFields(e, component, component.gameObject);
