@@ -110,6 +110,11 @@ namespace UnityEngine
             c.m_GameObject = this;
             m_Components.Add(c);
             SerializedFields.FillDefaults(c, fillReferences, depth);
+            if (fillReferences && c is AudioSource source)
+            {
+                // A laid-out source holds its clip: a blank placeholder, as art is never shipped.
+                source.clip = new AudioClip();
+            }
             EngineLoop.ComponentAdded(c);
             return c;
         }
