@@ -89,7 +89,7 @@ public class Map3DLighting : MonoBehaviour
 		// if the background becomes brighter (from ambient and sun light), the minimum amount should
 		// be bigger as well, in order to make the the contrast from the locations (= background lower-
 		// bound) <-> nimbies (= projected stuff) still visible.
-		var minimumProjectionAttenuation = Mathf.Clamp01(Mathf.Max(ambientBrightness, 1 - sunlightBrightness));
+		var minimumProjectionAttenuation = Mathf.Clamp01(Mathf.Max(ambientBrightness, sunlightBrightness));
 		
 		if (ProjectionMinHash == 0)
 		{
