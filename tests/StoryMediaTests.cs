@@ -1,0 +1,140 @@
+// Compiled once the story and media classes are in the build (they wait on the core managers); define STORY_MEDIA_TESTS then.
+#if STORY_MEDIA_TESTS
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StoryMediaTests
+{
+	private static StoryScenePlayer Player
+	{
+		get { return Object.FindObjectOfType<StoryScenePlayer>(); }
+	}
+
+	[Fact]
+	public void StorySceneShowsItsBubbleAndCallsBackOnceWhenTheVoiceEnds()
+	{
+		GameHost.Reset();
+		int calls = 0, result = -1;
+		StoryScenePlayer.PlayScene("S01", r => { calls++; result = r; });
+
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("S01_02_TEXT")), 3f));
+		Assert.True(StoryScenePlayer.IsPlaying);
+		Assert.True(GameHost.RunUntil(() => calls > 0, 10f));
+		GameHost.Run(1f);
+
+		Assert.Equal(1, calls);
+		Assert.Equal(0, result);
+		Assert.False(StoryScenePlayer.IsPlaying);
+	}
+
+	[Fact]
+	public void SkippingAChoiceSceneWaitsForTheAnswerAndRefusesASecondSkip()
+	{
+		GameHost.Reset();
+		int calls = 0, result = -1;
+		StoryScenePlayer.PlayScene("S05", r => { calls++; result = r; });
+		GameHost.Run(1.5f);
+
+		Player.Skip();
+		GameHost.Run(1f);
+		var choice = Object.FindObjectsOfType<StoryFrame>().Single(f => f.HasChoice);
+		Assert.True(choice.gameObject.activeInHierarchy);
+		Player.Skip();
+		Player.SkipLine();
+		GameHost.Run(10f);
+		Assert.Equal(0, calls);
+
+		choice.OnChoice(2);
+		Assert.True(GameHost.RunUntil(() => calls > 0, 5f));
+		Assert.Equal(2, result);
+	}
+
+	[Fact]
+	public void PauseStopsTheSceneClockAndResumeRestartsIt()
+	{
+		GameHost.Reset();
+		int calls = 0;
+		StoryScenePlayer.PlayScene("S01", r => calls++);
+		GameHost.Run(1.5f);
+
+		Player.Pause();
+		Assert.Equal(0f, Time.timeScale);
+		GameHost.Run(10f);
+		Assert.Equal(0, calls);
+
+		Player.Resume();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(GameHost.RunUntil(() => calls == 1, 10f));
+	}
+
+	[Fact]
+	public void AMissingScenePrefabStillEndsAndCallsBack()
+	{
+		GameHost.Reset();
+		int calls = 0;
+		StoryScenePlayer.PlayScene("NOSUCHSCENE", r => calls++);
+
+		Assert.True(GameHost.RunUntil(() => calls > 0, 5f));
+		Assert.False(StoryScenePlayer.IsPlaying);
+	}
+
+	[Fact]
+	public void MusicDucksWhileAStoryScenePlays()
+	{
+		GameHost.Reset();
+		var mixer = Resources.Load<AudioMixer>("Audio/GameAudioMixer");
+		GameSettings.Current.ApplyAudioOptions();
+		GameHost.Run(1.5f);
+		mixer.GetFloat("MusicVolume", out float before);
+
+		StoryScenePlayer.PlayScene("S01", null);
+		GameHost.Run(2f);
+		mixer.GetFloat("MusicVolume", out float during);
+
+		Assert.True(before > -80f);
+		Assert.Equal(-80f, during);
+	}
+
+	[Fact]
+	public void IntroPlaysAtStartupThenTheMainMenuLoads()
+	{
+		GameHost.Reset();
+		BuildInfo.Instance.ShowIntro = true;
+		try
+		{
+			GameHost.Load("Startup");
+			Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
+		}
+		finally
+		{
+			BuildInfo.Instance.ShowIntro = false;
+		}
+	}
+
+	[Fact]
+	public void CreditsSceneWritesEachFormatAndEndsInTheMainMenu()
+	{
+		GameHost.Reset();
+		GameHost.Load("Credits");
+
+		Assert.Contains(Object.FindObjectsOfType<TextMeshProUGUI>(), t => t.text == "<b>Credits</b>\nMade by the development team\n<b>Thank you for playing</b>\n".Replace("\n", System.Environment.NewLine));
+		Object.FindObjectOfType<CreditsScreen>().End();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 5f));
+	}
+
+	[Fact]
+	public void WeatherIsReadByDay()
+	{
+		GameHost.Reset();
+
+		Assert.Equal(GameParametersDatabase.Instance.NumDays, WeatherDatabase.Instance.Items.Length);
+		Assert.Equal(WeatherTypes.None, WeatherDatabase.Instance[1].Type);
+		Assert.Equal(WeatherTypes.Rain, WeatherDatabase.Instance[9].Type);
+		Assert.Equal(WeatherTypes.Snow, WeatherDatabase.Instance[154].Type);
+	}
+}
+#endif
