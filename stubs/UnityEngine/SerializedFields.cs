@@ -124,9 +124,11 @@ namespace UnityEngine
                 {
                     return null;
                 }
+                // A field named for a prefab holds a prefab asset, which is not live in the scene.
+                bool prefab = fieldName.Contains("Prefab");
                 if (t == typeof(GameObject))
                 {
-                    return NewChild(fieldName, owner).gameObject;
+                    return (prefab ? NewPrefab(fieldName) : NewChild(fieldName, owner)).gameObject;
                 }
                 if (t == typeof(Transform) || t == typeof(RectTransform))
                 {
@@ -134,7 +136,7 @@ namespace UnityEngine
                 }
                 if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
                 {
-                    var child = NewChild(fieldName, owner);
+                    var child = prefab ? NewPrefab(fieldName) : NewChild(fieldName, owner);
                     return child.gameObject.AddComponent(t, true, depth + 1);
                 }
                 return null;
@@ -146,6 +148,11 @@ namespace UnityEngine
                 return instance;
             }
             return null;
+        }
+
+        private static Transform NewPrefab(string name)
+        {
+            return new GameObject(name, true).transform;
         }
 
         private static Transform NewChild(string name, GameObject owner)
