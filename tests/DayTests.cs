@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The day on the map, from a first day started as the game starts one (DayStart, then the Map scene).
+/// </summary>
+public class DayTests
+{
+	/// <summary>Day 1 starts at 10:00; CRIME0001 (two officers at most, score 40) comes in at 10:12.</summary>
+	private const float FirstCrimeHour = 0.2f;
+
+	private static GameState State { get { return GameManager.State; } }
+
+	private static void StartFirstShift()
+	{
+		GameHost.Reset();
+		GameLevelManager.LoadDay(-1);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		GameHost.Load("Map");
+		LayOutRoads();
+	}
+
+	/// <summary>
+	/// The road network is laid out in the map scene in the editor; the host's table only names the scene's
+	/// root components, so a test lays out two crossings and the road between them.
+	/// </summary>
+	private static void LayOutRoads()
+	{
+		var planner = Object.FindObjectOfType<MapRoutePlanner>();
+		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
+		var start = new GameObject("Station").transform;
+		start.SetParent(nodesRoot);
+		var crossing = new GameObject("Crossing").transform;
+		crossing.SetParent(nodesRoot);
+		crossing.localPosition = new Vector3(200f, 0f, 0f);
+		typeof(MapRoutePlanner).GetField("StartNode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(planner, start);
+		planner.Connections = new[] { new RouteConnection { NodeIndex1 = 0, NodeIndex2 = 1 } };
+	}
+
+	private static List<CallListItem> CallCards()
+	{
+		return Object.FindObjectsOfType<CallListItem>().ToList();
+	}
+
+	/// <summary>Clicks the newest call card and returns the call its dispatch window opened with.</summary>
+	private static Assignment OpenNewestCall(List<CallListItem> before)
+	{
+		var card = CallCards().Except(before).Single();
+		card.GetComponent<Button>().onClick.Invoke();
+		Assert.NotNull(DispatchWindow.CurrentDispatch);
+		return DispatchWindow.CurrentDispatch.Assignment;
+	}
+
+	private static Assignment WaitForFirstCrime()
+	{
+		var before = CallCards();
+		Assert.True(GameHost.RunUntil(() => CallCards().Count > before.Count, 5f));
+		return OpenNewestCall(before);
+	}
+
+	/// <summary>Sends two of the shift's officers, as the dispatch window's Send does with its filled slots.</summary>
+	private static List<Employee> SendOfficers(Assignment call)
+	{
+		var cops = State.Employees.CurrentShiftCops.Take(2).ToList();
+		call.SendOfficers(cops.Cast<Resource>().ToList());
+		return cops;
+	}
+
+	[Fact]
+	public void ScheduledCrimeReachesTheCallListAndTheMapAtItsHour()
+	{
+		StartFirstShift();
+		var cards = CallCards().Count;
+		var pins = Object.FindObjectsOfType<MapPin>().Length;
+
+		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= FirstCrimeHour - 0.05f, 5f));
+		Assert.Equal(cards, CallCards().Count);
+
+		Assert.True(GameHost.RunUntil(() => CallCards().Count == cards + 1, 2f));
+		Assert.True(State.HoursPassed >= FirstCrimeHour);
+		Assert.Equal(pins + 1, Object.FindObjectsOfType<MapPin>().Length);
+		Assert.Equal("CRIME0001", OpenNewestCall(CallCards().Take(cards).ToList()).Id);
+	}
+
+	[Fact]
+	public void OfficersSentArriveAndTheCrimesResultIsApplied()
+	{
+		StartFirstShift();
+		var crime = (Crime)WaitForFirstCrime();
+		var cops = SendOfficers(crime);
+		var professionalism = cops.Select(c => c.Professionalism).ToList();
+		GameManager.TimeScale = 10f;
+
+		Assert.True(GameHost.RunUntil(() => crime.IsCallFinished, 5f));
+		Assert.True(crime.OfficersArrived);
+		Assert.NotEqual(CrimeResults.None, crime.Result.Result);
+		Assert.Equal(1, State.CrimesSolved + State.CrimesFailed);
+		Assert.True(cops.Select(c => c.Professionalism).Where((p, i) => p != professionalism[i]).Any());
+		Assert.True(cops.All(c => c.IsGoingBack));
+	}
+
+	[Fact]
+	public void ACallLeftAloneTimesOutWithItsWorstResult()
+	{
+		StartFirstShift();
+		var crime = (Crime)WaitForFirstCrime();
+		DispatchWindow.CurrentDispatch.Close();
+		GameManager.TimeScale = 10f;
+
+		Assert.True(GameHost.RunUntil(() => crime.TimedOut, 6f));
+		GameHost.Run(0.1f);
+		Assert.Equal(0f, crime.RemainingTime);
+		Assert.Equal(1, State.CrimesFailed);
+		Assert.Equal(CrimeResults.CopsUnharmed | CrimeResults.CiviliansUnharmed, crime.Result.Result);
+	}
+
+	[Fact]
+	public void UnitsOnTheRoadKeepCallsPendingAndTheDayFromEnding()
+	{
+		StartFirstShift();
+		var button = Object.FindObjectOfType<EndTheDayButton>().GetComponent<Button>();
+		GameManager.TimeScale = 30f;
+		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= 9.7f, 5f));
+		var late = WaitForFirstCrime();
+		Assert.Equal("CRIME0007", late.Id);
+		Assert.False(DayManager.Instance.HasPendingCalls);
+
+		SendOfficers(late);
+		Assert.True(DayManager.Instance.HasPendingCalls);
+		GameManager.TimeScale = 1f;
+		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
+		GameHost.Run(1.1f);
+		Assert.True(DayManager.Instance.HasPendingCalls);
+		Assert.False(button.interactable);
+
+		Assert.True(GameHost.RunUntil(() => late.OfficersArrived, 20f));
+		Assert.False(DayManager.Instance.HasPendingCalls);
+		GameHost.Run(1.1f);
+		Assert.True(button.interactable);
+	}
+}
