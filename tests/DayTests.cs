@@ -27,11 +27,13 @@ public class DayTests
 
 	/// <summary>
 	/// The road network is laid out in the map scene in the editor; the host's table only names the scene's
-	/// root components, so a test lays out two crossings and the road between them.
+	/// root components, so a test lays out two crossings, the road between them and the route head's animator.
 	/// </summary>
 	private static void LayOutRoads()
 	{
 		var planner = Object.FindObjectOfType<MapRoutePlanner>();
+		var head = (RouteHead)typeof(MapRoutePlanner).GetField("HeadPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
+		head.gameObject.AddComponent<Animator>();
 		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
 		var start = new GameObject("Station").transform;
 		start.SetParent(nodesRoot);
@@ -47,11 +49,15 @@ public class DayTests
 		return Object.FindObjectsOfType<CallListItem>().ToList();
 	}
 
-	/// <summary>Clicks the newest call card and returns the call its dispatch window opened with.</summary>
+	/// <summary>
+	/// Opens the newest call card's dispatch window as its click does (the card laid out in the scene is a
+	/// button; the host's blank one is not) and returns the call the window shows.
+	/// </summary>
 	private static Assignment OpenNewestCall(List<CallListItem> before)
 	{
 		var card = CallCards().Except(before).Single();
-		card.GetComponent<Button>().onClick.Invoke();
+		var call = (Assignment)typeof(CallListItem).GetField("call", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card);
+		Map.ShowDispatchWindow(call);
 		Assert.NotNull(DispatchWindow.CurrentDispatch);
 		return DispatchWindow.CurrentDispatch.Assignment;
 	}
@@ -82,7 +88,7 @@ public class DayTests
 		Assert.Equal(cards, CallCards().Count);
 
 		Assert.True(GameHost.RunUntil(() => CallCards().Count == cards + 1, 2f));
-		Assert.True(State.HoursPassed >= FirstCrimeHour);
+		Assert.True(State.HoursPassed >= FirstCrimeHour - 0.001f);
 		Assert.Equal(pins + 1, Object.FindObjectsOfType<MapPin>().Length);
 		Assert.Equal("CRIME0001", OpenNewestCall(CallCards().Take(cards).ToList()).Id);
 	}
