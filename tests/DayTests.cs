@@ -130,15 +130,16 @@ public class DayTests
 	{
 		StartFirstShift();
 		var button = Object.FindObjectOfType<EndTheDayButton>().GetComponent<Button>();
-		GameManager.TimeScale = 30f;
-		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= 9.7f, 5f));
+		GameManager.TimeScale = 100f;
+		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= 9.6f, 5f));
+		GameManager.TimeScale = 10f;
 		var late = WaitForFirstCrime();
 		Assert.Equal("CRIME0007", late.Id);
 		Assert.False(DayManager.Instance.HasPendingCalls);
 
 		SendOfficers(late);
 		Assert.True(DayManager.Instance.HasPendingCalls);
-		GameManager.TimeScale = 1f;
+		GameManager.TimeScale = 5f;
 		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
 		GameHost.Run(1.1f);
 		Assert.True(DayManager.Instance.HasPendingCalls);
