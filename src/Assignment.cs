@@ -18,7 +18,7 @@ public class Assignment
     public virtual Sprite Image { get { return null; } }
     public virtual SVGImporter.SVGAsset VectorImage { get { return null; } }
 
-    public virtual float Time { get; protected set; }
+    public virtual float Time { get; set; }
     [XmlIgnore]
     public Location Location { get; protected set; }
 
@@ -34,15 +34,15 @@ public class Assignment
     public bool HasSwat { get; private set; }
     [XmlIgnore]
     public bool HasPaddyWagon { get; private set; }
-    public bool CopsAreOfDifferentViews { get; private set; }
+    public bool CopsAreOfDifferentViews { get; set; }
     [XmlIgnore]
     public Employee HighestRankingCop { get; private set; }
-    public bool OfficersSent { get; private set; }
-    public float TravelTimer { get; private set; }
-    public float TravelDuration { get; private set; }
-    public bool OfficersArrived { get; private set; }
-    public bool SuccessfullyArrived { get; private set; }
-    public bool IsCallFinished { get; private set; }
+    public bool OfficersSent { get; set; }
+    public float TravelTimer { get; set; }
+    public float TravelDuration { get; set; }
+    public bool OfficersArrived { get; set; }
+    public bool SuccessfullyArrived { get; set; }
+    public bool IsCallFinished { get; set; }
     protected bool IsReinforcement { get; set; }
 
     SingleRoutePlanner routePlanner;

@@ -85,7 +85,7 @@ public class Employee : Resource, IComparable<Employee>, IEquatable<Employee>
     [XmlIgnore]
     public bool IsDrunk { get; private set; }
 
-    public bool GotDrunkOnSideQuest { get; private set; }
+    public bool GotDrunkOnSideQuest { get; set; }
 
     private int laziness;
 
@@ -181,7 +181,7 @@ public class Employee : Resource, IComparable<Employee>, IEquatable<Employee>
 
     public int HireDay { get; set; }
 
-    public bool IsBeingQuestionedForInspection { get; internal set; }
+    public bool IsBeingQuestionedForInspection { get; set; }
 
     [NonSerialized]
     private EmployeeData data;

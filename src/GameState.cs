@@ -149,7 +149,7 @@ public class GameState
 
 	public LabourUnion LabourUnion { get; set; }
 
-	public PressConference PressConference { get; internal set; }
+	public PressConference PressConference { get; set; }
 
 	public SpecialEventManager SpecialEvents { get; set; }
 

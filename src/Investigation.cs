@@ -98,7 +98,7 @@ public class Investigation : Assignment
 	public bool AllSuspectsCaught { get; set; }
 	public List<bool> ArrestLocationsInvestigated { get; set; }
 	public bool GangInvestigationClosed { get; set; }
-	public bool AllDetectivesDiedOrFired { get; private set; }
+	public bool AllDetectivesDiedOrFired { get; set; }
 	public int NumDaysWasOpen { get; set; }
 	/// <summary>
 	/// A case counts as closed once any of the three outcomes has happened; an archived or all-dead

@@ -48,7 +48,7 @@ public class Loot
         }
     }
 
-    public int SellPrice { get; private set; }
+    public int SellPrice { get; set; }
 
     [XmlIgnore]
     public Sprite Image { get; private set; }

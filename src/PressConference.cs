@@ -39,7 +39,7 @@ public class PressConference
     /// Gets the duration.
     /// </summary>
     /// <value>The duration.</value>
-    public PressConferenceDurations Duration { get; private set; }
+    public PressConferenceDurations Duration { get; set; }
 
     /// <summary>
     /// Gets the scheduled press identifiers.

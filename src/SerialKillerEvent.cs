@@ -24,9 +24,9 @@ public class SerialKillerEvent
 		Detectives = new List<Employee>();
 	}
 
-	public bool StartedInvestigation { get; private set; }
+	public bool StartedInvestigation { get; set; }
 
-	public bool FinishedInvestigation { get; private set; }
+	public bool FinishedInvestigation { get; set; }
 
 	public bool IsInvestigating { get { return StartedInvestigation && !FinishedInvestigation; } }
 

@@ -39,7 +39,7 @@ public class SpecialEvent
         }
     }
 
-    public bool HasHearing { get; private set; }
+    public bool HasHearing { get; set; }
 
     /// <summary>
     /// Hearing day 1 is the starting date itself, hence the -1.

@@ -20,7 +20,7 @@ public class SpecialEventManager
     [XmlIgnore]
     public SpecialEvent TodayEvent { get; private set; }
     public List<SpecialEvent> ScheduledHearings { get; set; }
-    public SpecialEvent Hearing { get; private set; }
+    public SpecialEvent Hearing { get; set; }
     public bool HasHearing { get { return Hearing != null; } }
     public bool CanThreatenProsecutor
     {
