@@ -18,7 +18,7 @@ public class Atticus
 	public bool SweetWarsDone { get; set; }
 	public bool IsDefeated { get; set; }
 
-	public int SweetFactoryIncome { get; private set; }
+	public int SweetFactoryIncome { get; set; }
 
 	public List<string> CopsSentToPartyIds { get; set; }
 	

@@ -123,9 +123,9 @@ public class CityHall
 
     public bool TortureUsed { get; set; }
 
-    public bool SuspectFaintedUnderTorture { get; private set; }
+    public bool SuspectFaintedUnderTorture { get; set; }
 
-    public bool SuspectDiedUnderTorture { get; private set; }
+    public bool SuspectDiedUnderTorture { get; set; }
 
     public CityHallSideQuest22Assignment SideQuest22Assignment { get; set; }
 

@@ -8,7 +8,7 @@ using Rewired;
 [Serializable]
 public class Snitch
 {
-    public Employee CurrentSnitch { get; private set; }
+    public Employee CurrentSnitch { get; set; }
 
     public bool HaveSnitch
     {
