@@ -26,6 +26,9 @@ public class PressConferenceScreen : MonoBehaviour
 	[SerializeField]
 	private float AnswerTime = 3f;
 
+	[SerializeField]
+	private GameOverWindow GameOverWindowPrefab;
+
 	private static PressConferenceScreen instance;
 
 	private int selectedAnswer = -1;
@@ -119,7 +122,10 @@ public class PressConferenceScreen : MonoBehaviour
 
 			if (jackBlamed)
 			{
-				BaseWindowSingleton<GameOverWindow>.Instance.Show(TextDatabase.GetLocalizedText("HearingJackBlamedMessage"), true);
+				GameOverWindow window = Instantiate(GameOverWindowPrefab);
+				window.transform.SetParent(transform);
+				window.transform.localScale = Vector3.one;
+				window.Show(TextDatabase.GetLocalizedText("HearingJackBlamedMessage"), true);
 			}
 			else
 			{

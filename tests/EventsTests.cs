@@ -1,0 +1,99 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class EventsTests
+{
+	/// <summary>A new game moved on to the given day, as the day screen does each morning.</summary>
+	private static GameState NewGameOnDay(int day)
+	{
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		GameManager.State.Day = day - 1;
+		GameManager.InitializeNewDay();
+		return GameManager.State;
+	}
+
+	private static PCAnswerButton[] Answers()
+	{
+		return Object.FindObjectsOfType<PCAnswerButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.AnswerIndex).ToArray();
+	}
+
+	private static void Click(Component item)
+	{
+		item.GetComponent<Button>().onClick.Invoke();
+	}
+
+	[Fact]
+	public void PressConferenceAnswersChangeLoyaltiesAndTomorrowsPaperThenTheShiftStarts()
+	{
+		var state = NewGameOnDay(68);
+		state.PressConference.SchedulePressConference(GameParametersDatabase.Instance.SerialKillerStartPressConference);
+		GameManager.InitializeNewDay();
+		Assert.True(state.PressConference.HasPressConference);
+		int chl = state.CityHall.Loyalty, ml = state.Mafia.Loyalty;
+
+		GameHost.Load("PressConference");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 3, 2f));
+		Click(Answers()[0]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 10f));
+		Click(Answers()[1]);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "ShiftStart", 15f));
+
+		Assert.Equal(chl + 5 - 5, state.CityHall.Loyalty);
+		Assert.Equal(ml + 5, state.Mafia.Loyalty);
+		Assert.Equal(3f, state.HoursPassed);
+		state.Newspapers.InitializeNewDay();
+		Assert.Equal(TextDatabase.GetLocalizedText("NEWS0004_TEXT"), state.Newspapers.GetNewspaperTitle(NewspaperTypes.TheFact));
+	}
+
+	[Fact]
+	public void HearingOffersOnlyTheBoughtTotemsAnswerAndItsChoiceReachesTheMafiaAndThePapers()
+	{
+		var state = NewGameOnDay(12);
+		state.SpecialEvents.StartTheDay();
+		var hearing = state.SpecialEvents.TodayEvent;
+		hearing.SetOfficerToBlame(state.Employees.Employees[0]);
+		state.SpecialEvents.ScheduleHearing();
+		state.SpecialEvents.BuyTotem(TotemTypes.BlameMafia, 800);
+		state.Day = 18;
+		GameManager.InitializeNewDay();
+		Assert.Same(hearing, state.SpecialEvents.Hearing);
+		int ml = state.Mafia.Loyalty;
+
+		GameHost.Load("Hearing");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
+		Click(Answers()[1]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
+		var answers = Answers();
+		Assert.Equal(new[] { true, true, true, false }, answers.Select(a => a.IsInteractable).ToArray());
+		Click(answers[1]);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
+
+		Assert.Equal(ml + 10, state.Mafia.Loyalty);
+		Assert.Equal(20, state.Day);
+		Assert.Equal(TextDatabase.GetLocalizedText("NEWS0006_TEXT"), state.Newspapers.GetNewspaperTitle(NewspaperTypes.FreeburgTribune));
+	}
+
+	[Fact]
+	public void TakingTheBlameAtTheHearingEndsTheGame()
+	{
+		var state = NewGameOnDay(12);
+		state.SpecialEvents.StartTheDay();
+		state.SpecialEvents.TodayEvent.SetOfficerToBlame(state.Employees.Employees[0]);
+		state.SpecialEvents.ScheduleHearing();
+		state.Day = 18;
+		GameManager.InitializeNewDay();
+
+		GameHost.Load("Hearing");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
+		Click(Answers()[0]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
+		Click(Answers()[0]);
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GameOverWindow>() != null && Object.FindObjectOfType<GameOverWindow>().IsOpen, 10f));
+		Assert.Equal("Hearing", SceneManager.GetActiveScene().name);
+	}
+}
