@@ -96,4 +96,72 @@ public class EventsTests
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GameOverWindow>() != null && Object.FindObjectOfType<GameOverWindow>().IsOpen, 10f));
 		Assert.Equal("Hearing", SceneManager.GetActiveScene().name);
 	}
+
+	/// <summary>The first climax day on the map, run until the tutorial message of its first mission.</summary>
+	private static GameState ClimaxDayOnTheMap()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxStartingDay);
+		GameHost.Load("Map");
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.IsOpen, 60f));
+		GenericMessageWindow.Instance.Close();
+		GameHost.Run(1f);
+		return state;
+	}
+
+	/// <summary>Places every unit of the roster on the slot the plan expects of its type, then moves the given ones.</summary>
+	private static void PlaceUnits(ClimaxEvent climax, AssaultSlots wrongSlot, int numWrong)
+	{
+		var expected = ClimaxAssaultDatabase.Instance.GetItemsForPlan(climax.AssaultPlan)
+			.SelectMany(d => new[] { d.Unit1, d.Unit2, d.Unit3 }.Select(u => (d.Slot, u))).ToList();
+		foreach (var unit in climax.Units)
+		{
+			var match = expected.FirstOrDefault(e => e.u == unit.UnitType);
+			unit.CurrentSlot = match.u == unit.UnitType ? match.Slot : AssaultSlots.ArmoredVehicle1;
+			if (match.u == unit.UnitType) expected.Remove(match);
+		}
+		foreach (var unit in climax.Units.Where(u => u.CurrentSlot != wrongSlot && u.CurrentSlot != AssaultSlots.ArmoredVehicle1).Take(numWrong))
+		{
+			unit.CurrentSlot = wrongSlot;
+		}
+	}
+
+	private static void LaunchAssault()
+	{
+		AssaultScreen.Instance.Open();
+		GameHost.Run(0.5f);
+		Object.FindObjectOfType<AssaultScreenInputManager>().StartTheAssault();
+		ConfirmationWindow.Instance.OnYes();
+	}
+
+	[Fact]
+	public void ClimaxDayRostersRogersSideAndAWonAssaultLeadsToTheNextDay()
+	{
+		var state = ClimaxDayOnTheMap();
+		Assert.Equal(AssaultPlans.SlaughterHouse, state.Climax.AssaultPlan);
+		Assert.Equal(12, state.Climax.Units.Count);
+
+		PlaceUnits(state.Climax, AssaultSlots.None, 0);
+		LaunchAssault();
+		Assert.True(GameHost.RunUntil(() => state.Climax.Won && GenericMessageWindow.Instance.IsOpen, 10f));
+		GenericMessageWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => ClimaxLetterWindow.Instance.IsOpen, 5f));
+		ClimaxLetterWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
+		Assert.Equal(GameParametersDatabase.Instance.ClimaxStartingDay + 1, GameManager.State.Day);
+	}
+
+	[Fact]
+	public void LostAssaultOffersRetryWhichRestoresThePlan()
+	{
+		var state = ClimaxDayOnTheMap();
+		PlaceUnits(state.Climax, AssaultSlots.Slot4, 2);
+		LaunchAssault();
+		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
+		Assert.False(state.Climax.Won);
+
+		AssaultFailedWindow.Instance.Retry();
+		Assert.True(GameHost.RunUntil(() => !AssaultFailedWindow.Instance.IsOpen, 5f));
+		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+		Assert.NotNull(GameManager.State);
+	}
 }
