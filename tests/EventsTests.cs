@@ -164,4 +164,82 @@ public class EventsTests
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
 		Assert.NotNull(GameManager.State);
 	}
+
+	[Fact]
+	public void FirstMurderIsOnTheMapAndItsMessageOpensTheEvidenceSearch()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay);
+		GameHost.Load("Map");
+		GameHost.Run(1f);
+		Assert.True(state.SerialKiller.IsInvestigating);
+		var murder = Assert.Single(state.SerialKiller.Murders);
+		Assert.Equal(1, murder.Number);
+
+		GameManager.TimeScale = 20f;
+		Assert.True(GameHost.RunUntil(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
+		Assert.False(murder.ClueFound);
+		SerialKillerMessageWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => murder.ClueFound, 2f));
+		Assert.Equal(state.Day, murder.EvidenceDay);
+	}
+
+	[Fact]
+	public void SerialKillerEndConferenceFollowsTheSuspectAndTheFeds()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerDeadline);
+		state.SerialKiller.IsCollaboaratingWithFeds = true;
+		state.SerialKiller.ScheduleEndPressConference();
+		GameManager.InitializeNewDay();
+		Assert.Equal(TextDatabase.GetLocalizedText("PRESS0005_QUESTION"), Assert.Single(state.PressConference.Questions).Question);
+
+		state.SerialKiller.IsCollaboaratingWithFeds = false;
+		state.SerialKiller.SuspectFound = true;
+		state.SerialKiller.ScheduleEndPressConference();
+		GameManager.InitializeNewDay();
+		Assert.Equal(TextDatabase.GetLocalizedText("PRESS0003_QUESTION"), Assert.Single(state.PressConference.Questions).Question);
+	}
+
+	[Fact]
+	public void AssaultScoresEachExpectedUnitOncePerSlotAgainstTheMafiaDealThreshold()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxStartingDay);
+		var climax = state.Climax;
+		climax.ChooseSides(false);
+
+		// CityHall plan: 12 expected units, the Kendrick-dead threshold is 10 and the alive one 8.
+		PlaceUnits(climax, AssaultSlots.Slot1, 2);
+		climax.CalculateResults();
+		Assert.True(climax.Won);
+
+		PlaceUnits(climax, AssaultSlots.Slot4, 3);
+		climax.CalculateResults();
+		Assert.False(climax.Won);
+
+		state.Mafia.OnJackAcceptedToWorkForMafia(true);
+		climax.CalculateResults();
+		Assert.True(climax.Won);
+
+		// A unit on no slot scores nothing, and a slot's empty column matches no unit.
+		climax.ChooseSides(true);
+		PlaceUnits(climax, AssaultSlots.None, 4);
+		climax.CalculateResults();
+		Assert.False(climax.Won);
+	}
+
+	[Fact]
+	public void SpecialAssignmentDeadlineNamesTheLastDayAndTurnsOverdueTheDayAfter()
+	{
+		var state = NewGameOnDay(8);
+		var assignment = new SpecialAssignment();
+		assignment.Initialize(SpecialAssignmentDatabase.Instance["SPECIALASSIGNMENT001"]);
+		Assert.Contains(GameParametersDatabase.Instance.StartingDate.AddDays(10 - 1).ToString("MMMM d"), assignment.Message);
+
+		state.Day = 9;
+		Assert.False(assignment.IsOverdueSoon);
+		state.Day = 10;
+		Assert.True(assignment.IsOverdueSoon);
+		Assert.False(assignment.IsOverdue);
+		state.Day = 11;
+		Assert.True(assignment.IsOverdue);
+	}
 }
