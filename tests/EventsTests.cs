@@ -242,4 +242,29 @@ public class EventsTests
 		state.Day = 11;
 		Assert.True(assignment.IsOverdue);
 	}
+
+	[Fact]
+	public void MayorsOrderPutsARiotOnTheMapAndRefusingItCostsCityHallsLoyalty()
+	{
+		var state = NewGameOnDay(12);
+		int chl = state.CityHall.Loyalty;
+		string title = TextDatabase.GetLocalizedText("SPECIALEVENT001_TITLE");
+		GameHost.Load("Map");
+		Assert.True(GameHost.RunUntil(() => state.Backlog.Any(m => m.Title == title), 10f));
+		var order = state.Backlog.Single(m => m.Title == title);
+		Assert.Equal(BacklogItemProgress.InProgress, order.Progress);
+
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			if (GenericMessageWindow.Instance.IsOpen) GenericMessageWindow.Instance.Close();
+			return RiotDispatchWindow.Instance.IsOpen;
+		}, 30f));
+		RiotDispatchWindow.Instance.Close();
+		ConfirmationWindow.Instance.OnYes();
+		GameHost.Run(1f);
+
+		Assert.False(RiotDispatchWindow.Instance.IsOpen);
+		Assert.Equal(chl - 10, state.CityHall.Loyalty);
+		Assert.Equal(BacklogItemProgress.Fail, order.Progress);
+	}
 }
