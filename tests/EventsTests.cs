@@ -267,4 +267,32 @@ public class EventsTests
 		Assert.Equal(chl - 10, state.CityHall.Loyalty);
 		Assert.Equal(BacklogItemProgress.Fail, order.Progress);
 	}
+
+	private static string[] Titles(BacklogDayItem day)
+	{
+		// The day's message template sits beside its list, as laid out in the editor.
+		return day.GetComponentsInChildren<BacklogMessageItem>().Where(m => m.transform.parent != day.transform)
+			.OrderBy(m => m.transform.GetSiblingIndex())
+			.Select(m => m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text).ToArray();
+	}
+
+	[Fact]
+	public void BacklogGroupsMessagesByDayNewestFirstWithoutRepeatsWhenShownAgain()
+	{
+		var state = NewGameOnDay(4);
+		state.Backlog.AddMessage(new BacklogMessage { Day = 3, Title = "A" });
+		state.Backlog.AddMessage(new BacklogMessage { Day = 3, Title = "B" });
+		state.Backlog.AddMessage(new BacklogMessage { Day = 4, Title = "C" });
+
+		var tab = Object.Instantiate(Resources.Load<BacklogTab>("Prefabs/BacklogTab"));
+		GameHost.Run(0.1f);
+		state.Backlog.AddMessage(new BacklogMessage { Day = 4, Title = "D" });
+		tab.gameObject.SetActive(false);
+		tab.gameObject.SetActive(true);
+
+		var days = tab.GetComponentsInChildren<BacklogDayItem>().Where(d => d.Day != 0).OrderBy(d => d.transform.GetSiblingIndex()).ToArray();
+		Assert.Equal(new[] { 4, 3 }, days.Select(d => d.Day).ToArray());
+		Assert.Equal(new[] { "D", "C" }, Titles(days[0]));
+		Assert.Equal(new[] { "B", "A" }, Titles(days[1]));
+	}
 }
