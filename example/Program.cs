@@ -26,7 +26,7 @@ public static class Program
         ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
-        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "WindowManager" }),
+        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "MapWindowManager", "WindowManager" }),
         ("DrBoyd", new[] { "DrBoyd", "DrBoydGameScreen", "WindowManager" }),
         ("WildCorruptionist", new[] { "WildCorruptionist", "WindowManager" }),
     };
