@@ -79,6 +79,7 @@ namespace UnityEngine
                 var go = new GameObject(type.Name);
                 go.m_ActiveSelf = false;
                 go.AddComponent(type, true, 0);
+                PrefabLayout.ApplySceneRoot(go, name, type);
                 roots.Add(go);
             }
             foreach (var go in roots)

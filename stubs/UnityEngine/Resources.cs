@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists); art asked for is a blank placeholder.
+// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists and layout lines); art asked for is a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -183,10 +183,11 @@ namespace UnityEngine
         private static GameObject LoadPrefab(string file)
         {
             var go = new GameObject(Path.GetFileNameWithoutExtension(file), true);
-            foreach (var line in File.ReadAllLines(file))
+            var lines = File.ReadAllLines(file);
+            foreach (var line in lines)
             {
                 var name = line.Trim();
-                if (name.Length == 0 || name.StartsWith("#"))
+                if (name.Length == 0 || name.StartsWith("#") || PrefabLayout.IsLayoutLine(name))
                 {
                     continue;
                 }
@@ -198,6 +199,7 @@ namespace UnityEngine
                 }
                 go.AddComponent(type, true, 0);
             }
+            PrefabLayout.Apply(go, lines, file);
             return go;
         }
 

@@ -1,0 +1,223 @@
+// Stand-in for what the editor lays out under a prefab or a scene root beyond its serialized defaults: layout lines of a .prefab text file.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A layout line names a serialized field by its path from the root's components (`Shelf.Covers`, `Items[0].Price`) and says
+    /// what the editor put there:
+    /// `Path = Component` a fresh child object holding that component (also for an abstract or base-typed field),
+    /// `Path = Button+Component` a fresh child holding several components (the field gets the one of its type),
+    /// `Path = Component * n` n fresh children for an array or list field,
+    /// `Path = @Resource/Path` the prefab or asset at that path,
+    /// `Path := value` a value (an enum member's name, a number, true/false or text),
+    /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with.
+    /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
+    /// </summary>
+    internal static class PrefabLayout
+    {
+        public static bool IsLayoutLine(string line)
+        {
+            return line.Contains("=");
+        }
+
+        public static void ApplySceneRoot(GameObject root, string scene, Type rootType)
+        {
+            var file = Path.Combine(Resources.RootPath, "Scenes", scene, rootType.Name + ".prefab");
+            if (File.Exists(file))
+            {
+                Apply(root, File.ReadAllLines(file), file);
+            }
+        }
+
+        public static void Apply(GameObject root, IEnumerable<string> lines, string file)
+        {
+            var children = new Dictionary<string, GameObject>();
+            foreach (var raw in lines)
+            {
+                var line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#") || !IsLayoutLine(line))
+                {
+                    continue;
+                }
+                try
+                {
+                    ApplyLine(root, line, children);
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogError("The layout line '" + line + "' of " + file + " failed: " + ex.Message);
+                }
+            }
+        }
+
+        private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children)
+        {
+            bool isValue = line.Contains(":=");
+            int eq = isValue ? line.IndexOf(":=", StringComparison.Ordinal) : line.IndexOf('=');
+            var path = line.Substring(0, eq).Trim();
+            var what = line.Substring(eq + (isValue ? 2 : 1)).Trim();
+
+            if (path.StartsWith("+"))
+            {
+                var name = path.Substring(1).Trim();
+                children[name] = ((Component)NewChild(root, name, what, typeof(Component))).gameObject;
+                return;
+            }
+
+            // Walks to the object holding the last field.
+            var segments = path.Split('.');
+            object holder = root;
+            int first = 0;
+            if (segments.Length > 1 && children.TryGetValue(segments[0], out var child))
+            {
+                holder = child;
+                first = 1;
+            }
+            for (int i = first; i < segments.Length - 1; i++)
+            {
+                holder = Get(holder, segments[i]);
+            }
+            var last = segments[segments.Length - 1];
+            var (target, field) = Find(holder, last);
+            var owner = (target as Component)?.gameObject ?? (holder as Component)?.gameObject ?? root;
+
+            if (isValue)
+            {
+                field.SetValue(target, ParseValue(field.FieldType, what));
+                return;
+            }
+            if (what.StartsWith("@"))
+            {
+                var type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+                field.SetValue(target, Resources.Load(what.Substring(1), type));
+                return;
+            }
+
+            int count = -1;
+            int star = what.IndexOf('*');
+            if (star >= 0)
+            {
+                count = int.Parse(what.Substring(star + 1).Trim(), CultureInfo.InvariantCulture);
+                what = what.Substring(0, star).Trim();
+            }
+            var old = field.GetValue(target);
+            if (count < 0)
+            {
+                RemoveDefaultChild(old, owner, last);
+                field.SetValue(target, NewChild(owner, last, what, field.FieldType));
+                return;
+            }
+            var fieldType = field.FieldType;
+            var elementType = fieldType.IsArray ? fieldType.GetElementType() : fieldType.GetGenericArguments()[0];
+            var array = Array.CreateInstance(elementType, count);
+            for (int i = 0; i < count; i++)
+            {
+                array.SetValue(NewChild(owner, last + i, what, elementType), i);
+            }
+            if (fieldType.IsArray)
+            {
+                field.SetValue(target, array);
+            }
+            else
+            {
+                var list = (IList)Activator.CreateInstance(fieldType);
+                foreach (var item in array)
+                {
+                    list.Add(item);
+                }
+                field.SetValue(target, list);
+            }
+        }
+
+        private static object NewChild(GameObject owner, string name, string components, Type fieldType)
+        {
+            var go = new GameObject(name, owner.m_IsAsset);
+            go.transform.SetParent(owner.transform, false);
+            Component fitting = null;
+            foreach (var part in components.Split('+'))
+            {
+                var componentType = Resources.FindType(part.Trim());
+                if (componentType == null)
+                {
+                    throw new ArgumentException("unknown component " + part);
+                }
+                var c = go.GetComponent(componentType) ?? go.AddComponent(componentType, true, 0);
+                if (fitting == null && fieldType.IsInstanceOfType(c))
+                {
+                    fitting = c;
+                }
+            }
+            return fieldType == typeof(GameObject) ? (object)go : fitting;
+        }
+
+        /// <summary>The blank child the serializer's defaults made for this field is replaced, not kept beside the new one.</summary>
+        private static void RemoveDefaultChild(object old, GameObject owner, string name)
+        {
+            var go = (old as GameObject) ?? (old as Component)?.gameObject;
+            if (go != null && go.name == name && go.transform.parent == owner.transform)
+            {
+                go.transform.SetParent(null, false);
+                Object.DestroyImmediate(go, true);
+            }
+        }
+
+        private static object Get(object holder, string segment)
+        {
+            int bracket = segment.IndexOf('[');
+            var name = bracket >= 0 ? segment.Substring(0, bracket) : segment;
+            var (target, field) = Find(holder, name);
+            var value = field.GetValue(target);
+            if (bracket >= 0)
+            {
+                int index = int.Parse(segment.Substring(bracket + 1, segment.IndexOf(']') - bracket - 1), CultureInfo.InvariantCulture);
+                value = ((IList)value)[index];
+            }
+            return value;
+        }
+
+        /// <summary>The field by that name on the object, or on a component of the game object it belongs to.</summary>
+        private static (object, FieldInfo) Find(object holder, string name)
+        {
+            var candidates = new List<object> { holder };
+            var go = (holder as GameObject) ?? (holder as Component)?.gameObject;
+            if (go != null)
+            {
+                candidates.AddRange(go.GetComponents<Component>());
+            }
+            foreach (var c in candidates)
+            {
+                if (c is GameObject)
+                {
+                    continue;
+                }
+                foreach (var f in SerializedFields.Of(c.GetType()))
+                {
+                    if (f.Name == name)
+                    {
+                        return (c, f);
+                    }
+                }
+            }
+            throw new ArgumentException("no serialized field " + name);
+        }
+
+        private static object ParseValue(Type t, string text)
+        {
+            if (t.IsEnum)
+            {
+                return Enum.Parse(t, text);
+            }
+            if (t == typeof(string))
+            {
+                return text;
+            }
+            return Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
+        }
+    }
+}
