@@ -18,7 +18,7 @@ public static class Program
         ("MainMenu", new[] { "MainMenu", "WindowManager", "OptionsManager" }),
         ("DayStart", new[] { "DayStartScreen", "WindowManager" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager" }),
-        ("Map", new[] { "DayManager", "Map", "MapUIManager", "MapWindowManager", "WindowManager", "CallList", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager" }),
+        ("Map", new[] { "DayManager", "Map", "MapUIManager", "MapWindowManager", "WindowManager", "CallList", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "MusicRoomButton", "MusicRoom", "CatalogWindow" }),
         ("ShiftEnd", new[] { "NewspaperScreen", "WindowManager" }),
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
