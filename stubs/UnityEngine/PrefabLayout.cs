@@ -14,7 +14,7 @@ namespace UnityEngine
     /// `Path = Component` a fresh child object holding that component (also for an abstract or base-typed field),
     /// `Path = Button+Component` a fresh child holding several components (the field gets the one of its type),
     /// `Path = Component * n` n fresh children for an array or list field,
-    /// `Path = @Resource/Path` the prefab or asset at that path,
+    /// `Path = @Resource/Path` the prefab or asset at that path (`* n` for an array of n),
     /// `Path := value` a value (an enum member's name, a number, true/false or text),
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
@@ -92,19 +92,27 @@ namespace UnityEngine
                 field.SetValue(target, ParseValue(field.FieldType, what));
                 return;
             }
-            if (what.StartsWith("@"))
-            {
-                var type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-                field.SetValue(target, Resources.Load(what.Substring(1), type));
-                return;
-            }
-
             int count = -1;
             int star = what.IndexOf('*');
             if (star >= 0)
             {
                 count = int.Parse(what.Substring(star + 1).Trim(), CultureInfo.InvariantCulture);
                 what = what.Substring(0, star).Trim();
+            }
+            if (what.StartsWith("@"))
+            {
+                if (count < 0)
+                {
+                    field.SetValue(target, Resources.Load(what.Substring(1), field.FieldType));
+                    return;
+                }
+                var assets = Array.CreateInstance(field.FieldType.GetElementType(), count);
+                for (int i = 0; i < count; i++)
+                {
+                    assets.SetValue(Resources.Load(what.Substring(1), field.FieldType.GetElementType()), i);
+                }
+                field.SetValue(target, assets);
+                return;
             }
             var old = field.GetValue(target);
             if (count < 0)
