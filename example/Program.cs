@@ -23,12 +23,12 @@ public static class Program
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
         ("MapLastDay", new[] { "LastDayManager", "WindowManager" }),
-        ("PressConference", new[] { "PressConferenceScreen", "WindowManager" }),
+        ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
-        ("Poker", new[] { "PokerGameManager", "WindowManager" }),
-        ("DrBoyd", new[] { "DrBoydGameScreen", "WindowManager" }),
-        ("WildCorruptionist", new[] { "WCScreen", "WindowManager" }),
+        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "WindowManager" }),
+        ("DrBoyd", new[] { "DrBoyd", "DrBoydGameScreen", "WindowManager" }),
+        ("WildCorruptionist", new[] { "WildCorruptionist", "WindowManager" }),
     };
 
     public static void Main(string[] args)

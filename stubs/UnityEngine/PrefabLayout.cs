@@ -21,9 +21,12 @@ namespace UnityEngine
     /// </summary>
     internal static class PrefabLayout
     {
+        /// <summary>A layout line has an '=' before any JSON of a component line.</summary>
         public static bool IsLayoutLine(string line)
         {
-            return line.Contains("=");
+            int eq = line.IndexOf('=');
+            int json = line.IndexOf('{');
+            return eq > 0 && (json < 0 || eq < json);
         }
 
         public static void ApplySceneRoot(GameObject root, string scene, Type rootType)
