@@ -92,4 +92,56 @@ public class MusicShopsTests
 		Assert.True(GameHost.RunUntil(() => !MusicRoom.Instance.IsOpen, 5f));
 		Assert.True(GameHost.RunUntil(() => Live<Map>() != null && Live<Map>().gameObject.activeInHierarchy, 5f));
 	}
+
+	private static CatalogItem CatalogItemFor(string id)
+	{
+		return CatalogWindow.Instance.GetComponentsInChildren<CatalogItem>(true)
+			.First(c => c.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).Any(t => t.text == TextDatabase.GetLocalizedText(id + "_TITLE")));
+	}
+
+	[Fact]
+	public void CatalogSellsInStoreRecordsAtFullPriceOntoTheShelfAndComingOnesAtThePreorderPrice()
+	{
+		StartMapOnDay(4);
+		GameManager.State.Jack.Money = 1310;
+		Click(Live<MusicRoomButton>());
+		GameHost.Run(2f);
+		Click(MusicRoom.Instance.GetComponentInChildren<CatalogButton>());
+		CatalogWindow.Instance.Open();
+		GameHost.Run(1f);
+		Assert.Equal(1, GameManager.State.Jack.LastCatalogOpened);
+		Assert.Equal(1, CatalogWindow.Instance.Pages.IssueNumber);
+		CatalogWindow.Instance.Pages.FlipToNextPage();
+
+		// The record of the next issue costs 15% less and waits for its issue off the shelf.
+		var preorder = CatalogItemFor("SHOP03");
+		Click(preorder);
+		var message = preorder.GetComponentInChildren<ConfirmationMessage>(true);
+		message.OnYes();
+		message.OnOK();
+		Assert.Equal(1310 - 510, GameManager.State.Jack.Money);
+		Assert.Equal(2, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
+
+		var inStore = CatalogItemFor("SHOP02");
+		Assert.True(inStore.GetComponent<Button>().interactable);
+		Click(inStore);
+		inStore.GetComponentInChildren<ConfirmationMessage>(true).OnYes();
+		Assert.Equal(0, GameManager.State.Jack.Money);
+		Assert.Equal(3, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
+
+		// Nothing is left to pay with.
+		Assert.False(CatalogItemFor("SHOP01").GetComponent<Button>().interactable);
+	}
+
+	[Fact]
+	public void CurrentCatalogIssueFollowsTheDaysUpToTheLastIssue()
+	{
+		GameHost.Reset();
+		var catalog = VinylCatalogDatabase.Instance;
+		Assert.Equal(0, catalog.GetCurrentIssue(3));
+		Assert.Equal(1, catalog.GetCurrentIssue(4));
+		Assert.Equal(2, catalog.GetCurrentIssue(19));
+		Assert.Equal(3, catalog.GetCurrentIssue(20));
+		Assert.Equal(3, catalog.GetCurrentIssue(90));
+	}
 }
