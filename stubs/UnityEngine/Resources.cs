@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists, with fields laid out as JSON); art asked for is a blank placeholder.
+// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists, with fields laid out as JSON or by layout lines); art asked for is a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,10 +190,11 @@ namespace UnityEngine
         private static GameObject LoadPrefab(string file)
         {
             var go = new GameObject(Path.GetFileNameWithoutExtension(file), true);
-            foreach (var line in File.ReadAllLines(file))
+            var lines = File.ReadAllLines(file);
+            foreach (var line in lines)
             {
                 var name = line.Trim();
-                if (name.Length == 0 || name.StartsWith("#"))
+                if (name.Length == 0 || name.StartsWith("#") || PrefabLayout.IsLayoutLine(name))
                 {
                     continue;
                 }
@@ -220,6 +221,7 @@ namespace UnityEngine
                     }
                 }
             }
+            PrefabLayout.Apply(go, lines, file);
             return go;
         }
 
