@@ -18,13 +18,8 @@ public static class Program
         ("MainMenu", new[] { "MainMenu", "WindowManager", "OptionsManager" }),
         ("DayStart", new[] { "DayStartScreen", "WindowManager" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager" }),
-<<<<<<< HEAD
-        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton" }),
+        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager" }),
-=======
-        ("Map", new[] { "DayManager", "Map", "MapUIManager", "MapWindowManager", "WindowManager", "CallList", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "MusicRoomButton", "MusicRoom", "CatalogWindow" }),
-        ("ShiftEnd", new[] { "NewspaperScreen", "WindowManager" }),
->>>>>>> wip-music
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
         ("MapLastDay", new[] { "LastDayManager", "WindowManager" }),
