@@ -1,5 +1,3 @@
-// Compiled once the story and media classes are in the build (they wait on the core managers); define STORY_MEDIA_TESTS then.
-#if STORY_MEDIA_TESTS
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -137,4 +135,3 @@ public class StoryMediaTests
 		Assert.Equal(WeatherTypes.Snow, WeatherDatabase.Instance[154].Type);
 	}
 }
-#endif
