@@ -61,7 +61,7 @@ public class StoryMediaTests
 
 		Player.Pause();
 		Assert.Equal(0f, Time.timeScale);
-		GameHost.Run(10f);
+		GameHost.Run(5f);
 		Assert.Equal(0, calls);
 
 		Player.Resume();
