@@ -114,6 +114,21 @@ public class StoryMediaTests
 	}
 
 	[Fact]
+	public void EndingPlaysAfterTheLastSceneEnablesTheCreditsAndReturnsToTheMainMenu()
+	{
+		GameHost.Reset();
+		GameSettings.Current.CreditsEnabled = false;
+		GameHost.Load("DayStart");
+		GameHost.Run(0.5f);
+
+		DayStartScreen.ShowEnding();
+
+		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
+		Assert.True(GameSettings.Current.CreditsEnabled);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
+	}
+
+	[Fact]
 	public void CreditsSceneWritesEachFormatAndEndsInTheMainMenu()
 	{
 		GameHost.Reset();
