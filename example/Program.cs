@@ -15,8 +15,8 @@ public static class Program
     public static readonly (string scene, string[] roots)[] Scenes =
     {
         ("Startup", new[] { "StartupScreen" }),
-        ("MainMenu", new[] { "MainMenu", "WindowManager", "OptionsManager" }),
-        ("DayStart", new[] { "DayStartScreen", "WindowManager" }),
+        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager" }),
+        ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager" }),
         ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager" }),

@@ -9,10 +9,15 @@ public static class GameHost
 {
 	public static string DataPath { get; private set; }
 
-	public static void Reset()
+	public static void Reset(string dataPath = null)
 	{
+		// What a running program keeps in memory (the save, the settings, the state) starts afresh, as after a restart.
+		foreach (var (type, field) in new[] { (typeof(GameManager), "gameSave"), (typeof(GameManager), "state"), (typeof(GameSettings), "current") })
+		{
+			type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		}
 		EngineLoop.Reset();
-		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataPath);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		Program.RegisterScenes();
@@ -40,3 +45,4 @@ public static class GameHost
 		return condition();
 	}
 }
+
