@@ -324,9 +324,6 @@ public class EmployeeCollection
         var maxStaff = (CopSlots + DetectivesSlots) / 2;
         var currentStaff = CopSlots - NumCops + (DetectivesSlots - NumDetectives);
         maxStaff -= currentStaff;
-        // Slots shrink to the current headcount, so the fired positions are not reopened.
-        CopSlots = NumCops;
-        DetectivesSlots = NumDetectives;
 
         var randomized = ListRandomizer.Randomize(Employees);
         for (int i = 0; i < maxStaff; i++) {
@@ -337,6 +334,10 @@ public class EmployeeCollection
             FireLegally(e);
             result.Add(e);
         }
+
+        // Slots shrink to the headcount left, so the fired positions are not reopened.
+        CopSlots = NumCops;
+        DetectivesSlots = NumDetectives;
 
         return result;
     }
