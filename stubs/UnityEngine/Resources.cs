@@ -267,11 +267,20 @@ namespace UnityEngine
                 {
                     child.transform.SetParent(owner.transform, false);
                 }
-                // "m_Components" names the other components the child holds beside the field's.
+                // "m_Components" names the other components the child holds beside the field's; an entry may be an
+                // object naming one with the fields laid out for it ({"LabourMarketTab": {...}}).
                 if (e.TryGetProperty("m_Components", out var others))
                 {
                     foreach (var other in others.EnumerateArray())
                     {
+                        if (other.ValueKind == JsonValueKind.Object)
+                        {
+                            foreach (var laidOut in other.EnumerateObject())
+                            {
+                                ReadPrefabFields(laidOut.Value, child.AddComponent(FindType(laidOut.Name), true, 1), child);
+                            }
+                            continue;
+                        }
                         child.AddComponent(FindType(other.GetString()), true, 1);
                     }
                 }
