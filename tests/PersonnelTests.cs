@@ -1,0 +1,518 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class PersonnelTests
+{
+	private static GameState State { get { return GameManager.State; } }
+
+	private static GameParametersDatabase Parameters { get { return GameParametersDatabase.Instance; } }
+
+	/// <summary>A new game set up to the given day, as DayStartScreen leaves it (the day not started yet).</summary>
+	private static GameState NewGameOnDay(int day)
+	{
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		if (day > 1)
+		{
+			// A calm staff: no one drinks or makes excuses unless a test says so.
+			foreach (var employee in State.Employees.Employees)
+			{
+				employee.Laziness = 0;
+				employee.Alcoholism = 0;
+				employee.AlcoholismTendency = 0;
+			}
+			State.Day = day - 1;
+			GameManager.InitializeNewDay();
+		}
+		return State;
+	}
+
+	/// <summary>The day's shift begun on the map, as ShiftStart leads to it.</summary>
+	private static void StartTheShift()
+	{
+		GameHost.Load("Map");
+		// The message item is laid out with its animator in the editor.
+		Object.FindObjectOfType<MessageList>().transform.Find("MessageItemTemplate").gameObject.AddComponent<Animator>();
+		GameHost.Run(0.5f);
+	}
+
+	private static GameState StartDayOnTheMap(int day)
+	{
+		NewGameOnDay(day);
+		StartTheShift();
+		return State;
+	}
+
+	/// <summary>What a click on a list item does (its button's listener).</summary>
+	private static void Click(ListUIItem item)
+	{
+		typeof(ListUIItem).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null);
+	}
+
+	private static string Text(string id)
+	{
+		return TextDatabase.GetLocalizedText(id);
+	}
+
+	private static Employee OnShift(Shifts shift, ResourceTypes type = ResourceTypes.Officer)
+	{
+		return State.Employees.Employees.First(e => e.Shift == shift && e.Type == type && !e.IsFired && !e.IsDead);
+	}
+
+	/// <summary>A card laid out as in the shift window: the employee card with its shift controls.</summary>
+	private static EmployeeCard ShiftCard(Employee employee)
+	{
+		var folder = Path.Combine(Resources.RootPath, "Tests");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "ShiftEmployeeCard.prefab"), "UnityEngine.UI.Button\nEmployeeCard\nShiftEmployeeCard\n");
+		var card = Object.Instantiate(Resources.Load<EmployeeCard>("Tests/ShiftEmployeeCard"));
+		card.transform.SetParent(new GameObject("ShiftGrid").transform);
+		card.Initialize(employee);
+		GameHost.Run(0.1f);
+		return card;
+	}
+
+	// Jobs
+
+	[Fact]
+	public void NewGameStaffsBothShiftsAndOffersCandidates()
+	{
+		NewGameOnDay(1);
+		var staff = State.Employees;
+
+		Assert.Equal(Shifts.A, State.Shift);
+		Assert.True(staff.ShiftA.Count(e => e.Type == ResourceTypes.Officer) >= 2);
+		Assert.True(staff.ShiftB.Count(e => e.Type == ResourceTypes.Officer) >= 2);
+		Assert.All(staff.ShiftA, e => Assert.True(EmployeeDatabase.Instance[e.Id].IsPreset && EmployeeDatabase.Instance[e.Id].PresetShift == Shifts.A));
+		Assert.Equal(staff.ShiftA.Select(e => e.Id).OrderBy(i => i), staff.CurrentShift.Select(e => e.Id).OrderBy(i => i));
+
+		var candidates = staff.Candidates.Candidates;
+		Assert.NotEmpty(candidates);
+		Assert.DoesNotContain(candidates, c => staff.Contains(c.Id));
+		Assert.True(staff.Candidates.NumCops <= Parameters.MaxCopCandidates && staff.Candidates.NumDetectives <= Parameters.MaxDetectiveCandidates);
+		Assert.Equal(staff.Candidates.Contains("COP1025"), staff.Candidates.Contains("COP1053"));
+		int hires = Mathf.Min(staff.CopSlots - staff.NumCops, staff.Candidates.NumCops) + Mathf.Min(staff.DetectivesSlots - staff.NumDetectives, staff.Candidates.NumDetectives);
+		Assert.Equal(hires, staff.Candidates.NumPossibleHires);
+	}
+
+	[Fact]
+	public void HiringFromTheLabourMarketPutsTheCandidateOnTheChosenShiftUntilTheSlotsAreFull()
+	{
+		StartDayOnTheMap(3);
+		var staff = State.Employees;
+		// One free officer slot left.
+		staff.CopSlots = staff.NumCops + 1;
+		int hired = 0;
+
+		BaseWindowSingleton<PoliceStationWindow>.Instance.ShowLabourMarket();
+		var tab = Object.FindObjectOfType<LabourMarketTab>();
+		tab.OnHired += () => hired++;
+		GameHost.Run(0.2f);
+		var cards = Object.FindObjectsOfType<CandidateCard>().Where(c => c.Employee != null).ToList();
+		Assert.Equal(staff.Candidates.Count, cards.Count);
+		var officers = cards.Where(c => c.Employee.Type == ResourceTypes.Officer).ToList();
+		Assert.All(cards, c => Assert.True(c.GetComponent<Button>().interactable));
+
+		var candidate = officers[0].Employee;
+		officers[0].HireForShiftB();
+
+		Assert.Equal(1, hired);
+		Assert.True(staff.IsHired(candidate));
+		Assert.Equal(Shifts.B, candidate.Shift);
+		Assert.Equal(State.Day, candidate.HireDay);
+		Assert.DoesNotContain(candidate.Id, staff.Candidates);
+		// The officer slots are full now: no officer card can be hired, detective cards still can.
+		Assert.All(officers, c => Assert.False(c.GetComponent<Button>().interactable));
+		Assert.All(cards.Where(c => c.Employee.Type == ResourceTypes.Detective), c => Assert.True(c.GetComponent<Button>().interactable));
+		Assert.Contains(tab.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text == staff.NumCops + "/" + staff.CopSlots);
+
+		// The new officer works from the next day of shift B on.
+		GameManager.InitializeNewDay();
+		Assert.Contains(candidate.Id, staff.CurrentShift.Select(e => e.Id));
+	}
+
+	[Fact]
+	public void FiringIllegallyCostsLoyaltyAndReportsToTheUnionWhileFiringLegallyDoesNot()
+	{
+		StartDayOnTheMap(5);
+		var staff = State.Employees;
+		var first = OnShift(Shifts.B);
+		bool? fired = null;
+
+		BaseWindowSingleton<EmployeeFireWindow>.Instance.Show(first, f => fired = f);
+		BaseWindowSingleton<EmployeeFireWindow>.Instance.FireLegally();
+		GameHost.Run(1f);
+
+		Assert.True(fired);
+		Assert.True(first.IsFired);
+		Assert.Equal(Parameters.InitialTL, staff.TeamLoyalty);
+		Assert.False(State.LabourUnion.HadRecentIllegalActivity);
+
+		var second = OnShift(Shifts.B);
+		fired = null;
+		BaseWindowSingleton<EmployeeFireWindow>.Instance.Show(second, f => fired = f);
+		BaseWindowSingleton<EmployeeFireWindow>.Instance.FireIllegally();
+		GameHost.Run(1f);
+
+		Assert.True(fired);
+		Assert.Equal(Parameters.InitialTL + Parameters.IllegalFireTLPenalty, staff.TeamLoyalty);
+		Assert.True(State.LabourUnion.HadRecentIllegalActivity);
+		Assert.Equal(2, staff.OfficersFired);
+
+		// Closing without a choice reports no firing.
+		var third = OnShift(Shifts.A);
+		fired = null;
+		BaseWindowSingleton<EmployeeFireWindow>.Instance.Show(third, f => fired = f);
+		BaseWindowSingleton<EmployeeFireWindow>.Instance.Close();
+		GameHost.Run(1f);
+		Assert.False(fired);
+		Assert.False(third.IsFired);
+
+		// The fired are archived with the next day.
+		GameManager.InitializeNewDay();
+		Assert.Contains(first, staff.FiredEmployees);
+		Assert.Contains(second, staff.FiredEmployees);
+		Assert.DoesNotContain(second, staff.Employees);
+	}
+
+	[Fact]
+	public void SlotPenaltyGivesUpAFreeSlotOrAnEmployeeTogetherWithTheirSlot()
+	{
+		StartDayOnTheMap(3);
+		var staff = State.Employees;
+		int copSlots = staff.CopSlots, closed = 0;
+		var window = BaseWindowSingleton<EmployeeSlotPenaltyWindow>.Instance;
+
+		window.Show(() => closed++);
+		var slots = window.transform.Find("SlotsGrid");
+		Assert.Equal(staff.CopSlots - staff.NumCops + staff.DetectivesSlots - staff.NumDetectives, slots.childCount);
+		slots.GetChild(0).GetComponent<Button>().onClick.Invoke();
+		GameHost.Run(1f);
+
+		Assert.Equal(1, closed);
+		Assert.Equal(copSlots - 1, staff.CopSlots);
+
+		// With every slot filled, an employee is given up with the slot.
+		staff.CopSlots = staff.NumCops;
+		staff.DetectivesSlots = staff.NumDetectives;
+		window.Show(() => closed++);
+		GameHost.Run(0.1f);
+		Assert.True(window.transform.Find("NoEmptySlotsObject").gameObject.activeSelf);
+		var card = window.transform.Find("ShiftBGrid").GetComponentsInChildren<EmployeeCard>().First(c => c.Employee.Type == ResourceTypes.Officer);
+		var employee = card.Employee;
+		int cops = staff.NumCops;
+		card.GetComponent<Button>().onClick.Invoke();
+		GameHost.Run(1f);
+
+		Assert.Equal(2, closed);
+		Assert.True(employee.IsFired);
+		Assert.Equal(cops - 1, staff.NumCops);
+		Assert.Equal(cops - 1, staff.CopSlots);
+	}
+
+	[Fact]
+	public void MovingToTheOtherShiftAndWorkingExtraTakeEffectTheNextDay()
+	{
+		StartDayOnTheMap(3);
+		var staff = State.Employees;
+		var mover = OnShift(Shifts.A);
+		var extra = staff.ShiftA.First(e => e.Type == ResourceTypes.Officer && e != mover);
+
+		var station = Object.Instantiate(Resources.Load<EmployeeCardPoliceStation>("Tests/EmployeeCardPoliceStation"));
+		var stationCard = station.GetComponentInChildren<EmployeeCard>();
+		stationCard.Initialize(mover);
+		station.ChangeShift();
+		Assert.True(mover.IsMovingToOtherShift);
+		station.ChangeShift();
+		Assert.False(mover.IsMovingToOtherShift);
+		station.ChangeShift();
+
+		var card = ShiftCard(extra);
+		card.GetComponent<ShiftEmployeeCard>().OrderToWorkTomorrow();
+
+		// Day 4 is shift B's: the mover works it from now on, the other works it once.
+		GameManager.InitializeNewDay();
+		Assert.Equal(Shifts.B, mover.Shift);
+		Assert.Contains(mover, staff.ShiftB);
+		Assert.Equal(Shifts.A, extra.Shift);
+		Assert.Contains(extra, staff.CurrentShift);
+		Assert.False(extra.WorksExtra);
+
+		GameManager.InitializeNewDay();
+		Assert.DoesNotContain(mover, staff.CurrentShift);
+	}
+
+	[Fact]
+	public void DayOffRequestsAtTheShiftStartSendHomeOrKeepAtWork()
+	{
+		NewGameOnDay(5);
+		var staff = State.Employees;
+		var tired = staff.CurrentShiftCops[0];
+		var drunk = staff.CurrentShiftCops[1];
+		tired.Energy = Parameters.EmployeeTiredExcuseEnergyLevel;
+		drunk.GetDrunkOnSideQuest();
+		StartTheShift();
+
+		var window = BaseWindowSingleton<ComplaintWindow>.Instance;
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(GameHost.RunUntil(() => window.IsOpen && window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("EmployeeTiredMessage") || t.text == Text("EmployeeDrunkMessage")), 5f));
+			if (window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("EmployeeTiredMessage")))
+			{
+				window.OnYesButComeTomorrow();
+			}
+			else
+			{
+				window.OnNo();
+			}
+			GameHost.Run(1f);
+		}
+
+		Assert.DoesNotContain(tired, staff.CurrentShift);
+		Assert.True(tired.SentHome);
+		Assert.True(tired.WorksExtra);
+		Assert.Contains(drunk, staff.CurrentShift);
+		Assert.False(drunk.SentHome);
+		Assert.Equal(Parameters.InitialTL + Parameters.NoDayOffTLPenalty, staff.TeamLoyalty);
+	}
+
+	[Fact]
+	public void FamilyProblemExcusesComeFromTheDayOffReasonsOfTheirSeverity()
+	{
+		StartDayOnTheMap(3);
+		var employee = OnShift(State.Shift);
+		typeof(Employee).GetProperty("FamilyProblemSeverity").SetValue(employee, 2);
+
+		BaseWindowSingleton<ComplaintWindow>.Instance.Show(employee, r => { });
+
+		var reasons = DayOffReasonDatabase.Instance.Items.Where(r => r.Severity == 2).Select(r => Text(r.Id + "_TEXT")).ToList();
+		Assert.NotEmpty(reasons);
+		Assert.Contains(BaseWindowSingleton<ComplaintWindow>.Instance.GetComponentsInChildren<TextMeshProUGUI>(), t => reasons.Contains(t.text));
+		foreach (int severity in new[] { 1, 2, 3 })
+		{
+			Assert.Contains(DayOffReasonDatabase.Instance.Items, r => r.Severity == severity);
+		}
+	}
+
+	[Fact]
+	public void PromotingWithABadgeSpendsItAndRaisesTheOfficerOnlyWhenAllowed()
+	{
+		StartDayOnTheMap(3);
+		var officer = State.Employees.CurrentShiftCops.First(e => e.Badges == 0);
+		int badges = State.Badges, professionalism = officer.Professionalism;
+		var card = ShiftCard(officer);
+		var shiftCard = card.GetComponent<ShiftEmployeeCard>();
+
+		shiftCard.TryPromote();
+		Assert.Equal(badges - 1, State.Badges);
+		Assert.Equal(1, officer.Badges);
+		Assert.Equal(professionalism + Parameters.PromotionProfessionalismBonus, officer.Professionalism);
+		Assert.NotNull(InputManager.ExclusiveFocusHolder);
+		// The badge animation's event redraws the card and gives the focus back.
+		card.GetComponentInChildren<BadgeAnimation>(true).OnUpdateBadges();
+		Assert.Null(InputManager.ExclusiveFocusHolder);
+
+		// An officer with three badges or one not at work only shakes.
+		officer.Badges = 3;
+		shiftCard.TryPromote();
+		var absent = ShiftCard(State.Employees.Employees.First(e => !e.IsWorkingToday));
+		absent.GetComponent<ShiftEmployeeCard>().TryPromote();
+		Assert.Equal(badges - 1, State.Badges);
+		GameHost.Run(1f);
+		Assert.Null(InputManager.ExclusiveFocusHolder);
+
+		// No badges left: nothing happens.
+		officer.Badges = 1;
+		State.Badges = 0;
+		shiftCard.TryPromote();
+		Assert.Equal(1, officer.Badges);
+	}
+
+	[Fact]
+	public void NoPromotionOnTheFirstTwoDays()
+	{
+		StartDayOnTheMap(2);
+		var officer = State.Employees.CurrentShiftCops.First(e => e.Badges == 0);
+		int badges = State.Badges;
+
+		ShiftCard(officer).GetComponent<ShiftEmployeeCard>().TryPromote();
+
+		Assert.Equal(badges, State.Badges);
+		Assert.Equal(0, officer.Badges);
+	}
+
+	[Fact]
+	public void AnUndeclaredDeadOfficerDrawsGrowingPayThatTheChiefCanPocket()
+	{
+		// Payday is day 5 of each week; the officer dies on day 12 after dead souls are introduced.
+		NewGameOnDay(12);
+		var staff = State.Employees;
+		var dead = staff.CurrentShiftCops.First(e => e.Badges == 0);
+		dead.Kill();
+		Assert.True(dead.IsDead);
+		Assert.False(dead.IsDeclaredDead);
+		Assert.Equal(1, staff.OfficersDied);
+
+		State.Day = 18;
+		GameManager.InitializeNewDay();
+		Assert.True(State.IsPayday);
+		Assert.Equal(Parameters.CopSalary0Badges * (1 << ((19 - 12) / 7)), dead.OutstandingSalary);
+
+		StartTheShift();
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == Text("DeadSoulSalaryMessageTitle")), 5f));
+		int money = State.Jack.Money;
+		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Title == Text("DeadSoulSalaryMessageTitle")));
+		GameHost.Run(0.5f);
+		BaseWindowSingleton<DeadSoulSalaryWindow>.Instance.TakeEverything();
+		GameHost.Run(1f);
+		Assert.Equal(money + Parameters.CopSalary0Badges * 2, State.Jack.Money);
+		Assert.Equal(0, dead.OutstandingSalary);
+		Assert.True(State.LabourUnion.HadRecentIllegalActivity);
+
+	}
+
+	[Fact]
+	public void TheDeclaredDeadAreArchivedAndMournedAtTheirFuneral()
+	{
+		NewGameOnDay(12);
+		var staff = State.Employees;
+		var dead = staff.CurrentShiftCops[0];
+		dead.Kill();
+		dead.DeclareDead();
+		GameManager.InitializeNewDay();
+		Assert.Contains(dead, staff.DeadEmployees);
+		Assert.DoesNotContain(dead, staff.Employees);
+		Assert.False(dead.HadFuneral);
+
+		State.Day = dead.DayDeclaredDead + Parameters.FuneralDay - 1;
+		GameManager.InitializeNewDay();
+		StartTheShift();
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == Text("FuneralMessageTitle") && m.Message == dead.FullName), 5f));
+		Assert.True(dead.HadFuneral);
+	}
+
+	[Fact]
+	public void SalaryArrivesOnPaydayAsAMessageAndIsPaidOnce()
+	{
+		var state = StartDayOnTheMap(5);
+		Assert.True(state.IsPayday);
+		int money = state.Jack.Money;
+
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == Text("SalaryTitle")), 5f));
+		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Title == Text("SalaryTitle")));
+		GameHost.Run(0.5f);
+
+		Assert.Equal(money + Parameters.InitialSalary, state.Jack.Money);
+		Assert.Equal(Parameters.InitialSalary, state.Jack.MoneyEarned);
+		Assert.Equal(0, state.Jack.OutstandingSalray);
+	}
+
+	[Fact]
+	public void TheChiefIsArrestedWhenFewerThanTwoOfficersOfTheShiftLive()
+	{
+		NewGameOnDay(3);
+		foreach (var officer in State.Employees.CurrentShiftCops.Skip(1))
+		{
+			officer.Kill();
+		}
+		StartTheShift();
+
+		Assert.True(GameHost.RunUntil(() => State.Jack.ShouldBeArrested, 5f));
+		var window = BaseWindowSingleton<GenericMessageWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => window.IsOpen && window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("ArrestMessageTitle")), 5f));
+	}
+
+	// Rules
+
+	[Fact]
+	public void TeamLoyaltyStaysWithinItsBoundsAndIsLockedUntilLoyaltyChangesStart()
+	{
+		var staff = NewGameOnDay(Parameters.LoyaltyChangeStartingDay - 1).Employees;
+		staff.TeamLoyalty -= 30;
+		Assert.Equal(Parameters.InitialTL, staff.TeamLoyalty);
+
+		State.Day = Parameters.LoyaltyChangeStartingDay;
+		staff.TeamLoyalty += 1000;
+		Assert.Equal(Parameters.MaxTL, staff.TeamLoyalty);
+		staff.TeamLoyalty -= 1000;
+		Assert.Equal(0, staff.TeamLoyalty);
+
+		// At the complaint threshold loyalty is low: job points suffer.
+		staff.TeamLoyalty = Parameters.TLThresholdForComplaint1;
+		Assert.True(staff.IsTeamLoyaltyLow);
+		staff.TeamLoyalty = Parameters.TLThresholdForComplaint1 + 1;
+		Assert.False(staff.IsTeamLoyaltyLow);
+	}
+
+	[Fact]
+	public void LegalGroundsForFiringFollowTheEmployee()
+	{
+		var staff = NewGameOnDay(3).Employees;
+		var old = staff.Employees.First(e => e.Age == AgeGroups.Old);
+		var young = staff.Employees.First(e => e.Age != AgeGroups.Old);
+
+		Assert.True(ReasonsToFire.TooOld.IsTrueFor(old));
+		Assert.False(ReasonsToFire.TooOld.IsTrueFor(young));
+		young.FailedAssignmentsInARow = 3;
+		Assert.True(ReasonsToFire.Failed3Assignments.IsTrueFor(young));
+		young.GetDrunkOnSideQuest();
+		Assert.False(ReasonsToFire.CameToWorkDrunk.IsTrueFor(young));
+		Assert.False(ReasonsToFire.DidntComeToWork.IsTrueFor(young));
+	}
+
+	[Fact]
+	public void WarningsCutTheSalaryThenTheStaffThenArrestTheChief()
+	{
+		StartDayOnTheMap(10);
+		var jack = State.Jack;
+		int salary = jack.Salary;
+
+		jack.GiveWarning();
+		GameHost.Run(0.5f);
+		BaseWindowSingleton<GenericMessageWindow>.Instance.Close();
+		GameHost.Run(1f);
+		Assert.Equal(salary + Mathf.RoundToInt(salary * Parameters.SalaryPenaltyPercent1 / 100f), jack.Salary);
+
+		// Staff is cut to half the slots; with every slot filled that is half the staff.
+		var staff = State.Employees;
+		staff.CopSlots = staff.NumCops;
+		staff.DetectivesSlots = staff.NumDetectives;
+		int staffCount = staff.NumCops + staff.NumDetectives;
+		jack.GiveWarning();
+		GameHost.Run(0.5f);
+		Assert.Equal(staffCount - staffCount / 2, staff.NumCops + staff.NumDetectives);
+		Assert.Equal(staff.NumCops, staff.CopSlots);
+		Assert.Equal(staff.NumDetectives, staff.DetectivesSlots);
+
+		jack.GiveWarning();
+		Assert.True(jack.ShouldBeArrested);
+	}
+
+	[Fact]
+	public void PsychoTestAnswersSetTheScoreAndTheShiftFollows()
+	{
+		NewGameOnDay(Parameters.PsychoTestDay);
+		GameHost.Load("PsychoTest");
+		int items = PsychoTestDatabase.Instance.Items.Length;
+
+		for (int i = 0; i < items; i++)
+		{
+			Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<PsychoTestButton>().Count(b => b.transform.parent.name == "Answers") >= 3, 3f));
+			var answers = Object.FindObjectsOfType<PsychoTestButton>().Where(b => b.transform.parent.name == "Answers").ToList();
+			// The sound first answer for the first half, a disturbing one after that.
+			Click(answers.First(b => b.AnswerIndex == (i < items / 2 ? 0 : 2)));
+			GameHost.Run(1.2f);
+		}
+
+		Assert.Equal(10 - (items - items / 2), State.Jack.PsychoTestScore);
+		Assert.Equal(State.Jack.PsychoTestScore >= Parameters.PsychoTestMinScore, State.Jack.PsychoTestPassed);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "ShiftStart", 5f));
+	}
+}
