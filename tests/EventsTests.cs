@@ -295,4 +295,23 @@ public class EventsTests
 		Assert.Equal(new[] { "D", "C" }, Titles(days[0]));
 		Assert.Equal(new[] { "B", "A" }, Titles(days[1]));
 	}
+
+	[Fact]
+	public void AcceptedInYourFaceOfferPaysAndSpoilsTheGasolineTheNextDay()
+	{
+		var state = NewGameOnDay(20);
+		int money = state.Jack.Money;
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(GameHost.RunUntil(() => ConfirmationWithImageWindow.Instance.IsOpen, 30f));
+		ConfirmationWithImageWindow.Instance.OnYes();
+		GameHost.Run(1f);
+
+		Assert.Equal(money + 500, state.Jack.Money);
+		Assert.Equal("INFACE004", Assert.Single(state.InYourFaceMissions.Missions).Id);
+		Assert.False(state.BadGasoline);
+		state.InYourFaceMissions.StartTheDay();
+		GameManager.TimeScale = 20f;
+		Assert.True(GameHost.RunUntil(() => state.BadGasoline, 30f));
+	}
 }
