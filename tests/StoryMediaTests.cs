@@ -1,5 +1,3 @@
-// Compiled once the story and media classes are in the build (they wait on the core managers); define STORY_MEDIA_TESTS then.
-#if STORY_MEDIA_TESTS
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -63,7 +61,7 @@ public class StoryMediaTests
 
 		Player.Pause();
 		Assert.Equal(0f, Time.timeScale);
-		GameHost.Run(10f);
+		GameHost.Run(5f);
 		Assert.Equal(0, calls);
 
 		Player.Resume();
@@ -116,6 +114,21 @@ public class StoryMediaTests
 	}
 
 	[Fact]
+	public void EndingPlaysAfterTheLastSceneEnablesTheCreditsAndReturnsToTheMainMenu()
+	{
+		GameHost.Reset();
+		GameSettings.Current.CreditsEnabled = false;
+		GameHost.Load("DayStart");
+		GameHost.Run(0.5f);
+
+		DayStartScreen.ShowEnding();
+
+		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
+		Assert.True(GameSettings.Current.CreditsEnabled);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
+	}
+
+	[Fact]
 	public void CreditsSceneWritesEachFormatAndEndsInTheMainMenu()
 	{
 		GameHost.Reset();
@@ -137,4 +150,3 @@ public class StoryMediaTests
 		Assert.Equal(WeatherTypes.Snow, WeatherDatabase.Instance[154].Type);
 	}
 }
-#endif

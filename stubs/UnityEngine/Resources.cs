@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists, with fields laid out as JSON); art asked for is a blank placeholder.
+// Stand-in for UnityEngine.Resources: loads what src/Resources ships (data assets as JSON, text assets, prefab component lists, with fields laid out as JSON or by layout lines); art asked for is a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,10 +190,11 @@ namespace UnityEngine
         private static GameObject LoadPrefab(string file)
         {
             var go = new GameObject(Path.GetFileNameWithoutExtension(file), true);
-            foreach (var line in File.ReadAllLines(file))
+            var lines = File.ReadAllLines(file);
+            foreach (var line in lines)
             {
                 var name = line.Trim();
-                if (name.Length == 0 || name.StartsWith("#"))
+                if (name.Length == 0 || name.StartsWith("#") || PrefabLayout.IsLayoutLine(name))
                 {
                     continue;
                 }
@@ -220,6 +221,7 @@ namespace UnityEngine
                     }
                 }
             }
+            PrefabLayout.Apply(go, lines, file);
             return go;
         }
 
@@ -267,11 +269,20 @@ namespace UnityEngine
                 {
                     child.transform.SetParent(owner.transform, false);
                 }
-                // "m_Components" names the other components the child holds beside the field's.
+                // "m_Components" names the other components the child holds beside the field's; an entry may be an
+                // object naming one with the fields laid out for it ({"LabourMarketTab": {...}}).
                 if (e.TryGetProperty("m_Components", out var others))
                 {
                     foreach (var other in others.EnumerateArray())
                     {
+                        if (other.ValueKind == JsonValueKind.Object)
+                        {
+                            foreach (var laidOut in other.EnumerateObject())
+                            {
+                                ReadPrefabFields(laidOut.Value, child.AddComponent(FindType(laidOut.Name), true, 1), child);
+                            }
+                            continue;
+                        }
                         child.AddComponent(FindType(other.GetString()), true, 1);
                     }
                 }

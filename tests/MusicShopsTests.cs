@@ -1,0 +1,147 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MusicShopsTests
+{
+	/// <summary>A fresh game on the given day (day 1 set up, then moved on as the day screen does), the map loaded.</summary>
+	private static void StartMapOnDay(int day)
+	{
+		GameHost.Reset();
+		typeof(GameManager).GetProperty("State").SetValue(null, new GameState());
+		GameManager.InitializeNewDay();
+		GameManager.State.Day = day - 1;
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		// The map scene's event system, which the host's scene table does not name yet.
+		if (EventSystem.current == null)
+		{
+			new GameObject("EventSystem").AddComponent<EventSystem>();
+		}
+		GameHost.Run(1f);
+	}
+
+	private static void Click(Component c)
+	{
+		c.GetComponent<Button>().onClick.Invoke();
+	}
+
+	private static T Live<T>() where T : Object
+	{
+		return Object.FindObjectOfType<T>();
+	}
+
+	[Fact]
+	public void MusicRoomOpensFromTheMapFromDayThreeWithTheVinylShelf()
+	{
+		StartMapOnDay(3);
+		var button = Live<MusicRoomButton>();
+		Assert.True(button.GetComponent<Button>().interactable);
+
+		Click(button);
+		GameHost.Run(2f);
+
+		Assert.True(MusicRoom.Instance.IsOpen);
+		Assert.NotNull(MusicRoom.Instance.GetComponentInChildren<Gramophone>());
+		var covers = MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>().Where(c => c.gameObject.activeSelf).ToList();
+		Assert.Equal(GameManager.State.Jack.UnlockedVinyls.Count, covers.Count);
+	}
+
+	[Fact]
+	public void MusicRoomStaysShutBeforeDayThreeAndTheCassetteEraGetsTheCassettePlayer()
+	{
+		StartMapOnDay(2);
+		Assert.False(Live<MusicRoomButton>().GetComponent<Button>().interactable);
+
+		StartMapOnDay(GameParametersDatabase.Instance.CassettePlayerStartDay);
+		Assert.NotNull(MusicRoom.Instance.GetComponentInChildren<CassettePlayer>(true));
+		Assert.Null(MusicRoom.Instance.GetComponentInChildren<Gramophone>(true));
+	}
+
+	[Fact]
+	public void ARecordChosenOnTheShelfIsPutOnAndPlayedAndTheRoomGoesBackToTheMap()
+	{
+		StartMapOnDay(3);
+		Click(Live<MusicRoomButton>());
+		GameHost.Run(2f);
+		var cover = MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>().First(c => c.gameObject.activeSelf);
+		Click(cover);
+		GameHost.Run(1f);
+
+		var window = CoverWindow.Instance;
+		Assert.True(window.IsOpen);
+		Assert.Equal(0, window.CurrentIndex);
+		GameHost.Run(1f);
+		window.Next();
+		Assert.Equal(1, window.CurrentIndex);
+		window.SelectCurrentItem();
+		var item = window.GetComponentsInChildren<BaseCoverWindowItem>().Single(i => i.Vinyl == GameManager.State.Jack.UnlockedVinyls[1]);
+		var chosen = item.Vinyl;
+
+		// The clips' animation events, as the record comes out, the needle lifts, the disc flies in and the needle drops.
+		item.OnBringOutAnimationComplete();
+		var vinylOnPlayer = MusicRoom.Instance.GetComponentInChildren<VinylOnPlayer>();
+		vinylOnPlayer.OnDiskFlyInAnimationComplete();
+		MusicRoom.Instance.GetComponentInChildren<GramophoneNeedle>().OnStartAnimationCompleted();
+		GameHost.Run(1.5f);
+
+		Assert.Same(chosen, MusicManager.Instance.CurrentMusic);
+		Assert.True(GameHost.RunUntil(() => !MusicRoom.Instance.IsOpen, 5f));
+		Assert.True(GameHost.RunUntil(() => Live<Map>() != null && Live<Map>().gameObject.activeInHierarchy, 5f));
+	}
+
+	private static CatalogItem CatalogItemFor(string id)
+	{
+		return CatalogWindow.Instance.GetComponentsInChildren<CatalogItem>(true)
+			.First(c => c.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).Any(t => t.text == TextDatabase.GetLocalizedText(id + "_TITLE")));
+	}
+
+	[Fact]
+	public void CatalogSellsInStoreRecordsAtFullPriceOntoTheShelfAndComingOnesAtThePreorderPrice()
+	{
+		StartMapOnDay(4);
+		GameManager.State.Jack.Money = 1310;
+		Click(Live<MusicRoomButton>());
+		GameHost.Run(2f);
+		Click(MusicRoom.Instance.GetComponentInChildren<CatalogButton>());
+		CatalogWindow.Instance.Open();
+		GameHost.Run(1f);
+		Assert.Equal(1, GameManager.State.Jack.LastCatalogOpened);
+		Assert.Equal(1, CatalogWindow.Instance.Pages.IssueNumber);
+		CatalogWindow.Instance.Pages.FlipToNextPage();
+
+		// The record of the next issue costs 15% less and waits for its issue off the shelf.
+		var preorder = CatalogItemFor("SHOP03");
+		Click(preorder);
+		var message = preorder.GetComponentInChildren<ConfirmationMessage>(true);
+		message.OnYes();
+		message.OnOK();
+		Assert.Equal(1310 - 510, GameManager.State.Jack.Money);
+		Assert.Equal(2, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
+
+		var inStore = CatalogItemFor("SHOP02");
+		Assert.True(inStore.GetComponent<Button>().interactable);
+		Click(inStore);
+		inStore.GetComponentInChildren<ConfirmationMessage>(true).OnYes();
+		Assert.Equal(0, GameManager.State.Jack.Money);
+		Assert.Equal(3, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
+
+		// Nothing is left to pay with.
+		Assert.False(CatalogItemFor("SHOP01").GetComponent<Button>().interactable);
+	}
+
+	[Fact]
+	public void CurrentCatalogIssueFollowsTheDaysUpToTheLastIssue()
+	{
+		GameHost.Reset();
+		var catalog = VinylCatalogDatabase.Instance;
+		Assert.Equal(0, catalog.GetCurrentIssue(3));
+		Assert.Equal(1, catalog.GetCurrentIssue(4));
+		Assert.Equal(2, catalog.GetCurrentIssue(19));
+		Assert.Equal(3, catalog.GetCurrentIssue(20));
+		Assert.Equal(3, catalog.GetCurrentIssue(90));
+	}
+}
