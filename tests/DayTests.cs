@@ -19,10 +19,17 @@ public class DayTests
 	private static void StartFirstShift()
 	{
 		GameHost.Reset();
-		GameLevelManager.LoadDay(-1);
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		GameHost.Load("MainMenu");
+		GameHost.Run(0.5f);
+		Object.FindObjectOfType<MainMenu>().NewGame();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
+		// The day start's story and car ride belong to their own areas; the shift starts on the map.
 		GameHost.Load("Map");
 		LayOutRoads();
+		// The message card laid out in the scene is an animated button.
+		var template = (MessageListItem)typeof(MessageList).GetField("MessageItemTemplate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MessageList.Instance);
+		template.gameObject.AddComponent<Animator>();
+		template.gameObject.AddComponent<Button>();
 	}
 
 	/// <summary>
@@ -149,5 +156,37 @@ public class DayTests
 		Assert.False(DayManager.Instance.HasPendingCalls);
 		GameHost.Run(1.1f);
 		Assert.True(button.interactable);
+	}
+
+	[Fact]
+	public void EndingTheDaySavesItAndGoesOnToTheNextDay()
+	{
+		StartFirstShift();
+		var button = Object.FindObjectOfType<EndTheDayButton>().GetComponent<Button>();
+		var template = typeof(MessageList).GetField("MessageItemTemplate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MessageList.Instance);
+		GameManager.TimeScale = 1000f;
+		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
+		GameHost.Run(1.1f);
+		Assert.True(button.interactable);
+		button.onClick.Invoke();
+		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+
+		// The crime reports are read first.
+		Assert.True(MessageList.Instance.NumUnreadMessages > 0);
+		foreach (var message in MessageList.Instance.GetComponentsInChildren<MessageListItem>().Where(m => m != template))
+		{
+			message.GetComponent<Button>().onClick.Invoke();
+			WindowManager.TopMostWindow.Close();
+		}
+		GameHost.Run(1.1f);
+		Assert.Equal(0, MessageList.Instance.NumUnreadMessages);
+
+		button.onClick.Invoke();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "ShiftEnd", 5f));
+		Assert.False(GameManager.DayStarted);
+		Assert.Equal(new[] { 1 }, GameManager.GameSave.FinishedDays.Select(d => d.Day));
+		Assert.True(GameManager.CanLoad);
+
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && State.Day == 2, 10f));
 	}
 }
