@@ -189,4 +189,25 @@ public class DayTests
 
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && State.Day == 2, 10f));
 	}
+
+	private class ScoredCall : Assignment
+	{
+		public string Pick(float score)
+		{
+			return GetResultByScore(new List<string> { "best", "good", "bad", "worst" }, new[] { 90, 60, 30 }, score);
+		}
+	}
+
+	[Fact]
+	public void TheResultIsTheFirstWhoseScoreIsReachedBarringARareFluke()
+	{
+		GameHost.Reset();
+		var call = new ScoredCall();
+		foreach (var (score, expected) in new[] { (95f, "best"), (90f, "best"), (75f, "good"), (30f, "bad"), (10f, "worst") })
+		{
+			var picks = Enumerable.Range(0, 1000).Select(i => call.Pick(score)).ToList();
+			Assert.InRange(picks.Count(p => p == expected), 950, 1000);
+			Assert.InRange(picks.Count(p => p != expected), 0, 50);
+		}
+	}
 }
