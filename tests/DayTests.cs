@@ -26,21 +26,15 @@ public class DayTests
 		// The day start's story and car ride belong to their own areas; the shift starts on the map.
 		GameHost.Load("Map");
 		LayOutRoads();
-		// The message card laid out in the scene is an animated button.
-		var template = (MessageListItem)typeof(MessageList).GetField("MessageItemTemplate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MessageList.Instance);
-		template.gameObject.AddComponent<Animator>();
-		template.gameObject.AddComponent<Button>();
 	}
 
 	/// <summary>
 	/// The road network is laid out in the map scene in the editor; the host's table only names the scene's
-	/// root components, so a test lays out two crossings, the road between them and the route head's animator.
+	/// root components, and a layout line cannot link a child to a field, so a test lays out two crossings and the road between them.
 	/// </summary>
 	private static void LayOutRoads()
 	{
 		var planner = Object.FindObjectOfType<MapRoutePlanner>();
-		var head = (RouteHead)typeof(MapRoutePlanner).GetField("HeadPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
-		head.gameObject.AddComponent<Animator>();
 		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
 		var start = new GameObject("Station").transform;
 		start.SetParent(nodesRoot);
@@ -56,15 +50,10 @@ public class DayTests
 		return Object.FindObjectsOfType<CallListItem>().ToList();
 	}
 
-	/// <summary>
-	/// Opens the newest call card's dispatch window as its click does (the card laid out in the scene is a
-	/// button; the host's blank one is not) and returns the call the window shows.
-	/// </summary>
+	/// <summary>Clicks the newest call card and returns the call its dispatch window opened with.</summary>
 	private static Assignment OpenNewestCall(List<CallListItem> before)
 	{
-		var card = CallCards().Except(before).Single();
-		var call = (Assignment)typeof(CallListItem).GetField("call", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card);
-		Map.ShowDispatchWindow(call);
+		CallCards().Except(before).Single().GetComponent<Button>().onClick.Invoke();
 		Assert.NotNull(DispatchWindow.CurrentDispatch);
 		return DispatchWindow.CurrentDispatch.Assignment;
 	}
