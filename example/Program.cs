@@ -15,7 +15,7 @@ public static class Program
     public static readonly (string scene, string[] roots)[] Scenes =
     {
         ("Startup", new[] { "StartupScreen" }),
-        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager" }),
+        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportUploader", "BugReportWindow" }),
         ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager" }),
         ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle" }),

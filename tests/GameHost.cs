@@ -36,11 +36,15 @@ public static class GameHost
 	}
 
 	/// <summary>Runs frames until the condition holds, at most the given seconds; returns whether it held.</summary>
-	public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f)
+	public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f, bool realTime = false)
 	{
 		for (int i = 0; i < maxSeconds * 60 && !condition(); i++)
 		{
 			EngineLoop.Frame(1f / 60);
+			if (realTime)
+			{
+				System.Threading.Thread.Sleep(1000 / 60);
+			}
 		}
 		return condition();
 	}

@@ -176,8 +176,13 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
+            return FindObjectsOfType<T>(false);
+        }
+
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        {
             var list = new List<T>();
-            foreach (var o in EngineLoop.FindLive(typeof(T), false))
+            foreach (var o in EngineLoop.FindLive(typeof(T), includeInactive))
             {
                 list.Add((T)o);
             }

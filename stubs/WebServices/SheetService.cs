@@ -33,25 +33,33 @@ namespace WebServices
             }
             if (action == "SetData")
             {
-                var rows = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsArray() : new JsonArray();
-                JsonObject row = null;
-                foreach (var r in rows)
+                lock (this)
                 {
-                    if (r is JsonObject o && (string)o["key"] == query["val1"])
-                    {
-                        row = o;
-                    }
+                    return SetData(file, query);
                 }
-                if (row == null)
-                {
-                    row = new JsonObject { ["key"] = query["val1"] };
-                    rows.Add(row);
-                }
-                row["value"] = query["val2"];
-                File.WriteAllText(file, rows.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
-                return HttpResponse.Text("\"Data Saved.\"");
             }
             return HttpResponse.Text("Unknown action", 400);
+        }
+
+        private static HttpResponse SetData(string file, System.Collections.Generic.Dictionary<string, string> query)
+        {
+            var rows = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsArray() : new JsonArray();
+            JsonObject row = null;
+            foreach (var r in rows)
+            {
+                if (r is JsonObject o && (string)o["key"] == query["val1"])
+                {
+                    row = o;
+                }
+            }
+            if (row == null)
+            {
+                row = new JsonObject { ["key"] = query["val1"] };
+                rows.Add(row);
+            }
+            row["value"] = query["val2"];
+            File.WriteAllText(file, rows.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+            return HttpResponse.Text("\"Data Saved.\"");
         }
     }
 }

@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Points the game's fixed host names at the web service replacements on this machine, before anything opens a connection.
+/// </summary>
+internal static class WebServicesProxy
+{
+	public const int Port = 18765;
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void PointTheFixedHostsAtThisMachine()
+	{
+		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + Port);
+	}
+}
+
+/// <summary>
+/// Data refresh, downloaded assets and bug reports against the replacements of the game's three web services.
+/// </summary>
+public class WebServicesTests
+{
+	private static readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests", "web-" + Guid.NewGuid().ToString("N"));
+	private static readonly string Sheets = Directory.CreateDirectory(Path.Combine(Root, "sheets")).FullName;
+	private static readonly string Assets = Directory.CreateDirectory(Path.Combine(Root, "assets")).FullName;
+	private static readonly string Reports = Directory.CreateDirectory(Path.Combine(Root, "reports")).FullName;
+	private static readonly WebServices.Server Server = new WebServices.Server(WebServicesProxy.Port, Sheets, "local", Assets, Reports);
+
+	private static GoogleDataConnector Connector { get { return GoogleDataConnector.Instance; } }
+
+	/// <summary>Every sheet the connector asks for holds no rows, but the weather sheet holds the given text.</summary>
+	private static void WriteSheets(string weather)
+	{
+		GameHost.Reset();
+		Connector.webServiceUrl = "http://127.0.0.1:" + Server.Port + "/exec";
+		foreach (var loader in Connector.Loaders)
+		{
+			File.WriteAllText(Path.Combine(Sheets, loader.SheetNames[0] + ".json"), "[]");
+		}
+		File.WriteAllText(Path.Combine(Sheets, "Weather.json"), weather);
+	}
+
+	private static bool Refresh()
+	{
+		bool done = false;
+		Connector.GetAllData(() => done = true);
+		return GameHost.RunUntil(() => done, 10f, true);
+	}
+
+	[Fact]
+	public void UpdateDataReplacesADatabasesItemsWithItsSheetsRows()
+	{
+		WriteSheets("[{\"id\":\"Day1\",\"start\":\"09:00\",\"end\":\"11:30\",\"type\":\"Rain\"}]");
+
+		Assert.True(Refresh());
+
+		var day = Assert.Single(WeatherDatabase.Instance.Items);
+		Assert.Equal(WeatherTypes.Rain, day.Type);
+		Assert.Equal(11.5f, day.End);
+		Assert.Equal("Data Retrieved!", Connector.CurrentStatus);
+	}
+
+	[Fact]
+	public void AWrongPasswordOrBadJsonLeavesTheDataAsItWas()
+	{
+		WriteSheets("[{\"id\":\"Day1\",\"type\":\"Rain\"}]");
+		var before = WeatherDatabase.Instance.Items;
+		Connector.password = "wrong";
+		Assert.True(Refresh());
+		Connector.password = "local";
+		Assert.Same(before, WeatherDatabase.Instance.Items);
+		Assert.Contains("Incorrect Password", Connector.CurrentStatus);
+
+		File.WriteAllText(Path.Combine(Sheets, "Weather.json"), "[{\"id\":");
+		Assert.True(Refresh());
+		Assert.Same(before, WeatherDatabase.Instance.Items);
+		Assert.Contains("could not parse", Connector.CurrentStatus);
+	}
+
+	[Fact]
+	public void ParametersSentToTheCloudReachTheSheet()
+	{
+		WriteSheets("[]");
+		File.Delete(Path.Combine(Sheets, "Parameters.json"));
+
+		CustomObjectJsonLoader.SendParameters(GameParametersDatabase.Instance, new[] { "InitialBadges", "PayDay" }.ToList(), "Parameters");
+
+		Assert.True(GameHost.RunUntil(() => File.Exists(Path.Combine(Sheets, "Parameters.json")) && File.ReadAllText(Path.Combine(Sheets, "Parameters.json")).Contains("PayDay"), 10f, true));
+		Assert.True(GameHost.RunUntil(() => File.ReadAllText(Path.Combine(Sheets, "Parameters.json")).Contains("InitialBadges"), 10f, true));
+		var rows = JsonMapper.ToObject<JsonData[]>(File.ReadAllText(Path.Combine(Sheets, "Parameters.json")));
+		Assert.Equal(GameParametersDatabase.Instance.InitialBadges.ToString(), (string)rows.Single(r => (string)r["key"] == "InitialBadges")["value"]);
+	}
+
+	[Fact]
+	public void NewAssetsAreDownloadedIntoTheCacheAndClearingEmptiesIt()
+	{
+		GameHost.Reset();
+		var path = LocationDatabase.Instance.Items.Select(l => LocationDatabase.GetLocationDayImagePath(l.Id))
+			.Concat(InvestigationDatabase.Instance.Items.Select(i => InvestigationDatabase.GetInvestigationImagePath(i.Id)))
+			.Concat(EmployeeDatabase.Instance.Items.Select(e => EmployeeDatabase.GetEmployeePortraitPath(e.Id)))
+			.First(p => !MyResourceManager.HasResource(p));
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Assets, path)));
+		File.WriteAllBytes(Path.Combine(Assets, path + ".png"), new Texture2D(32, 32).EncodeToPNG());
+
+		bool done = false;
+		AssetServerConnector.DownloadNewAssets(() => done = true);
+		Assert.True(GameHost.RunUntil(() => done, 10f, true));
+
+		Assert.True(AssetServerConnector.HasInCache(path));
+		Assert.Equal(32, MyResourceManager.LoadSprite(path).texture.width);
+
+		AssetServerConnector.ClearCache();
+		Assert.False(AssetServerConnector.HasInCache(path));
+		Assert.Null(MyResourceManager.LoadSprite(path));
+	}
+
+	[Fact]
+	public void ABugReportIsGatheredSentAndStored()
+	{
+		GameHost.Reset();
+		MyLogHandler.Initialze();
+		GameHost.Load("MainMenu");
+		var window = UnityEngine.Object.FindObjectsOfType<BugReportWindow>(true).Single();
+		int before = Directory.GetDirectories(Reports).Length;
+
+		window.Show();
+		Assert.True(GameHost.RunUntil(() => window.IsOpen, 5f));
+		window.Send();
+
+		Assert.True(GameHost.RunUntil(() => Directory.GetDirectories(Reports).Length > before, 10f, true));
+		var report = Directory.GetDirectories(Reports).OrderBy(d => d).Last();
+		Assert.True(File.Exists(Path.Combine(report, "screenshot.jpg")));
+		Assert.Contains("gameVersion", File.ReadAllText(Path.Combine(report, "log.txt")));
+	}
+}
