@@ -432,6 +432,32 @@ public class PersonnelTests
 	// Rules
 
 	[Fact]
+	public void TheNextShiftPreviewListsOnlyThoseWhoWorkTomorrow()
+	{
+		NewGameOnDay(3);
+		var staff = State.Employees;
+		var leaving = staff.ShiftA[0];
+		var extra = staff.ShiftA[1];
+		var joiningToday = staff.ShiftB[0];
+		leaving.IsMovingToOtherShift = true;
+		extra.WorksExtra = true;
+		joiningToday.IsMovingToOtherShift = true;
+
+		var toggle = Object.Instantiate(Resources.Load<NextShiftToggle>("Tests/NextShiftToggle"));
+		var window = toggle.GetComponentInChildren<ShiftWindow>(true);
+		window.Open();
+		GameHost.Run(0.5f);
+		toggle.ShowNextShift();
+
+		var listed = toggle.GetComponentsInChildren<EmployeeCard>(true).Where(c => c.Employee != null).Select(c => c.Employee).ToList();
+		Assert.Contains(leaving, listed);
+		Assert.Contains(extra, listed);
+		Assert.DoesNotContain(joiningToday, listed);
+		Assert.Equal(staff.ShiftB.Count - 1 + 2, listed.Count);
+	}
+
+
+	[Fact]
 	public void TeamLoyaltyStaysWithinItsBoundsAndIsLockedUntilLoyaltyChangesStart()
 	{
 		var staff = NewGameOnDay(Parameters.LoyaltyChangeStartingDay - 1).Employees;
