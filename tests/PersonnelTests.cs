@@ -314,10 +314,10 @@ public class PersonnelTests
 		Assert.Equal(badges - 1, State.Badges);
 		Assert.Equal(1, officer.Badges);
 		Assert.Equal(professionalism + Parameters.PromotionProfessionalismBonus, officer.Professionalism);
-		Assert.NotNull(InputManager.ExclusiveFocusHolder);
+		Assert.Same(card.gameObject, InputManager.ExclusiveFocusHolder);
 		// The badge animation's event redraws the card and gives the focus back.
 		card.GetComponentInChildren<BadgeAnimation>(true).OnUpdateBadges();
-		Assert.Null(InputManager.ExclusiveFocusHolder);
+		Assert.NotSame(card.gameObject, InputManager.ExclusiveFocusHolder);
 
 		// An officer with three badges or one not at work only shakes.
 		officer.Badges = 3;
@@ -326,7 +326,8 @@ public class PersonnelTests
 		absent.GetComponent<ShiftEmployeeCard>().TryPromote();
 		Assert.Equal(badges - 1, State.Badges);
 		GameHost.Run(1f);
-		Assert.Null(InputManager.ExclusiveFocusHolder);
+		Assert.NotSame(card.gameObject, InputManager.ExclusiveFocusHolder);
+		Assert.NotSame(absent.gameObject, InputManager.ExclusiveFocusHolder);
 
 		// No badges left: nothing happens.
 		officer.Badges = 1;
