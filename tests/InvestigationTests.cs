@@ -1,0 +1,194 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class InvestigationTests
+{
+	private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+	/// <summary>A new game's shift of the given day on the map, fast-forwarded.</summary>
+	private static GameState StartShift(int day)
+	{
+		GameHost.Reset();
+		// TEMP: GameManager.NewGame's save throws under this runtime (XmlSerializer rejects the state's non-public setters).
+		typeof(GameManager).GetProperty("State").SetMethod.Invoke(null, new object[] { new GameState() });
+		GameManager.InitializeNewDay();
+		while (GameManager.State.Day < day)
+		{
+			GameManager.InitializeNewDay();
+		}
+		GameHost.Load("Map");
+		new GameObject("EventSystem", typeof(EventSystem));
+		GameManager.TimeScale = 10f;
+		// Staff asking for the day off are kept on duty.
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
+			if (complaint.IsOpen && complaint.CompletelyOpen)
+			{
+				complaint.OnNo();
+			}
+			return GameManager.State.HoursPassed > 0;
+		}, 5f));
+		return GameManager.State;
+	}
+
+	/// <summary>Day 5's case, its detectives sent from its dispatch window and arrived.</summary>
+	private static Investigation StartCase()
+	{
+		StartShift(5);
+		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
+		Map.ShowDispatchWindow(Call<Investigation>());
+		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
+		investigation.SendOfficers(FreeDetectives());
+		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations[investigation.Id] != null, 5f));
+		return investigation;
+	}
+
+	private static List<Resource> FreeDetectives()
+	{
+		return GameManager.State.Employees.CurrentShift.Where(e => e.Type == ResourceTypes.Detective && !e.IsWorkingOnACase).Cast<Resource>().ToList();
+	}
+
+	/// <summary>The call of that kind on the map's call list (the item the player clicks).</summary>
+	private static T Call<T>() where T : Assignment
+	{
+		var field = typeof(CallListItem).GetField("call", Private);
+		return Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<T>().FirstOrDefault();
+	}
+
+	/// <summary>Clicks the message with that text, as the player does.</summary>
+	private static void OpenMessage(string key)
+	{
+		var item = Object.FindObjectsOfType<MessageListItem>().First(m => m.Message == TextDatabase.GetLocalizedText(key));
+		typeof(ListUIItem).GetMethod("OnClick", Private).Invoke(item, null);
+	}
+
+
+	private static void Click(ListUIItem item)
+	{
+		typeof(ListUIItem).GetMethod("OnClick", Private).Invoke(item, null);
+	}
+
+	/// <summary>The option buttons on show, by their text.</summary>
+	private static GangInterrogationButton Option(string key)
+	{
+		var text = typeof(GangInterrogationButton).GetField("Text", Private);
+		return Object.FindObjectsOfType<GangInterrogationButton>().FirstOrDefault(b => b.gameObject.activeInHierarchy
+			&& (text.GetValue(b) as TMPro.TextMeshProUGUI)?.text == TextDatabase.GetLocalizedText(key));
+	}
+
+	/// <summary>
+	/// The editor's layout of the option buttons (their layout element, the answer's animator), which the blank prefab
+	/// stand-ins lack.
+	/// </summary>
+	private static void LayOutOptions(GangInterrogationScreen screen)
+	{
+		var answer = (GangInterrogationAnswerItem)typeof(GangInterrogationScreen).GetField("Answer", Private).GetValue(screen);
+		typeof(GangInterrogationAnswerItem).GetField("animator", Private).SetValue(answer, answer.gameObject.AddComponent<Animator>());
+		var template = typeof(InterrogationOptions).GetField("ButtonTemplate", Private);
+		var torture = (GangTortureScreen)typeof(GangInterrogationScreen).GetField("TortureScreen", Private).GetValue(screen);
+		foreach (var options in new[] { typeof(GangInterrogationScreen).GetField("Options", Private).GetValue(screen), typeof(GangTortureScreen).GetField("Options", Private).GetValue(torture) })
+		{
+			var button = (GangInterrogationButton)template.GetValue(options);
+			if (button.GetComponent<UnityEngine.UI.LayoutElement>() == null)
+			{
+				button.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The Red Masks' case opened and its first caught member in the interrogation room, past his
+	/// dossier.
+	/// </summary>
+	private static GangInterrogation Interrogate()
+	{
+		var state = StartShift(6);
+		var gang = new Gang();
+		gang.Initialize("GANG0001");
+		BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance.Show(gang, () => { });
+		BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance.Accept();
+		Assert.Contains(gang, state.Gangs);
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.CompletelyOpen, 3f));
+		var screen = BaseWindowSingleton<GangInterrogationScreen>.Instance;
+		LayOutOptions(screen);
+		// The overlay layer the editor gives these windows brings the map's blur.
+		var blur = (ScreenBlurEffect)typeof(MapWindowManager).GetField("OverlayScreenBlur", Private).GetValue(Object.FindObjectOfType<MapWindowManager>());
+		BaseWindowSingleton<GangInterrogationDossier>.Instance.ScreenBlurEffect = blur;
+		BaseWindowSingleton<GangInterrogationMessageWindow>.Instance.ScreenBlurEffect = blur;
+		var interrogation = new GangInterrogation(gang);
+		screen.Show(interrogation);
+		var dossier = BaseWindowSingleton<GangInterrogationDossier>.Instance;
+		Assert.True(GameHost.RunUntil(() => dossier.CompletelyOpen, 3f));
+		dossier.Close();
+		return interrogation;
+	}
+
+	/// <summary>Asks the question and reads the answer.</summary>
+	private static void Ask(string question)
+	{
+		Assert.True(GameHost.RunUntil(() => Option(question) != null, 3f));
+		GameHost.Run(1f);
+		Click(Option(question));
+		GameHost.Run(1f);
+		// Any button goes on once the answer has been read; the options then leave.
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			Rewired.ReInput.PressButton("Action1");
+			return Option(question) == null;
+		}, 3f));
+	}
+
+	[Fact]
+	public void CaseStartsFromTheMap()
+	{
+		StartShift(5);
+		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
+		Map.ShowDispatchWindow(Call<Investigation>());
+		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
+		var detectives = FreeDetectives();
+		investigation.SendOfficers(detectives);
+
+		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations["INVESTIGATION0001"] == investigation, 5f));
+		Assert.Same(detectives[0], investigation.LeadDetective);
+		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		Assert.Contains(Object.FindObjectsOfType<MessageListItem>(), m => m.Message == TextDatabase.GetLocalizedText("InvestigationStartedMessage"));
+	}
+
+	[Fact]
+	public void RightAnswersBringTheConfession()
+	{
+		var interrogation = Interrogate();
+		Ask("GANGINTERROGATION0002_QUESTION");
+		Ask("GANGINTERROGATION0004_QUESTION");
+
+		var confession = BaseWindowSingleton<InterrogationConfessionWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => confession.CompletelyOpen, 3f));
+		Assert.True(interrogation.Gang.Members[2].IsInterrogated);
+		Assert.True(interrogation.Gang.Members[1].CanBeInvestigated);
+		confession.Close();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
+	}
+
+	[Fact]
+	public void TwoWrongAnswersEndTheQuestionsAndEndingThereClosesTheGang()
+	{
+		var interrogation = Interrogate();
+		Ask("GANGINTERROGATION0001_QUESTION");
+		Ask("GANGINTERROGATION0003_QUESTION");
+
+		Assert.True(GameHost.RunUntil(() => Option("EndInterrogation") != null, 3f));
+		Assert.NotNull(Option("StartTorture"));
+		Assert.Null(Option("GANGINTERROGATION0002_QUESTION"));
+		Click(Option("EndInterrogation"));
+		var confirmation = BaseWindowSingleton<ConfirmationWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => confirmation.CompletelyOpen, 3f));
+		confirmation.OnYes();
+		Assert.True(GameHost.RunUntil(() => interrogation.Gang.IsClosed, 3f));
+		Assert.False(interrogation.Gang.Members[2].IsInterrogated);
+	}
+}
