@@ -17,6 +17,7 @@ public class GangTortureScreen : MonoBehaviour
 
     private GangInterrogation interrogation;
     private Action callback;
+    private Coroutine showing;
 
     /// <summary>
     /// Fainted and not yet brought back: only reanimating or stopping is offered.
@@ -32,7 +33,7 @@ public class GangTortureScreen : MonoBehaviour
 
         UpdateBars();
 
-        StartCoroutine(ShowOptions());
+        showing = StartCoroutine(ShowOptions());
     }
 
     private IEnumerator ShowOptions()
@@ -68,8 +69,13 @@ public class GangTortureScreen : MonoBehaviour
         Options.SelectList();
     }
 
+    /// <summary>
+    /// A choice made while the options are still coming in stops the rest from being added.
+    /// </summary>
     private IEnumerator ClearOptions()
     {
+        StopCoroutine(showing);
+
         Options.ExitAllButtons();
 
         yield return new WaitForSeconds(0.5f);
@@ -105,12 +111,12 @@ public class GangTortureScreen : MonoBehaviour
             BaseWindowSingleton<GangInterrogationMessageWindow>.Instance.Show(interrogation.Name,
                 TextDatabase.GetLocalizedText("SuspectFaintedUnderTorture"), "Messages/Torture/SuspectFainted", () =>
                 {
-                    StartCoroutine(ShowOptions());
+                    showing = StartCoroutine(ShowOptions());
                 });
         }
         else
         {
-            StartCoroutine(ShowOptions());
+            showing = StartCoroutine(ShowOptions());
         }
     }
 
@@ -122,7 +128,7 @@ public class GangTortureScreen : MonoBehaviour
 
         UpdateBars();
 
-        StartCoroutine(ShowOptions());
+        showing = StartCoroutine(ShowOptions());
     }
 
     private IEnumerator SelectStop()

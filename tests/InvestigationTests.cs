@@ -23,17 +23,22 @@ public class InvestigationTests
 		GameHost.Load("Map");
 		new GameObject("EventSystem", typeof(EventSystem));
 		GameManager.TimeScale = 10f;
-		// Staff asking for the day off are kept on duty.
-		Assert.True(GameHost.RunUntil(() =>
+		Assert.True(RunDayStartUntil(() => GameManager.State.HoursPassed > 0));
+		return GameManager.State;
+	}
+
+	/// <summary>Runs the start of the day, keeping on duty the staff who ask for the day off.</summary>
+	private static bool RunDayStartUntil(System.Func<bool> condition)
+	{
+		return GameHost.RunUntil(() =>
 		{
 			var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
 			if (complaint.IsOpen && complaint.CompletelyOpen)
 			{
 				complaint.OnNo();
 			}
-			return GameManager.State.HoursPassed > 0;
-		}, 5f));
-		return GameManager.State;
+			return condition();
+		}, 5f);
 	}
 
 	/// <summary>Day 5's case, its detectives sent from its dispatch window and arrived.</summary>
@@ -82,7 +87,7 @@ public class InvestigationTests
 	}
 
 	/// <summary>
-	/// The editor's layout of the option buttons (their layout element, the answer's animator), which the blank prefab
+	/// The editor's layout of the option buttons (the buttons' layout element, text and animator, the answer's animator), which the blank prefab
 	/// stand-ins lack.
 	/// </summary>
 	private static void LayOutOptions(GangInterrogationScreen screen)
@@ -97,6 +102,16 @@ public class InvestigationTests
 			if (button.GetComponent<UnityEngine.UI.LayoutElement>() == null)
 			{
 				button.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
+			}
+			foreach (var part in new[] { ("Text", typeof(TMPro.TextMeshProUGUI)), ("Animator", typeof(Animator)) })
+			{
+				var field = typeof(GangInterrogationButton).GetField(part.Item1, Private);
+				if (field.GetValue(button) as Object == null)
+				{
+					var child = new GameObject(part.Item1, part.Item2);
+					child.transform.SetParent(button.transform);
+					field.SetValue(button, child.GetComponent(part.Item2));
+				}
 			}
 		}
 	}
@@ -141,6 +156,27 @@ public class InvestigationTests
 			Rewired.ReInput.PressButton("Action1");
 			return Option(question) == null;
 		}, 3f));
+	}
+
+
+	/// <summary>Two wrong answers, then the player chooses force.</summary>
+	private static GangInterrogation Torture()
+	{
+		var interrogation = Interrogate();
+		Ask("GANGINTERROGATION0001_QUESTION");
+		Ask("GANGINTERROGATION0003_QUESTION");
+		Assert.True(GameHost.RunUntil(() => Option("StartTorture") != null, 3f));
+		Click(Option("StartTorture"));
+		return interrogation;
+	}
+
+	/// <summary>Chooses a torture option once it is offered and waits for its effect.</summary>
+	private static void Use(string key)
+	{
+		Assert.True(GameHost.RunUntil(() => Option(key) != null, 3f));
+		Click(Option(key));
+		Assert.True(GameHost.RunUntil(() => Option(key) == null, 3f));
+		GameHost.Run(1f);
 	}
 
 	[Fact]
@@ -190,5 +226,60 @@ public class InvestigationTests
 		confirmation.OnYes();
 		Assert.True(GameHost.RunUntil(() => interrogation.Gang.IsClosed, 3f));
 		Assert.False(interrogation.Gang.Members[2].IsInterrogated);
+	}
+
+	[Fact]
+	public void TortureBreaksTheSuspectAndCityHallPenalisesItTheNextDay()
+	{
+		var interrogation = Torture();
+		Use("TortureSlapping");
+		Assert.Equal(0.9f, interrogation.HP, 3);
+		Assert.Equal(0.8f, interrogation.WP, 3);
+		Use("TortureSleepDeprivation");
+		Use("TortureSleepDeprivation");
+		Use("TortureSleepDeprivation");
+		Assert.True(interrogation.IsTortureSuccessful);
+
+		var confession = BaseWindowSingleton<InterrogationConfessionWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => confession.CompletelyOpen, 3f));
+		Assert.True(interrogation.Gang.Members[2].IsInterrogated);
+		confession.Close();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
+
+		var state = GameManager.State;
+		int loyalty = state.CityHall.Loyalty;
+		GameManager.EndTheDay();
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		var warning = BaseWindowSingleton<GenericMessageWindow>.Instance;
+		Assert.True(RunDayStartUntil(() => warning.CompletelyOpen));
+		warning.Close();
+		Assert.True(GameHost.RunUntil(() => state.CityHall.Loyalty == loyalty + GameParametersDatabase.Instance.TortureCHLPenalty, 3f));
+	}
+
+	[Fact]
+	public void AFaintedSuspectIsReanimatedOnceAndDiesTheSecondTime()
+	{
+		var interrogation = Torture();
+		Use("TortureBeating");
+		Use("TortureBeating");
+		Assert.True(interrogation.HasFainted);
+		Assert.False(interrogation.IsDead);
+		var message = BaseWindowSingleton<GangInterrogationMessageWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => message.CompletelyOpen, 3f));
+		message.Close();
+
+		Assert.True(GameHost.RunUntil(() => Option("Reanimate") != null, 3f));
+		Assert.Null(Option("TortureBeating"));
+		Use("Reanimate");
+		Assert.Equal(GameParametersDatabase.Instance.TortureHealthAfterReanimate / 100f, interrogation.HP, 3);
+
+		Use("TortureBeating");
+		Assert.True(interrogation.IsDead);
+		Assert.True(interrogation.Gang.IsClosed);
+		Assert.True(GameHost.RunUntil(() => message.CompletelyOpen, 3f));
+		message.Close();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
+		Assert.Null(Option("Reanimate"));
 	}
 }
