@@ -1,0 +1,317 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class EventsTests
+{
+	/// <summary>A new game moved on to the given day, as the day screen does each morning.</summary>
+	private static GameState NewGameOnDay(int day)
+	{
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		GameManager.State.Day = day - 1;
+		GameManager.InitializeNewDay();
+		return GameManager.State;
+	}
+
+	private static PCAnswerButton[] Answers()
+	{
+		return Object.FindObjectsOfType<PCAnswerButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.AnswerIndex).ToArray();
+	}
+
+	private static void Click(Component item)
+	{
+		item.GetComponent<Button>().onClick.Invoke();
+	}
+
+	[Fact]
+	public void PressConferenceAnswersChangeLoyaltiesAndTomorrowsPaperThenTheShiftStarts()
+	{
+		var state = NewGameOnDay(68);
+		state.PressConference.SchedulePressConference(GameParametersDatabase.Instance.SerialKillerStartPressConference);
+		GameManager.InitializeNewDay();
+		Assert.True(state.PressConference.HasPressConference);
+		int chl = state.CityHall.Loyalty, ml = state.Mafia.Loyalty;
+
+		GameHost.Load("PressConference");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 3, 2f));
+		Click(Answers()[0]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 10f));
+		Click(Answers()[1]);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "ShiftStart", 15f));
+
+		Assert.Equal(chl + 5 - 5, state.CityHall.Loyalty);
+		Assert.Equal(ml + 5, state.Mafia.Loyalty);
+		Assert.Equal(3f, state.HoursPassed);
+		state.Newspapers.InitializeNewDay();
+		Assert.Equal(TextDatabase.GetLocalizedText("NEWS0004_TEXT"), state.Newspapers.GetNewspaperTitle(NewspaperTypes.TheFact));
+	}
+
+	[Fact]
+	public void HearingOffersOnlyTheBoughtTotemsAnswerAndItsChoiceReachesTheMafiaAndThePapers()
+	{
+		var state = NewGameOnDay(12);
+		state.SpecialEvents.StartTheDay();
+		var hearing = state.SpecialEvents.TodayEvent;
+		hearing.SetOfficerToBlame(state.Employees.Employees[0]);
+		state.SpecialEvents.ScheduleHearing();
+		state.SpecialEvents.BuyTotem(TotemTypes.BlameMafia, 800);
+		state.Day = 18;
+		GameManager.InitializeNewDay();
+		Assert.Same(hearing, state.SpecialEvents.Hearing);
+		int ml = state.Mafia.Loyalty;
+
+		GameHost.Load("Hearing");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
+		Click(Answers()[1]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
+		var answers = Answers();
+		Assert.Equal(new[] { true, true, true, false }, answers.Select(a => a.IsInteractable).ToArray());
+		Click(answers[1]);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
+
+		Assert.Equal(ml + 10, state.Mafia.Loyalty);
+		Assert.Equal(20, state.Day);
+		Assert.Equal(TextDatabase.GetLocalizedText("NEWS0006_TEXT"), state.Newspapers.GetNewspaperTitle(NewspaperTypes.FreeburgTribune));
+	}
+
+	[Fact]
+	public void TakingTheBlameAtTheHearingEndsTheGame()
+	{
+		var state = NewGameOnDay(12);
+		state.SpecialEvents.StartTheDay();
+		state.SpecialEvents.TodayEvent.SetOfficerToBlame(state.Employees.Employees[0]);
+		state.SpecialEvents.ScheduleHearing();
+		state.Day = 18;
+		GameManager.InitializeNewDay();
+
+		GameHost.Load("Hearing");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
+		Click(Answers()[0]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
+		Click(Answers()[0]);
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GameOverWindow>() != null && Object.FindObjectOfType<GameOverWindow>().IsOpen, 10f));
+		Assert.Equal("Hearing", SceneManager.GetActiveScene().name);
+	}
+
+	/// <summary>The first climax day on the map, run until the tutorial message of its first mission.</summary>
+	private static GameState ClimaxDayOnTheMap()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxStartingDay);
+		GameHost.Load("Map");
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.IsOpen, 60f));
+		GenericMessageWindow.Instance.Close();
+		GameHost.Run(1f);
+		return state;
+	}
+
+	/// <summary>Places every unit of the roster on the slot the plan expects of its type, then moves the given ones.</summary>
+	private static void PlaceUnits(ClimaxEvent climax, AssaultSlots wrongSlot, int numWrong)
+	{
+		var expected = ClimaxAssaultDatabase.Instance.GetItemsForPlan(climax.AssaultPlan)
+			.SelectMany(d => new[] { d.Unit1, d.Unit2, d.Unit3 }.Select(u => (d.Slot, u))).ToList();
+		foreach (var unit in climax.Units)
+		{
+			var match = expected.FirstOrDefault(e => e.u == unit.UnitType);
+			unit.CurrentSlot = match.u == unit.UnitType ? match.Slot : AssaultSlots.ArmoredVehicle1;
+			if (match.u == unit.UnitType) expected.Remove(match);
+		}
+		foreach (var unit in climax.Units.Where(u => u.CurrentSlot != wrongSlot && u.CurrentSlot != AssaultSlots.ArmoredVehicle1).Take(numWrong))
+		{
+			unit.CurrentSlot = wrongSlot;
+		}
+	}
+
+	private static void LaunchAssault()
+	{
+		AssaultScreen.Instance.Open();
+		GameHost.Run(0.5f);
+		Object.FindObjectOfType<AssaultScreenInputManager>().StartTheAssault();
+		ConfirmationWindow.Instance.OnYes();
+	}
+
+	[Fact]
+	public void ClimaxDayRostersRogersSideAndAWonAssaultLeadsToTheNextDay()
+	{
+		var state = ClimaxDayOnTheMap();
+		Assert.Equal(AssaultPlans.SlaughterHouse, state.Climax.AssaultPlan);
+		Assert.Equal(12, state.Climax.Units.Count);
+
+		PlaceUnits(state.Climax, AssaultSlots.None, 0);
+		LaunchAssault();
+		Assert.True(GameHost.RunUntil(() => state.Climax.Won && GenericMessageWindow.Instance.IsOpen, 10f));
+		GenericMessageWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => ClimaxLetterWindow.Instance.IsOpen, 5f));
+		ClimaxLetterWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
+		Assert.Equal(GameParametersDatabase.Instance.ClimaxStartingDay + 1, GameManager.State.Day);
+	}
+
+	[Fact]
+	public void LostAssaultOffersRetryWhichRestoresThePlan()
+	{
+		var state = ClimaxDayOnTheMap();
+		PlaceUnits(state.Climax, AssaultSlots.Slot4, 2);
+		LaunchAssault();
+		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
+		Assert.False(state.Climax.Won);
+
+		AssaultFailedWindow.Instance.Retry();
+		Assert.True(GameHost.RunUntil(() => !AssaultFailedWindow.Instance.IsOpen, 5f));
+		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+		Assert.NotNull(GameManager.State);
+	}
+
+	[Fact]
+	public void FirstMurderIsOnTheMapAndItsMessageOpensTheEvidenceSearch()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay);
+		GameHost.Load("Map");
+		GameHost.Run(1f);
+		Assert.True(state.SerialKiller.IsInvestigating);
+		var murder = Assert.Single(state.SerialKiller.Murders);
+		Assert.Equal(1, murder.Number);
+
+		GameManager.TimeScale = 20f;
+		Assert.True(GameHost.RunUntil(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
+		Assert.False(murder.ClueFound);
+		SerialKillerMessageWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => murder.ClueFound, 2f));
+		Assert.Equal(state.Day, murder.EvidenceDay);
+	}
+
+	[Fact]
+	public void SerialKillerEndConferenceFollowsTheSuspectAndTheFeds()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerDeadline);
+		state.SerialKiller.IsCollaboaratingWithFeds = true;
+		state.SerialKiller.ScheduleEndPressConference();
+		GameManager.InitializeNewDay();
+		Assert.Equal(TextDatabase.GetLocalizedText("PRESS0005_QUESTION"), Assert.Single(state.PressConference.Questions).Question);
+
+		state.SerialKiller.IsCollaboaratingWithFeds = false;
+		state.SerialKiller.SuspectFound = true;
+		state.SerialKiller.ScheduleEndPressConference();
+		GameManager.InitializeNewDay();
+		Assert.Equal(TextDatabase.GetLocalizedText("PRESS0003_QUESTION"), Assert.Single(state.PressConference.Questions).Question);
+	}
+
+	[Fact]
+	public void AssaultScoresEachExpectedUnitOncePerSlotAgainstTheMafiaDealThreshold()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxStartingDay);
+		var climax = state.Climax;
+		climax.ChooseSides(false);
+
+		// CityHall plan: 12 expected units, the Kendrick-dead threshold is 10 and the alive one 8.
+		PlaceUnits(climax, AssaultSlots.Slot1, 2);
+		climax.CalculateResults();
+		Assert.True(climax.Won);
+
+		PlaceUnits(climax, AssaultSlots.Slot4, 3);
+		climax.CalculateResults();
+		Assert.False(climax.Won);
+
+		state.Mafia.OnJackAcceptedToWorkForMafia(true);
+		climax.CalculateResults();
+		Assert.True(climax.Won);
+
+		// A unit on no slot scores nothing, and a slot's empty column matches no unit.
+		climax.ChooseSides(true);
+		PlaceUnits(climax, AssaultSlots.None, 4);
+		climax.CalculateResults();
+		Assert.False(climax.Won);
+	}
+
+	[Fact]
+	public void SpecialAssignmentDeadlineNamesTheLastDayAndTurnsOverdueTheDayAfter()
+	{
+		var state = NewGameOnDay(8);
+		var assignment = new SpecialAssignment();
+		assignment.Initialize(SpecialAssignmentDatabase.Instance["SPECIALASSIGNMENT001"]);
+		Assert.Contains(GameParametersDatabase.Instance.StartingDate.AddDays(10 - 1).ToString("MMMM d"), assignment.Message);
+
+		state.Day = 9;
+		Assert.False(assignment.IsOverdueSoon);
+		state.Day = 10;
+		Assert.True(assignment.IsOverdueSoon);
+		Assert.False(assignment.IsOverdue);
+		state.Day = 11;
+		Assert.True(assignment.IsOverdue);
+	}
+
+	[Fact]
+	public void MayorsOrderPutsARiotOnTheMapAndRefusingItCostsCityHallsLoyalty()
+	{
+		var state = NewGameOnDay(12);
+		int chl = state.CityHall.Loyalty;
+		string title = TextDatabase.GetLocalizedText("SPECIALEVENT001_TITLE");
+		GameHost.Load("Map");
+		Assert.True(GameHost.RunUntil(() => state.Backlog.Any(m => m.Title == title), 10f));
+		var order = state.Backlog.Single(m => m.Title == title);
+		Assert.Equal(BacklogItemProgress.InProgress, order.Progress);
+
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			if (GenericMessageWindow.Instance.IsOpen) GenericMessageWindow.Instance.Close();
+			return RiotDispatchWindow.Instance.IsOpen;
+		}, 30f));
+		RiotDispatchWindow.Instance.Close();
+		ConfirmationWindow.Instance.OnYes();
+		GameHost.Run(1f);
+
+		Assert.False(RiotDispatchWindow.Instance.IsOpen);
+		Assert.Equal(chl - 10, state.CityHall.Loyalty);
+		Assert.Equal(BacklogItemProgress.Fail, order.Progress);
+	}
+
+	private static string[] Titles(BacklogDayItem day)
+	{
+		// The day's message template sits beside its list, as laid out in the editor.
+		return day.GetComponentsInChildren<BacklogMessageItem>().Where(m => m.transform.parent != day.transform)
+			.OrderBy(m => m.transform.GetSiblingIndex())
+			.Select(m => m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text).ToArray();
+	}
+
+	[Fact]
+	public void BacklogGroupsMessagesByDayNewestFirstWithoutRepeatsWhenShownAgain()
+	{
+		var state = NewGameOnDay(4);
+		state.Backlog.AddMessage(new BacklogMessage { Day = 3, Title = "A" });
+		state.Backlog.AddMessage(new BacklogMessage { Day = 3, Title = "B" });
+		state.Backlog.AddMessage(new BacklogMessage { Day = 4, Title = "C" });
+
+		var tab = Object.Instantiate(Resources.Load<BacklogTab>("Prefabs/BacklogTab"));
+		GameHost.Run(0.1f);
+		state.Backlog.AddMessage(new BacklogMessage { Day = 4, Title = "D" });
+		tab.gameObject.SetActive(false);
+		tab.gameObject.SetActive(true);
+
+		var days = tab.GetComponentsInChildren<BacklogDayItem>().Where(d => d.Day != 0).OrderBy(d => d.transform.GetSiblingIndex()).ToArray();
+		Assert.Equal(new[] { 4, 3 }, days.Select(d => d.Day).ToArray());
+		Assert.Equal(new[] { "D", "C" }, Titles(days[0]));
+		Assert.Equal(new[] { "B", "A" }, Titles(days[1]));
+	}
+
+	[Fact]
+	public void AcceptedInYourFaceOfferPaysAndSpoilsTheGasolineTheNextDay()
+	{
+		var state = NewGameOnDay(20);
+		int money = state.Jack.Money;
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(GameHost.RunUntil(() => ConfirmationWithImageWindow.Instance.IsOpen, 30f));
+		ConfirmationWithImageWindow.Instance.OnYes();
+		GameHost.Run(1f);
+
+		Assert.Equal(money + 500, state.Jack.Money);
+		Assert.Equal("INFACE004", Assert.Single(state.InYourFaceMissions.Missions).Id);
+		Assert.False(state.BadGasoline);
+		state.InYourFaceMissions.StartTheDay();
+		GameManager.TimeScale = 20f;
+		Assert.True(GameHost.RunUntil(() => state.BadGasoline, 30f));
+	}
+}
