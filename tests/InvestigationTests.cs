@@ -13,18 +13,34 @@ public class InvestigationTests
 	private static GameState StartShift(int day)
 	{
 		GameHost.Reset();
-		// TEMP: GameManager.NewGame's save throws under this runtime (XmlSerializer rejects the state's non-public setters).
-		typeof(GameManager).GetProperty("State").SetMethod.Invoke(null, new object[] { new GameState() });
+		GameManager.NewGame();
 		GameManager.InitializeNewDay();
 		while (GameManager.State.Day < day)
 		{
 			GameManager.InitializeNewDay();
 		}
 		GameHost.Load("Map");
+		LayOutRoads();
 		new GameObject("EventSystem", typeof(EventSystem));
 		GameManager.TimeScale = 10f;
 		Assert.True(RunDayStartUntil(() => GameManager.State.HoursPassed > 0));
 		return GameManager.State;
+	}
+
+	/// <summary>
+	/// The editor's road network in the map scene: the station and one crossing, and the road between.
+	/// </summary>
+	private static void LayOutRoads()
+	{
+		var planner = Object.FindObjectOfType<MapRoutePlanner>();
+		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", Private).GetValue(planner);
+		var start = new GameObject("Station").transform;
+		start.SetParent(nodesRoot);
+		var crossing = new GameObject("Crossing").transform;
+		crossing.SetParent(nodesRoot);
+		crossing.localPosition = new Vector3(200f, 0f, 0f);
+		typeof(MapRoutePlanner).GetField("StartNode", Private).SetValue(planner, start);
+		planner.Connections = new[] { new RouteConnection { NodeIndex1 = 0, NodeIndex2 = 1 } };
 	}
 
 	/// <summary>Runs the start of the day, keeping on duty the staff who ask for the day off.</summary>
@@ -75,7 +91,7 @@ public class InvestigationTests
 
 	private static void Click(ListUIItem item)
 	{
-		typeof(ListUIItem).GetMethod("OnClick", Private).Invoke(item, null);
+		item.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
 	/// <summary>The option buttons on show, by their text.</summary>
@@ -84,36 +100,6 @@ public class InvestigationTests
 		var text = typeof(GangInterrogationButton).GetField("Text", Private);
 		return Object.FindObjectsOfType<GangInterrogationButton>().FirstOrDefault(b => b.gameObject.activeInHierarchy
 			&& (text.GetValue(b) as TMPro.TextMeshProUGUI)?.text == TextDatabase.GetLocalizedText(key));
-	}
-
-	/// <summary>
-	/// The editor's layout of the option buttons (the buttons' layout element, text and animator, the answer's animator), which the blank prefab
-	/// stand-ins lack.
-	/// </summary>
-	private static void LayOutOptions(GangInterrogationScreen screen)
-	{
-		var answer = (GangInterrogationAnswerItem)typeof(GangInterrogationScreen).GetField("Answer", Private).GetValue(screen);
-		typeof(GangInterrogationAnswerItem).GetField("animator", Private).SetValue(answer, answer.gameObject.AddComponent<Animator>());
-		var template = typeof(InterrogationOptions).GetField("ButtonTemplate", Private);
-		var torture = (GangTortureScreen)typeof(GangInterrogationScreen).GetField("TortureScreen", Private).GetValue(screen);
-		foreach (var options in new[] { typeof(GangInterrogationScreen).GetField("Options", Private).GetValue(screen), typeof(GangTortureScreen).GetField("Options", Private).GetValue(torture) })
-		{
-			var button = (GangInterrogationButton)template.GetValue(options);
-			if (button.GetComponent<UnityEngine.UI.LayoutElement>() == null)
-			{
-				button.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
-			}
-			foreach (var part in new[] { ("Text", typeof(TMPro.TextMeshProUGUI)), ("Animator", typeof(Animator)) })
-			{
-				var field = typeof(GangInterrogationButton).GetField(part.Item1, Private);
-				if (field.GetValue(button) as Object == null)
-				{
-					var child = new GameObject(part.Item1, part.Item2);
-					child.transform.SetParent(button.transform);
-					field.SetValue(button, child.GetComponent(part.Item2));
-				}
-			}
-		}
 	}
 
 	/// <summary>
@@ -130,11 +116,6 @@ public class InvestigationTests
 		Assert.Contains(gang, state.Gangs);
 		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.CompletelyOpen, 3f));
 		var screen = BaseWindowSingleton<GangInterrogationScreen>.Instance;
-		LayOutOptions(screen);
-		// The overlay layer the editor gives these windows brings the map's blur.
-		var blur = (ScreenBlurEffect)typeof(MapWindowManager).GetField("OverlayScreenBlur", Private).GetValue(Object.FindObjectOfType<MapWindowManager>());
-		BaseWindowSingleton<GangInterrogationDossier>.Instance.ScreenBlurEffect = blur;
-		BaseWindowSingleton<GangInterrogationMessageWindow>.Instance.ScreenBlurEffect = blur;
 		var interrogation = new GangInterrogation(gang);
 		screen.Show(interrogation);
 		var dossier = BaseWindowSingleton<GangInterrogationDossier>.Instance;
