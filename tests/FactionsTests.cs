@@ -1,0 +1,469 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class FactionsTests
+{
+	private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+	/// <summary>The faction buildings the map holds, besides the host's roots of the map.</summary>
+	private static readonly Type[] Buildings =
+	{
+		typeof(MafiaBuildingOnMap), typeof(CityHallBuildingOnMap), typeof(LabourUnionBuildingOnTheMap),
+		typeof(ChurchBuildingOnTheMap), typeof(AtticusCorpBuildingOnTheMap),
+	};
+
+	/// <summary>A new game's shift of the given day on the map, fast-forwarded past its start.</summary>
+	private static GameState StartShift(int day)
+	{
+		GameHost.Reset();
+		var map = Program.Scenes.First(s => s.scene == "Map").roots.Select(n => typeof(GameManager).Assembly.GetType(n)).Where(t => t != null);
+		EngineLoop.RegisterScene("Map", map.Concat(Buildings).ToArray());
+		typeof(GameManager).GetProperty("State").SetMethod.Invoke(null, new object[] { new GameState() });
+		GameManager.InitializeNewDay();
+		while (GameManager.State.Day < day)
+		{
+			GameManager.InitializeNewDay();
+		}
+		StartLoadedShift();
+		return GameManager.State;
+	}
+
+	/// <summary>Ends the shift and starts the next day's on the map.</summary>
+	private static void NextShift()
+	{
+		GameManager.EndTheDay();
+		GameManager.InitializeNewDay();
+		StartLoadedShift();
+	}
+
+	/// <summary>The windows the start of the last shift showed and the player closed.</summary>
+	private static readonly List<Type> ClosedAtStart = new List<Type>();
+
+	private static void StartLoadedShift()
+	{
+		ClosedAtStart.Clear();
+		GameHost.Load("Map");
+		if (EventSystem.current == null)
+		{
+			new GameObject("EventSystem", typeof(EventSystem));
+		}
+		GameManager.TimeScale = 10f;
+		// Start-of-day messages are read and closed, and staff asking for the day off kept on duty.
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
+			if (complaint.IsOpen && complaint.CompletelyOpen)
+			{
+				complaint.OnNo();
+			}
+			foreach (BaseWindow window in new BaseWindow[] { BaseWindowSingleton<GenericMessageWindow>.Instance, BaseWindowSingleton<EmployeeSlotPenaltyWindow>.Instance })
+			{
+				if (window.IsOpen && window.CompletelyOpen)
+				{
+					ClosedAtStart.Add(window.GetType());
+					window.Close();
+				}
+			}
+			return GameManager.State.HoursPassed > 0;
+		}, 10f), "The shift did not start; open: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<BaseWindow>().Where(w => w.IsOpen).Select(w => w.GetType().Name)));
+	}
+
+	/// <summary>Opens the messages of that title: what a click on each runs.</summary>
+	private static void OpenMessage(string titleKey)
+	{
+		var field = typeof(MessageListItem).GetField("clickCallback", Private);
+		foreach (var item in UnityEngine.Object.FindObjectsOfType<MessageListItem>().Where(m => m.Title == TextDatabase.GetLocalizedText(titleKey) && field.GetValue(m) != null))
+		{
+			var open = (Action)field.GetValue(item);
+			field.SetValue(item, null);
+			open();
+		}
+	}
+
+	private static bool HasMessage(string titleKey)
+	{
+		return UnityEngine.Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == TextDatabase.GetLocalizedText(titleKey));
+	}
+
+	private static void Click(ListUIItem item)
+	{
+		typeof(ListUIItem).GetMethod("OnClick", Private).Invoke(item, null);
+	}
+
+	/// <summary>The call of that kind on the map's call list (the item the player clicks).</summary>
+	private static T Call<T>() where T : Assignment
+	{
+		var field = typeof(CallListItem).GetField("call", Private);
+		return UnityEngine.Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<T>().FirstOrDefault();
+	}
+
+	/// <summary>A service card of the window, set to its service as in the window's layout.</summary>
+	private static TCard Card<TCard>(BaseWindow window, object service) where TCard : ServiceCardBase
+	{
+		var prefab = Resources.Load<TCard>("Prefabs/Cards/" + typeof(TCard).Name);
+		typeof(TCard).GetField("Service", Private).SetValue(prefab, service);
+		return UnityEngine.Object.Instantiate(prefab, window.transform);
+	}
+
+	/// <summary>Picks the cops in the open cop selection window and accepts, as the player does.</summary>
+	private static void PickCops(params Employee[] cops)
+	{
+		var window = CopSelectionWindow.Instance;
+		Assert.True(window.IsOpen);
+		var picked = (List<Employee>)typeof(CopSelectionWindow).GetField("sentCops", Private).GetValue(window);
+		picked.AddRange(cops);
+		window.Close();
+	}
+
+	private static List<Employee> FreeOfficers(GameState state)
+	{
+		return state.Employees.CurrentShift.Where(e => e.Type == ResourceTypes.Officer && !e.IsDead && !e.IsFired).ToList();
+	}
+
+	private static bool ButtonIsOn(ServiceCardBase card)
+	{
+		return ((UnityEngine.UI.Button)typeof(ServiceCardBase).GetField("Button", Private).GetValue(card)).interactable;
+	}
+
+	// Mafia
+
+	[Fact]
+	public void MafiaTrapBoughtOnItsCardComesOnTheNextShift()
+	{
+		var state = StartShift(8);
+		state.Jack.Money = 5000;
+		ClickableBuildingSingleton<MafiaBuildingOnMap>.Instance.Click();
+		var card = Card<MafiaServiceCard>(MafiaServicesWindow.Instance, MafiaServices.CrimeTrap);
+
+		card.OnYes();
+
+		Assert.Equal(5000 - GameParametersDatabase.Instance.MafiaCrimeTrapPrice, state.Jack.Money);
+		var bought = Assert.Single(state.Mafia.BoughtServices);
+		Assert.Equal(9, bought.Day);
+		// The trap's hour lies within the shift.
+		Assert.InRange(bought.Time, GameParametersDatabase.Instance.ShortDayStartHour, GameParametersDatabase.Instance.ShortDayStartHour + GameParametersDatabase.Instance.ShortDayLengthInHours - 1);
+
+		NextShift();
+		Assert.Empty(state.Mafia.BoughtServices);
+		Assert.True(GameHost.RunUntil(() => Call<CrimeTrap>() != null, 30f));
+	}
+
+	[Fact]
+	public void MafiaServiceNeedsTheMoneyAndIsBoughtOncePerDay()
+	{
+		var state = StartShift(8);
+		state.Jack.Money = GameParametersDatabase.Instance.MafiaInvestigationTrapPrice - 1;
+		ClickableBuildingSingleton<MafiaBuildingOnMap>.Instance.Click();
+		Assert.True(MafiaServicesWindow.Instance.IsOpen);
+		var card = Card<MafiaServiceCard>(MafiaServicesWindow.Instance, MafiaServices.InvestigationTrap);
+		Assert.False(ButtonIsOn(card));
+
+		state.Jack.Money = 5000;
+		Assert.True(state.Mafia.CanBuyService(MafiaServices.InvestigationTrap));
+		card.OnYes();
+		Assert.False(state.Mafia.CanBuyService(MafiaServices.InvestigationTrap));
+		// Threatening needs a prosecutor to threaten: a scheduled hearing of the union's complaint.
+		Assert.False(state.Mafia.CanBuyService(MafiaServices.Threaten));
+	}
+
+	[Fact]
+	public void MissedInvestigationDeadlineCostsLoyaltyEvenBehindACrimeAssignment()
+	{
+		var state = StartShift(8);
+		GameManager.TimeScale = 60f;
+		// The day's crime assignment is accepted when its message comes.
+		Assert.True(GameHost.RunUntil(() => state.Mafia.Assignments.Count == 1, 30f));
+		var crime = state.Mafia.Assignments[0];
+		Assert.True(crime.IsCrimeAssignment);
+		var data = MafiaAssignmentDatabase.Instance.Items.First(a => !string.IsNullOrEmpty(a.InvestigationId));
+		var investigation = new Investigation();
+		investigation.Initialize(InvestigationDatabase.Instance[data.InvestigationId]);
+		state.Mafia.OnInvestigationStarted(investigation);
+		OpenMessage("MafiaAssignmentMessageTitle");
+		Assert.Equal(2, state.Mafia.Assignments.Count);
+		int loyalty = state.Mafia.Loyalty;
+
+		// The case is not dropped by its time the next day.
+		NextShift();
+		Assert.Equal(2, state.Mafia.Assignments.Count);
+		GameManager.TimeScale = 60f;
+		Assert.True(GameHost.RunUntil(() => state.Mafia.Assignments.Count == 1, 30f));
+
+		Assert.Equal(new[] { crime }, state.Mafia.Assignments);
+		Assert.Equal(loyalty + GameParametersDatabase.Instance.MafiaInvestigationAssignmentLoyaltyPenalty, state.Mafia.Loyalty);
+		Assert.True(HasMessage("MafiaAssignmentFailedMessageTitle"));
+	}
+
+	[Fact]
+	public void LootGivenToTheFamilyIsSoldAfterTheDelay()
+	{
+		var state = StartShift(8);
+		int loyalty = state.Mafia.Loyalty;
+		state.Mafia.GiveLootToSell(new Loot("LOOT_CASH"));
+		Assert.Equal(loyalty + GameParametersDatabase.Instance.MafiaLootSaleLoyaltyBonus, state.Mafia.Loyalty);
+
+		NextShift();
+		Assert.False(HasMessage("LootSoldMessageTitle"));
+		NextShift();
+		OpenMessage("LootSoldMessageTitle");
+		Assert.True(BaseWindowSingleton<LootSoldWindow>.Instance.IsOpen);
+		Assert.Empty(state.Mafia.Loots);
+	}
+
+	[Fact]
+	public void ZeroLoyaltyWarnsOnceThenTheFamilyWantsTheChiefDead()
+	{
+		var state = StartShift(8);
+		state.Mafia.Loyalty = 0;
+
+		NextShift();
+		Assert.False(state.Mafia.MafiaWantsToKillJack);
+		Assert.True(state.Mafia.GaveLastWarning);
+		Assert.Equal(GameParametersDatabase.Instance.MafiaDissatisfactionThreshold - 1, state.Mafia.Loyalty);
+		Assert.True(HasMessage("MafiaDissatisfiedTitle"));
+
+		state.Mafia.Loyalty = 0;
+		NextShift();
+		Assert.True(state.Mafia.MafiaWantsToKillJack);
+	}
+
+	// Mafia wars
+
+	[Fact]
+	public void MafiaWarsJobsComeOnTheirDayAndTheDayEndsOnTheWarScreen()
+	{
+		var state = StartShift(GameParametersDatabase.Instance.MafiaWarsStartDay);
+		Assert.True(GameHost.RunUntil(() => Call<MafiaWarsAssignment>() != null, 60f));
+		var job = Call<MafiaWarsAssignment>();
+		Map.ShowDispatchWindow(job);
+		Assert.Same(job, MafiaWarsDispatchWindow.Instance.Assignment);
+		job.SendOfficers(FreeOfficers(state).Take(2).Cast<Resource>().ToList());
+		Assert.True(GameHost.RunUntil(() => state.Mafia.Wars.OldMafiaPoints + state.Mafia.Wars.NewMafiaPoints == 1, 30f));
+
+		// The day ends on the war screen, which shows the points after the war's tutorial.
+		GameManager.EndTheDay();
+		GameLevelManager.LoadLevel("MafiaWars");
+		MafiaWarsScreen screen = null;
+		Assert.True(GameHost.RunUntil(() => (screen = UnityEngine.Object.FindObjectOfType<MafiaWarsScreen>()) != null, 5f));
+		var tutorial = (DeputyGenericTutorialWindow)typeof(MafiaWarsScreen).GetField("TutorialWindow", Private).GetValue(screen);
+		Assert.True(GameHost.RunUntil(() => tutorial.IsOpen, 5f));
+		tutorial.Close();
+		var continueButton = (UnityEngine.UI.Button)typeof(MafiaWarsScreen).GetField("ContinueButton", Private).GetValue(screen);
+		Assert.True(GameHost.RunUntil(() => continueButton.interactable, 10f));
+		var sands = (TMPro.TextMeshProUGUI)typeof(MafiaWarsScreen).GetField("SandsPoints", Private).GetValue(screen);
+		Assert.Equal(state.Mafia.Wars.OldMafiaPoints.ToString(), sands.text);
+	}
+
+	// City Hall
+
+	[Fact]
+	public void CityHallAnswersARequestOnTheNextDay()
+	{
+		var state = StartShift(8);
+		int slots = state.Employees.CopSlots;
+		ClickableBuildingSingleton<CityHallBuildingOnMap>.Instance.Click();
+		var window = CityHallRequestsWindow.Instance;
+		var prefab = Resources.Load<CityHallRequestCard>("Prefabs/Cards/CityHallRequestCard");
+		prefab.RequestType = CityHallRequestTypes.NewOfficer;
+		var card = UnityEngine.Object.Instantiate(prefab, window.transform);
+		window.Open();
+		Click(card);
+		window.OnSendButton();
+
+		Assert.False(state.CityHall.CanSendARequest);
+		Assert.False(HasMessage("CityHallRequestResultMessageTitle"));
+
+		NextShift();
+		OpenMessage("CityHallRequestResultMessageTitle");
+		Assert.True(CityHallRequestResultWindow.Instance.IsOpen);
+		Assert.Equal(slots + 1, state.Employees.CopSlots);
+		Assert.Empty(state.CityHall.Requests);
+	}
+
+	[Fact]
+	public void TortureCostsCityHallLoyaltyTheNextMorning()
+	{
+		var state = StartShift(8);
+		int loyalty = state.CityHall.Loyalty;
+		int salary = state.Jack.Salary;
+		state.CityHall.OnTortureUsed();
+		state.CityHall.OnSuspectFaintedUnderTorture();
+
+		NextShift();
+
+		Assert.Equal(loyalty + GameParametersDatabase.Instance.TortureFaintCHLPenalty, state.CityHall.Loyalty);
+		Assert.Equal(salary, state.Jack.Salary);
+		Assert.False(state.CityHall.TortureUsed);
+		Assert.False(state.CityHall.SuspectFaintedUnderTorture);
+	}
+
+	// Labour Union
+
+	[Fact]
+	public void UnionTriggerMissionOpensTheUnionAndItsServices()
+	{
+		var state = StartShift(GameParametersDatabase.Instance.LabourUnionTriggerDayStart);
+		var mission = Call<LabourUnionMission>();
+		Assert.NotNull(mission);
+		Map.ShowDispatchWindow(mission);
+		mission.SendOfficers(FreeOfficers(state).Take(mission.NumCops).Cast<Resource>().ToList());
+		Assert.True(GameHost.RunUntil(() => state.LabourUnion.IsAvailable, 30f));
+		Assert.True(ClickableBuildingSingleton<LabourUnionBuildingOnTheMap>.Instance.Interactable);
+
+		state.Jack.Money = 5000;
+		ClickableBuildingSingleton<LabourUnionBuildingOnTheMap>.Instance.Click();
+		var card = Card<LabourUnionServiceCard>(LabourUnionServicesWindow.Instance, LabourUnionServices.NoMunicipal);
+		card.OnYes();
+		Assert.True(state.LabourUnion.NoMunicipalServiceBought);
+		Assert.False(ButtonIsOn(card));
+	}
+
+	[Fact]
+	public void ComplaintGoesToAHearingWhereBoughtSilenceWins()
+	{
+		var state = StartShift(8);
+		state.LabourUnion.FileAComplaint(false);
+		NextShift();
+		Assert.Equal(1, state.LabourUnion.ComplaintStep);
+		NextShift();
+		Assert.True(state.LabourUnion.IsInterrogationScheduled);
+		Assert.Equal(2, state.LabourUnion.WitnessIds.Count);
+		// The deputy sells the names, which come in a message, and then the silence.
+		state.Jack.Money = 5000;
+		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuySilence));
+		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuyNames).OnYes();
+		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuyNames));
+		GameManager.TimeScale = 60f;
+		Assert.True(GameHost.RunUntil(() => HasMessage("WitnessNamesTitle"), 10f));
+		// Reading it tells the names (the message window's officer cards are left out here).
+		state.LabourUnion.KnowTheNames = true;
+		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuySilence).OnYes();
+		Assert.True(state.LabourUnion.SilenceBought);
+
+		NextShift();
+		NextShift();
+		Assert.Equal(12, state.Day);
+		Assert.False(state.LabourUnion.FiledAComplaint);
+		// A lost hearing would bring the prosecutor's warning later that day.
+		GameManager.TimeScale = 60f;
+		GameHost.Run(4f);
+		Assert.True(state.HoursPassed > 15);
+		Assert.False(HasMessage("UnionComplaintTitle"));
+	}
+
+	// Church
+
+	[Fact]
+	public void ChurchSellsOneBurialAndEliminationClosesIt()
+	{
+		var state = StartShift(8);
+		state.Church.IsAvailable = true;
+		state.Jack.Money = 10000;
+		ClickableBuildingSingleton<ChurchBuildingOnTheMap>.Instance.Click();
+		var burial = Card<ChurchServiceCard>(ChurchServicesWindow.Instance, ChurchServices.Burial);
+		var absentia = Card<ChurchServiceCard>(ChurchServicesWindow.Instance, ChurchServices.BurialInAbsentia);
+
+		burial.OnYes();
+
+		Assert.Equal(10000 - GameParametersDatabase.Instance.ChurchServiceBurialPrice, state.Jack.Money);
+		Assert.False(state.Church.CanBuyService(ChurchServices.BurialInAbsentia));
+		Assert.True(state.Church.CanBuyService(ChurchServices.Homily));
+		state.Church.Eliminate();
+		Assert.False(ClickableBuildingSingleton<ChurchBuildingOnTheMap>.Instance.Interactable);
+	}
+
+	// Atticus
+
+	[Fact]
+	public void AtticusSellsSlotsAndKeepsTheSecretAccount()
+	{
+		var state = StartShift(8);
+		state.Atticus.IsAvailable = true;
+		state.Jack.Money = 2500;
+		int slots = state.Employees.DetectivesSlots;
+		int officerSlots = state.Employees.CopSlots;
+		ClickableBuildingSingleton<AtticusCorpBuildingOnTheMap>.Instance.Click();
+		var window = AtticusServicesWindow.Instance;
+		Assert.True(window.IsOpen);
+
+		window.OnDetectiveSlotButton();
+		Assert.Equal(slots + 1, state.Employees.DetectivesSlots);
+		Assert.Equal(1500, state.Jack.Money);
+
+		window.OnDepositButton();
+		Assert.Equal(1000, state.Atticus.SecretAccountAmount);
+		Assert.Equal(500, state.Jack.Money);
+		// Money in the secret account does not pay for services.
+		window.OnOfficerSlotButton();
+		Assert.Equal(officerSlots, state.Employees.CopSlots);
+		window.OnWithdrawButton();
+		Assert.Equal(0, state.Atticus.SecretAccountAmount);
+		Assert.Equal(1500, state.Jack.Money);
+	}
+
+	// The affairs window and the buildings
+
+	[Fact]
+	public void AffairsButtonOpensAFactionOnlyOnceItIsKnown()
+	{
+		var state = StartShift(8);
+		BaseWindowSingleton<AffairsWindow>.Instance.Open();
+		var prefab = Resources.Load<AffairsWindowAtticusCorpButton>("Prefabs/Cards/AffairsWindowAtticusCorpButton");
+		var button = UnityEngine.Object.Instantiate(prefab, BaseWindowSingleton<AffairsWindow>.Instance.transform);
+		Assert.True(button.IsUnknown);
+
+		state.Atticus.IsAvailable = true;
+		button.gameObject.SetActive(false);
+		button.gameObject.SetActive(true);
+		Assert.False(button.IsUnknown);
+		Click(button);
+		Assert.True(AtticusServicesWindow.Instance.IsOpen);
+	}
+
+	// Deputy and snitch
+
+	[Fact]
+	public void DeputySendsAnOfficerToTheAcademyAndHeGraduates()
+	{
+		var state = StartShift(8);
+		state.Jack.Money = 5000;
+		var cop = FreeOfficers(state).First();
+		// The card's cop selection hands the picked officer to the deputy.
+		state.Deputy.SendToAcademy(cop);
+
+		Assert.Contains(cop.Id, state.Deputy.CopsSentToAcademy);
+		Assert.Equal(5000 - GameParametersDatabase.Instance.PoliceAcademyPrice, state.Jack.Money);
+		for (int i = 0; i <= GameParametersDatabase.Instance.PoliceAcademyDays; i++)
+		{
+			NextShift();
+		}
+		Assert.DoesNotContain(cop.Id, state.Deputy.CopsSentToAcademy);
+	}
+
+	[Fact]
+	public void SnitchIsPaidOnPayDayAndQuitsWithoutTheMoney()
+	{
+		var state = StartShift(7);
+		var cop = FreeOfficers(state).First();
+		state.Jack.Money = 5000;
+		state.Deputy.HireAsSnitch(cop);
+		state.Employees.Snitch.KillChance = -1000;
+
+		NextShift();
+		Assert.Equal(5000 - GameParametersDatabase.Instance.HireSnitchPrice - GameParametersDatabase.Instance.SnitchSalary, state.Jack.Money);
+		Assert.True(state.Employees.Snitch.HaveSnitch);
+
+		state.Jack.Money = 0;
+		for (int i = 0; i < 7; i++)
+		{
+			NextShift();
+		}
+		Assert.False(state.Employees.Snitch.HaveSnitch);
+		Assert.False(cop.IsSnitch);
+	}
+}
