@@ -22,7 +22,7 @@ public static class Program
         ("ShiftEnd", new[] { "NewspaperScreen", "WindowManager" }),
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
-        ("MapLastDay", new[] { "LastDayManager", "WindowManager" }),
+        ("MapLastDay", new[] { "LastDayManager", "MapRoutePlanner", "MapWindowManager", "WindowManager", "MessageList" }),
         ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
