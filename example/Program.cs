@@ -15,18 +15,18 @@ public static class Program
     public static readonly (string scene, string[] roots)[] Scenes =
     {
         ("Startup", new[] { "StartupScreen" }),
-        ("MainMenu", new[] { "MainMenu", "WindowManager", "OptionsManager" }),
-        ("DayStart", new[] { "DayStartScreen", "WindowManager" }),
+        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager" }),
+        ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager" }),
-        ("Map", new[] { "DayManager", "Map", "MapUIManager", "MapWindowManager", "WindowManager", "CallList", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager" }),
-        ("ShiftEnd", new[] { "NewspaperScreen", "WindowManager" }),
+        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle" }),
+        ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager" }),
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
         ("MapLastDay", new[] { "LastDayManager", "MapRoutePlanner", "MapWindowManager", "WindowManager", "MessageList" }),
         ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
-        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "WindowManager" }),
+        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "MapWindowManager", "WindowManager" }),
         ("DrBoyd", new[] { "DrBoyd", "DrBoydGameScreen", "WindowManager" }),
         ("WildCorruptionist", new[] { "WildCorruptionist", "WindowManager" }),
     };
