@@ -314,4 +314,32 @@ public class EventsTests
 		GameManager.TimeScale = 20f;
 		Assert.True(GameHost.RunUntil(() => state.BadGasoline, 30f));
 	}
+
+	[Fact]
+	public void MurderSceneReportLeadsToTheKillersMessageWhoseReadingFindsTheClue()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay + 2);
+		GameHost.Load("Map");
+		GameHost.Run(0.5f);
+		var murder = new SerialKillerMurder();
+		murder.Initialize(SerialKillerDatabase.Instance["MURDER2"]);
+		murder.Number = 2;
+		var scene = new SerialKillerMurderAssignment(murder, () => murder.FramesFound = true);
+
+		SerialKillerFramesReportWindow.Instance.Show(scene);
+		Assert.True(GameHost.RunUntil(() => SerialKillerFramesReportWindow.Instance.CompletelyOpen, 2f));
+		SerialKillerFramesReportWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => SerialKillerMessageWindow.Instance.IsOpen, 2f));
+		Assert.False(murder.ClueFound);
+		SerialKillerMessageWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => murder.ClueFound, 2f));
+		Assert.Equal(state.Day, murder.EvidenceDay);
+
+		// Once the clue is read, a later report of the same scene shows no message again.
+		SerialKillerFramesReportWindow.Instance.Show(scene);
+		GameHost.Run(0.5f);
+		SerialKillerFramesReportWindow.Instance.Close();
+		GameHost.Run(1f);
+		Assert.False(SerialKillerMessageWindow.Instance.IsOpen);
+	}
 }
