@@ -1,0 +1,307 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SVGImporter;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Poker night from the invitation to the next day, then the rules it rests on: hand ranking, side pots, the AI's
+/// characters and the betting order.
+/// </summary>
+public class PokerTests
+{
+	[Fact]
+	public void PokerNightFromTheInvitationToTheNextDay()
+	{
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		var state = GameManager.State;
+		state.Jack.Money = 50000;
+		GameHost.Load("Map");
+		Play(() => false, 0.2f);
+
+		// The Labour Union's message opens the invitation; the chief comes with the middle limit.
+		var invitation = BaseWindowSingleton<PokerInvitationWindow>.Instance;
+		invitation.Open();
+		invitation.OnYes();
+		invitation.OnLimit(2);
+		Play(() => !invitation.IsOpen, 2f);
+		Assert.False(invitation.IsOpen);
+		Assert.True(state.LabourUnion.IsPokerNight);
+		Assert.Equal(50000 - GameParametersDatabase.Instance.PokerLimit2, state.Jack.Money);
+
+		// Ending the day leads to the poker table, laid out as in the editor.
+		SceneManager.sceneLoaded += LayOutPokerTable;
+		try
+		{
+			var endTheDay = Object.Instantiate(Resources.Load<EndTheDayButton>("Map/EndTheDayButton"));
+			endTheDay.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "Poker", 5f));
+		}
+		finally
+		{
+			SceneManager.sceneLoaded -= LayOutPokerTable;
+		}
+
+		var manager = Object.FindObjectOfType<PokerGameManager>();
+		var controls = Object.FindObjectOfType<PokerPlayerControls>();
+		Assert.True(Play(() => manager.Game != null && manager.Game.Pot.Amount > 0, 5f));
+		var game = manager.Game;
+		var human = game.HumanPlayer;
+		Assert.Equal(4, game.Players.Count);
+		Assert.Equal(4 * GameParametersDatabase.Instance.PokerMinimumBet, game.Pot.Amount);
+
+		// One hand: the chief checks or calls whenever it is his turn, until the pot is paid out.
+		Assert.True(Play(() =>
+		{
+			if (human.IsBetting)
+			{
+				if (game.CurrentBet == human.CurrentBet)
+					controls.Check();
+				else
+					controls.Call();
+			}
+			return game.Pot.Amount == 0;
+		}, 60f));
+		Assert.Equal(4 * GameParametersDatabase.Instance.PokerLimit2, game.Players.Sum(p => p.Money));
+		Assert.Contains(game.Players, p => p.LastAction == PokerActions.Win);
+
+		// Leaving pays the chief's table money into his own and goes on to the next day.
+		int tableMoney = human.Money;
+		controls.Quit();
+		if (BaseWindowSingleton<ConfirmationWindow>.Instance.IsOpen)
+		{
+			BaseWindowSingleton<ConfirmationWindow>.Instance.OnYes();
+		}
+		Assert.True(Play(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		Assert.Equal(50000 - GameParametersDatabase.Instance.PokerLimit2 + tableMoney, GameManager.State.Jack.Money);
+	}
+
+	/// <summary>Runs frames of a tenth of a second (the table waits whole seconds between actions) until the condition holds.</summary>
+	internal static bool Play(System.Func<bool> condition, float maxSeconds)
+	{
+		for (float t = 0; t < maxSeconds && !condition(); t += 0.1f)
+		{
+			EngineLoop.Frame(0.1f);
+		}
+		return condition();
+	}
+
+	private static void LayOutPokerTable(Scene scene, LoadSceneMode mode)
+	{
+		var manager = Object.FindObjectOfType<PokerGameManager>();
+		SetField(manager, "PlayerItems", Copies<PokerPlayerUIItem>(manager.transform, 4));
+		SetField(manager, "CommunityCards", Copies<PokerCardObject>(manager.transform, 5));
+		SetField(manager, "HoleCards", Copies<PokerCardObject>(manager.transform, 2));
+		SetField(Object.FindObjectOfType<PokerPotUIItem>(), "PotSounds", new[] { Resources.Load<AudioClip>("Sounds/Pot") });
+		var generator = Object.FindObjectOfType<PokerCardGenerator>();
+		foreach (var suit in new[] { "Clubs", "Diamonds", "Hearts", "Spades" })
+		{
+			SetField(generator, suit, Enumerable.Range(0, 13).Select(i => Resources.Load<SVGAsset>("Cards/Face")).ToArray());
+		}
+	}
+
+	private static T[] Copies<T>(Transform parent, int count) where T : Component
+	{
+		var prefab = Resources.Load<T>("Poker/" + typeof(T).Name);
+		return Enumerable.Range(0, count).Select(i => Object.Instantiate(prefab, parent)).ToArray();
+	}
+
+	private static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	private static PokerCard Card(string text)
+	{
+		var rank = (PokerCardRanks)"23456789TJQKA".IndexOf(text[0]);
+		var suit = (PokerCardSuits)"cdhs".IndexOf(text[1]);
+		return new PokerCard(suit, rank);
+	}
+
+	private static List<PokerCard> Cards(string text)
+	{
+		return text.Split(' ').Select(Card).ToList();
+	}
+
+	private static PokerHand Best(string hole, string community)
+	{
+		return PokerHand.CreateBestHand(Cards(hole), Cards(community));
+	}
+
+	private static PokerPlayerAI Ai(PokerGame game, PokerAIPlayers identity)
+	{
+		return (PokerPlayerAI)game.Players.Find(p => p is PokerPlayerAI && ((PokerPlayerAI)p).Identity == identity);
+	}
+
+	/// <summary>A table after the ante, every player's hole cards given, the board as given.</summary>
+	private static PokerGame Table(string board, params string[] holes)
+	{
+		var game = new PokerGame(1000, 100);
+		foreach (var player in game.Players)
+		{
+			player.OnAction += () => { };
+		}
+		game.ResetTheDeck();
+		game.BetAnteForAllPlayers();
+		for (int i = 0; i < holes.Length; i++)
+		{
+			foreach (var card in Cards(holes[i]))
+			{
+				game.Players[i].Hand.DealCard(card);
+			}
+		}
+		game.DealTestCommunityCards(board.Length == 0 ? new List<PokerCard>() : Cards(board));
+		return game;
+	}
+
+	[Fact]
+	public void EveryHandTypeIsRecognisedAndBeatsTheOneBelow()
+	{
+		var hands = new[]
+		{
+			(PokerHandTypes.NoPair, Best("2c 5d", "9h Jc Ks 3d 7h")),
+			(PokerHandTypes.OnePair, Best("2c 2d", "9h Jc Ks 3d 7h")),
+			(PokerHandTypes.TwoPairs, Best("2c 2d", "9h 9c Ks 3d 7h")),
+			(PokerHandTypes.ThreeOfAKind, Best("2c 2d", "2h 9c Ks 3d 7h")),
+			(PokerHandTypes.Straight, Best("4c 5d", "6h 7c 8s Kd 2h")),
+			(PokerHandTypes.Flush, Best("2h 5h", "9h Jh Ks 3h 7c")),
+			(PokerHandTypes.FullHouse, Best("2c 2d", "2h 9c 9s 3d 7h")),
+			(PokerHandTypes.FourOfAKind, Best("2c 2d", "2h 2s Ks 3d 7h")),
+			(PokerHandTypes.StraightFlush, Best("4h 5h", "6h 7h 8h Kd 2c")),
+		};
+
+		for (int i = 0; i < hands.Length; i++)
+		{
+			Assert.Equal(hands[i].Item1, hands[i].Item2.Type);
+			Assert.Equal(5, hands[i].Item2.Cards.Count);
+			if (i > 0)
+			{
+				Assert.True(hands[i].Item2.CompareHand(hands[i - 1].Item2) > 0, hands[i].Item1 + " should beat " + hands[i - 1].Item1);
+				Assert.True(hands[i - 1].Item2.CompareHand(hands[i].Item2) < 0);
+			}
+		}
+	}
+
+	[Fact]
+	public void BestHandSearchSeesEveryFiveOfSevenCardsOnce()
+	{
+		var cards = Enumerable.Range(0, 7).ToList();
+
+		var combos = CardCominationFinder.GetPermutations(cards, 5).ToList();
+
+		Assert.Equal(21, combos.Count);
+		Assert.All(combos, c => Assert.Equal(5, c.Distinct().Count()));
+		Assert.Equal(21, combos.Select(c => string.Join(",", c.OrderBy(x => x))).Distinct().Count());
+	}
+
+	[Fact]
+	public void SameTypeIsDecidedByRankThenKickerAndTheFlopScoresAllCards()
+	{
+		var kingsAceKicker = Best("Kc Ad", "Kh 2c 5s 8d 9h");
+		var kingsQueenKicker = Best("Ks Qd", "Kh 2c 5s 8d 9h");
+		var queens = Best("Qs Qd", "Kh 2c 5s 8d 9h");
+
+		Assert.True(kingsAceKicker.CompareHand(kingsQueenKicker) > 0);
+		Assert.True(kingsQueenKicker.CompareHand(queens) > 0);
+		Assert.Equal(0, Best("Kc Ad", "Kh 2c 5s").CompareHand(Best("Ks Ah", "Kd 2d 5c")));
+
+		var flop = Best("Kc Ad", "Kh 2c 5s");
+		Assert.Equal(PokerHandTypes.OnePair, flop.Type);
+		Assert.Equal(5, flop.Cards.Count);
+	}
+
+	[Fact]
+	public void SidePotsPayEachStakeLayerToItsBestHand()
+	{
+		// The human holds the best hand but only 1000; Player2 and the Boss stake 3000, Player4 folds after the ante.
+		var game = Table("2c 7d 9h Js 4c", "Ah Ad", "Kh Kd", "Qh Qd", "3h 5d");
+		var human = game.HumanPlayer;
+		var player2 = Ai(game, PokerAIPlayers.Player2);
+		var boss = Ai(game, PokerAIPlayers.Boss);
+		var player4 = Ai(game, PokerAIPlayers.Player4);
+		player2.Win(2000);
+		boss.Win(2000);
+
+		human.AllIn();
+		player2.AllIn();
+		boss.Call();
+		player4.Fold();
+		Assert.Equal(7100, game.Pot.Amount);
+
+		game.SplitWinnings();
+
+		Assert.Equal(3100, human.Money);
+		Assert.Equal(4000, player2.Money);
+		Assert.Equal(0, boss.Money);
+		Assert.Equal(900, player4.Money);
+		Assert.Equal(0, game.Pot.Amount);
+	}
+
+	[Fact]
+	public void EqualBestHandsShareThePotInMinimumBets()
+	{
+		var game = Table("2c 7d 9h Js Qc", "Ah Kd", "Ad Kh", "3h 4d", "3c 4s");
+		game.Players[2].Fold();
+		game.Players[3].Fold();
+
+		game.SplitWinnings();
+
+		Assert.Equal(1100, game.Players[0].Money);
+		Assert.Equal(1100, game.Players[1].Money);
+	}
+
+	[Fact]
+	public void TheAiBetsByItsCharacter()
+	{
+		// On the flop the human bets big: Scary Pants folds, the Boss with a flush re-raises in the top tier.
+		var game = Table("9h Jh Kh", "Ac Ad", "3c 8d", "2h 5h", "4s 6d");
+		var human = game.HumanPlayer;
+		var player2 = Ai(game, PokerAIPlayers.Player2);
+		var boss = Ai(game, PokerAIPlayers.Boss);
+		human.Win(5000);
+		boss.Win(5000);
+
+		Assert.True(game.DoBettingForNextPlayer());
+		Assert.Same(human, game.BettingPlayer);
+		human.Bet(1500);
+
+		Assert.True(game.DoBettingForNextPlayer());
+		Assert.Same(player2, game.BettingPlayer);
+		Assert.Equal(PokerActions.Fold, player2.LastAction);
+
+		Assert.True(game.DoBettingForNextPlayer());
+		Assert.Same(boss, game.BettingPlayer);
+		Assert.Equal(PokerActions.Raise, boss.LastAction);
+		Assert.InRange(boss.LastBetAmount, 2000, 2900);
+		Assert.Equal(0, boss.LastBetAmount % 100);
+	}
+
+	[Fact]
+	public void ALonePlayerFacingAnAllInRaiseIsAskedToCallOrFold()
+	{
+		var game = Table("9h Jh Kh", "Ac Ad", "3c 8d", "2h 5h", "4s 6d");
+		var human = game.HumanPlayer;
+		var boss = Ai(game, PokerAIPlayers.Boss);
+		Ai(game, PokerAIPlayers.Player2).HasLost = true;
+		Ai(game, PokerAIPlayers.Player4).HasLost = true;
+		human.Win(5000);
+		game.DealTestCommunityCards(Cards("9h Jh Kh"));
+
+		Assert.True(game.DoBettingForNextPlayer());
+		human.Bet(100);
+		// The Boss's flush raises with all it has left.
+		Assert.True(game.DoBettingForNextPlayer());
+		Assert.Same(boss, game.BettingPlayer);
+		Assert.True(boss.IsAllIn);
+
+		Assert.True(game.DoBettingForNextPlayer());
+		Assert.Same(human, game.BettingPlayer);
+		Assert.True(human.IsBetting);
+		human.Call();
+		Assert.False(game.DoBettingForNextPlayer());
+	}
+}
