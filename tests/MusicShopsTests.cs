@@ -144,4 +144,47 @@ public class MusicShopsTests
 		Assert.Equal(3, catalog.GetCurrentIssue(20));
 		Assert.Equal(3, catalog.GetCurrentIssue(90));
 	}
+
+	[Fact]
+	public void ShoppingDayGoesThroughTheItemsAndTheOpticianToBuyingGlasses()
+	{
+		GameHost.Reset();
+		typeof(GameManager).GetProperty("State").SetValue(null, new GameState());
+		GameManager.InitializeNewDay();
+		GameManager.State.Day = GameParametersDatabase.Instance.ShoppingDay - 1;
+		GameHost.Load("DayStart");
+		if (EventSystem.current == null)
+		{
+			new GameObject("EventSystem").AddComponent<EventSystem>();
+		}
+		Assert.True(GameHost.RunUntil(() => Live<ShoppingItemMessageWindow>() != null && Live<ShoppingItemMessageWindow>().IsOpen, 10f));
+
+		for (int item = 1; item <= 4; item++)
+		{
+			var window = Live<ShoppingItemMessageWindow>();
+			Assert.Contains(Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText("ShoppingDayItem" + item + "Description"));
+			window.Proceed();
+			GameHost.Run(0.5f);
+		}
+		Assert.True(GameHost.RunUntil(() => Live<ShoppingMessageWindow>() != null && Live<ShoppingMessageWindow>().IsOpen, 3f));
+		Live<ShoppingMessageWindow>().Close();
+
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesGreetings")), 5f));
+		GameHost.Run(0.6f);
+		Rewired.ReInput.PressButton("Submit");
+		var screen = Live<BuyingGlassesScreen>();
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 4, 5f));
+		var answer = screen.GetComponentsInChildren<GangInterrogationButton>().First(b => b.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesAnswer2")));
+		Click(answer);
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<CanvasGroup>().Single(c => c.name == "HeadsListCanvas").interactable, 5f));
+
+		screen.Buy(1);
+		Assert.True(GameHost.RunUntil(() => Live<BuyGlassesWindow>() != null && Live<BuyGlassesWindow>().IsOpen, 2f));
+		var glasses = Live<BuyGlassesWindow>().GetComponentsInChildren<GlassesItem>();
+		Assert.Equal(new[] { GlassesLocation.Left, GlassesLocation.Center, GlassesLocation.Right }, glasses.Select(g => g.Location));
+
+		var buyWindow = Live<BuyGlassesWindow>();
+		buyWindow.Buy();
+		Assert.True(GameHost.RunUntil(() => !buyWindow.IsOpen, 3f));
+	}
 }
