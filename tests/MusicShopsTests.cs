@@ -187,4 +187,66 @@ public class MusicShopsTests
 		buyWindow.Buy();
 		Assert.True(GameHost.RunUntil(() => !buyWindow.IsOpen, 3f));
 	}
+
+	[Fact]
+	public void TotemShopChargesEachTotemItsOwnPriceAndRefusesOneBeyondTheMoney()
+	{
+		StartMapOnDay(12);
+		var riot = GameManager.State.SpecialEvents.TodayEvent;
+		riot.SetOfficerToBlame(GameManager.State.Employees.CurrentShift.Last());
+		GameManager.State.Jack.Money = 700;
+
+		BaseWindowSingleton<TotemShopWindow>.Instance.Show(riot);
+		var shop = BaseWindowSingleton<TotemShopWindow>.Instance;
+		var totems = shop.GetComponentsInChildren<TotemButton>();
+		var officer = totems.Single(t => t.name == "OfficerTotem");
+		var mafia = totems.Single(t => t.name == "MafiaTotem");
+		Assert.False(mafia.GetComponent<Button>().interactable);
+		Assert.True(officer.GetComponent<Button>().interactable);
+
+		Click(officer);
+		officer.OnYes();
+		Assert.Equal(700 - riot.BlameOfficerPrice, GameManager.State.Jack.Money);
+		Assert.Equal(TotemTypes.BlameOfficer, riot.BoughtTotem);
+		Assert.True(GameHost.RunUntil(() => !shop.IsOpen, 3f));
+	}
+
+	[Fact]
+	public void CatalogBookletTurnsItsPagesOneAtATimeBetweenTheCovers()
+	{
+		StartMapOnDay(4);
+		Click(Live<MusicRoomButton>());
+		GameHost.Run(2f);
+		CatalogWindow.Instance.Open();
+		GameHost.Run(1f);
+		var booklet = CatalogWindow.Instance.Pages;
+		Assert.Equal(3, booklet.NumPages);
+
+		booklet.FlipToNextPage();
+		booklet.FlipToNextPage();
+		Assert.Equal(1, booklet.CurrentPageIndex);
+		EndPageTurns(booklet);
+		for (int i = 0; i < 3; i++)
+		{
+			booklet.FlipToNextPage();
+			EndPageTurns(booklet);
+		}
+		Assert.Equal(3, booklet.CurrentPageIndex);
+
+		booklet.FlipToPreviousPage();
+		Assert.Equal(2, booklet.CurrentPageIndex);
+		EndPageTurns(booklet);
+		Assert.Equal(new[] { false, true, true }, booklet.GetComponentsInChildren<CatalogPage>(true).Where(p => p.transform.parent == booklet.transform && p.name.Contains("Clone")).Select(p => p.gameObject.activeSelf).OrderBy(a => a));
+	}
+
+	/// <summary>The page clips' end events, then the short wait before the next turn is taken.</summary>
+	private static void EndPageTurns(Booklet booklet)
+	{
+		foreach (var page in booklet.GetComponentsInChildren<BookletPage>(true))
+		{
+			page.OnFlipNextAnimationEnded();
+			page.OnFlipPreviousAnimationEnded();
+		}
+		GameHost.Run(0.2f);
+	}
 }
