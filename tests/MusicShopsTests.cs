@@ -7,12 +7,18 @@ using Xunit;
 
 public class MusicShopsTests
 {
-	/// <summary>A fresh game on the given day (day 1 set up, then moved on as the day screen does), the map loaded.</summary>
-	private static void StartMapOnDay(int day)
+	/// <summary>A new game from the start, on its first day's screen.</summary>
+	private static void StartNewGame()
 	{
 		GameHost.Reset();
-		typeof(GameManager).GetProperty("State").SetValue(null, new GameState());
-		GameManager.InitializeNewDay();
+		GameLevelManager.LoadDay(-1);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+	}
+
+	/// <summary>A new game moved on to the given day as the day screen does, the map loaded.</summary>
+	private static void StartMapOnDay(int day)
+	{
+		StartNewGame();
 		GameManager.State.Day = day - 1;
 		GameManager.InitializeNewDay();
 		GameHost.Load("Map");
@@ -148,9 +154,7 @@ public class MusicShopsTests
 	[Fact]
 	public void ShoppingDayGoesThroughTheItemsAndTheOpticianToBuyingGlasses()
 	{
-		GameHost.Reset();
-		typeof(GameManager).GetProperty("State").SetValue(null, new GameState());
-		GameManager.InitializeNewDay();
+		StartNewGame();
 		GameManager.State.Day = GameParametersDatabase.Instance.ShoppingDay - 1;
 		GameHost.Load("DayStart");
 		if (EventSystem.current == null)
@@ -184,8 +188,10 @@ public class MusicShopsTests
 		Assert.Equal(new[] { GlassesLocation.Left, GlassesLocation.Center, GlassesLocation.Right }, glasses.Select(g => g.Location));
 
 		var buyWindow = Live<BuyGlassesWindow>();
+		int day = GameManager.State.Day;
 		buyWindow.Buy();
 		Assert.True(GameHost.RunUntil(() => !buyWindow.IsOpen, 3f));
+		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == day + 1, 5f));
 	}
 
 	[Fact]
