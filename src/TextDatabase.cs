@@ -68,9 +68,7 @@ public class TextDatabase : BaseDatabase<TextDatabase, TextData>
   {
     currentLangugeIndex = GetLanguageIndex(language);
     CurrentLanguage = Languages[currentLangugeIndex];
-    // Passes the requested language, not the resolved one, so a language outside the three cases
-    // throws here even after falling back to index 0.
-    ChangeCulture(language);
+    ChangeCulture(CurrentLanguage);
     // Update all localized text
     var texts = UnityEngine.Object.FindObjectsOfType<UITextLocalizer>();
     foreach (var text in texts)
