@@ -47,4 +47,31 @@ public class MenusTests
 		GameHost.Reset(GameHost.DataPath);
 		Assert.Equal(chosen.height, GameSettings.Current.Height);
 	}
+
+	[Fact]
+	public void ALanguageTheGameLacksFallsBackToTheFirstAndFillsTheMenusTexts()
+	{
+		GameHost.Reset();
+		GameSettings.Current.Language = SystemLanguage.French;
+		GameSettings.Current.Save();
+		GameHost.Reset(GameHost.DataPath);
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			GameHost.Load("MainMenu");
+			GameHost.Run(0.5f);
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+
+		Assert.Empty(errors);
+		Assert.Equal(SystemLanguage.English, TextDatabase.Instance.CurrentLanguage);
+		Assert.Equal("en-US", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
+		var label = UnityEngine.Object.FindObjectOfType<UITextLocalizer>().GetComponentInChildren<TMPro.TextMeshProUGUI>();
+		Assert.Equal("Continue", label.text);
+	}
 }

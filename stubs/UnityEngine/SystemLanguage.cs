@@ -4,6 +4,7 @@ namespace UnityEngine
 	public enum SystemLanguage
 	{
 		English = 10,
+		French = 14,
 		German = 15,
 		Russian = 30
 	}
