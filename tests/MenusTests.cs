@@ -74,4 +74,27 @@ public class MenusTests
 		var label = UnityEngine.Object.FindObjectOfType<UITextLocalizer>().GetComponentInChildren<TMPro.TextMeshProUGUI>();
 		Assert.Equal("Continue", label.text);
 	}
+
+	[Fact]
+	public void TheLoadGameCalendarOffersTheStartTheLastSaveAndMondaysAndLoadsOneOnConfirmation()
+	{
+		StartNewGame();
+		FinishDays(8);
+		GameLevelManager.LoadLevel("MainMenu");
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
+		GameHost.Run(0.5f);
+
+		BaseWindowSingleton<LoadGameWindow>.Instance.Open();
+		GameHost.Run(0.5f);
+
+		var days = UnityEngine.Object.FindObjectsOfType<CalendarDayButton>()
+			.ToDictionary(d => int.Parse(d.GetComponentInChildren<TMPro.TextMeshProUGUI>().text), d => d.GetComponent<Button>());
+		Assert.Equal(31, days.Count);
+		// July 1985 starts on a Monday: the first day, Monday the 8th (the 7th day's save) and the 9th (the last save).
+		Assert.Equal(new[] { 1, 8, 9 }, days.Where(d => d.Value.interactable).Select(d => d.Key).OrderBy(d => d));
+
+		days[8].onClick.Invoke();
+		BaseWindowSingleton<ConfirmationWindow>.Instance.OnYes();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State.Day == 8, 10f));
+	}
 }
