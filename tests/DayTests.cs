@@ -25,24 +25,6 @@ public class DayTests
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
 		// The day start's story and car ride belong to their own areas; the shift starts on the map.
 		GameHost.Load("Map");
-		LayOutRoads();
-	}
-
-	/// <summary>
-	/// The road network is laid out in the map scene in the editor; the host's table only names the scene's
-	/// root components, and a layout line cannot link a child to a field, so a test lays out two crossings and the road between them.
-	/// </summary>
-	private static void LayOutRoads()
-	{
-		var planner = Object.FindObjectOfType<MapRoutePlanner>();
-		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
-		var start = new GameObject("Station").transform;
-		start.SetParent(nodesRoot);
-		var crossing = new GameObject("Crossing").transform;
-		crossing.SetParent(nodesRoot);
-		crossing.localPosition = new Vector3(200f, 0f, 0f);
-		typeof(MapRoutePlanner).GetField("StartNode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(planner, start);
-		planner.Connections = new[] { new RouteConnection { NodeIndex1 = 0, NodeIndex2 = 1 } };
 	}
 
 	private static List<CallListItem> CallCards()

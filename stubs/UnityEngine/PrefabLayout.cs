@@ -16,7 +16,10 @@ namespace UnityEngine
     /// `Path = Component * n` n fresh children for an array or list field,
     /// `Path = @Resource/Path` the prefab or asset at that path (`* n` for an array of n),
     /// `Path := value` a value (an enum member's name, a number, true/false or text),
-    /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with.
+    /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
+    /// (`+Name/Child = Components` a fresh child of that child),
+    /// `Path = &Name` the object made by such a line (or its component of the field's type),
+    /// `Path := [json]` or `{json}` a value read as a data asset's field.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
     internal static class PrefabLayout
@@ -69,7 +72,9 @@ namespace UnityEngine
             if (path.StartsWith("+"))
             {
                 var name = path.Substring(1).Trim();
-                children[name] = ((Component)NewChild(root, name, what, typeof(Component))).gameObject;
+                int slash = name.LastIndexOf('/');
+                var parent = slash > 0 ? children[name.Substring(0, slash)] : root;
+                children[name] = ((Component)NewChild(parent, name.Substring(slash + 1), what, typeof(Component))).gameObject;
                 return;
             }
 
@@ -101,6 +106,12 @@ namespace UnityEngine
             {
                 count = int.Parse(what.Substring(star + 1).Trim(), CultureInfo.InvariantCulture);
                 what = what.Substring(0, star).Trim();
+            }
+            if (what.StartsWith("&"))
+            {
+                var linked = children[what.Substring(1)];
+                field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)linked : linked.GetComponent(field.FieldType));
+                return;
             }
             if (what.StartsWith("@"))
             {
@@ -220,6 +231,13 @@ namespace UnityEngine
 
         private static object ParseValue(Type t, string text)
         {
+            if (text.StartsWith("[") || text.StartsWith("{"))
+            {
+                using (var doc = System.Text.Json.JsonDocument.Parse(text))
+                {
+                    return Resources.FromJsonValue(doc.RootElement, t);
+                }
+            }
             if (t.IsEnum)
             {
                 return Enum.Parse(t, text);

@@ -371,6 +371,11 @@ namespace UnityEngine
             }
         }
 
+        internal static object FromJsonValue(JsonElement e, Type t)
+        {
+            return FromJson(e, t);
+        }
+
         private static object FromJson(JsonElement e, Type t)
         {
             if (e.ValueKind == JsonValueKind.Null)
