@@ -284,6 +284,42 @@ public class PersonnelTests
 	}
 
 	[Fact]
+	public void AWorkedShiftCostsEnergyThatADayOffGivesBack()
+	{
+		StartDayOnTheMap(3);
+		var staff = State.Employees;
+		var worker = staff.CurrentShiftCops[0];
+		var resting = staff.ShiftB[0];
+
+		GameManager.EndTheDay();
+		Assert.Equal(4, worker.Energy);
+		Assert.Equal(5, resting.Energy);
+
+		GameManager.InitializeNewDay();
+		Assert.DoesNotContain(worker, staff.CurrentShift);
+		Assert.Equal(5, worker.Energy);
+	}
+
+	[Fact]
+	public void BlamingTheChurchMakesFourOfficersQuitTheNextDayWithAMessage()
+	{
+		NewGameOnDay(5);
+		var staff = State.Employees;
+		staff.OnBoughtTotemAgainstChurch();
+		GameManager.InitializeNewDay();
+
+		var quit = staff.Employees.Where(e => e.IsFired).ToList();
+		Assert.Equal(4, quit.Count);
+		Assert.All(quit, e => Assert.DoesNotContain(e, staff.CurrentShift));
+		Assert.All(quit, e => Assert.DoesNotContain(e, staff.ShiftA.Concat(staff.ShiftB)));
+
+		StartTheShift();
+		var window = BaseWindowSingleton<GenericMessageWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => window.IsOpen && window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("BlameChurchQuitTitle")), 5f));
+		Assert.False(staff.BoughtTotemAgainstChurch);
+	}
+
+	[Fact]
 	public void FamilyProblemExcusesComeFromTheDayOffReasonsOfTheirSeverity()
 	{
 		StartDayOnTheMap(3);
