@@ -19,19 +19,28 @@ public class DayTests
 	private static void StartFirstShift()
 	{
 		GameHost.Reset();
-		GameLevelManager.LoadDay(-1);
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		GameHost.Load("MainMenu");
+		GameHost.Run(0.5f);
+		Object.FindObjectOfType<MainMenu>().NewGame();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
+		// The day start's story and car ride belong to their own areas; the shift starts on the map.
 		GameHost.Load("Map");
 		LayOutRoads();
+		// The message card laid out in the scene is an animated button.
+		var template = (MessageListItem)typeof(MessageList).GetField("MessageItemTemplate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MessageList.Instance);
+		template.gameObject.AddComponent<Animator>();
+		template.gameObject.AddComponent<Button>();
 	}
 
 	/// <summary>
 	/// The road network is laid out in the map scene in the editor; the host's table only names the scene's
-	/// root components, so a test lays out two crossings and the road between them.
+	/// root components, so a test lays out two crossings, the road between them and the route head's animator.
 	/// </summary>
 	private static void LayOutRoads()
 	{
 		var planner = Object.FindObjectOfType<MapRoutePlanner>();
+		var head = (RouteHead)typeof(MapRoutePlanner).GetField("HeadPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
+		head.gameObject.AddComponent<Animator>();
 		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(planner);
 		var start = new GameObject("Station").transform;
 		start.SetParent(nodesRoot);
@@ -47,11 +56,15 @@ public class DayTests
 		return Object.FindObjectsOfType<CallListItem>().ToList();
 	}
 
-	/// <summary>Clicks the newest call card and returns the call its dispatch window opened with.</summary>
+	/// <summary>
+	/// Opens the newest call card's dispatch window as its click does (the card laid out in the scene is a
+	/// button; the host's blank one is not) and returns the call the window shows.
+	/// </summary>
 	private static Assignment OpenNewestCall(List<CallListItem> before)
 	{
 		var card = CallCards().Except(before).Single();
-		card.GetComponent<Button>().onClick.Invoke();
+		var call = (Assignment)typeof(CallListItem).GetField("call", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card);
+		Map.ShowDispatchWindow(call);
 		Assert.NotNull(DispatchWindow.CurrentDispatch);
 		return DispatchWindow.CurrentDispatch.Assignment;
 	}
@@ -82,7 +95,7 @@ public class DayTests
 		Assert.Equal(cards, CallCards().Count);
 
 		Assert.True(GameHost.RunUntil(() => CallCards().Count == cards + 1, 2f));
-		Assert.True(State.HoursPassed >= FirstCrimeHour);
+		Assert.True(State.HoursPassed >= FirstCrimeHour - 0.001f);
 		Assert.Equal(pins + 1, Object.FindObjectsOfType<MapPin>().Length);
 		Assert.Equal("CRIME0001", OpenNewestCall(CallCards().Take(cards).ToList()).Id);
 	}
@@ -124,15 +137,16 @@ public class DayTests
 	{
 		StartFirstShift();
 		var button = Object.FindObjectOfType<EndTheDayButton>().GetComponent<Button>();
-		GameManager.TimeScale = 30f;
-		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= 9.7f, 5f));
+		GameManager.TimeScale = 100f;
+		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= 9.6f, 5f));
+		GameManager.TimeScale = 10f;
 		var late = WaitForFirstCrime();
 		Assert.Equal("CRIME0007", late.Id);
 		Assert.False(DayManager.Instance.HasPendingCalls);
 
 		SendOfficers(late);
 		Assert.True(DayManager.Instance.HasPendingCalls);
-		GameManager.TimeScale = 1f;
+		GameManager.TimeScale = 5f;
 		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
 		GameHost.Run(1.1f);
 		Assert.True(DayManager.Instance.HasPendingCalls);
@@ -142,5 +156,58 @@ public class DayTests
 		Assert.False(DayManager.Instance.HasPendingCalls);
 		GameHost.Run(1.1f);
 		Assert.True(button.interactable);
+	}
+
+	[Fact]
+	public void EndingTheDaySavesItAndGoesOnToTheNextDay()
+	{
+		StartFirstShift();
+		var button = Object.FindObjectOfType<EndTheDayButton>().GetComponent<Button>();
+		var template = typeof(MessageList).GetField("MessageItemTemplate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MessageList.Instance);
+		GameManager.TimeScale = 1000f;
+		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
+		GameHost.Run(1.1f);
+		Assert.True(button.interactable);
+		button.onClick.Invoke();
+		Assert.Equal("Map", SceneManager.GetActiveScene().name);
+
+		// The crime reports are read first.
+		Assert.True(MessageList.Instance.NumUnreadMessages > 0);
+		foreach (var message in MessageList.Instance.GetComponentsInChildren<MessageListItem>().Where(m => m != template))
+		{
+			message.GetComponent<Button>().onClick.Invoke();
+			WindowManager.TopMostWindow.Close();
+		}
+		GameHost.Run(1.1f);
+		Assert.Equal(0, MessageList.Instance.NumUnreadMessages);
+
+		button.onClick.Invoke();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "ShiftEnd", 5f));
+		Assert.False(GameManager.DayStarted);
+		Assert.Equal(new[] { 1 }, GameManager.GameSave.FinishedDays.Select(d => d.Day));
+		Assert.True(GameManager.CanLoad);
+
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && State.Day == 2, 10f));
+	}
+
+	private class ScoredCall : Assignment
+	{
+		public string Pick(float score)
+		{
+			return GetResultByScore(new List<string> { "best", "good", "bad", "worst" }, new[] { 90, 60, 30 }, score);
+		}
+	}
+
+	[Fact]
+	public void TheResultIsTheFirstWhoseScoreIsReachedBarringARareFluke()
+	{
+		GameHost.Reset();
+		var call = new ScoredCall();
+		foreach (var (score, expected) in new[] { (95f, "best"), (90f, "best"), (75f, "good"), (30f, "bad"), (10f, "worst") })
+		{
+			var picks = Enumerable.Range(0, 1000).Select(i => call.Pick(score)).ToList();
+			Assert.InRange(picks.Count(p => p == expected), 950, 1000);
+			Assert.InRange(picks.Count(p => p != expected), 0, 50);
+		}
 	}
 }

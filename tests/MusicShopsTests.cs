@@ -7,12 +7,18 @@ using Xunit;
 
 public class MusicShopsTests
 {
-	/// <summary>A fresh game on the given day (day 1 set up, then moved on as the day screen does), the map loaded.</summary>
-	private static void StartMapOnDay(int day)
+	/// <summary>A new game from the start, on its first day's screen.</summary>
+	private static void StartNewGame()
 	{
 		GameHost.Reset();
-		typeof(GameManager).GetProperty("State").SetValue(null, new GameState());
-		GameManager.InitializeNewDay();
+		GameLevelManager.LoadDay(-1);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+	}
+
+	/// <summary>A new game moved on to the given day as the day screen does, the map loaded.</summary>
+	private static void StartMapOnDay(int day)
+	{
+		StartNewGame();
 		GameManager.State.Day = day - 1;
 		GameManager.InitializeNewDay();
 		GameHost.Load("Map");
@@ -143,5 +149,110 @@ public class MusicShopsTests
 		Assert.Equal(2, catalog.GetCurrentIssue(19));
 		Assert.Equal(3, catalog.GetCurrentIssue(20));
 		Assert.Equal(3, catalog.GetCurrentIssue(90));
+	}
+
+	[Fact]
+	public void ShoppingDayGoesThroughTheItemsAndTheOpticianToBuyingGlasses()
+	{
+		StartNewGame();
+		GameManager.State.Day = GameParametersDatabase.Instance.ShoppingDay - 1;
+		GameHost.Load("DayStart");
+		if (EventSystem.current == null)
+		{
+			new GameObject("EventSystem").AddComponent<EventSystem>();
+		}
+		Assert.True(GameHost.RunUntil(() => Live<ShoppingItemMessageWindow>() != null && Live<ShoppingItemMessageWindow>().IsOpen, 10f));
+
+		for (int item = 1; item <= 4; item++)
+		{
+			var window = Live<ShoppingItemMessageWindow>();
+			Assert.Contains(Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText("ShoppingDayItem" + item + "Description"));
+			window.Proceed();
+			GameHost.Run(0.5f);
+		}
+		Assert.True(GameHost.RunUntil(() => Live<ShoppingMessageWindow>() != null && Live<ShoppingMessageWindow>().IsOpen, 3f));
+		Live<ShoppingMessageWindow>().Close();
+
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesGreetings")), 5f));
+		GameHost.Run(0.6f);
+		Rewired.ReInput.PressButton("Submit");
+		var screen = Live<BuyingGlassesScreen>();
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 4, 5f));
+		var answer = screen.GetComponentsInChildren<GangInterrogationButton>().First(b => b.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesAnswer2")));
+		Click(answer);
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<CanvasGroup>().Single(c => c.name == "HeadsListCanvas").interactable, 5f));
+
+		screen.Buy(1);
+		Assert.True(GameHost.RunUntil(() => Live<BuyGlassesWindow>() != null && Live<BuyGlassesWindow>().IsOpen, 2f));
+		var glasses = Live<BuyGlassesWindow>().GetComponentsInChildren<GlassesItem>();
+		Assert.Equal(new[] { GlassesLocation.Left, GlassesLocation.Center, GlassesLocation.Right }, glasses.Select(g => g.Location));
+
+		var buyWindow = Live<BuyGlassesWindow>();
+		int day = GameManager.State.Day;
+		buyWindow.Buy();
+		Assert.True(GameHost.RunUntil(() => !buyWindow.IsOpen, 3f));
+		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == day + 1, 5f));
+	}
+
+	[Fact]
+	public void TotemShopChargesEachTotemItsOwnPriceAndRefusesOneBeyondTheMoney()
+	{
+		StartMapOnDay(12);
+		var riot = GameManager.State.SpecialEvents.TodayEvent;
+		riot.SetOfficerToBlame(GameManager.State.Employees.CurrentShift.Last());
+		GameManager.State.Jack.Money = 700;
+
+		BaseWindowSingleton<TotemShopWindow>.Instance.Show(riot);
+		var shop = BaseWindowSingleton<TotemShopWindow>.Instance;
+		var totems = shop.GetComponentsInChildren<TotemButton>();
+		var officer = totems.Single(t => t.name == "OfficerTotem");
+		var mafia = totems.Single(t => t.name == "MafiaTotem");
+		Assert.False(mafia.GetComponent<Button>().interactable);
+		Assert.True(officer.GetComponent<Button>().interactable);
+
+		Click(officer);
+		officer.OnYes();
+		Assert.Equal(700 - riot.BlameOfficerPrice, GameManager.State.Jack.Money);
+		Assert.Equal(TotemTypes.BlameOfficer, riot.BoughtTotem);
+		Assert.True(GameHost.RunUntil(() => !shop.IsOpen, 3f));
+	}
+
+	[Fact]
+	public void CatalogBookletTurnsItsPagesOneAtATimeBetweenTheCovers()
+	{
+		StartMapOnDay(4);
+		Click(Live<MusicRoomButton>());
+		GameHost.Run(2f);
+		CatalogWindow.Instance.Open();
+		GameHost.Run(1f);
+		var booklet = CatalogWindow.Instance.Pages;
+		Assert.Equal(3, booklet.NumPages);
+
+		booklet.FlipToNextPage();
+		booklet.FlipToNextPage();
+		Assert.Equal(1, booklet.CurrentPageIndex);
+		EndPageTurns(booklet);
+		for (int i = 0; i < 3; i++)
+		{
+			booklet.FlipToNextPage();
+			EndPageTurns(booklet);
+		}
+		Assert.Equal(3, booklet.CurrentPageIndex);
+
+		booklet.FlipToPreviousPage();
+		Assert.Equal(2, booklet.CurrentPageIndex);
+		EndPageTurns(booklet);
+		Assert.Equal(new[] { false, true, true }, booklet.GetComponentsInChildren<CatalogPage>(true).Where(p => p.transform.parent == booklet.transform && p.name.Contains("Clone")).Select(p => p.gameObject.activeSelf).OrderBy(a => a));
+	}
+
+	/// <summary>The page clips' end events, then the short wait before the next turn is taken.</summary>
+	private static void EndPageTurns(Booklet booklet)
+	{
+		foreach (var page in booklet.GetComponentsInChildren<BookletPage>(true))
+		{
+			page.OnFlipNextAnimationEnded();
+			page.OnFlipPreviousAnimationEnded();
+		}
+		GameHost.Run(0.2f);
 	}
 }
