@@ -28,11 +28,14 @@ public class InvestigationTests
 	}
 
 	/// <summary>
-	/// The editor's road network in the map scene: the station and one crossing, and the road between.
+	/// The editor's road network in the map scene: the station and one crossing, the road between and the
+	/// route head's animator; the case and arrest pins and the message card, animated buttons.
 	/// </summary>
 	private static void LayOutRoads()
 	{
 		var planner = Object.FindObjectOfType<MapRoutePlanner>();
+		var head = (RouteHead)typeof(MapRoutePlanner).GetField("HeadPrefab", Private).GetValue(planner);
+		head.gameObject.AddComponent<Animator>();
 		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", Private).GetValue(planner);
 		var start = new GameObject("Station").transform;
 		start.SetParent(nodesRoot);
@@ -41,6 +44,15 @@ public class InvestigationTests
 		crossing.localPosition = new Vector3(200f, 0f, 0f);
 		typeof(MapRoutePlanner).GetField("StartNode", Private).SetValue(planner, start);
 		planner.Connections = new[] { new RouteConnection { NodeIndex1 = 0, NodeIndex2 = 1 } };
+		foreach (var pin in new[] { "InvestigationPinTemplate", "ArrestPinTemplate" })
+		{
+			var pinTemplate = (MapPin)typeof(Map).GetField(pin, Private).GetValue(Object.FindObjectOfType<Map>());
+			pinTemplate.gameObject.AddComponent<Animator>();
+			pinTemplate.gameObject.AddComponent<UnityEngine.UI.Button>();
+		}
+		var template = (MessageListItem)typeof(MessageList).GetField("MessageItemTemplate", Private).GetValue(MessageList.Instance);
+		template.gameObject.AddComponent<Animator>();
+		template.gameObject.AddComponent<UnityEngine.UI.Button>();
 	}
 
 	/// <summary>Runs the start of the day, keeping on duty the staff who ask for the day off.</summary>
@@ -84,8 +96,7 @@ public class InvestigationTests
 	/// <summary>Clicks the message with that text, as the player does.</summary>
 	private static void OpenMessage(string key)
 	{
-		var item = Object.FindObjectsOfType<MessageListItem>().First(m => m.Message == TextDatabase.GetLocalizedText(key));
-		typeof(ListUIItem).GetMethod("OnClick", Private).Invoke(item, null);
+		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Message == TextDatabase.GetLocalizedText(key)));
 	}
 
 
@@ -262,5 +273,88 @@ public class InvestigationTests
 		message.Close();
 		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
 		Assert.Null(Option("Reanimate"));
+	}
+
+	[Fact]
+	public void CluesComeInLateInTheShiftAndTheDailyReportShowsThem()
+	{
+		var investigation = StartCase();
+		Assert.Empty(investigation.FramesFound);
+		Assert.True(GameHost.RunUntil(() => investigation.FramesFound.Count > 0, 10f));
+		Assert.True(GameManager.State.HoursPassed >= GameManager.State.DayLengthInHours - 2);
+		Assert.Equal(3, investigation.FramesFound.Count);
+		Assert.Equal(investigation.FramesFound, investigation.NewFramesThisDay);
+		Assert.NotEqual(InvestigationResults.DetectiveDies, investigation.Result);
+
+		// Once a day: the rest of the shift brings nothing more.
+		GameHost.Run(1f);
+		Assert.Equal(3, investigation.FramesFound.Count);
+
+		OpenMessage("InvestigationReportMessage");
+		var report = BaseWindowSingleton<InvestigationReportWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 3f));
+		var frames = (Transform)typeof(InvestigationReportWindow).GetField("FramesList", Private).GetValue(report);
+		Assert.Equal(3, frames.childCount);
+	}
+
+	[Fact]
+	public void CheckSolutionJudgesTheOrderOnTheWallAndSolvingSpawnsTheArrests()
+	{
+		var investigation = StartCase();
+		investigation.FramesFound.AddRange(new[] { 1, 2, 3, 5 });
+		investigation.FramesOnTheWall[0] = 5;
+		investigation.FramesOnTheWall[1] = 2;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.False(investigation.CheckSolution());
+		Assert.False(investigation.SequenceIsSolved);
+		Assert.Null(Call<InvestigationArrest>());
+
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		Assert.True(investigation.CheckSolution());
+		Assert.True(investigation.SequenceIsSolved);
+		Assert.Equal(5, investigation.DaySolved);
+		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<CallListItem>().Length >= 2 && Call<InvestigationArrest>() != null, 2f));
+		Assert.Equal(GameManager.State.Investigations.Investigations.Count, 1);
+	}
+
+	[Fact]
+	public void ArrestsComeBackDailyUntilTheDeadlineThenTheSuspectsEscape()
+	{
+		var investigation = StartCase();
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.True(investigation.CheckSolution());
+		var state = GameManager.State;
+
+		state.Day = investigation.DaySolved + GameParametersDatabase.Instance.InvestigationArrestDeadline - 1;
+		investigation.EndTheDay();
+		investigation.StartTheDay();
+		Assert.False(investigation.SuspectHasEscaped);
+
+		state.Day++;
+		investigation.EndTheDay();
+		investigation.StartTheDay();
+		Assert.True(investigation.SuspectHasEscaped);
+		Assert.True(investigation.CaseIsClosed);
+		Assert.True(investigation.CaseClosedProfessionalismChanges[investigation.LeadDetective.Id].Change < 0);
+	}
+
+	[Fact]
+	public void ARaidOnTheDecoyLeavesTheCaseOpenAndTheRightHideoutClosesIt()
+	{
+		var investigation = StartCase();
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.True(investigation.CheckSolution());
+
+		investigation.OnArrestLocationInvestigated(1, false);
+		Assert.False(investigation.CaseIsClosed);
+		investigation.OnArrestLocationInvestigated(0, true);
+		Assert.True(investigation.AllSuspectsCaught);
+		Assert.Equal(1, GameManager.State.Investigations.NumCasesSolved);
 	}
 }
