@@ -357,4 +357,58 @@ public class InvestigationTests
 		Assert.True(investigation.AllSuspectsCaught);
 		Assert.Equal(1, GameManager.State.Investigations.NumCasesSolved);
 	}
+
+	[Fact]
+	public void OfficersSentToTheHideoutCloseTheCase()
+	{
+		var investigation = StartCase();
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.True(investigation.CheckSolution());
+		var field = typeof(CallListItem).GetField("call", Private);
+		var arrests = Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<InvestigationArrest>().ToList();
+		Assert.Equal(2, arrests.Count);
+		var hideout = arrests.Single(a => !a.IsWrongPlace);
+		Assert.DoesNotContain(TextDatabase.GetLocalizedText("INVESTIGATION0001_SUSPECTNAME3"), hideout.ArrestTitle);
+
+		Map.ShowDispatchWindow(hideout);
+		Assert.Same(hideout, DispatchWindow.CurrentDispatch.Assignment);
+		hideout.SendOfficers(GameManager.State.Employees.CurrentShiftCops.Take(2).Cast<Resource>().ToList());
+		Assert.True(GameHost.RunUntil(() => hideout.IsCallFinished, 5f));
+		Assert.True(investigation.ArrestLocationsInvestigated[0]);
+		Assert.True(investigation.CaseIsClosed);
+		Assert.NotEqual(investigation.AllSuspectsCaught, investigation.SuspectHasEscaped);
+	}
+
+	[Fact]
+	public void AnArchivedCaseReopensWithTheDetectivesSentAndTakesMoreDetectives()
+	{
+		var investigation = StartCase();
+		var lead = investigation.LeadDetective;
+		investigation.Archive();
+		Assert.True(investigation.IsArchived);
+		Assert.Null(investigation.LeadDetective);
+		Assert.False(lead.IsWorkingOnACase);
+		investigation.Simulate();
+		Assert.Empty(investigation.FramesFound);
+
+		investigation.SendOfficers(new List<Resource> { lead });
+		Assert.False(investigation.IsArchived);
+		Assert.True(investigation.HasReopened);
+		Assert.Same(lead, investigation.LeadDetective);
+
+		var extra = GameManager.State.Employees.Employees.First(e => e.Type == ResourceTypes.Detective && e != lead);
+		var window = BaseWindowSingleton<InvestigationDetectivesWindow>.Instance;
+		window.Show(investigation, () => { });
+		// A detective's card as the card list deals it.
+		var card = Object.Instantiate(Resources.Load<ResourceCard>("Prefabs/ResourceCard"));
+		card.GetComponentInChildren<EmployeeCard>().Initialize(extra);
+		Assert.True(window.AddResource(card));
+		Assert.Contains(extra, investigation.Detectives);
+		Assert.True(extra.IsWorkingOnACase);
+		Assert.True(window.RemoveResource(card));
+		Assert.DoesNotContain(extra, investigation.Detectives);
+		Assert.False(extra.IsWorkingOnACase);
+	}
 }
