@@ -235,7 +235,7 @@ public class FactionsTests
 	// Mafia wars
 
 	[Fact]
-	public void MafiaWarsJobsComeOnTheirDayAndTheDayEndsOnTheWarScreen()
+	public void MafiaWarsJobsComeOnTheirDayAndPointTheSideTheyHelp()
 	{
 		var state = StartShift(GameParametersDatabase.Instance.MafiaWarsStartDay);
 		Assert.True(GameHost.RunUntil(() => Call<MafiaWarsAssignment>() != null, 60f));
@@ -244,19 +244,29 @@ public class FactionsTests
 		Assert.Same(job, MafiaWarsDispatchWindow.Instance.Assignment);
 		job.SendOfficers(FreeOfficers(state).Take(2).Cast<Resource>().ToList());
 		Assert.True(GameHost.RunUntil(() => state.Mafia.Wars.OldMafiaPoints + state.Mafia.Wars.NewMafiaPoints == 1, 30f));
+	}
 
-		// The day ends on the war screen, which shows the points after the war's tutorial.
-		GameManager.EndTheDay();
-		GameLevelManager.LoadLevel("MafiaWars");
+	[Fact]
+	public void WarDayEndsOnTheWarScreenWithThePoints()
+	{
+		var state = StartShift(GameParametersDatabase.Instance.MafiaWarsStartDay);
+		state.Mafia.Wars.OnAssignmentDone(false);
+		GameManager.TimeScale = 60f;
+		Assert.True(GameHost.RunUntil(() => state.ShiftFinished, 10f));
+		// While the war goes on, the end of the day leads to the war screen, as the map's end-day button does.
+		Assert.True(state.Mafia.Wars.WarsOngoing);
+		GameLevelManager.LoadLevel("MafiaWars", false, GameManager.EndTheDay);
+
+		// The war screen shows the points after the war's tutorial.
 		MafiaWarsScreen screen = null;
-		Assert.True(GameHost.RunUntil(() => (screen = UnityEngine.Object.FindObjectOfType<MafiaWarsScreen>()) != null, 5f));
+		Assert.True(GameHost.RunUntil(() => (screen = UnityEngine.Object.FindObjectOfType<MafiaWarsScreen>()) != null, 10f));
 		var tutorial = (DeputyGenericTutorialWindow)typeof(MafiaWarsScreen).GetField("TutorialWindow", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => tutorial.IsOpen, 5f));
 		tutorial.Close();
 		var continueButton = (UnityEngine.UI.Button)typeof(MafiaWarsScreen).GetField("ContinueButton", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => continueButton.interactable, 10f));
 		var sands = (TMPro.TextMeshProUGUI)typeof(MafiaWarsScreen).GetField("SandsPoints", Private).GetValue(screen);
-		Assert.Equal(state.Mafia.Wars.OldMafiaPoints.ToString(), sands.text);
+		Assert.Equal("1", sands.text);
 	}
 
 	// City Hall
