@@ -15,14 +15,14 @@ public static class Program
     public static readonly (string scene, string[] roots)[] Scenes =
     {
         ("Startup", new[] { "StartupScreen" }),
-        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager" }),
+        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportUploader", "BugReportWindow" }),
         ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager" }),
         ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager" }),
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
-        ("MapLastDay", new[] { "LastDayManager", "WindowManager" }),
+        ("MapLastDay", new[] { "LastDayManager", "MapRoutePlanner", "MapWindowManager", "WindowManager", "MessageList" }),
         ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
