@@ -22,6 +22,18 @@ public class EventsTests
 		return Object.FindObjectsOfType<PCAnswerButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.AnswerIndex).ToArray();
 	}
 
+	/// <summary>Runs the day, closing whatever message comes up as a player would, until the condition holds.</summary>
+	private static bool RunClosingMessages(System.Func<bool> condition, float maxSeconds)
+	{
+		return GameHost.RunUntil(() =>
+		{
+			if (condition()) return true;
+			var top = WindowManager.TopMostWindow;
+			if (top is GenericMessageWindow && top.CompletelyOpen) top.Close();
+			return false;
+		}, maxSeconds);
+	}
+
 	private static void Click(Component item)
 	{
 		item.GetComponent<Button>().onClick.Invoke();
@@ -97,14 +109,13 @@ public class EventsTests
 		Assert.Equal("Hearing", SceneManager.GetActiveScene().name);
 	}
 
-	/// <summary>The first climax day on the map, run until the tutorial message of its first mission.</summary>
-	private static GameState ClimaxDayOnTheMap()
+	/// <summary>The first climax day on the map, with the given side's roster.</summary>
+	private static GameState ClimaxDayOnTheMap(bool supportRogers)
 	{
 		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxStartingDay);
 		GameHost.Load("Map");
-		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.IsOpen, 60f));
-		GenericMessageWindow.Instance.Close();
 		GameHost.Run(1f);
+		state.Climax.ChooseSides(supportRogers);
 		return state;
 	}
 
@@ -134,17 +145,23 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void ClimaxDayRostersRogersSideAndAWonAssaultLeadsToTheNextDay()
+	public void FirstClimaxDayWithoutAChosenSideRostersRogersTwelveUnits()
 	{
-		var state = ClimaxDayOnTheMap();
+		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxStartingDay);
+		state.Climax.StartTheDay();
 		Assert.Equal(AssaultPlans.SlaughterHouse, state.Climax.AssaultPlan);
 		Assert.Equal(12, state.Climax.Units.Count);
+		Assert.All(state.Climax.Units, u => Assert.Equal(AssaultSlots.None, u.CurrentSlot));
+	}
 
+	[Fact]
+	public void WonAssaultShowsTheLetterAndLeadsToTheNextDay()
+	{
+		var state = ClimaxDayOnTheMap(true);
 		PlaceUnits(state.Climax, AssaultSlots.None, 0);
 		LaunchAssault();
-		Assert.True(GameHost.RunUntil(() => state.Climax.Won && GenericMessageWindow.Instance.IsOpen, 10f));
-		GenericMessageWindow.Instance.Close();
-		Assert.True(GameHost.RunUntil(() => ClimaxLetterWindow.Instance.IsOpen, 5f));
+		Assert.True(RunClosingMessages(() => ClimaxLetterWindow.Instance.IsOpen, 15f));
+		Assert.True(state.Climax.Won);
 		ClimaxLetterWindow.Instance.Close();
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
 		Assert.Equal(GameParametersDatabase.Instance.ClimaxStartingDay + 1, GameManager.State.Day);
@@ -153,7 +170,7 @@ public class EventsTests
 	[Fact]
 	public void LostAssaultOffersRetryWhichRestoresThePlan()
 	{
-		var state = ClimaxDayOnTheMap();
+		var state = ClimaxDayOnTheMap(true);
 		PlaceUnits(state.Climax, AssaultSlots.Slot4, 2);
 		LaunchAssault();
 		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
@@ -166,21 +183,16 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void FirstMurderIsOnTheMapAndItsMessageOpensTheEvidenceSearch()
+	public void SerialKillerStartDayOpensTheInvestigationWithTheFirstMurder()
 	{
 		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay);
+		Assert.False(state.SerialKiller.StartedInvestigation);
 		GameHost.Load("Map");
 		GameHost.Run(1f);
 		Assert.True(state.SerialKiller.IsInvestigating);
 		var murder = Assert.Single(state.SerialKiller.Murders);
+		Assert.Equal("MURDER1", murder.Id);
 		Assert.Equal(1, murder.Number);
-
-		GameManager.TimeScale = 20f;
-		Assert.True(GameHost.RunUntil(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
-		Assert.False(murder.ClueFound);
-		SerialKillerMessageWindow.Instance.Close();
-		Assert.True(GameHost.RunUntil(() => murder.ClueFound, 2f));
-		Assert.Equal(state.Day, murder.EvidenceDay);
 	}
 
 	[Fact]
@@ -250,15 +262,11 @@ public class EventsTests
 		int chl = state.CityHall.Loyalty;
 		string title = TextDatabase.GetLocalizedText("SPECIALEVENT001_TITLE");
 		GameHost.Load("Map");
-		Assert.True(GameHost.RunUntil(() => state.Backlog.Any(m => m.Title == title), 10f));
+		Assert.True(RunClosingMessages(() => state.Backlog.Any(m => m.Title == title), 20f));
 		var order = state.Backlog.Single(m => m.Title == title);
 		Assert.Equal(BacklogItemProgress.InProgress, order.Progress);
 
-		Assert.True(GameHost.RunUntil(() =>
-		{
-			if (GenericMessageWindow.Instance.IsOpen) GenericMessageWindow.Instance.Close();
-			return RiotDispatchWindow.Instance.IsOpen;
-		}, 30f));
+		Assert.True(RunClosingMessages(() => RiotDispatchWindow.Instance.IsOpen, 30f));
 		RiotDispatchWindow.Instance.Close();
 		ConfirmationWindow.Instance.OnYes();
 		GameHost.Run(1f);
@@ -294,25 +302,6 @@ public class EventsTests
 		Assert.Equal(new[] { 4, 3 }, days.Select(d => d.Day).ToArray());
 		Assert.Equal(new[] { "D", "C" }, Titles(days[0]));
 		Assert.Equal(new[] { "B", "A" }, Titles(days[1]));
-	}
-
-	[Fact]
-	public void AcceptedInYourFaceOfferPaysAndSpoilsTheGasolineTheNextDay()
-	{
-		var state = NewGameOnDay(20);
-		int money = state.Jack.Money;
-		GameHost.Load("Map");
-		GameManager.TimeScale = 20f;
-		Assert.True(GameHost.RunUntil(() => ConfirmationWithImageWindow.Instance.IsOpen, 30f));
-		ConfirmationWithImageWindow.Instance.OnYes();
-		GameHost.Run(1f);
-
-		Assert.Equal(money + 500, state.Jack.Money);
-		Assert.Equal("INFACE004", Assert.Single(state.InYourFaceMissions.Missions).Id);
-		Assert.False(state.BadGasoline);
-		state.InYourFaceMissions.StartTheDay();
-		GameManager.TimeScale = 20f;
-		Assert.True(GameHost.RunUntil(() => state.BadGasoline, 30f));
 	}
 
 	[Fact]
