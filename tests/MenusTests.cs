@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenusTests
+{
+	private static void StartNewGame()
+	{
+		GameHost.Reset();
+		GameHost.Load("MainMenu");
+		GameHost.Run(0.5f);
+		UnityEngine.Object.FindObjectOfType<MainMenu>().NewGame();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
+	}
+
+	private static void FinishDays(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			int next = GameManager.State.Day + 1;
+			GameLevelManager.LoadLevel("DayStart", true);
+			Assert.True(GameHost.RunUntil(() => GameManager.State.Day == next, 10f));
+		}
+	}
+
+	[Fact]
+	public void GraphicsOptionsChangedInTheMainMenuAreAppliedAndSaved()
+	{
+		GameHost.Reset();
+		GameHost.Load("MainMenu");
+		GameHost.Run(0.5f);
+		var options = UnityEngine.Object.FindObjectOfType<OptionsManager>();
+		options.ShowGraphicsOptions();
+		var resolutions = UnityEngine.Object.FindObjectOfType<ResolutionSelector>().GetComponentInChildren<OptionsList>();
+		Assert.Equal(Screen.resolutions.Length, resolutions.Count);
+		resolutions.Previous();
+		var chosen = Screen.resolutions[resolutions.CurrentIndex];
+		Assert.NotEqual(Screen.width, chosen.width);
+
+		options.ApplyGraphicsOptions();
+
+		Assert.Equal(chosen.width, Screen.width);
+		GameHost.Reset(GameHost.DataPath);
+		Assert.Equal(chosen.height, GameSettings.Current.Height);
+	}
+
+	[Fact]
+	public void ALanguageTheGameLacksFallsBackToTheFirstAndFillsTheMenusTexts()
+	{
+		GameHost.Reset();
+		GameSettings.Current.Language = SystemLanguage.French;
+		GameSettings.Current.Save();
+		GameHost.Reset(GameHost.DataPath);
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			GameHost.Load("MainMenu");
+			GameHost.Run(0.5f);
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+
+		Assert.Empty(errors);
+		Assert.Equal(SystemLanguage.English, TextDatabase.Instance.CurrentLanguage);
+		Assert.Equal("en-US", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
+		var label = UnityEngine.Object.FindObjectOfType<UITextLocalizer>().GetComponentInChildren<TMPro.TextMeshProUGUI>();
+		Assert.Equal("Continue", label.text);
+	}
+
+	[Fact]
+	public void TheLoadGameCalendarOffersTheStartTheLastSaveAndMondaysAndLoadsOneOnConfirmation()
+	{
+		StartNewGame();
+		FinishDays(8);
+		GameLevelManager.LoadLevel("MainMenu");
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
+		GameHost.Run(0.5f);
+
+		BaseWindowSingleton<LoadGameWindow>.Instance.Open();
+		GameHost.Run(0.5f);
+
+		var days = UnityEngine.Object.FindObjectsOfType<CalendarDayButton>()
+			.ToDictionary(d => int.Parse(d.GetComponentInChildren<TMPro.TextMeshProUGUI>().text), d => d.GetComponent<Button>());
+		Assert.Equal(31, days.Count);
+		// July 1985 starts on a Monday: the first day, Monday the 8th (the 7th day's save) and the 9th (the last save).
+		Assert.Equal(new[] { 1, 8, 9 }, days.Where(d => d.Value.interactable).Select(d => d.Key).OrderBy(d => d));
+
+		days[8].onClick.Invoke();
+		BaseWindowSingleton<ConfirmationWindow>.Instance.OnYes();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State.Day == 8, 10f));
+	}
+}
