@@ -331,4 +331,20 @@ public class EventsTests
 		GameHost.Run(1f);
 		Assert.False(SerialKillerMessageWindow.Instance.IsOpen);
 	}
+
+	[Fact]
+	public void NewspapersPrintTheDaysTitlesThenYesterdaysEventsOrTheBoringDefault()
+	{
+		var state = NewGameOnDay(1);
+		Assert.Equal(TextDatabase.GetLocalizedText("NEWS0001_TEXT"), state.Newspapers.GetNewspaperTitle(NewspaperTypes.TheFact));
+		Assert.Equal(TextDatabase.GetLocalizedText("NEWS0003_TEXT"), state.Newspapers.GetNewspaperTitle(NewspaperTypes.FreeburgTribune));
+
+		state.Newspapers.OnSpecialEventAction("SPECIALEVENT001", EventActions.ObeyedCityHall);
+		GameManager.InitializeNewDay();
+		Assert.Equal(TextDatabase.GetLocalizedText("NEWS0005_TEXT"), state.Newspapers.GetNewspaperTitle(NewspaperTypes.GoldenBird));
+		Assert.Equal("Boring title: everything is OK", state.Newspapers.GetNewspaperTitle(NewspaperTypes.FreeburgTribune));
+
+		GameManager.InitializeNewDay();
+		Assert.Equal("Boring title: everything is OK", state.Newspapers.GetNewspaperTitle(NewspaperTypes.GoldenBird));
+	}
 }
