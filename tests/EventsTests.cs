@@ -347,4 +347,30 @@ public class EventsTests
 		GameManager.InitializeNewDay();
 		Assert.Equal("Boring title: everything is OK", state.Newspapers.GetNewspaperTitle(NewspaperTypes.GoldenBird));
 	}
+
+	[Fact]
+	public void TextQuestAnswerChosenOnTheCallWidensTheOutcomeRangeItNames()
+	{
+		NewGameOnDay(1);
+		GameHost.Load("Map");
+		GameHost.Run(0.5f);
+		var crime = new Crime();
+		crime.Initialize(CrimeDatabase.Instance["CRIME0002"]);
+		var quest = new TextQuest(crime, TextQuestDatabase.Instance.GetTextQuestsForCall("CRIME0002").Single());
+		bool answered = false;
+		quest.Run(() => answered = true);
+		Assert.True(GameHost.RunUntil(() => TextQuestWindow.Instance.CompletelyOpen, 2f));
+
+		var options = Enumerable.Range(0, 3)
+			.Select(i => TextQuestWindow.Instance.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(t => t.name == "OptionTexts" + i).text).ToList();
+		int right = options.IndexOf(quest.GetAnswerText(TextQuestAnswers.Right));
+		Assert.True(right >= 0);
+		TextQuestWindow.Instance.OnOptionSelected(right);
+		Assert.True(GameHost.RunUntil(() => answered, 2f));
+
+		float min = 50f, max = 50f;
+		quest.ModifySRM(ref min, ref max);
+		Assert.Equal(50f, min);
+		Assert.Equal(50f + GameParametersDatabase.Instance.TextQuestRightChoiceSRMChangePercent, max);
+	}
 }
