@@ -12,7 +12,8 @@ public class MusicShopsTests
 	{
 		GameHost.Reset();
 		GameLevelManager.LoadDay(-1);
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		// The screen, not the scene's name, which an earlier test may have left as DayStart.
+		Assert.True(GameHost.RunUntil(() => Live<DayStartScreen>() != null, 5f));
 	}
 
 	/// <summary>A new game moved on to the given day as the day screen does, the map loaded.</summary>
