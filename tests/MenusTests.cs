@@ -97,4 +97,30 @@ public class MenusTests
 		BaseWindowSingleton<ConfirmationWindow>.Instance.OnYes();
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State.Day == 8, 10f));
 	}
+
+	[Fact]
+	public void ThePauseMenuOpensOverTheDayOnMenuAndStopsTimeUntilClosed()
+	{
+		GameHost.Reset();
+		GameHost.Load("Startup");
+		EngineLoop.RunInitializeOnLoadMethods(typeof(PauseMenu).Assembly, RuntimeInitializeLoadType.AfterSceneLoad);
+		GameHost.Load("MainMenu");
+		GameHost.Run(0.5f);
+		UnityEngine.Object.FindObjectOfType<MainMenu>().NewGame();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
+		GameHost.Run(0.5f);
+
+		Rewired.ReInput.PressButton("Menu");
+		GameHost.Run(0.1f);
+
+		var menu = BaseWindowSingleton<PauseMenu>.Instance;
+		Assert.True(menu.IsOpen);
+		Assert.Same(menu, WindowManager.TopMostWindow);
+		Assert.True(GameManager.IsPaused);
+
+		menu.Close();
+		GameHost.Run(0.5f);
+		Assert.False(GameManager.IsPaused);
+		Assert.False(menu.IsOpen);
+	}
 }
