@@ -123,4 +123,36 @@ public class MenusTests
 		Assert.False(GameManager.IsPaused);
 		Assert.False(menu.IsOpen);
 	}
+
+	/// <summary>The messages listed on the map, newest first (not the list's item template).</summary>
+	private static MessageListItem[] Messages()
+	{
+		return UnityEngine.Object.FindObjectsOfType<MessageListItem>().Where(m => m.Title != null).OrderBy(m => m.transform.GetSiblingIndex()).ToArray();
+	}
+
+	[Fact]
+	public void MessagesOnTheMapAreListedCountedScheduledAndClicked()
+	{
+		GameHost.Reset();
+		GameLevelManager.LoadDay(-1);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		GameHost.Load("Map");
+		GameHost.Run(0.5f);
+		var list = MessageList.Instance;
+		var clicked = new System.Collections.Generic.List<string>();
+		bool due = false;
+
+		list.AddNewMessage("Now", "A first message.", () => clicked.Add("Now"));
+		list.ScheduleNewMessage("Later", "A timed message.", () => clicked.Add("Later"), () => due = true, GameManager.State.HoursPassed);
+		Assert.Equal(2, list.NumUnreadMessages);
+		Assert.Single(Messages());
+
+		Assert.True(GameHost.RunUntil(() => due, 20f));
+		var items = Messages();
+		Assert.Equal(new[] { "Later", "Now" }, items.Select(m => m.Title));
+		Assert.Equal(2, list.NumUnreadMessages);
+
+		items.Single(m => m.Title == "Later").GetComponent<Button>().onClick.Invoke();
+		Assert.Equal(new[] { "Later" }, clicked);
+	}
 }
