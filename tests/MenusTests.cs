@@ -155,4 +155,34 @@ public class MenusTests
 		items.Single(m => m.Title == "Later").GetComponent<Button>().onClick.Invoke();
 		Assert.Equal(new[] { "Later" }, clicked);
 	}
+
+	private static void StartTheFirstDay()
+	{
+		GameHost.Reset();
+		GameLevelManager.LoadDay(-1);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State.Day == 1, 5f));
+	}
+
+	[Fact]
+	public void AMessageShownOverAnotherWaitsForItsCloseAndBothGoToTheBacklog()
+	{
+		StartTheFirstDay();
+		var window = BaseWindowSingleton<GenericMessageWindow>.Instance;
+		var closed = new System.Collections.Generic.List<string>();
+		var title = window.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).First(t => t.name == "Title");
+
+		int first = window.Show("First", "Mayor", "Come to my office.", null, null, true, () => closed.Add("First"));
+		Assert.Equal(0, window.Show("Second", null, "And bring coffee.", null, null, true, () => closed.Add("Second")));
+		Assert.Equal("First", title.text);
+		Assert.Equal(new[] { "First" }, GameManager.State.Backlog.Select(m => m.Title));
+
+		window.Close();
+		Assert.True(GameHost.RunUntil(() => closed.Count == 1 && window.IsOpen, 2f));
+		Assert.Equal("Second", title.text);
+		window.Close();
+		Assert.True(GameHost.RunUntil(() => closed.Count == 2, 2f));
+		Assert.Equal(new[] { "First", "Second" }, closed);
+		Assert.Equal(new[] { "First", "Second" }, GameManager.State.Backlog.Select(m => m.Title));
+		Assert.Equal(first, GameManager.State.Backlog[0].Id);
+	}
 }
