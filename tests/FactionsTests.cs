@@ -76,6 +76,7 @@ public class FactionsTests
 	/// <summary>Opens the messages of that title: what a click on each runs.</summary>
 	private static void OpenMessage(string titleKey)
 	{
+		Assert.True(GameHost.RunUntil(() => HasMessage(titleKey), 2f), "No message: " + titleKey);
 		var field = typeof(MessageListItem).GetField("clickCallback", Private);
 		foreach (var item in UnityEngine.Object.FindObjectsOfType<MessageListItem>().Where(m => m.Title == TextDatabase.GetLocalizedText(titleKey) && field.GetValue(m) != null))
 		{
