@@ -185,4 +185,39 @@ public class MenusTests
 		Assert.Equal(new[] { "First", "Second" }, GameManager.State.Backlog.Select(m => m.Title));
 		Assert.Equal(first, GameManager.State.Backlog[0].Id);
 	}
+
+	[Fact]
+	public void DialogsGiveTheirAnswersOnceClosed()
+	{
+		StartTheFirstDay();
+		var answers = new System.Collections.Generic.List<object>();
+
+		var offer = BaseWindowSingleton<ConfirmationWithImageWindow>.Instance;
+		offer.Show("Offer", "Mafia", "A deal.", "Messages/IllegalMoney", GameManager.State.Jack.Money + 1, a => answers.Add(a));
+		Assert.False(offer.GetComponentInChildren<Button>(true).interactable);
+		offer.OnNo();
+		Assert.True(GameHost.RunUntil(() => answers.Count == 1, 2f));
+
+		var cop = GameManager.State.Employees.Employees.First(e => !e.IsFromOtherShift);
+		cop.Energy = 0;
+		var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
+		complaint.Show(cop, r => answers.Add(r));
+		Assert.Contains(complaint.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true), t => t.text == TextDatabase.GetLocalizedText("EmployeeTiredMessage"));
+		complaint.OnYesButComeTomorrow();
+		Assert.True(GameHost.RunUntil(() => answers.Count == 2, 2f));
+
+		GameSettings.Current.Tutorial.ShownArrest = true;
+		var tutorial = BaseWindowSingleton<TutorialStartWindow>.Instance;
+		tutorial.Show(() => answers.Add("no tutorial"));
+		tutorial.OnNo();
+		Assert.True(GameHost.RunUntil(() => answers.Count == 3, 2f));
+		tutorial.Show(() => answers.Add("tutorial"));
+		tutorial.OnYes();
+		GameHost.Run(0.2f);
+
+		Assert.Equal(new object[] { false, 1, "no tutorial" }, answers);
+		GameHost.Reset(GameHost.DataPath);
+		Assert.True(GameSettings.Current.Tutorial.IsEnabled);
+		Assert.False(GameSettings.Current.Tutorial.ShownArrest);
+	}
 }
