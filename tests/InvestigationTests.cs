@@ -1,0 +1,414 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class InvestigationTests
+{
+	private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+	/// <summary>A new game's shift of the given day on the map, fast-forwarded.</summary>
+	private static GameState StartShift(int day)
+	{
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		while (GameManager.State.Day < day)
+		{
+			GameManager.InitializeNewDay();
+		}
+		GameHost.Load("Map");
+		LayOutRoads();
+		new GameObject("EventSystem", typeof(EventSystem));
+		GameManager.TimeScale = 10f;
+		Assert.True(RunDayStartUntil(() => GameManager.State.HoursPassed > 0));
+		return GameManager.State;
+	}
+
+	/// <summary>
+	/// The editor's road network in the map scene: the station and one crossing, the road between and the
+	/// route head's animator; the case and arrest pins and the message card, animated buttons.
+	/// </summary>
+	private static void LayOutRoads()
+	{
+		var planner = Object.FindObjectOfType<MapRoutePlanner>();
+		var head = (RouteHead)typeof(MapRoutePlanner).GetField("HeadPrefab", Private).GetValue(planner);
+		head.gameObject.AddComponent<Animator>();
+		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", Private).GetValue(planner);
+		var start = new GameObject("Station").transform;
+		start.SetParent(nodesRoot);
+		var crossing = new GameObject("Crossing").transform;
+		crossing.SetParent(nodesRoot);
+		crossing.localPosition = new Vector3(200f, 0f, 0f);
+		typeof(MapRoutePlanner).GetField("StartNode", Private).SetValue(planner, start);
+		planner.Connections = new[] { new RouteConnection { NodeIndex1 = 0, NodeIndex2 = 1 } };
+		foreach (var pin in new[] { "InvestigationPinTemplate", "ArrestPinTemplate" })
+		{
+			var pinTemplate = (MapPin)typeof(Map).GetField(pin, Private).GetValue(Object.FindObjectOfType<Map>());
+			pinTemplate.gameObject.AddComponent<Animator>();
+			pinTemplate.gameObject.AddComponent<UnityEngine.UI.Button>();
+		}
+		var template = (MessageListItem)typeof(MessageList).GetField("MessageItemTemplate", Private).GetValue(MessageList.Instance);
+		template.gameObject.AddComponent<Animator>();
+		template.gameObject.AddComponent<UnityEngine.UI.Button>();
+	}
+
+	/// <summary>Runs the start of the day, keeping on duty the staff who ask for the day off.</summary>
+	private static bool RunDayStartUntil(System.Func<bool> condition)
+	{
+		return GameHost.RunUntil(() =>
+		{
+			var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
+			if (complaint.IsOpen && complaint.CompletelyOpen)
+			{
+				complaint.OnNo();
+			}
+			return condition();
+		}, 5f);
+	}
+
+	/// <summary>Day 5's case, its detectives sent from its dispatch window and arrived.</summary>
+	private static Investigation StartCase()
+	{
+		StartShift(5);
+		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
+		Map.ShowDispatchWindow(Call<Investigation>());
+		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
+		investigation.SendOfficers(FreeDetectives());
+		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations[investigation.Id] != null, 5f));
+		return investigation;
+	}
+
+	private static List<Resource> FreeDetectives()
+	{
+		return GameManager.State.Employees.CurrentShift.Where(e => e.Type == ResourceTypes.Detective && !e.IsWorkingOnACase).Cast<Resource>().ToList();
+	}
+
+	/// <summary>The call of that kind on the map's call list (the item the player clicks).</summary>
+	private static T Call<T>() where T : Assignment
+	{
+		var field = typeof(CallListItem).GetField("call", Private);
+		return Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<T>().FirstOrDefault();
+	}
+
+	/// <summary>Clicks the message with that text, as the player does.</summary>
+	private static void OpenMessage(string key)
+	{
+		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Message == TextDatabase.GetLocalizedText(key)));
+	}
+
+
+	private static void Click(ListUIItem item)
+	{
+		item.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+	}
+
+	/// <summary>The option buttons on show, by their text.</summary>
+	private static GangInterrogationButton Option(string key)
+	{
+		var text = typeof(GangInterrogationButton).GetField("Text", Private);
+		return Object.FindObjectsOfType<GangInterrogationButton>().FirstOrDefault(b => b.gameObject.activeInHierarchy
+			&& (text.GetValue(b) as TMPro.TextMeshProUGUI)?.text == TextDatabase.GetLocalizedText(key));
+	}
+
+	/// <summary>
+	/// The Red Masks' case opened and its first caught member in the interrogation room, past his
+	/// dossier.
+	/// </summary>
+	private static GangInterrogation Interrogate()
+	{
+		var state = StartShift(6);
+		var gang = new Gang();
+		gang.Initialize("GANG0001");
+		BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance.Show(gang, () => { });
+		BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance.Accept();
+		Assert.Contains(gang, state.Gangs);
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.CompletelyOpen, 3f));
+		var screen = BaseWindowSingleton<GangInterrogationScreen>.Instance;
+		var interrogation = new GangInterrogation(gang);
+		screen.Show(interrogation);
+		var dossier = BaseWindowSingleton<GangInterrogationDossier>.Instance;
+		Assert.True(GameHost.RunUntil(() => dossier.CompletelyOpen, 3f));
+		dossier.Close();
+		return interrogation;
+	}
+
+	/// <summary>Asks the question and reads the answer.</summary>
+	private static void Ask(string question)
+	{
+		Assert.True(GameHost.RunUntil(() => Option(question) != null, 3f));
+		GameHost.Run(1f);
+		Click(Option(question));
+		GameHost.Run(1f);
+		// Any button goes on once the answer has been read; the options then leave.
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			Rewired.ReInput.PressButton("Action1");
+			return Option(question) == null;
+		}, 3f));
+	}
+
+
+	/// <summary>Two wrong answers, then the player chooses force.</summary>
+	private static GangInterrogation Torture()
+	{
+		var interrogation = Interrogate();
+		Ask("GANGINTERROGATION0001_QUESTION");
+		Ask("GANGINTERROGATION0003_QUESTION");
+		Assert.True(GameHost.RunUntil(() => Option("StartTorture") != null, 3f));
+		Click(Option("StartTorture"));
+		return interrogation;
+	}
+
+	/// <summary>Chooses a torture option once it is offered and waits for its effect.</summary>
+	private static void Use(string key)
+	{
+		Assert.True(GameHost.RunUntil(() => Option(key) != null, 3f));
+		Click(Option(key));
+		Assert.True(GameHost.RunUntil(() => Option(key) == null, 3f));
+		GameHost.Run(1f);
+	}
+
+	[Fact]
+	public void CaseStartsFromTheMap()
+	{
+		StartShift(5);
+		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
+		Map.ShowDispatchWindow(Call<Investigation>());
+		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
+		var detectives = FreeDetectives();
+		investigation.SendOfficers(detectives);
+
+		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations["INVESTIGATION0001"] == investigation, 5f));
+		Assert.Same(detectives[0], investigation.LeadDetective);
+		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		Assert.Contains(Object.FindObjectsOfType<MessageListItem>(), m => m.Message == TextDatabase.GetLocalizedText("InvestigationStartedMessage"));
+	}
+
+	[Fact]
+	public void RightAnswersBringTheConfession()
+	{
+		var interrogation = Interrogate();
+		Ask("GANGINTERROGATION0002_QUESTION");
+		Ask("GANGINTERROGATION0004_QUESTION");
+
+		var confession = BaseWindowSingleton<InterrogationConfessionWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => confession.CompletelyOpen, 3f));
+		Assert.True(interrogation.Gang.Members[2].IsInterrogated);
+		Assert.True(interrogation.Gang.Members[1].CanBeInvestigated);
+		confession.Close();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
+	}
+
+	[Fact]
+	public void TwoWrongAnswersEndTheQuestionsAndEndingThereClosesTheGang()
+	{
+		var interrogation = Interrogate();
+		Ask("GANGINTERROGATION0001_QUESTION");
+		Ask("GANGINTERROGATION0003_QUESTION");
+
+		Assert.True(GameHost.RunUntil(() => Option("EndInterrogation") != null, 3f));
+		Assert.NotNull(Option("StartTorture"));
+		Assert.Null(Option("GANGINTERROGATION0002_QUESTION"));
+		Click(Option("EndInterrogation"));
+		var confirmation = BaseWindowSingleton<ConfirmationWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => confirmation.CompletelyOpen, 3f));
+		confirmation.OnYes();
+		Assert.True(GameHost.RunUntil(() => interrogation.Gang.IsClosed, 3f));
+		Assert.False(interrogation.Gang.Members[2].IsInterrogated);
+	}
+
+	[Fact]
+	public void TortureBreaksTheSuspectAndCityHallPenalisesItTheNextDay()
+	{
+		var interrogation = Torture();
+		Use("TortureSlapping");
+		Assert.Equal(0.9f, interrogation.HP, 3);
+		Assert.Equal(0.8f, interrogation.WP, 3);
+		Use("TortureSleepDeprivation");
+		Use("TortureSleepDeprivation");
+		Use("TortureSleepDeprivation");
+		Assert.True(interrogation.IsTortureSuccessful);
+
+		var confession = BaseWindowSingleton<InterrogationConfessionWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => confession.CompletelyOpen, 3f));
+		Assert.True(interrogation.Gang.Members[2].IsInterrogated);
+		confession.Close();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
+
+		var state = GameManager.State;
+		int loyalty = state.CityHall.Loyalty;
+		GameManager.EndTheDay();
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		var warning = BaseWindowSingleton<GenericMessageWindow>.Instance;
+		Assert.True(RunDayStartUntil(() => warning.CompletelyOpen));
+		warning.Close();
+		Assert.True(GameHost.RunUntil(() => state.CityHall.Loyalty == loyalty + GameParametersDatabase.Instance.TortureCHLPenalty, 3f));
+	}
+
+	[Fact]
+	public void AFaintedSuspectIsReanimatedOnceAndDiesTheSecondTime()
+	{
+		var interrogation = Torture();
+		Use("TortureBeating");
+		Use("TortureBeating");
+		Assert.True(interrogation.HasFainted);
+		Assert.False(interrogation.IsDead);
+		var message = BaseWindowSingleton<GangInterrogationMessageWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => message.CompletelyOpen, 3f));
+		message.Close();
+
+		Assert.True(GameHost.RunUntil(() => Option("Reanimate") != null, 3f));
+		Assert.Null(Option("TortureBeating"));
+		Use("Reanimate");
+		Assert.Equal(GameParametersDatabase.Instance.TortureHealthAfterReanimate / 100f, interrogation.HP, 3);
+
+		Use("TortureBeating");
+		Assert.True(interrogation.IsDead);
+		Assert.True(interrogation.Gang.IsClosed);
+		Assert.True(GameHost.RunUntil(() => message.CompletelyOpen, 3f));
+		message.Close();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
+		Assert.Null(Option("Reanimate"));
+	}
+
+	[Fact]
+	public void CluesComeInLateInTheShiftAndTheDailyReportShowsThem()
+	{
+		var investigation = StartCase();
+		Assert.Empty(investigation.FramesFound);
+		Assert.True(GameHost.RunUntil(() => investigation.FramesFound.Count > 0, 10f));
+		Assert.True(GameManager.State.HoursPassed >= GameManager.State.DayLengthInHours - 2);
+		Assert.Equal(3, investigation.FramesFound.Count);
+		Assert.Equal(investigation.FramesFound, investigation.NewFramesThisDay);
+		Assert.NotEqual(InvestigationResults.DetectiveDies, investigation.Result);
+
+		// Once a day: the rest of the shift brings nothing more.
+		GameHost.Run(1f);
+		Assert.Equal(3, investigation.FramesFound.Count);
+
+		OpenMessage("InvestigationReportMessage");
+		var report = BaseWindowSingleton<InvestigationReportWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 3f));
+		var frames = (Transform)typeof(InvestigationReportWindow).GetField("FramesList", Private).GetValue(report);
+		Assert.Equal(3, frames.childCount);
+	}
+
+	[Fact]
+	public void CheckSolutionJudgesTheOrderOnTheWallAndSolvingSpawnsTheArrests()
+	{
+		var investigation = StartCase();
+		investigation.FramesFound.AddRange(new[] { 1, 2, 3, 5 });
+		investigation.FramesOnTheWall[0] = 5;
+		investigation.FramesOnTheWall[1] = 2;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.False(investigation.CheckSolution());
+		Assert.False(investigation.SequenceIsSolved);
+		Assert.Null(Call<InvestigationArrest>());
+
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		Assert.True(investigation.CheckSolution());
+		Assert.True(investigation.SequenceIsSolved);
+		Assert.Equal(5, investigation.DaySolved);
+		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<CallListItem>().Length >= 2 && Call<InvestigationArrest>() != null, 2f));
+		Assert.Equal(GameManager.State.Investigations.Investigations.Count, 1);
+	}
+
+	[Fact]
+	public void ArrestsComeBackDailyUntilTheDeadlineThenTheSuspectsEscape()
+	{
+		var investigation = StartCase();
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.True(investigation.CheckSolution());
+		var state = GameManager.State;
+
+		state.Day = investigation.DaySolved + GameParametersDatabase.Instance.InvestigationArrestDeadline - 1;
+		investigation.EndTheDay();
+		investigation.StartTheDay();
+		Assert.False(investigation.SuspectHasEscaped);
+
+		state.Day++;
+		investigation.EndTheDay();
+		investigation.StartTheDay();
+		Assert.True(investigation.SuspectHasEscaped);
+		Assert.True(investigation.CaseIsClosed);
+		Assert.True(investigation.CaseClosedProfessionalismChanges[investigation.LeadDetective.Id].Change < 0);
+	}
+
+	[Fact]
+	public void ARaidOnTheDecoyLeavesTheCaseOpenAndTheRightHideoutClosesIt()
+	{
+		var investigation = StartCase();
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.True(investigation.CheckSolution());
+
+		investigation.OnArrestLocationInvestigated(1, false);
+		Assert.False(investigation.CaseIsClosed);
+		investigation.OnArrestLocationInvestigated(0, true);
+		Assert.True(investigation.AllSuspectsCaught);
+		Assert.Equal(1, GameManager.State.Investigations.NumCasesSolved);
+	}
+
+	[Fact]
+	public void OfficersSentToTheHideoutCloseTheCase()
+	{
+		var investigation = StartCase();
+		investigation.FramesOnTheWall[0] = 2;
+		investigation.FramesOnTheWall[1] = 5;
+		investigation.FramesOnTheWall[2] = 1;
+		Assert.True(investigation.CheckSolution());
+		var field = typeof(CallListItem).GetField("call", Private);
+		var arrests = Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<InvestigationArrest>().ToList();
+		Assert.Equal(2, arrests.Count);
+		var hideout = arrests.Single(a => !a.IsWrongPlace);
+		Assert.DoesNotContain(TextDatabase.GetLocalizedText("INVESTIGATION0001_SUSPECTNAME3"), hideout.ArrestTitle);
+
+		Map.ShowDispatchWindow(hideout);
+		Assert.Same(hideout, DispatchWindow.CurrentDispatch.Assignment);
+		hideout.SendOfficers(GameManager.State.Employees.CurrentShiftCops.Take(2).Cast<Resource>().ToList());
+		Assert.True(GameHost.RunUntil(() => hideout.IsCallFinished, 5f));
+		Assert.True(investigation.ArrestLocationsInvestigated[0]);
+		Assert.True(investigation.CaseIsClosed);
+		Assert.NotEqual(investigation.AllSuspectsCaught, investigation.SuspectHasEscaped);
+	}
+
+	[Fact]
+	public void AnArchivedCaseReopensWithTheDetectivesSentAndTakesMoreDetectives()
+	{
+		var investigation = StartCase();
+		var lead = investigation.LeadDetective;
+		investigation.Archive();
+		Assert.True(investigation.IsArchived);
+		Assert.Null(investigation.LeadDetective);
+		Assert.False(lead.IsWorkingOnACase);
+		investigation.Simulate();
+		Assert.Empty(investigation.FramesFound);
+
+		investigation.SendOfficers(new List<Resource> { lead });
+		Assert.False(investigation.IsArchived);
+		Assert.True(investigation.HasReopened);
+		Assert.Same(lead, investigation.LeadDetective);
+
+		var extra = GameManager.State.Employees.Employees.First(e => e.Type == ResourceTypes.Detective && e != lead);
+		var window = BaseWindowSingleton<InvestigationDetectivesWindow>.Instance;
+		window.Show(investigation, () => { });
+		// A detective's card as the card list deals it.
+		var card = Object.Instantiate(Resources.Load<ResourceCard>("Prefabs/ResourceCard"));
+		card.GetComponentInChildren<EmployeeCard>().Initialize(extra);
+		Assert.True(window.AddResource(card));
+		Assert.Contains(extra, investigation.Detectives);
+		Assert.True(extra.IsWorkingOnACase);
+		Assert.True(window.RemoveResource(card));
+		Assert.DoesNotContain(extra, investigation.Detectives);
+		Assert.False(extra.IsWorkingOnACase);
+	}
+}
