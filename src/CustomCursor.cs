@@ -67,9 +67,8 @@ public class CustomCursor : MonoBehaviour
             fadeDirection = -1;
         }
 
-        // The step is applied per frame, not scaled by time, so at 2 a full fade takes one frame.
         // With mouse input disabled it always fades out.
-        alpha += fadeDirection * FadeSpeed;
+        alpha += fadeDirection * FadeSpeed * Time.unscaledDeltaTime;
         alpha = Mathf.Clamp01(alpha);
         image.color = new Color(1, 1, 1, alpha);
     }

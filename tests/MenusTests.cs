@@ -220,4 +220,26 @@ public class MenusTests
 		Assert.True(GameSettings.Current.Tutorial.IsEnabled);
 		Assert.False(GameSettings.Current.Tutorial.ShownArrest);
 	}
+
+	[Fact]
+	public void TheMainMenuShowsCreditsOnceEnabledAndExitsAfterItsFade()
+	{
+		GameHost.Reset();
+		GameHost.Load("MainMenu");
+		GameHost.Run(0.5f);
+		var menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+		Assert.DoesNotContain(menu.GetComponentsInChildren<Button>(), b => b.name == "CreditsButton");
+		menu.ExitGame();
+		Assert.True(GameHost.RunUntil(() => EngineLoop.QuitRequested, 5f));
+
+		GameSettings.Current.CreditsEnabled = true;
+		GameSettings.Current.Save();
+		GameHost.Reset(GameHost.DataPath);
+		GameHost.Load("MainMenu");
+		GameHost.Run(0.5f);
+		menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+		Assert.Contains(menu.GetComponentsInChildren<Button>(), b => b.name == "CreditsButton");
+		menu.LoadCredits();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Credits", 5f));
+	}
 }
