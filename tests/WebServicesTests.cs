@@ -10,12 +10,17 @@ using Xunit;
 /// </summary>
 internal static class WebServicesProxy
 {
-	public const int Port = 18765;
+	public static readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests", "web-" + Guid.NewGuid().ToString("N"));
+	public static readonly string Sheets = Directory.CreateDirectory(Path.Combine(Root, "sheets")).FullName;
+	public static readonly string Assets = Directory.CreateDirectory(Path.Combine(Root, "assets")).FullName;
+	public static readonly string Reports = Directory.CreateDirectory(Path.Combine(Root, "reports")).FullName;
+	public static WebServices.Server Server;
 
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void PointTheFixedHostsAtThisMachine()
 	{
-		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + Port);
+		Server = new WebServices.Server(0, Sheets, "local", Assets, Reports);
+		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + Server.Port);
 	}
 }
 
@@ -24,11 +29,10 @@ internal static class WebServicesProxy
 /// </summary>
 public class WebServicesTests
 {
-	private static readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests", "web-" + Guid.NewGuid().ToString("N"));
-	private static readonly string Sheets = Directory.CreateDirectory(Path.Combine(Root, "sheets")).FullName;
-	private static readonly string Assets = Directory.CreateDirectory(Path.Combine(Root, "assets")).FullName;
-	private static readonly string Reports = Directory.CreateDirectory(Path.Combine(Root, "reports")).FullName;
-	private static readonly WebServices.Server Server = new WebServices.Server(WebServicesProxy.Port, Sheets, "local", Assets, Reports);
+	private static readonly string Sheets = WebServicesProxy.Sheets;
+	private static readonly string Assets = WebServicesProxy.Assets;
+	private static readonly string Reports = WebServicesProxy.Reports;
+	private static WebServices.Server Server { get { return WebServicesProxy.Server; } }
 
 	private static GoogleDataConnector Connector { get { return GoogleDataConnector.Instance; } }
 
