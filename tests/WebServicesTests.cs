@@ -59,13 +59,22 @@ public class WebServicesTests
 	public void UpdateDataReplacesADatabasesItemsWithItsSheetsRows()
 	{
 		WriteSheets("[{\"id\":\"Day1\",\"start\":\"09:00\",\"end\":\"11:30\",\"type\":\"Rain\"}]");
+		var shipped = WeatherDatabase.Instance.Items;
+		try
+		{
+			Assert.True(Refresh());
 
-		Assert.True(Refresh());
-
-		var day = Assert.Single(WeatherDatabase.Instance.Items);
-		Assert.Equal(WeatherTypes.Rain, day.Type);
-		Assert.Equal(11.5f, day.End);
-		Assert.Equal("Data Retrieved!", Connector.CurrentStatus);
+			var day = Assert.Single(WeatherDatabase.Instance.Items);
+			Assert.Equal(WeatherTypes.Rain, day.Type);
+			Assert.Equal(11.5f, day.End);
+			Assert.Equal("Data Retrieved!", Connector.CurrentStatus);
+		}
+		finally
+		{
+			// The refreshed asset stays loaded for the rest of the run, as in the game: the shipped rows go back.
+			WeatherDatabase.Instance.Items = shipped;
+			typeof(BaseDatabase<WeatherDatabase, WeatherData>).GetField("dic", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(WeatherDatabase.Instance, null);
+		}
 	}
 
 	[Fact]

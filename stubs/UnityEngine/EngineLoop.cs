@@ -175,8 +175,8 @@ namespace UnityEngine
             s_Operations.Clear();
             Coroutines.Clear();
             s_PendingScene = null;
+            SceneManager.s_ActiveScene = default(Scene);
             QuitRequested = false;
-            Resources.ClearCache();
             Time.Reset();
         }
 
