@@ -34,6 +34,8 @@ public static class Program
     public static void Main(string[] args)
     {
         var game = RegisterScenes();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+            Console.WriteLine("[Host] Scene " + scene.name + ": " + string.Join(", ", Scenes.First(s => s.scene == scene.name).roots));
         EngineLoop.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.BeforeSceneLoad);
         EngineLoop.LoadSceneNow("Startup");
         EngineLoop.RunInitializeOnLoadMethods(game, RuntimeInitializeLoadType.AfterSceneLoad);
