@@ -29,7 +29,7 @@ public class InvestigationTests
 
 	/// <summary>
 	/// The editor's road network in the map scene: the station and one crossing, the road between and the
-	/// route head's animator; the case and arrest pins and the message card, animated buttons.
+	/// route head's animator; the case and arrest pins and the message card, animated buttons; the canvas the windows lie on.
 	/// </summary>
 	private static void LayOutRoads()
 	{
@@ -50,6 +50,7 @@ public class InvestigationTests
 			pinTemplate.gameObject.AddComponent<Animator>();
 			pinTemplate.gameObject.AddComponent<UnityEngine.UI.Button>();
 		}
+		Object.FindObjectOfType<MapWindowManager>().gameObject.AddComponent<Canvas>();
 		var template = (MessageListItem)typeof(MessageList).GetField("MessageItemTemplate", Private).GetValue(MessageList.Instance);
 		template.gameObject.AddComponent<Animator>();
 		template.gameObject.AddComponent<UnityEngine.UI.Button>();
@@ -410,5 +411,64 @@ public class InvestigationTests
 		Assert.True(window.RemoveResource(card));
 		Assert.DoesNotContain(extra, investigation.Detectives);
 		Assert.False(extra.IsWorkingOnACase);
+	}
+
+	/// <summary>The gang board's frame of that member.</summary>
+	private static GangFrame Frame(GangMember member)
+	{
+		var field = typeof(GangFrame).GetField("member", Private);
+		return Object.FindObjectsOfType<GangFrame>().Single(f => field.GetValue(f) == member);
+	}
+
+	[Fact]
+	public void TheFirstCaughtMemberOpensTheGangsCaseAndTheBoardInvestigatesArrestsAndEliminates()
+	{
+		var state = StartShift(6);
+		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
+		var investigation = Call<Investigation>();
+		Assert.True(investigation.WillOpenGangInvestigation);
+		investigation.SendOfficers(FreeDetectives());
+		Assert.True(GameHost.RunUntil(() => state.Investigations[investigation.Id] != null, 5f));
+		investigation.FramesOnTheWall.Clear();
+		investigation.FramesOnTheWall.AddRange(new[] { 3, 6, 1, 4 });
+		Assert.True(investigation.CheckSolution());
+		investigation.OnArrestLocationInvestigated(0, true);
+		Assert.Equal(new[] { "GANG0001" }, state.Investigations.GangInvestigationsToOpen);
+
+		GameManager.EndTheDay();
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		LayOutRoads();
+		var caught = BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance;
+		Assert.True(RunDayStartUntil(() => caught.CompletelyOpen));
+		caught.Accept();
+		var board = BaseWindowSingleton<GangScreen>.Instance;
+		Assert.True(GameHost.RunUntil(() => board.CompletelyOpen && Object.FindObjectsOfType<GangFrame>().Length > 1, 3f));
+		var gang = board.Gang;
+		Assert.Same(gang, state.Gangs["GANG0001"]);
+		Assert.True(gang.IsBeingInvestigated);
+		Assert.True(gang.Members[2].NeedsInterrogation);
+		Assert.False(gang.Members[1].CanBeInvestigated);
+
+		// Once the caught member has talked, the board sends detectives after the next one.
+		new GangInterrogation(gang).Success();
+		var frames = Object.FindObjectsOfType<GangFrame>().Length;
+		board.Show(gang);
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<GangFrame>().Length == frames, 3f));
+		Assert.True(gang.Members[1].CanBeInvestigated);
+		Frame(gang.Members[1]).Investigate();
+		var dispatch = InvestigationDispatchWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => dispatch.CompletelyOpen, 3f));
+		Assert.Equal("INVESTIGATION0003", dispatch.Assignment.Id);
+		dispatch.Close();
+
+		// The leader caught, eliminating the gang pays his reward.
+		gang.Members[0].IsCaught = true;
+		board.Show(gang);
+		Assert.True(GameHost.RunUntil(() => board.CompletelyOpen && Object.FindObjectsOfType<GangFrame>().Length == frames, 3f));
+		int money = state.Jack.Money;
+		Frame(gang.Members[0]).EliminateGang();
+		Assert.True(gang.IsEliminated);
+		Assert.Equal(money + gang.Members[0].ArrestReward, state.Jack.Money);
 	}
 }
