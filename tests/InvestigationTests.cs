@@ -471,4 +471,30 @@ public class InvestigationTests
 		Assert.True(gang.IsEliminated);
 		Assert.Equal(money + gang.Members[0].ArrestReward, state.Jack.Money);
 	}
+
+	[Fact]
+	public void FramesPutInOrderOnTheCaseScreenSolveTheSequence()
+	{
+		var investigation = StartCase();
+		investigation.FramesFound.AddRange(new[] { 1, 2, 3, 5 });
+		var screen = InvestigationScreen.Instance;
+		// The grid's slots are laid out in the editor.
+		var grid = (Transform)typeof(InvestigationScreen).GetField("FramesGrid", Private).GetValue(screen);
+		for (int i = 0; i < 6; i++)
+		{
+			new GameObject("Slot" + i, typeof(UnityEngine.UI.Button), typeof(InvestigationFrameSlot)).transform.SetParent(grid);
+		}
+		screen.Show(investigation);
+		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
+
+		foreach (int frame in new[] { 2, 5, 1 })
+		{
+			GameHost.Run(0.1f);
+			Click(grid.GetComponentsInChildren<InvestigationFrameSlot>().First(s => s.Frame != null && s.Frame.FrameId == frame));
+		}
+		Assert.True(GameHost.RunUntil(() => investigation.SequenceIsSolved, 2f));
+		Assert.Equal(new[] { 2, 5, 1 }, investigation.FramesOnTheWall);
+		Assert.Equal(3, grid.GetComponentsInChildren<InvestigationFrame>().Single().FrameId);
+		Assert.NotNull(Call<InvestigationArrest>());
+	}
 }
