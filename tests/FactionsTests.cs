@@ -103,22 +103,11 @@ public class FactionsTests
 		return UnityEngine.Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<T>().FirstOrDefault();
 	}
 
-	/// <summary>A service card of the window, set to its service as in the window's layout.</summary>
+	/// <summary>The window's card of that service.</summary>
 	private static TCard Card<TCard>(BaseWindow window, object service) where TCard : ServiceCardBase
 	{
-		var prefab = Resources.Load<TCard>("Prefabs/Cards/" + typeof(TCard).Name);
-		typeof(TCard).GetField("Service", Private).SetValue(prefab, service);
-		return UnityEngine.Object.Instantiate(prefab, window.transform);
-	}
-
-	/// <summary>Picks the cops in the open cop selection window and accepts, as the player does.</summary>
-	private static void PickCops(params Employee[] cops)
-	{
-		var window = CopSelectionWindow.Instance;
-		Assert.True(window.IsOpen);
-		var picked = (List<Employee>)typeof(CopSelectionWindow).GetField("sentCops", Private).GetValue(window);
-		picked.AddRange(cops);
-		window.Close();
+		var field = typeof(TCard).GetField("Service", Private);
+		return window.GetComponentsInChildren<TCard>().Single(c => Equals(field.GetValue(c), service));
 	}
 
 	private static List<Employee> FreeOfficers(GameState state)
@@ -279,10 +268,7 @@ public class FactionsTests
 		int slots = state.Employees.CopSlots;
 		ClickableBuildingSingleton<CityHallBuildingOnMap>.Instance.Click();
 		var window = CityHallRequestsWindow.Instance;
-		var prefab = Resources.Load<CityHallRequestCard>("Prefabs/Cards/CityHallRequestCard");
-		prefab.RequestType = CityHallRequestTypes.NewOfficer;
-		var card = UnityEngine.Object.Instantiate(prefab, window.transform);
-		window.Open();
+		var card = window.GetComponentsInChildren<CityHallRequestCard>().Single(c => c.RequestType == CityHallRequestTypes.NewOfficer);
 		Click(card);
 		window.OnSendButton();
 
@@ -346,6 +332,7 @@ public class FactionsTests
 		Assert.Equal(2, state.LabourUnion.WitnessIds.Count);
 		// The deputy sells the names, which come in a message, and then the silence.
 		state.Jack.Money = 5000;
+		DeputyServicesWindow.Instance.Open();
 		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuySilence));
 		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuyNames).OnYes();
 		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuyNames));
@@ -423,14 +410,16 @@ public class FactionsTests
 	public void AffairsButtonOpensAFactionOnlyOnceItIsKnown()
 	{
 		var state = StartShift(8);
-		BaseWindowSingleton<AffairsWindow>.Instance.Open();
-		var prefab = Resources.Load<AffairsWindowAtticusCorpButton>("Prefabs/Cards/AffairsWindowAtticusCorpButton");
-		var button = UnityEngine.Object.Instantiate(prefab, BaseWindowSingleton<AffairsWindow>.Instance.transform);
+		var affairs = BaseWindowSingleton<AffairsWindow>.Instance;
+		affairs.Open();
+		var button = affairs.GetComponentInChildren<AffairsWindowAtticusCorpButton>();
 		Assert.True(button.IsUnknown);
+		Assert.False(affairs.GetComponentInChildren<AffairsWindowMafiaButton>().IsUnknown);
 
 		state.Atticus.IsAvailable = true;
-		button.gameObject.SetActive(false);
-		button.gameObject.SetActive(true);
+		affairs.Close();
+		GameHost.Run(1f);
+		affairs.Open();
 		Assert.False(button.IsUnknown);
 		Click(button);
 		Assert.True(AtticusServicesWindow.Instance.IsOpen);
