@@ -389,6 +389,8 @@ public class FactionsTests
 		var window = AtticusServicesWindow.Instance;
 		Assert.True(window.IsOpen);
 
+		var buttons = (UnityEngine.UI.Button[])typeof(AtticusServicesWindow).GetField("ServiceButtons", Private).GetValue(window);
+		Assert.True(buttons[(int)AtticusServices.DetectiveSlot].interactable);
 		window.OnDetectiveSlotButton();
 		Assert.Equal(slots + 1, state.Employees.DetectivesSlots);
 		Assert.Equal(1500, state.Jack.Money);
@@ -397,6 +399,7 @@ public class FactionsTests
 		Assert.Equal(1000, state.Atticus.SecretAccountAmount);
 		Assert.Equal(500, state.Jack.Money);
 		// Money in the secret account does not pay for services.
+		Assert.False(buttons[(int)AtticusServices.OfficerSlot].interactable);
 		window.OnOfficerSlotButton();
 		Assert.Equal(officerSlots, state.Employees.CopSlots);
 		window.OnWithdrawButton();
