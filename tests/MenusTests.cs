@@ -133,9 +133,7 @@ public class MenusTests
 	[Fact]
 	public void MessagesOnTheMapAreListedCountedScheduledAndClicked()
 	{
-		GameHost.Reset();
-		GameLevelManager.LoadDay(-1);
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		StartTheFirstDay();
 		GameHost.Load("Map");
 		GameHost.Run(0.5f);
 		var list = MessageList.Instance;
@@ -160,7 +158,7 @@ public class MenusTests
 	{
 		GameHost.Reset();
 		GameLevelManager.LoadDay(-1);
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State.Day == 1, 5f));
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 5f));
 	}
 
 	[Fact]
