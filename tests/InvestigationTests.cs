@@ -20,40 +20,17 @@ public class InvestigationTests
 			GameManager.InitializeNewDay();
 		}
 		GameHost.Load("Map");
-		LayOutRoads();
+		LayOutCanvas();
 		new GameObject("EventSystem", typeof(EventSystem));
 		GameManager.TimeScale = 10f;
 		Assert.True(RunDayStartUntil(() => GameManager.State.HoursPassed > 0));
 		return GameManager.State;
 	}
 
-	/// <summary>
-	/// The editor's road network in the map scene: the station and one crossing, the road between and the
-	/// route head's animator; the case and arrest pins and the message card, animated buttons; the canvas the windows lie on.
-	/// </summary>
-	private static void LayOutRoads()
+	/// <summary>The canvas the map's windows lie on (the gang board scales its wires by it).</summary>
+	private static void LayOutCanvas()
 	{
-		var planner = Object.FindObjectOfType<MapRoutePlanner>();
-		var head = (RouteHead)typeof(MapRoutePlanner).GetField("HeadPrefab", Private).GetValue(planner);
-		head.gameObject.AddComponent<Animator>();
-		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", Private).GetValue(planner);
-		var start = new GameObject("Station").transform;
-		start.SetParent(nodesRoot);
-		var crossing = new GameObject("Crossing").transform;
-		crossing.SetParent(nodesRoot);
-		crossing.localPosition = new Vector3(200f, 0f, 0f);
-		typeof(MapRoutePlanner).GetField("StartNode", Private).SetValue(planner, start);
-		planner.Connections = new[] { new RouteConnection { NodeIndex1 = 0, NodeIndex2 = 1 } };
-		foreach (var pin in new[] { "InvestigationPinTemplate", "ArrestPinTemplate" })
-		{
-			var pinTemplate = (MapPin)typeof(Map).GetField(pin, Private).GetValue(Object.FindObjectOfType<Map>());
-			pinTemplate.gameObject.AddComponent<Animator>();
-			pinTemplate.gameObject.AddComponent<UnityEngine.UI.Button>();
-		}
 		Object.FindObjectOfType<MapWindowManager>().gameObject.AddComponent<Canvas>();
-		var template = (MessageListItem)typeof(MessageList).GetField("MessageItemTemplate", Private).GetValue(MessageList.Instance);
-		template.gameObject.AddComponent<Animator>();
-		template.gameObject.AddComponent<UnityEngine.UI.Button>();
 	}
 
 	/// <summary>Runs the start of the day, keeping on duty the staff who ask for the day off.</summary>
@@ -438,7 +415,7 @@ public class InvestigationTests
 		GameManager.EndTheDay();
 		GameManager.InitializeNewDay();
 		GameHost.Load("Map");
-		LayOutRoads();
+		LayOutCanvas();
 		var caught = BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance;
 		Assert.True(RunDayStartUntil(() => caught.CompletelyOpen));
 		caught.Accept();
@@ -478,12 +455,7 @@ public class InvestigationTests
 		var investigation = StartCase();
 		investigation.FramesFound.AddRange(new[] { 1, 2, 3, 5 });
 		var screen = InvestigationScreen.Instance;
-		// The grid's slots are laid out in the editor.
 		var grid = (Transform)typeof(InvestigationScreen).GetField("FramesGrid", Private).GetValue(screen);
-		for (int i = 0; i < 6; i++)
-		{
-			new GameObject("Slot" + i, typeof(UnityEngine.UI.Button), typeof(InvestigationFrameSlot)).transform.SetParent(grid);
-		}
 		screen.Show(investigation);
 		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
 
