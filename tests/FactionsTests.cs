@@ -48,7 +48,6 @@ public class FactionsTests
 	{
 		ClosedAtStart.Clear();
 		GameHost.Load("Map");
-		LayOutRoads();
 		if (EventSystem.current == null)
 		{
 			new GameObject("EventSystem", typeof(EventSystem));
@@ -72,23 +71,6 @@ public class FactionsTests
 			}
 			return GameManager.State.HoursPassed > 0;
 		}, 10f), "The shift did not start; open: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<BaseWindow>().Where(w => w.IsOpen).Select(w => w.GetType().Name)));
-	}
-
-	/// <summary>
-	/// The map's road network is laid out in the editor; as the day's tests do, two crossings and the road
-	/// between them stand in for it.
-	/// </summary>
-	private static void LayOutRoads()
-	{
-		var planner = UnityEngine.Object.FindObjectOfType<MapRoutePlanner>();
-		var nodesRoot = (Transform)typeof(MapRoutePlanner).GetField("NodesRoot", Private).GetValue(planner);
-		var start = new GameObject("Station").transform;
-		start.SetParent(nodesRoot);
-		var crossing = new GameObject("Crossing").transform;
-		crossing.SetParent(nodesRoot);
-		crossing.localPosition = new Vector3(200f, 0f, 0f);
-		typeof(MapRoutePlanner).GetField("StartNode", Private).SetValue(planner, start);
-		planner.Connections = new[] { new RouteConnection { NodeIndex1 = 0, NodeIndex2 = 1 } };
 	}
 
 	/// <summary>Opens the messages of that title: what a click on each runs.</summary>
