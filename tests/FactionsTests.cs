@@ -10,19 +10,10 @@ public class FactionsTests
 {
 	private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
-	/// <summary>The faction buildings the map holds, besides the host's roots of the map.</summary>
-	private static readonly Type[] Buildings =
-	{
-		typeof(MafiaBuildingOnMap), typeof(CityHallBuildingOnMap), typeof(LabourUnionBuildingOnTheMap),
-		typeof(ChurchBuildingOnTheMap), typeof(AtticusCorpBuildingOnTheMap),
-	};
-
 	/// <summary>A new game's shift of the given day on the map, fast-forwarded past its start.</summary>
 	private static GameState StartShift(int day)
 	{
 		GameHost.Reset();
-		var map = Program.Scenes.First(s => s.scene == "Map").roots.Select(n => typeof(GameManager).Assembly.GetType(n)).Where(t => t != null);
-		EngineLoop.RegisterScene("Map", map.Concat(Buildings).ToArray());
 		typeof(GameManager).GetProperty("State").SetMethod.Invoke(null, new object[] { new GameState() });
 		GameManager.InitializeNewDay();
 		while (GameManager.State.Day < day)
