@@ -204,6 +204,15 @@ public class MenusTests
 		complaint.OnYesButComeTomorrow();
 		Assert.True(GameHost.RunUntil(() => answers.Count == 2, 2f));
 
+		var salary = BaseWindowSingleton<MoneyRecievedWindow>.Instance;
+		salary.ShowSalary(500);
+		Assert.Contains(salary.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true), t => t.text == TextFormatter.Money(500));
+		var portrait = BaseWindowSingleton<GenericMessageWithPortraitWindow>.Instance;
+		bool blessed = false;
+		portrait.Show("Bishop", "The bishop", "Bless you.", "Thanks", "Church/Bishop", () => blessed = true);
+		portrait.Close();
+		Assert.True(blessed);
+
 		GameSettings.Current.Tutorial.ShownArrest = true;
 		var tutorial = BaseWindowSingleton<TutorialStartWindow>.Instance;
 		tutorial.Show(() => answers.Add("no tutorial"));
