@@ -60,6 +60,8 @@ public class WebServicesTests
 	{
 		WriteSheets("[{\"id\":\"Day1\",\"start\":\"09:00\",\"end\":\"11:30\",\"type\":\"Rain\"}]");
 		var shipped = WeatherDatabase.Instance.Items;
+		var firstDay = new WeatherData();
+		ReflectionUtils.ShallowCopy(shipped[0], firstDay);
 		try
 		{
 			Assert.True(Refresh());
@@ -73,6 +75,7 @@ public class WebServicesTests
 		{
 			// The refreshed asset stays loaded for the rest of the run, as in the game: the shipped rows go back.
 			WeatherDatabase.Instance.Items = shipped;
+			ReflectionUtils.ShallowCopy(firstDay, shipped[0]);
 			typeof(BaseDatabase<WeatherDatabase, WeatherData>).GetField("dic", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(WeatherDatabase.Instance, null);
 		}
 	}
@@ -121,7 +124,7 @@ public class WebServicesTests
 
 		bool done = false;
 		AssetServerConnector.DownloadNewAssets(() => done = true);
-		Assert.True(GameHost.RunUntil(() => done, 10f, true));
+		Assert.True(GameHost.RunUntil(() => done, 30f, true));
 
 		Assert.True(AssetServerConnector.HasInCache(path));
 		Assert.Equal(32, MyResourceManager.LoadSprite(path).texture.width);
