@@ -4,4 +4,12 @@
 /// </summary>
 public class ArrestDispatchWindow : DispatchWindowSingletone<ArrestDispatchWindow>
 {
+	/// <summary>
+	/// The case's lead detective goes along when he works today's shift.
+	/// </summary>
+	protected override void OnInitialize(Assignment assignment)
+	{
+		var arrest = (InvestigationArrest)assignment;
+		arrest.LeadDetectiveAvailable = !arrest.LeadDetective.IsDead && GameManager.State.Employees.CurrentShiftDetectives.Contains(arrest.LeadDetective);
+	}
 }
