@@ -15,20 +15,20 @@ public static class Program
     public static readonly (string scene, string[] roots)[] Scenes =
     {
         ("Startup", new[] { "StartupScreen" }),
-        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportUploader", "BugReportWindow" }),
-        ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager" }),
-        ("ShiftStart", new[] { "StartCarAnimation", "WindowManager" }),
-        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle" }),
-        ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager" }),
+        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportUploader", "BugReportWindow", "UnityEngine.EventSystems.EventSystem" }),
+        ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("ShiftStart", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "SquadList", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle", "UnityEngine.EventSystems.EventSystem" }),
+        ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Credits", new[] { "CreditsScreen" }),
-        ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager" }),
-        ("MapLastDay", new[] { "LastDayManager", "MapRoutePlanner", "MapWindowManager", "WindowManager", "MessageList" }),
-        ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager" }),
-        ("Hearing", new[] { "PressConferenceScreen", "WindowManager" }),
-        ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager" }),
-        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "MapWindowManager", "WindowManager" }),
-        ("DrBoyd", new[] { "DrBoyd", "DrBoydGameScreen", "WindowManager" }),
-        ("WildCorruptionist", new[] { "WildCorruptionist", "WindowManager" }),
+        ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("MapLastDay", new[] { "LastDayManager", "MapRoutePlanner", "MapWindowManager", "WindowManager", "MessageList", "UnityEngine.EventSystems.EventSystem" }),
+        ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("Hearing", new[] { "PressConferenceScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "MapWindowManager", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("DrBoyd", new[] { "DrBoyd", "DrBoydGameScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("WildCorruptionist", new[] { "WildCorruptionist", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
     };
 
     public static void Main(string[] args)
@@ -75,7 +75,7 @@ public static class Program
         var game = Assembly.Load("Game");
         foreach (var (scene, roots) in Scenes)
         {
-            EngineLoop.RegisterScene(scene, roots.Select(n => game.GetType(n)).Where(t => t != null).ToArray());
+            EngineLoop.RegisterScene(scene, roots.Select(n => game.GetType(n) ?? typeof(EngineLoop).Assembly.GetType(n)).Where(t => t != null).ToArray());
         }
         return game;
     }
