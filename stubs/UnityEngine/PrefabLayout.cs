@@ -117,6 +117,7 @@ namespace UnityEngine
             {
                 if (count < 0)
                 {
+                    RemoveDefaultChild(field.GetValue(target), owner, last);
                     field.SetValue(target, Resources.Load(what.Substring(1), field.FieldType));
                     return;
                 }
