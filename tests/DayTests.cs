@@ -76,7 +76,14 @@ public class DayTests
 	{
 		StartFirstShift();
 		var crime = (Crime)WaitForFirstCrime();
-		var cops = SendOfficers(crime);
+		// Two officer cards of the map's list go into the window's slots, and Send dispatches them.
+		var window = DispatchWindow.CurrentDispatch;
+		var cards = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer && State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
+		Assert.Equal(2, cards.Count);
+		Assert.All(cards, c => Assert.True(window.AddResource(c)));
+		window.Send();
+		Assert.True(crime.OfficersSent);
+		var cops = cards.Select(c => (Employee)c.Resource).ToList();
 		var professionalism = cops.Select(c => c.Professionalism).ToList();
 		GameManager.TimeScale = 10f;
 
