@@ -188,4 +188,29 @@ public class DayTests
 			Assert.InRange(picks.Count(p => p != expected), 0, 50);
 		}
 	}
+
+	[Fact]
+	public void FastForwardSpeedsTheClockWhichStopsAfterTheShift()
+	{
+		StartFirstShift();
+		var fastForward = Object.FindObjectOfType<FastForwardButton>().GetComponent<Button>();
+		GameHost.Run(0.5f);
+		var before = State.HoursPassed;
+		GameHost.Run(1f);
+		var normal = State.HoursPassed - before;
+
+		fastForward.onClick.Invoke();
+		before = State.HoursPassed;
+		GameHost.Run(1f);
+		Assert.True(State.HoursPassed - before > 10 * normal);
+		fastForward.onClick.Invoke();
+		Assert.Equal(1f, Time.timeScale);
+
+		GameManager.TimeScale = 1000f;
+		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
+		GameHost.Run(2f);
+		var stopped = State.HoursPassed;
+		GameHost.Run(1f);
+		Assert.Equal(stopped, State.HoursPassed);
+	}
 }
