@@ -168,6 +168,28 @@ public class DayTests
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && State.Day == 2, 10f));
 	}
 
+	[Fact]
+	public void RefusingCityHallsLendCopsRequestCostsItsLoyalty()
+	{
+		StartFirstShift();
+		var template = typeof(MessageList).GetField("MessageItemTemplate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MessageList.Instance);
+		var before = MessageList.Instance.GetComponentsInChildren<MessageListItem>().Where(m => m != template).ToList();
+		GameManager.TimeScale = 10f;
+		// SENDCOP0001 (City Hall, two officers, penalty 10) comes in at 10:30 as a message, not a call card.
+		Assert.True(GameHost.RunUntil(() => MessageList.Instance.GetComponentsInChildren<MessageListItem>().Where(m => m != template).Count() > before.Count, 5f));
+		Assert.True(State.HoursPassed >= 0.5f - 0.001f);
+		var loyalty = State.CityHall.Loyalty;
+
+		MessageList.Instance.GetComponentsInChildren<MessageListItem>().Where(m => m != template).Except(before).Single().GetComponent<Button>().onClick.Invoke();
+		var window = DispatchWindow.CurrentDispatch;
+		Assert.IsType<SendCopDispatchWindow>(window);
+		var request = Assert.IsType<SendCopAssignment>(window.Assignment);
+		window.Close();
+
+		Assert.Equal(loyalty - 10, State.CityHall.Loyalty);
+		Assert.False(request.OfficersSent);
+	}
+
 	private class ScoredCall : Assignment
 	{
 		public string Pick(float score)
