@@ -373,4 +373,53 @@ public class EventsTests
 		Assert.Equal(50f, min);
 		Assert.Equal(50f + GameParametersDatabase.Instance.TextQuestRightChoiceSRMChangePercent, max);
 	}
+
+	[Fact]
+	public void AcceptedInYourFaceOfferPaysAndSpoilsTheGasolineTheNextDay()
+	{
+		var state = NewGameOnDay(20);
+		int money = state.Jack.Money;
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => ConfirmationWithImageWindow.Instance.IsOpen, 30f));
+		ConfirmationWithImageWindow.Instance.OnYes();
+		GameHost.Run(1f);
+
+		Assert.Equal(money + 500, state.Jack.Money);
+		Assert.Equal("INFACE004", Assert.Single(state.InYourFaceMissions.Missions).Id);
+		Assert.False(state.BadGasoline);
+		state.InYourFaceMissions.StartTheDay();
+		GameManager.TimeScale = 20f;
+		Assert.True(GameHost.RunUntil(() => state.BadGasoline, 30f));
+	}
+
+	[Fact]
+	public void SerialKillersMessageComesUpOnTheFirstMurderDayAndReadingItFindsTheClue()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay);
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
+		var murder = Assert.Single(state.SerialKiller.Murders);
+		Assert.False(murder.ClueFound);
+		SerialKillerMessageWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => murder.ClueFound, 2f));
+		Assert.Equal(state.Day, murder.EvidenceDay);
+	}
+
+	[Fact]
+	public void LastMapDayRunsFakeCallsThenRogersFinalMessageLeadsToTheNextDay()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.NumDays - 1);
+		GameHost.Load("MapLastDay");
+		// The music is art; a 3-second clip stands in for it, and the day is stretched to its length.
+		var music = LastDayManager.Instance.GetComponentInChildren<AudioSource>();
+		music.clip = new AudioClip("music", 3f);
+		music.Play();
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<RouteHead>().Length > 0, 10f));
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.IsOpen, 60f));
+		Assert.Contains(Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText("FinalMessageRogersTitle"));
+		GenericMessageWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
+	}
 }
