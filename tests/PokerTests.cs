@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using SVGImporter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -33,18 +31,10 @@ public class PokerTests
 		Assert.True(state.LabourUnion.IsPokerNight);
 		Assert.Equal(50000 - GameParametersDatabase.Instance.PokerLimit2, state.Jack.Money);
 
-		// Ending the day leads to the poker table, laid out as in the editor.
-		SceneManager.sceneLoaded += LayOutPokerTable;
-		try
-		{
-			var endTheDay = Object.Instantiate(Resources.Load<EndTheDayButton>("Map/EndTheDayButton"));
-			endTheDay.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-			Assert.True(Play(() => SceneManager.GetActiveScene().name == "Poker", 5f));
-		}
-		finally
-		{
-			SceneManager.sceneLoaded -= LayOutPokerTable;
-		}
+		// Ending the day leads to the poker table, laid out by its scene's layout files.
+		var endTheDay = Object.Instantiate(Resources.Load<EndTheDayButton>("Map/EndTheDayButton"));
+		endTheDay.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.True(Play(() => SceneManager.GetActiveScene().name == "Poker", 5f));
 
 		var manager = Object.FindObjectOfType<PokerGameManager>();
 		var controls = Object.FindObjectOfType<PokerPlayerControls>();
@@ -88,31 +78,6 @@ public class PokerTests
 			EngineLoop.Frame(0.1f);
 		}
 		return condition();
-	}
-
-	private static void LayOutPokerTable(Scene scene, LoadSceneMode mode)
-	{
-		var manager = Object.FindObjectOfType<PokerGameManager>();
-		SetField(manager, "PlayerItems", Copies<PokerPlayerUIItem>(manager.transform, 4));
-		SetField(manager, "CommunityCards", Copies<PokerCardObject>(manager.transform, 5));
-		SetField(manager, "HoleCards", Copies<PokerCardObject>(manager.transform, 2));
-		SetField(Object.FindObjectOfType<PokerPotUIItem>(), "PotSounds", new[] { Resources.Load<AudioClip>("Sounds/Pot") });
-		var generator = Object.FindObjectOfType<PokerCardGenerator>();
-		foreach (var suit in new[] { "Clubs", "Diamonds", "Hearts", "Spades" })
-		{
-			SetField(generator, suit, Enumerable.Range(0, 13).Select(i => Resources.Load<SVGAsset>("Cards/Face")).ToArray());
-		}
-	}
-
-	private static T[] Copies<T>(Transform parent, int count) where T : Component
-	{
-		var prefab = Resources.Load<T>("Poker/" + typeof(T).Name);
-		return Enumerable.Range(0, count).Select(i => Object.Instantiate(prefab, parent)).ToArray();
-	}
-
-	private static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
 	private static PokerCard Card(string text)
