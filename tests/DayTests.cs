@@ -190,6 +190,26 @@ public class DayTests
 		Assert.False(request.OfficersSent);
 	}
 
+	[Fact]
+	public void TheSwatCardGoesOutWithTheOfficersThroughTheCrimesWindow()
+	{
+		StartFirstShift();
+		GameManager.TimeScale = 10f;
+		// CRIME0002 (12:30) is the day's first call that takes SWAT.
+		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= 2.4f, 5f));
+		var crime = (Crime)WaitForFirstCrime();
+		Assert.True(crime.CanSendSwat);
+		var window = DispatchWindow.CurrentDispatch;
+		var swat = Object.FindObjectsOfType<ResourceCard>().First(c => c.Resource == State.Swat && c.gameObject.activeInHierarchy);
+		var cop = Object.FindObjectsOfType<ResourceCard>().First(c => c.Resource is Employee e && State.Employees.CurrentShiftCops.Contains(e));
+		Assert.True(window.AddResource(swat));
+		Assert.True(window.AddResource(cop));
+		window.Send();
+
+		Assert.True(crime.HasSwat);
+		Assert.Contains(State.Swat, crime.AllocatedResources);
+	}
+
 	private class ScoredCall : Assignment
 	{
 		public string Pick(float score)
