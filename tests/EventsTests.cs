@@ -400,6 +400,7 @@ public class EventsTests
 		GameHost.Load("Map");
 		GameManager.TimeScale = 20f;
 		Assert.True(RunClosingMessages(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
+		Assert.True(state.HoursPassed > 5);
 		var murder = Assert.Single(state.SerialKiller.Murders);
 		Assert.False(murder.ClueFound);
 		SerialKillerMessageWindow.Instance.Close();
