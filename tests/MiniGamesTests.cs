@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The pill puzzle and arcade shooter days and the mad doctor, from their scenes; then the pill rules. The scenes'
+/// The pill puzzle and arcade shooter days and the mad doctor, from their scenes; then the pill rules. The shooter scene's
 /// editor layout (arrays, colours, animators, canvas) is laid out here from placeholder prefabs.
 /// </summary>
 public class MiniGamesTests
@@ -20,7 +20,6 @@ public class MiniGamesTests
 		int deadBefore = GameManager.State.Employees.Employees.Count(e => e.IsDead);
 
 		GameHost.Load("DrBoyd");
-		LayOutPillPuzzle();
 		PokerTests.Play(() => false, 0.2f);
 
 		Assert.Equal(GameParametersDatabase.Instance.SecondBlackoutEndDay - 1, GameManager.State.Day);
@@ -202,27 +201,12 @@ public class MiniGamesTests
 		GameManager.InitializeNewDay();
 	}
 
-	/// <summary>The pill puzzle scene's tube, laid out, with no frame run yet.</summary>
+	/// <summary>The pill puzzle scene's tube, with no frame run yet.</summary>
 	private static DrBoydTube PillTube()
 	{
 		GameHost.Reset();
 		GameHost.Load("DrBoyd");
-		LayOutPillPuzzle();
 		return Object.FindObjectOfType<DrBoydTube>();
-	}
-
-	private static void LayOutPillPuzzle()
-	{
-		var screen = Object.FindObjectOfType<DrBoydGameScreen>();
-		SetField(screen, "Colors", new[] { Color.red, Color.blue, Color.yellow });
-		var canvas = screen.gameObject.AddComponent<Canvas>();
-		canvas.worldCamera = new GameObject("Camera").AddComponent<Camera>();
-		var doctor = (DrBoydDoctor)GetField(screen, "Doctor");
-		SetField(doctor, "LeftPill", new GameObject("LeftPill").AddComponent<Image>());
-		SetField(doctor, "RightPill", new GameObject("RightPill").AddComponent<Image>());
-		var tube = (DrBoydTube)GetField(screen, "Tube");
-		SetField(GetField(tube, "VirusBluePrefab"), "Type", DrBoydPieceTypes.Blue);
-		SetField(GetField(tube, "VirusYellowPrefab"), "Type", DrBoydPieceTypes.Yellow);
 	}
 
 	private static WildCorruptionist LayOutShooter()

@@ -16,6 +16,7 @@ namespace UnityEngine
     /// `Path = Component * n` n fresh children for an array or list field,
     /// `Path = @Resource/Path` the prefab or asset at that path (`* n` for an array of n),
     /// `Path := value` a value (an enum member's name, a number, true/false or text),
+    /// `+ = Components` those components added to the root object itself,
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),
     /// `Path = &Name` the object made by such a line (or its component of the field's type),
@@ -72,6 +73,11 @@ namespace UnityEngine
             if (path.StartsWith("+"))
             {
                 var name = path.Substring(1).Trim();
+                if (name.Length == 0)
+                {
+                    NewComponents(root, what);
+                    return;
+                }
                 int slash = name.LastIndexOf('/');
                 var parent = slash > 0 ? children[name.Substring(0, slash)] : root;
                 children[name] = ((Component)NewChild(parent, name.Substring(slash + 1), what, typeof(Component))).gameObject;
@@ -158,6 +164,18 @@ namespace UnityEngine
             }
         }
 
+        private static void NewComponents(GameObject go, string components)
+        {
+            foreach (var part in components.Split('+'))
+            {
+                var componentType = Resources.FindType(part.Trim()) ?? throw new ArgumentException("unknown component " + part);
+                if (go.GetComponent(componentType) == null)
+                {
+                    go.AddComponent(componentType, true, 0);
+                }
+            }
+        }
+
         private static object NewChild(GameObject owner, string name, string components, Type fieldType)
         {
             var go = new GameObject(name, owner.m_IsAsset);
@@ -225,6 +243,15 @@ namespace UnityEngine
                     {
                         return (c, f);
                     }
+                }
+            }
+            // An engine component's own public field (as the editor's inspector shows it).
+            foreach (var c in candidates)
+            {
+                var f = c is GameObject || c.GetType().Assembly != typeof(Object).Assembly ? null : c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public);
+                if (f != null)
+                {
+                    return (c, f);
                 }
             }
             throw new ArgumentException("no serialized field " + name);

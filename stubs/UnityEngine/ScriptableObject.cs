@@ -54,7 +54,7 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
-        public Camera worldCamera { get; set; }
+        public Camera worldCamera;
         public Canvas rootCanvas { get { return this; } }
     }
 
