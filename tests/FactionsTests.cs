@@ -427,9 +427,16 @@ public class FactionsTests
 	{
 		var state = StartShift(8);
 		state.Jack.Money = 5000;
-		var cop = FreeOfficers(state).First();
-		// The card's cop selection hands the picked officer to the deputy.
-		state.Deputy.SendToAcademy(cop);
+		DeputyServicesWindow.Instance.Open();
+		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.PoliceAcademy).OnYes();
+		GameHost.Run(1f);
+		var window = CopSelectionWindow.Instance;
+		Assert.True(window.IsOpen);
+		var card = window.GetComponentsInChildren<EmployeeCard>().Where(c => c.Employee != null && c.Employee.Type == ResourceTypes.Officer).Select(c => c.GetComponent<ResourceCard>()).First(c => c.IsInteractable);
+		var cop = (Employee)card.Resource;
+		Click(card);
+		window.Accept();
+		GameHost.Run(1f);
 
 		Assert.Contains(cop.Id, state.Deputy.CopsSentToAcademy);
 		Assert.Equal(5000 - GameParametersDatabase.Instance.PoliceAcademyPrice, state.Jack.Money);
