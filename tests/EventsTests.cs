@@ -413,10 +413,13 @@ public class EventsTests
 	{
 		var state = NewGameOnDay(GameParametersDatabase.Instance.NumDays - 1);
 		GameHost.Load("MapLastDay");
-		// The music is art; a 3-second clip stands in for it, and the day is stretched to its length.
+		// The scene's music lasts the whole day (its layout gives the clip the day's length): time runs at its normal speed,
+		// fast-forwarded as the map's button does (the music is kept in step with the elapsed time).
 		var music = LastDayManager.Instance.GetComponentInChildren<AudioSource>();
-		music.clip = new AudioClip("music", 3f);
-		music.Play();
+		Assert.True(music.isPlaying);
+		GameHost.Run(0.1f);
+		Assert.Equal(1f, GameManager.TimeScale);
+		Time.timeScale = 30;
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<RouteHead>().Length > 0, 10f));
 		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.IsOpen, 60f));
 		Assert.Contains(Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText("FinalMessageRogersTitle"));

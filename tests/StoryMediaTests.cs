@@ -105,7 +105,20 @@ public class StoryMediaTests
 		try
 		{
 			GameHost.Load("Startup");
-			Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
+			// The layout gives the intro's track and video their length: the titles and both subtitles show before the menu.
+			var seen = new System.Collections.Generic.HashSet<string>();
+			Assert.True(GameHost.RunUntil(() =>
+			{
+				foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>())
+				{
+					seen.Add(text.text);
+				}
+				return SceneManager.GetActiveScene().name == "MainMenu";
+			}, 20f));
+			Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("PublisherName2")));
+			Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("DeveloperName")));
+			Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_01_TEXT"), seen);
+			Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_02_TEXT"), seen);
 		}
 		finally
 		{
@@ -125,7 +138,18 @@ public class StoryMediaTests
 
 		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
 		Assert.True(GameSettings.Current.CreditsEnabled);
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
+		// The layout gives the ending's track and video their length: both subtitles show, then the credits roll to the end of the track.
+		var seen = new System.Collections.Generic.HashSet<string>();
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>())
+			{
+				seen.Add(text.text);
+			}
+			return SceneManager.GetActiveScene().name == "MainMenu";
+		}, 20f));
+		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_01_TEXT"), seen);
+		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_02_TEXT"), seen);
 	}
 
 	[Fact]

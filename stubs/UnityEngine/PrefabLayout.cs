@@ -15,7 +15,7 @@ namespace UnityEngine
     /// `Path = Button+Component` a fresh child holding several components (the field gets the one of its type),
     /// `Path = Component * n` n fresh children for an array or list field,
     /// `Path = @Resource/Path` the prefab or asset at that path (`* n` for an array of n),
-    /// `Path := value` a value (an enum member's name, a number, true/false or text),
+    /// `Path := value` a value (an enum member's name, a number, true/false or text; a number for an AudioClip is a blank clip of that many seconds),
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),
     /// `Path = &Name` the object made by such a line (or its component of the field's type),
@@ -226,6 +226,12 @@ namespace UnityEngine
                         return (c, f);
                     }
                 }
+                // An engine component's own serialized field (an AudioSource's m_Clip).
+                var own = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                if (own != null && own.IsDefined(typeof(SerializeField), false) && c.GetType().Assembly == typeof(Object).Assembly)
+                {
+                    return (c, own);
+                }
             }
             throw new ArgumentException("no serialized field " + name);
         }
@@ -238,6 +244,11 @@ namespace UnityEngine
                 {
                     return Resources.FromJsonValue(doc.RootElement, t);
                 }
+            }
+            if (t == typeof(AudioClip))
+            {
+                // A clip's length in seconds: a blank clip lasting that long.
+                return new AudioClip("clip", float.Parse(text, CultureInfo.InvariantCulture));
             }
             if (t.IsEnum)
             {
