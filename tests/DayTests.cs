@@ -18,11 +18,7 @@ public class DayTests
 
 	private static void StartFirstShift()
 	{
-		GameHost.Reset();
-		GameHost.Load("MainMenu");
-		GameHost.Run(0.5f);
-		Object.FindObjectOfType<MainMenu>().NewGame();
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
+		GameHost.StartNewGame();
 		// The day start's story and car ride belong to their own areas; the shift starts on the map.
 		GameHost.Load("Map");
 	}

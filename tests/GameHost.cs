@@ -23,6 +23,16 @@ public static class GameHost
 		Program.RegisterScenes();
 	}
 
+	/// <summary>A new game started from the main menu, as the player does, on its first day's screen.</summary>
+	public static void StartNewGame()
+	{
+		Reset();
+		Load("MainMenu");
+		Run(0.5f);
+		UnityEngine.Object.FindObjectOfType<MainMenu>().NewGame();
+		Xunit.Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
+	}
+
 	/// <summary>Loads a scene at once, as the host does with the first one.</summary>
 	public static void Load(string scene)
 	{

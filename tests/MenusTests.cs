@@ -8,15 +8,6 @@ using Xunit;
 
 public class MenusTests
 {
-	private static void StartNewGame()
-	{
-		GameHost.Reset();
-		GameHost.Load("MainMenu");
-		GameHost.Run(0.5f);
-		UnityEngine.Object.FindObjectOfType<MainMenu>().NewGame();
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
-	}
-
 	private static void FinishDays(int count)
 	{
 		for (int i = 0; i < count; i++)
@@ -78,7 +69,7 @@ public class MenusTests
 	[Fact]
 	public void TheLoadGameCalendarOffersTheStartTheLastSaveAndMondaysAndLoadsOneOnConfirmation()
 	{
-		StartNewGame();
+		GameHost.StartNewGame();
 		FinishDays(8);
 		GameLevelManager.LoadLevel("MainMenu");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));

@@ -5,19 +5,10 @@ using Xunit;
 
 public class StartTests
 {
-	private static void StartNewGame()
-	{
-		GameHost.Reset();
-		GameHost.Load("MainMenu");
-		GameHost.Run(0.5f);
-		Object.FindObjectOfType<MainMenu>().NewGame();
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
-	}
-
 	[Fact]
 	public void NewGameFromTheMainMenuGivesDayOnesState()
 	{
-		StartNewGame();
+		GameHost.StartNewGame();
 
 		var state = GameManager.State;
 		Assert.Contains(state.Employees.Employees, e => e.Shift == Shifts.A);
@@ -29,7 +20,7 @@ public class StartTests
 	[Fact]
 	public void FinishedDayIsSavedAndContinueLoadsItBackAfterARestart()
 	{
-		StartNewGame();
+		GameHost.StartNewGame();
 		GameManager.State.Jack.Earn(1234);
 		var money = GameManager.State.Jack.Money;
 		GameLevelManager.LoadLevel("DayStart", true);
@@ -49,7 +40,7 @@ public class StartTests
 	[Fact]
 	public void LoadDayContinuesStartsOverOrReplaysAFinishedDay()
 	{
-		StartNewGame();
+		GameHost.StartNewGame();
 		GameLevelManager.LoadLevel("DayStart", true);
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == 2, 10f));
 		GameLevelManager.LoadLevel("DayStart", true);
