@@ -426,4 +426,35 @@ public class EventsTests
 		GenericMessageWindow.Instance.Close();
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
 	}
+
+	/// <summary>Clicks the map's message of that title, as the player opens it.</summary>
+	private static void OpenMessage(string title)
+	{
+		Assert.True(RunClosingMessages(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == title), 20f), "No message: " + title);
+		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Title == title));
+	}
+
+	[Fact]
+	public void ApprovedSwatRequestOffersTheNextLevelOfEachUpgradeAndTheChosenOneIsApplied()
+	{
+		var state = NewGameOnDay(8);
+		state.CityHall.SendARequest(new System.Collections.Generic.List<CityHallRequestTypes> { CityHallRequestTypes.SwatUpgrade });
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		OpenMessage(TextDatabase.GetLocalizedText("CityHallRequestResultMessageTitle"));
+		Assert.True(GameHost.RunUntil(() => CityHallRequestResultWindow.Instance.CompletelyOpen, 2f));
+		CityHallRequestResultWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => SwatUpgradeWindow.Instance.CompletelyOpen, 2f));
+
+		var items = SwatUpgradeWindow.Instance.GetComponentsInChildren<SwatUpgradeItem>();
+		Assert.Equal(6, items.Length);
+		Assert.Equal(2, items.Count(i => i.IsInteractable));
+		var endurance = items.Single(i => i.IsInteractable && i.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == SwatUpdateTypes.Endurance.GetDescription(1));
+		Click(endurance);
+		Assert.Equal(1, state.Swat.EnduranceLevel);
+		Assert.Equal(0, state.Swat.EffectivenessLevel);
+		Assert.Equal(2, state.Swat.MaxUseCount);
+		Assert.DoesNotContain(items, i => i.IsInteractable);
+		Assert.True(GameHost.RunUntil(() => !SwatUpgradeWindow.Instance.IsOpen, 2f));
+	}
 }
