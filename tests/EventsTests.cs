@@ -457,4 +457,58 @@ public class EventsTests
 		Assert.DoesNotContain(items, i => i.IsInteractable);
 		Assert.True(GameHost.RunUntil(() => !SwatUpgradeWindow.Instance.IsOpen, 2f));
 	}
+
+	/// <summary>The map's call card of that kind, once it comes in.</summary>
+	private static CallListItem CallCard<T>() where T : Assignment
+	{
+		var field = typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		return Object.FindObjectsOfType<CallListItem>().FirstOrDefault(c => field.GetValue(c) is T);
+	}
+
+	[Fact]
+	public void SideQuestTakesItsNumberOfCopsWhoComeBackChangedWithTheRewardOrItLapses()
+	{
+		var state = NewGameOnDay(4);
+		GameHost.Load("Map");
+		System.Func<System.Collections.Generic.List<ResourceCard>> officerCards = () => Object.FindObjectsOfType<ResourceCard>()
+			.Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer && state.Employees.CurrentShiftCops.Contains(e)).Take(3).ToList();
+		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null && officerCards().Count == 3, 10f));
+		Click(CallCard<SideQuest>());
+		var window = Assert.IsType<SideQuestDispatchWindow>(DispatchWindow.CurrentDispatch);
+		var quest = (SideQuest)window.Assignment;
+		var cards = officerCards();
+		Assert.Equal(new[] { true, true, false }, cards.Select(c => window.AddResource(c)).ToArray());
+		var cops = cards.Take(2).Select(c => (Employee)c.Resource).ToList();
+		var before = cops.Select(c => (c.Energy, c.Professionalism)).ToList();
+		int money = state.Jack.Money;
+		window.Send();
+		GameManager.TimeScale = 10f;
+
+		OpenMessage(quest.Name);
+		var report = SideQuestReportWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+		Assert.Equal(money + 300, state.Jack.Money);
+		Assert.Equal(before.Select(b => (b.Energy - 1, b.Professionalism + 1)), cops.Select(c => (c.Energy, c.Professionalism)));
+		var cardsRoot = report.GetComponentsInChildren<EmployeeCardReport>().Select(c => c.transform.parent).First(p => p != report.transform);
+		Assert.Equal(2, cardsRoot.childCount);
+		// The first close skips the card animations, the second closes.
+		report.Close();
+		GameHost.Run(2f);
+		report.Close();
+		Assert.True(GameHost.RunUntil(() => MoneyRecievedWindow.Instance.IsOpen, 2f));
+
+		// Atticus' sweet war quest: nobody goes, and once its time is up it leaves the map with no report, the war lost to Atticus.
+		state.Day = SideQuestDatabase.Instance[GameParametersDatabase.Instance.SweetWarQuestId].Day - 1;
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null, 30f));
+		quest = (SideQuest)typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(CallCard<SideQuest>());
+		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() == null, 30f));
+		Assert.True(quest.TimedOut);
+		Assert.False(quest.OfficersSent);
+		Assert.DoesNotContain(Object.FindObjectsOfType<MessageListItem>(), m => m.Title == quest.Name);
+		Assert.True(state.Atticus.SweetWarsDone);
+		Assert.False(state.Atticus.IsDefeated);
+	}
 }
