@@ -511,4 +511,32 @@ public class EventsTests
 		Assert.True(state.Atticus.SweetWarsDone);
 		Assert.False(state.Atticus.IsDefeated);
 	}
+
+	[Fact]
+	public void CopsOnACrimeAskingForReinforcementsWaitForTheOnesSentAndGoOnTogether()
+	{
+		var state = NewGameOnDay(3);
+		GameHost.Load("Map");
+		GameManager.TimeScale = 10f;
+		System.Func<System.Collections.Generic.List<ResourceCard>> officers = () => Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).ToList();
+		Assert.True(RunClosingMessages(() => CallCard<Crime>() != null && officers().Count >= 3, 10f));
+		Click(CallCard<Crime>());
+		var crime = (Crime)DispatchWindow.CurrentDispatch.Assignment;
+		Assert.Equal(2, crime.NumReinforcements);
+		var cards = officers();
+		Assert.True(DispatchWindow.CurrentDispatch.AddResource(cards[0]));
+		DispatchWindow.CurrentDispatch.Send();
+
+		var window = ReinforcementsDispatchWindow.Instance;
+		Assert.True(RunClosingMessages(() => window.CompletelyOpen, 20f));
+		Assert.Same(crime.Reinforcement, window.Assignment);
+		Assert.True(window.AddResource(cards[1]));
+		Assert.True(window.AddResource(cards[2]));
+		window.Send();
+		Assert.True(GameHost.RunUntil(() => crime.Reinforcement.OfficersSent && !crime.IsCallFinished, 1f));
+		Assert.Equal(new[] { cards[0].Resource }, crime.Cops);
+
+		Assert.True(RunClosingMessages(() => crime.IsCallFinished, 20f));
+		Assert.Equal(cards.Select(c => c.Resource), crime.Cops);
+	}
 }
