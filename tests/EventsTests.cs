@@ -430,8 +430,10 @@ public class EventsTests
 	/// <summary>Clicks the map's message of that title, as the player opens it.</summary>
 	private static void OpenMessage(string title)
 	{
-		Assert.True(RunClosingMessages(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == title), 20f), "No message: " + title);
-		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Title == title));
+		// A message already clicked plays its exit for a second before it goes.
+		System.Func<MessageListItem> item = () => Object.FindObjectsOfType<MessageListItem>().FirstOrDefault(m => m.Title == title && !m.GetComponent<Animator>().GetBool("Exit"));
+		Assert.True(RunClosingMessages(() => item() != null, 20f), "No message: " + title);
+		Click(item());
 	}
 
 	[Fact]
@@ -538,5 +540,43 @@ public class EventsTests
 
 		Assert.True(RunClosingMessages(() => crime.IsCallFinished, 20f));
 		Assert.Equal(cards.Select(c => c.Resource), crime.Cops);
+	}
+
+	[Fact]
+	public void DetectivesAtTheKillersEvidenceSitesFindNothingAtAWrongOneAndTheEvidenceAtTheRightOne()
+	{
+		// Today's detective is kept on for tomorrow, as the shift window does, so the killer's first day has two (the first visit kills one).
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay - 1);
+		state.Employees.CurrentShiftDetectives.Single().WorksExtra = true;
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
+		SerialKillerMessageWindow.Instance.Close();
+		var field = typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		System.Func<CallListItem[]> sites = () => Object.FindObjectsOfType<CallListItem>().Where(c => field.GetValue(c) is SerialKillerEvidenceAssignment).ToArray();
+		Assert.True(GameHost.RunUntil(() => sites().Length == 3, 2f));
+		var murder = Assert.Single(state.SerialKiller.Murders);
+		var report = SerialKillerEvidenceReportWindow.Instance;
+
+		foreach (bool right in new[] { false, true })
+		{
+			Click(sites().First(c => ((SerialKillerEvidenceAssignment)field.GetValue(c)).ShouldGiveXP == right));
+			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
+			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
+			foreach (var card in DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToList())
+			{
+				Assert.True(window.AddResource(card));
+			}
+			window.Send();
+			OpenMessage(TextDatabase.GetLocalizedText("MURDER1_TITLE"));
+			Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+			Assert.Contains(report.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText(right ? "SerialKillerEvidenceFoundMessage" : "SerialKillerEvidenceNotFoundMessage"));
+			Assert.Equal(right, report.GetComponentsInChildren<SVGImporter.SVGImage>().Any());
+			Assert.Equal(right, murder.EvidenceFound);
+			report.Close();
+			Assert.True(GameHost.RunUntil(() => !report.IsOpen, 2f));
+		}
+		Assert.True(GameHost.RunUntil(() => sites().Length == 0, 2f));
 	}
 }
