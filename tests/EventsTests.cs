@@ -579,4 +579,33 @@ public class EventsTests
 		}
 		Assert.True(GameHost.RunUntil(() => sites().Length == 0, 2f));
 	}
+
+	[Fact]
+	public void OfficerBlamedAtTheHearingLeavesTheForceAndTheProsecutorSaysSoTheNextDay()
+	{
+		var state = NewGameOnDay(12);
+		state.SpecialEvents.StartTheDay();
+		var officer = state.Employees.Employees.First(e => e.Type == ResourceTypes.Officer);
+		state.SpecialEvents.TodayEvent.SetOfficerToBlame(officer);
+		state.SpecialEvents.ScheduleHearing();
+		state.SpecialEvents.BuyTotem(TotemTypes.BlameOfficer, 800);
+		state.Day = 18;
+		GameManager.InitializeNewDay();
+
+		GameHost.Load("Hearing");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
+		Click(Answers()[1]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
+		Click(Answers()[3]);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
+		Assert.DoesNotContain(officer, state.Employees.Employees);
+		Assert.Contains(officer, state.Employees.FiredEmployees);
+
+		GameHost.Load("Map");
+		OpenMessage(TextDatabase.GetLocalizedText("SpecialEventOfficerUnderInvestigationMessageTitle"));
+		var window = EmployeeUnderInvestigationWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
+		Assert.Contains(window.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == string.Format(TextDatabase.GetLocalizedText("SpecialEventOfficerUnderInvestigationMessage"), officer.FullName));
+		Assert.Same(officer, window.GetComponentInChildren<EmployeeCard>().Employee);
+	}
 }
