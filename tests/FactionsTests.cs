@@ -329,9 +329,9 @@ public class FactionsTests
 		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuyNames).OnYes();
 		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuyNames));
 		GameManager.TimeScale = 60f;
-		Assert.True(GameHost.RunUntil(() => HasMessage("WitnessNamesTitle"), 10f));
-		// Reading it tells the names (the message window's officer cards are left out here).
-		state.LabourUnion.KnowTheNames = true;
+		OpenMessage("WitnessNamesTitle");
+		Assert.True(state.LabourUnion.KnowTheNames);
+		Assert.Equal(2, GenericMessageWindow.Instance.GetComponentsInChildren<EmployeeCard>().Count(c => c.Employee != null && state.LabourUnion.WitnessIds.Contains(c.Employee.Id)));
 		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuySilence).OnYes();
 		Assert.True(state.LabourUnion.SilenceBought);
 
