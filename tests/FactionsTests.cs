@@ -280,14 +280,26 @@ public class FactionsTests
 		int loyalty = state.CityHall.Loyalty;
 		int salary = state.Jack.Salary;
 		state.CityHall.OnTortureUsed();
-		state.CityHall.OnSuspectFaintedUnderTorture();
+		state.CityHall.OnSuspectDiedUnderTorture();
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
+		try
+		{
+			NextShift();
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
 
-		NextShift();
-
-		Assert.Equal(loyalty + GameParametersDatabase.Instance.TortureFaintCHLPenalty, state.CityHall.Loyalty);
-		Assert.Equal(salary, state.Jack.Salary);
+		// A death costs more loyalty and salary, and a slot or an officer through the penalty window.
+		Assert.Empty(errors);
+		Assert.Contains(typeof(EmployeeSlotPenaltyWindow), ClosedAtStart);
+		Assert.Equal(loyalty + GameParametersDatabase.Instance.TortureDeathCHLPenalty, state.CityHall.Loyalty);
+		Assert.Equal(salary + Mathf.RoundToInt(GameParametersDatabase.Instance.TortureDeathSalaryPenaltyPercent / 100f * salary), state.Jack.Salary);
 		Assert.False(state.CityHall.TortureUsed);
-		Assert.False(state.CityHall.SuspectFaintedUnderTorture);
+		Assert.False(state.CityHall.SuspectDiedUnderTorture);
 	}
 
 	// Labour Union
