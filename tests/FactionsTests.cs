@@ -228,9 +228,27 @@ public class FactionsTests
 	}
 
 	[Fact]
-	public void WarDayEndsOnTheWarScreenWithThePoints()
+	public void SideChosenTheDayBeforeTheWarIsTheOneItsScreenTells()
 	{
-		var state = StartShift(GameParametersDatabase.Instance.MafiaWarsStartDay);
+		GameHost.Reset();
+		typeof(GameManager).GetProperty("State").SetMethod.Invoke(null, new object[] { new GameState() });
+		var state = GameManager.State;
+		while (state.Day < GameParametersDatabase.Instance.MafiaWarsStartDay - 2)
+		{
+			GameManager.InitializeNewDay();
+		}
+		// The day before the war (the day start begins it), going to work plays the story scene whose choice picks the side.
+		GameHost.Load("DayStart");
+		NewspaperScreen newspaper = null;
+		Assert.True(GameHost.RunUntil(() => (newspaper = UnityEngine.Object.FindObjectOfType<NewspaperScreen>()) != null, 10f));
+		newspaper.GoToWork();
+		StoryFrame choice = null;
+		Assert.True(GameHost.RunUntil(() => (choice = UnityEngine.Object.FindObjectsOfType<StoryFrame>().FirstOrDefault(f => f.HasChoice && f.gameObject.activeInHierarchy)) != null, 30f));
+		choice.OnChoice(1);
+		Assert.True(GameHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 30f));
+		Assert.True(state.Mafia.Wars.SupportingNewMafia);
+
+		NextShift();
 		state.Mafia.Wars.OnAssignmentDone(false);
 		GameManager.TimeScale = 60f;
 		Assert.True(GameHost.RunUntil(() => state.ShiftFinished, 10f));
@@ -238,11 +256,12 @@ public class FactionsTests
 		Assert.True(state.Mafia.Wars.WarsOngoing);
 		GameLevelManager.LoadLevel("MafiaWars", false, GameManager.EndTheDay);
 
-		// The war screen shows the points after the war's tutorial.
+		// The war screen tells the side chosen, then shows the points.
 		MafiaWarsScreen screen = null;
 		Assert.True(GameHost.RunUntil(() => (screen = UnityEngine.Object.FindObjectOfType<MafiaWarsScreen>()) != null, 10f));
 		var tutorial = (DeputyGenericTutorialWindow)typeof(MafiaWarsScreen).GetField("TutorialWindow", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => tutorial.IsOpen, 5f));
+		Assert.Equal(TextDatabase.GetLocalizedText("MafiaWarsVargasTutorial"), ((TMPro.TextMeshProUGUI)typeof(DeputyGenericTutorialWindow).GetField("Message", Private).GetValue(tutorial)).text);
 		tutorial.Close();
 		var continueButton = (UnityEngine.UI.Button)typeof(MafiaWarsScreen).GetField("ContinueButton", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => continueButton.interactable, 10f));
