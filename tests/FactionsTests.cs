@@ -401,6 +401,28 @@ public class FactionsTests
 	// Atticus
 
 	[Fact]
+	public void AtticusTriggerMissionOpensHimAndHisFactoryPaysOnceHeIsDefeated()
+	{
+		var state = StartShift(GameParametersDatabase.Instance.AtticusTriggerStartDay);
+		var mission = Call<AtticusMission>();
+		Assert.True(mission.IsTriggerMission);
+		Map.ShowDispatchWindow(mission);
+		Assert.Same(mission, AtticusMissionDispatchWindow.Instance.Assignment);
+		mission.SendOfficers(FreeOfficers(state).Take(mission.NumCops).Cast<Resource>().ToList());
+		Assert.True(GameHost.RunUntil(() => state.Atticus.IsAvailable, 30f));
+
+		// After the sweet war is lost, his factory's income comes each morning and is paid when its message is read.
+		state.Atticus.Defeat();
+		NextShift();
+		int money = state.Jack.Money;
+		int income = state.Atticus.SweetFactoryIncome;
+		Assert.InRange(income, GameParametersDatabase.Instance.SweetFactoryIncomeMin - 99, GameParametersDatabase.Instance.SweetFactoryIncomeMax);
+		OpenMessage("SweetFactoryIncomeTitle");
+		Assert.Equal(money + income, state.Jack.Money);
+		Assert.Equal(0, state.Atticus.SweetFactoryIncome);
+	}
+
+	[Fact]
 	public void AtticusSellsSlotsAndKeepsTheSecretAccount()
 	{
 		var state = StartShift(8);
