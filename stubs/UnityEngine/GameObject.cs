@@ -8,6 +8,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
+        [SerializeField]
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroyOnLoad;
         internal bool m_IsAsset;

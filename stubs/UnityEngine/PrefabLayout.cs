@@ -19,8 +19,10 @@ namespace UnityEngine
     /// `+ = Components` those components added to the root object itself,
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),
-    /// `Path = &Name` the object made by such a line (or its component of the field's type),
-    /// `Path := [json]` or `{json}` a value read as a data asset's field.
+    /// `Path = &Name` the object made by such a line (or its component of the field's type; `&` alone: the root),
+    /// `Path = &Name, &Name` an array or list of them,
+    /// `Path := [json]` or `{json}` a value read as a data asset's field,
+    /// `Path.m_ActiveSelf := false` the object of that field (or of a `+Name` line) starts inactive.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
     internal static class PrefabLayout
@@ -113,11 +115,17 @@ namespace UnityEngine
                 count = int.Parse(what.Substring(star + 1).Trim(), CultureInfo.InvariantCulture);
                 what = what.Substring(0, star).Trim();
             }
+            string[] links = null;
             if (what.StartsWith("&"))
             {
-                var linked = children[what.Substring(1)];
-                field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)linked : linked.GetComponent(field.FieldType));
-                return;
+                RemoveDefaultChild(field.GetValue(target), owner, last);
+                links = what.Split(',');
+                if (links.Length == 1)
+                {
+                    field.SetValue(target, Linked(root, children, what, field.FieldType));
+                    return;
+                }
+                count = links.Length;
             }
             if (what.StartsWith("@"))
             {
@@ -147,7 +155,7 @@ namespace UnityEngine
             var array = Array.CreateInstance(elementType, count);
             for (int i = 0; i < count; i++)
             {
-                array.SetValue(NewChild(owner, last + i, what, elementType), i);
+                array.SetValue(links != null ? Linked(root, children, links[i], elementType) : NewChild(owner, last + i, what, elementType), i);
             }
             if (fieldType.IsArray)
             {
@@ -162,6 +170,14 @@ namespace UnityEngine
                 }
                 field.SetValue(target, list);
             }
+        }
+
+        /// <summary>The object made by a `+Name` line (the root for `&` alone), or its component of the type.</summary>
+        private static object Linked(GameObject root, Dictionary<string, GameObject> children, string link, Type type)
+        {
+            var name = link.Trim().Substring(1);
+            var linked = name.Length == 0 ? root : children[name];
+            return type == typeof(GameObject) ? (object)linked : linked.GetComponent(type);
         }
 
         private static void NewComponents(GameObject go, string components)
@@ -203,7 +219,6 @@ namespace UnityEngine
             var go = (old as GameObject) ?? (old as Component)?.gameObject;
             if (go != null && go.name == name && go.transform.parent == owner.transform)
             {
-                go.transform.SetParent(null, false);
                 Object.DestroyImmediate(go, true);
             }
         }
@@ -230,13 +245,13 @@ namespace UnityEngine
             if (go != null)
             {
                 candidates.AddRange(go.GetComponents<Component>());
+                if ((object)go != holder)
+                {
+                    candidates.Add(go);
+                }
             }
             foreach (var c in candidates)
             {
-                if (c is GameObject)
-                {
-                    continue;
-                }
                 foreach (var f in SerializedFields.Of(c.GetType()))
                 {
                     if (f.Name == name)
@@ -244,7 +259,7 @@ namespace UnityEngine
                         return (c, f);
                     }
                 }
-                // An engine component's own serialized field (an AudioSource's m_Clip).
+                // An engine object's own serialized field (an AudioSource's m_Clip, a GameObject's m_ActiveSelf).
                 var own = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
                 if (own != null && own.IsDefined(typeof(SerializeField), false) && c.GetType().Assembly == typeof(Object).Assembly)
                 {
