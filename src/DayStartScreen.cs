@@ -425,7 +425,8 @@ public class DayStartScreen : MonoBehaviour
 
     /// <summary>
     /// Checks are in priority order: psycho test, press conference, hearing, then the last map day
-    /// (NumDays - 1), and otherwise a normal shift start.
+    /// (NumDays - 1), the coma's shooter and the second blackout's pill puzzle on their start days,
+    /// and otherwise a normal shift start.
     /// </summary>
     static void LoadLevel()
     {
@@ -445,6 +446,14 @@ public class DayStartScreen : MonoBehaviour
         else if (GameManager.State.Day == GameParametersDatabase.Instance.NumDays - 1)
         {
             levelName = "MapLastDay";
+        }
+        else if (GameManager.State.Day == GameParametersDatabase.Instance.ComaStartDay)
+        {
+            levelName = "WildCorruptionist";
+        }
+        else if (GameManager.State.Day == GameParametersDatabase.Instance.SecondBlackoutStartDay)
+        {
+            levelName = "DrBoyd";
         }
         else
         {

@@ -8,19 +8,15 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The pill puzzle and arcade shooter days and the mad doctor, from their scenes; then the pill rules. The shooter scene's
-/// editor layout (arrays, colours, animators, canvas) is laid out here from placeholder prefabs.
+/// The pill puzzle and arcade shooter days, entered by going to work on their start days, and the mad doctor; then the
+/// pill rules.
 /// </summary>
 public class MiniGamesTests
 {
 	[Fact]
-	public void PillPuzzleDayHurtsTheStaffThenPlaysUntilTheEntryIsBlocked()
+	public void PillPuzzleDayHurtsTheStaffThenPlaysUntilTheEntryIsBlockedAndTheBlackoutEnds()
 	{
-		StartNewGame();
-		int deadBefore = GameManager.State.Employees.Employees.Count(e => e.IsDead);
-
-		GameHost.Load("DrBoyd");
-		PokerTests.Play(() => false, 0.2f);
+		int deadBefore = GoToWorkOn(GameParametersDatabase.Instance.SecondBlackoutStartDay, "DrBoyd");
 
 		Assert.Equal(GameParametersDatabase.Instance.SecondBlackoutEndDay - 1, GameManager.State.Day);
 		Assert.Equal(deadBefore + 2, GameManager.State.Employees.Employees.Count(e => e.IsDead && e.IsDeclaredDead));
@@ -41,6 +37,7 @@ public class MiniGamesTests
 			return SceneManager.GetActiveScene().name == "DayStart";
 		}, 200f));
 		Assert.True(sawAPill);
+		Assert.Equal(GameParametersDatabase.Instance.SecondBlackoutEndDay, GameManager.State.Day);
 	}
 
 	[Fact]
@@ -94,13 +91,11 @@ public class MiniGamesTests
 	}
 
 	[Fact]
-	public void ShooterDayFromTheMenuThroughThreeScreensToAWin()
+	public void ShooterDayFromTheMenuThroughThreeScreensToAWinAndTheComaEnds()
 	{
-		StartNewGame();
-		int deadBefore = GameManager.State.Employees.Employees.Count(e => e.IsDead);
-
-		GameHost.Load("WildCorruptionist");
-		var wc = LayOutShooter();
+		int deadBefore = GoToWorkOn(GameParametersDatabase.Instance.ComaStartDay, "WildCorruptionist");
+		var wc = Object.FindObjectOfType<WildCorruptionist>();
+		Assert.False(((GameObject)GetField(wc, "YouWinText")).activeSelf);
 		PokerTests.Play(() => false, 1.5f);
 
 		Assert.Equal(GameParametersDatabase.Instance.ComaEndDay - 1, GameManager.State.Day);
@@ -132,6 +127,7 @@ public class MiniGamesTests
 		PokerTests.Play(() => false, 1.2f);
 		Rewired.ReInput.PressButton("Submit");
 		Assert.True(PokerTests.Play(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
+		Assert.Equal(GameParametersDatabase.Instance.ComaEndDay, GameManager.State.Day);
 	}
 
 	[Fact]
@@ -201,6 +197,22 @@ public class MiniGamesTests
 		GameManager.InitializeNewDay();
 	}
 
+	/// <summary>
+	/// A new game on the day before, whose next day's screen goes to work (the newspaper's button) and so to the scene;
+	/// gives the number of dead staff before the scene.
+	/// </summary>
+	private static int GoToWorkOn(int day, string scene)
+	{
+		StartNewGame();
+		GameManager.State.Day = day - 1;
+		GameHost.Load("DayStart");
+		Assert.True(PokerTests.Play(() => Object.FindObjectOfType<NewspaperScreen>() != null, 5f));
+		int dead = GameManager.State.Employees.Employees.Count(e => e.IsDead);
+		Object.FindObjectOfType<NewspaperScreen>().GoToWork();
+		Assert.True(PokerTests.Play(() => SceneManager.GetActiveScene().name == scene, 10f));
+		return dead;
+	}
+
 	/// <summary>The pill puzzle scene's tube, with no frame run yet.</summary>
 	private static DrBoydTube PillTube()
 	{
@@ -209,87 +221,9 @@ public class MiniGamesTests
 		return Object.FindObjectOfType<DrBoydTube>();
 	}
 
-	private static WildCorruptionist LayOutShooter()
-	{
-		var wc = Object.FindObjectOfType<WildCorruptionist>();
-		foreach (var hidden in new[] { "YouWinText", "YouLoseText" })
-		{
-			((GameObject)GetField(wc, hidden)).SetActive(false);
-		}
-		((Component)GetField(wc, "ScoreText")).gameObject.SetActive(false);
-		var canvas = new GameObject("Canvas").AddComponent<Canvas>();
-		canvas.worldCamera = new GameObject("Camera").AddComponent<Camera>();
-		canvas.transform.SetParent(wc.transform);
-		SetField(wc, "crossHair", Place(Prefab<WCCrossHair>("CrossHair", typeof(Rigidbody2D)), canvas.transform));
-		SetField(wc, "screenFlash", Place(Prefab<WCScreenFlash>("ScreenFlash", typeof(Animator)), wc.transform));
-		SetField(wc, "Score", Place(Prefab<WCScore>("Score", typeof(Animator)), wc.transform));
-
-		var menu = Screen<WCMenu>(wc, typeof(CanvasGroup));
-		var screen1 = Screen<WCScreen1>(wc);
-		Animate(GetField(screen1, "Bandit1"), GetField(screen1, "Bandit2"));
-		var screen2 = Screen<WCScreen2>(wc);
-		SetField(screen2, "Doorways", Enumerable.Range(0, 3).Select(i => Place(Animate(Prefab<WCBuildingDoorway>("Doorway")), wc.transform)).ToArray());
-		SetField(screen2, "BanditPrefabs", new[] { Prefab<WCCharacter>("Bandit", typeof(Animator)) });
-		var screen3 = Screen<WCScreen3>(wc);
-		Animate(GetField(screen3, "Door"), GetField(screen3, "Woman"), GetField(screen3, "Gentleman"));
-		SetField(screen3, "CouplePrefab", Prefab<WCCharacter>("Couple", typeof(Animator)));
-
-		SetField(wc, "Screens", new WCScreen[]
-		{
-			Place(menu, wc.transform), Place(screen1, wc.transform), Place(screen2, wc.transform), Place(screen3, wc.transform)
-		});
-		return wc;
-	}
-
-	/// <summary>A screen prefab that points at the scene's shooter rather than at a placeholder of its own.</summary>
-	private static T Screen<T>(WildCorruptionist wc, params Type[] components) where T : WCScreen
-	{
-		var prefab = Prefab<T>(typeof(T).Name, components.Concat(new[] { typeof(Animator) }).ToArray());
-		Object.DestroyImmediate(prefab.WildCorruptionist.gameObject);
-		SetField(prefab, "wildCorruptionst", wc);
-		return prefab;
-	}
-
-	private static int prefabs;
-
-	/// <summary>A placeholder prefab of the component, with the components its clips and physics need.</summary>
-	private static T Prefab<T>(string name, params Type[] components) where T : Component
-	{
-		var prefab = Resources.Load<T>("Tests/" + ++prefabs + "/" + name);
-		foreach (var type in components)
-		{
-			prefab.gameObject.AddComponent(type);
-		}
-		return prefab;
-	}
-
-	private static T Animate<T>(T component) where T : Component
-	{
-		component.gameObject.AddComponent<Animator>();
-		return component;
-	}
-
-	private static void Animate(params object[] components)
-	{
-		foreach (Component component in components)
-		{
-			Animate(component);
-		}
-	}
-
-	private static T Place<T>(T prefab, Transform parent) where T : Component
-	{
-		return Object.Instantiate(prefab, parent);
-	}
-
 	private static object GetField(object target, string name)
 	{
 		return FieldOf(target.GetType(), name).GetValue(target);
-	}
-
-	private static void SetField(object target, string name, object value)
-	{
-		FieldOf(target.GetType(), name).SetValue(target, value);
 	}
 
 	private static FieldInfo FieldOf(Type type, string name)
