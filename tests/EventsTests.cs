@@ -460,11 +460,16 @@ public class EventsTests
 		Assert.True(GameHost.RunUntil(() => !SwatUpgradeWindow.Instance.IsOpen, 2f));
 	}
 
+	/// <summary>The call a card of the map's call list stands for.</summary>
+	private static Assignment CallOf(CallListItem card)
+	{
+		return (Assignment)typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(card);
+	}
+
 	/// <summary>The map's call card of that kind, once it comes in.</summary>
 	private static CallListItem CallCard<T>() where T : Assignment
 	{
-		var field = typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		return Object.FindObjectsOfType<CallListItem>().FirstOrDefault(c => field.GetValue(c) is T);
+		return Object.FindObjectsOfType<CallListItem>().FirstOrDefault(c => CallOf(c) is T);
 	}
 
 	[Fact]
@@ -505,7 +510,7 @@ public class EventsTests
 		GameHost.Load("Map");
 		GameManager.TimeScale = 20f;
 		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null, 30f));
-		quest = (SideQuest)typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(CallCard<SideQuest>());
+		quest = (SideQuest)CallOf(CallCard<SideQuest>());
 		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() == null, 30f));
 		Assert.True(quest.TimedOut);
 		Assert.False(quest.OfficersSent);
@@ -553,15 +558,14 @@ public class EventsTests
 		GameManager.TimeScale = 20f;
 		Assert.True(RunClosingMessages(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
 		SerialKillerMessageWindow.Instance.Close();
-		var field = typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		System.Func<CallListItem[]> sites = () => Object.FindObjectsOfType<CallListItem>().Where(c => field.GetValue(c) is SerialKillerEvidenceAssignment).ToArray();
+		System.Func<CallListItem[]> sites = () => Object.FindObjectsOfType<CallListItem>().Where(c => CallOf(c) is SerialKillerEvidenceAssignment).ToArray();
 		Assert.True(GameHost.RunUntil(() => sites().Length == 3, 2f));
 		var murder = Assert.Single(state.SerialKiller.Murders);
 		var report = SerialKillerEvidenceReportWindow.Instance;
 
 		foreach (bool right in new[] { false, true })
 		{
-			Click(sites().First(c => ((SerialKillerEvidenceAssignment)field.GetValue(c)).ShouldGiveXP == right));
+			Click(sites().First(c => ((SerialKillerAssignment)CallOf(c)).ShouldGiveXP == right));
 			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
 			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
 			foreach (var card in DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToList())
