@@ -496,6 +496,7 @@ public class EventsTests
 		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
 		Assert.Equal(money + 300, state.Jack.Money);
 		Assert.Equal(before.Select(b => (b.Energy - 1, b.Professionalism + 1)), cops.Select(c => (c.Energy, c.Professionalism)));
+		Assert.Contains(report.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == quest.ResultText && t.text.Length > 0);
 		var cardsRoot = report.GetComponentsInChildren<EmployeeCardReport>().Select(c => c.transform.parent).First(p => p != report.transform);
 		Assert.Equal(2, cardsRoot.childCount);
 		// The first close skips the card animations, the second closes.
