@@ -2,7 +2,9 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class StoryMediaTests
@@ -10,6 +12,12 @@ public class StoryMediaTests
 	private static StoryScenePlayer Player
 	{
 		get { return Object.FindObjectOfType<StoryScenePlayer>(); }
+	}
+
+	/// <summary>Clicks the story player's skip button, as the player does.</summary>
+	private static void ClickSkip()
+	{
+		Player.GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
 	}
 
 	[Fact]
@@ -37,10 +45,11 @@ public class StoryMediaTests
 		StoryScenePlayer.PlayScene("S05", r => { calls++; result = r; });
 		GameHost.Run(1.5f);
 
-		Player.Skip();
+		ClickSkip();
 		GameHost.Run(1f);
 		var choice = Object.FindObjectsOfType<StoryFrame>().Single(f => f.HasChoice);
 		Assert.True(choice.gameObject.activeInHierarchy);
+		ClickSkip();
 		Player.Skip();
 		Player.SkipLine();
 		GameHost.Run(10f);
@@ -52,19 +61,21 @@ public class StoryMediaTests
 	}
 
 	[Fact]
-	public void PauseStopsTheSceneClockAndResumeRestartsIt()
+	public void MenuPausesTheSceneClockAndAnyButtonResumesIt()
 	{
 		GameHost.Reset();
 		int calls = 0;
 		StoryScenePlayer.PlayScene("S01", r => calls++);
 		GameHost.Run(1.5f);
 
-		Player.Pause();
+		Rewired.ReInput.PressButton("Menu");
+		GameHost.Run(0.1f);
 		Assert.Equal(0f, Time.timeScale);
 		GameHost.Run(5f);
 		Assert.Equal(0, calls);
 
-		Player.Resume();
+		Rewired.ReInput.PressButton("Submit");
+		GameHost.Run(0.1f);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(GameHost.RunUntil(() => calls == 1, 10f));
 	}

@@ -21,12 +21,16 @@ namespace UnityEngine.Events
         }
 
         /// <summary>
-        /// Calls every listener in turn. As in the engine, an exception thrown by a listener is not
+        /// Calls the wired methods, then every listener in turn. As in the engine, an exception thrown by a listener is not
         /// caught here: it leaves Invoke and is logged by whatever dispatched the event (the event
         /// system or the frame loop).
         /// </summary>
         public void Invoke()
         {
+            foreach (var call in PreparePersistentInvoke())
+            {
+                call();
+            }
             Delegate[] calls = PrepareInvoke();
             for (int i = 0; i < calls.Length; i++)
             {

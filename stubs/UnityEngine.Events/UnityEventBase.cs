@@ -1,6 +1,7 @@
-// Stands in for the engine's UnityEventBase: the list of listeners added at run time that every UnityEvent keeps.
+// Stands in for the engine's UnityEventBase: the calls the editor wired to the event (serialized) and the listeners added at run time.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -10,6 +11,20 @@ namespace UnityEngine.Events
         // Listeners added in code are not serialized: a copy made by Instantiate starts without them.
         [NonSerialized]
         private readonly List<Delegate> m_Calls = new List<Delegate>();
+
+        // The calls the editor wired to the event (a layout line `Path += Target.Method`): serialized, so a copy keeps them,
+        // pointed at the copy's objects.
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        [Serializable]
+        private class PersistentCall
+        {
+            [SerializeField]
+            public Object m_Target;
+            [SerializeField]
+            public string m_MethodName;
+        }
 
         protected UnityEventBase()
         {
@@ -38,6 +53,30 @@ namespace UnityEngine.Events
                 return;
             }
             m_Calls.RemoveAll(existing => existing.Equals(call));
+        }
+
+        internal void AddPersistentCall(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
+        }
+
+        /// <summary>
+        /// The wired methods without arguments, called before the listeners added in code as in the engine; one whose
+        /// target has been destroyed is skipped.
+        /// </summary>
+        protected UnityAction[] PreparePersistentInvoke()
+        {
+            var calls = new List<UnityAction>();
+            foreach (var call in m_PersistentCalls)
+            {
+                if (call.m_Target == null)
+                {
+                    continue;
+                }
+                var method = call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                calls.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), call.m_Target, method));
+            }
+            return calls.ToArray();
         }
 
         /// <summary>

@@ -20,7 +20,9 @@ namespace UnityEngine
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),
     /// `Path = &Name` the object made by such a line (or its component of the field's type),
-    /// `Path := [json]` or `{json}` a value read as a data asset's field.
+    /// `Path := [json]` or `{json}` a value read as a data asset's field,
+    /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
+    /// or a component class of the root).
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
     internal static class PrefabLayout
@@ -65,6 +67,23 @@ namespace UnityEngine
 
         private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children)
         {
+            int wire = line.IndexOf("+=", StringComparison.Ordinal);
+            if (wire > 0)
+            {
+                var (eventHolder, eventField) = Walk(root, line.Substring(0, wire).Trim(), children);
+                var call = line.Substring(wire + 2).Trim();
+                int dot = call.LastIndexOf('.');
+                var targetPath = call.Substring(0, dot);
+                var rootComponent = targetPath.Contains(".") ? null : Resources.FindType(targetPath);
+                object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
+                if (callTarget == null)
+                {
+                    var (holderOfTarget, targetField) = Walk(root, targetPath, children);
+                    callTarget = targetField.GetValue(holderOfTarget);
+                }
+                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, call.Substring(dot + 1));
+                return;
+            }
             bool isValue = line.Contains(":=");
             int eq = isValue ? line.IndexOf(":=", StringComparison.Ordinal) : line.IndexOf('=');
             var path = line.Substring(0, eq).Trim();
@@ -206,6 +225,24 @@ namespace UnityEngine
                 go.transform.SetParent(null, false);
                 Object.DestroyImmediate(go, true);
             }
+        }
+
+        /// <summary>The object holding the field at the end of a path, and that field.</summary>
+        private static (object, FieldInfo) Walk(GameObject root, string path, Dictionary<string, GameObject> children)
+        {
+            var segments = path.Split('.');
+            object holder = root;
+            int first = 0;
+            if (segments.Length > 1 && children.TryGetValue(segments[0], out var child))
+            {
+                holder = child;
+                first = 1;
+            }
+            for (int i = first; i < segments.Length - 1; i++)
+            {
+                holder = Get(holder, segments[i]);
+            }
+            return Find(holder, segments[segments.Length - 1]);
         }
 
         private static object Get(object holder, string segment)
