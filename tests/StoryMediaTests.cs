@@ -184,4 +184,28 @@ public class StoryMediaTests
 		Assert.Equal(WeatherTypes.Rain, WeatherDatabase.Instance[9].Type);
 		Assert.Equal(WeatherTypes.Snow, WeatherDatabase.Instance[154].Type);
 	}
+
+	[Fact]
+	public void PoliceRadioSoundsForANewCallAndForUnitsSent()
+	{
+		GameHost.StartNewGame();
+		GameHost.Load("Map");
+		var radio = Object.FindObjectOfType<MapSoundManager>().GetComponentInChildren<AudioSource>();
+		var cards = Object.FindObjectsOfType<CallListItem>();
+		GameHost.Run(0.1f);
+		Assert.False(radio.isPlaying);
+
+		// The day's first crime comes in: static over the map.
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<CallListItem>().Length > cards.Length, 5f));
+		Assert.True(radio.isPlaying);
+		Assert.True(GameHost.RunUntil(() => !radio.isPlaying, 2f));
+
+		// Two officers sent from its window: the departure cue.
+		Object.FindObjectsOfType<CallListItem>().Except(cards).Single().GetComponent<Button>().onClick.Invoke();
+		var window = DispatchWindow.CurrentDispatch;
+		var officers = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && GameManager.State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
+		Assert.All(officers, c => Assert.True(window.AddResource(c)));
+		window.Send();
+		Assert.True(radio.isPlaying);
+	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
     /// `Path = Button+Component` a fresh child holding several components (the field gets the one of its type),
     /// `Path = Component * n` n fresh children for an array or list field,
     /// `Path = @Resource/Path` the prefab or asset at that path (`* n` for an array of n),
-    /// `Path := value` a value (an enum member's name, a number, true/false or text; a number for an AudioClip is a blank clip of that many seconds),
+    /// `Path := value` a value (an enum member's name, a number, true/false or text; a number for an AudioClip, also in a JSON array, is a blank clip of that many seconds),
     /// `+ = Components` those components added to the root object itself,
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),

@@ -419,6 +419,11 @@ namespace UnityEngine
                 }
                 return list;
             }
+            if (t == typeof(AudioClip) && e.ValueKind == JsonValueKind.Number)
+            {
+                // A clip's length in seconds: a blank clip lasting that long.
+                return new AudioClip("clip", e.GetSingle());
+            }
             if (typeof(Object).IsAssignableFrom(t))
             {
                 return e.ValueKind == JsonValueKind.String ? Load(e.GetString(), t) : null;
