@@ -208,4 +208,84 @@ public class StoryMediaTests
 		window.Send();
 		Assert.True(radio.isPlaying);
 	}
+
+	[Fact]
+	public void MapRoomLightFollowsTheGameClock()
+	{
+		GameHost.StartNewGame();
+		GameHost.Load("Map");
+		var cycle = Object.FindObjectOfType<MapDayNightCycle>();
+		var room = (Animator)typeof(MapDayNightCycle).GetField("Animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cycle);
+		GameHost.Run(0.1f);
+		Assert.Equal(1f, room.GetFloat("DayNightSpeed"));
+		Assert.False(room.GetBool("CurtainsOpen"));
+		Assert.False(room.GetBool("Lamp"));
+
+		// The curtains open early in the shift; the lamp comes on as it gets dark, and the curtains close at night.
+		Assert.True(GameHost.RunUntil(() => room.GetBool("CurtainsOpen"), 3f));
+		Assert.True(GameManager.State.HoursPassed > 0.1f);
+		GameManager.TimeScale = 100f;
+		Assert.True(GameHost.RunUntil(() => GameManager.State.IsGettingDark, 5f));
+		Assert.Equal(100f, room.GetFloat("DayNightSpeed"));
+		GameHost.Run(0.05f);
+		Assert.True(room.GetBool("Lamp"));
+		Assert.True(room.GetBool("CurtainsOpen"));
+		Assert.True(GameHost.RunUntil(() => !GameManager.State.IsDay, 5f));
+		GameHost.Run(0.05f);
+		Assert.False(room.GetBool("CurtainsOpen"));
+
+		// An hour after the shift the clock stops, and so does the light.
+		Assert.True(GameHost.RunUntil(() => GameManager.State.ShouldStopTime, 5f));
+		GameHost.Run(0.05f);
+		Assert.Equal(0f, room.GetFloat("DayNightSpeed"));
+	}
+
+	[Fact]
+	public void AnOpenBuildingLightsUpWhileHoveredAndAClosedOneStaysDark()
+	{
+		GameHost.StartNewGame();
+		// The Church has come to the player; the mafia's building is not open on the first day.
+		GameManager.State.Church.IsAvailable = true;
+		GameHost.Load("Map");
+		var church = Object.FindObjectOfType<ChurchBuildingOnTheMap>();
+		var mafia = Object.FindObjectOfType<MafiaBuildingOnMap>();
+		Assert.True(GameHost.RunUntil(() => church.Interactable, 5f));
+		GameHost.Run(0.6f);
+		Assert.Equal(0.1f, Glow(church), 3);
+		Assert.Equal(0f, Glow(mafia));
+
+		// The pointer over each: the open one glows brighter over half a second, the closed one stays dark.
+		Point(church, true);
+		Point(mafia, true);
+		GameHost.Run(0.25f);
+		Assert.InRange(Glow(church), 0.15f, 0.35f);
+		GameHost.Run(0.35f);
+		Assert.Equal(0.4f, Glow(church), 3);
+		Assert.Equal(0f, Glow(mafia));
+
+		Point(church, false);
+		GameHost.Run(0.6f);
+		Assert.Equal(0.1f, Glow(church), 3);
+	}
+
+	/// <summary>The emission of a building's 3D model.</summary>
+	private static float Glow(ClickableBuilding building)
+	{
+		var item = building.GetComponentInChildren<Map3DItemMaterial>();
+		var material = (Material)typeof(Map3DItemMaterial).GetField("Material", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
+		return material.GetColor("_EmissionColor").r;
+	}
+
+	private static void Point(ClickableBuilding building, bool over)
+	{
+		var data = new PointerEventData(EventSystem.current);
+		if (over)
+		{
+			ExecuteEvents.Execute<IPointerEnterHandler>(building.gameObject, data, (h, d) => h.OnPointerEnter((PointerEventData)d));
+		}
+		else
+		{
+			ExecuteEvents.Execute<IPointerExitHandler>(building.gameObject, data, (h, d) => h.OnPointerExit((PointerEventData)d));
+		}
+	}
 }

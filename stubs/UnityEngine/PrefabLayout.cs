@@ -19,7 +19,7 @@ namespace UnityEngine
     /// `+ = Components` those components added to the root object itself,
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),
-    /// `Path = &Name` the object made by such a line (or its component of the field's type),
+    /// `Path = &Name` the object made by such a line (or its component of the field's type; `&A, &B` for an array),
     /// `Path := [json]` or `{json}` a value read as a data asset's field,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
     /// or a component class of the root).
@@ -131,6 +131,18 @@ namespace UnityEngine
             {
                 count = int.Parse(what.Substring(star + 1).Trim(), CultureInfo.InvariantCulture);
                 what = what.Substring(0, star).Trim();
+            }
+            if (what.StartsWith("&") && field.FieldType.IsArray)
+            {
+                var names = what.Split(',');
+                var linkedArray = Array.CreateInstance(field.FieldType.GetElementType(), names.Length);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    var linkedItem = children[names[i].Trim().Substring(1)];
+                    linkedArray.SetValue(field.FieldType.GetElementType() == typeof(GameObject) ? (object)linkedItem : linkedItem.GetComponent(field.FieldType.GetElementType()), i);
+                }
+                field.SetValue(target, linkedArray);
+                return;
             }
             if (what.StartsWith("&"))
             {
