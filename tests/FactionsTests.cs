@@ -228,9 +228,27 @@ public class FactionsTests
 	}
 
 	[Fact]
-	public void WarDayEndsOnTheWarScreenWithThePoints()
+	public void SideChosenTheDayBeforeTheWarIsTheOneItsScreenTells()
 	{
-		var state = StartShift(GameParametersDatabase.Instance.MafiaWarsStartDay);
+		GameHost.Reset();
+		typeof(GameManager).GetProperty("State").SetMethod.Invoke(null, new object[] { new GameState() });
+		var state = GameManager.State;
+		while (state.Day < GameParametersDatabase.Instance.MafiaWarsStartDay - 2)
+		{
+			GameManager.InitializeNewDay();
+		}
+		// The day before the war (the day start begins it), going to work plays the story scene whose choice picks the side.
+		GameHost.Load("DayStart");
+		NewspaperScreen newspaper = null;
+		Assert.True(GameHost.RunUntil(() => (newspaper = UnityEngine.Object.FindObjectOfType<NewspaperScreen>()) != null, 10f));
+		newspaper.GoToWork();
+		StoryFrame choice = null;
+		Assert.True(GameHost.RunUntil(() => (choice = UnityEngine.Object.FindObjectsOfType<StoryFrame>().FirstOrDefault(f => f.HasChoice && f.gameObject.activeInHierarchy)) != null, 30f));
+		choice.OnChoice(1);
+		Assert.True(GameHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 30f));
+		Assert.True(state.Mafia.Wars.SupportingNewMafia);
+
+		NextShift();
 		state.Mafia.Wars.OnAssignmentDone(false);
 		GameManager.TimeScale = 60f;
 		Assert.True(GameHost.RunUntil(() => state.ShiftFinished, 10f));
@@ -238,11 +256,12 @@ public class FactionsTests
 		Assert.True(state.Mafia.Wars.WarsOngoing);
 		GameLevelManager.LoadLevel("MafiaWars", false, GameManager.EndTheDay);
 
-		// The war screen shows the points after the war's tutorial.
+		// The war screen tells the side chosen, then shows the points.
 		MafiaWarsScreen screen = null;
 		Assert.True(GameHost.RunUntil(() => (screen = UnityEngine.Object.FindObjectOfType<MafiaWarsScreen>()) != null, 10f));
 		var tutorial = (DeputyGenericTutorialWindow)typeof(MafiaWarsScreen).GetField("TutorialWindow", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => tutorial.IsOpen, 5f));
+		Assert.Equal(TextDatabase.GetLocalizedText("MafiaWarsVargasTutorial"), ((TMPro.TextMeshProUGUI)typeof(DeputyGenericTutorialWindow).GetField("Message", Private).GetValue(tutorial)).text);
 		tutorial.Close();
 		var continueButton = (UnityEngine.UI.Button)typeof(MafiaWarsScreen).GetField("ContinueButton", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => continueButton.interactable, 10f));
@@ -280,14 +299,26 @@ public class FactionsTests
 		int loyalty = state.CityHall.Loyalty;
 		int salary = state.Jack.Salary;
 		state.CityHall.OnTortureUsed();
-		state.CityHall.OnSuspectFaintedUnderTorture();
+		state.CityHall.OnSuspectDiedUnderTorture();
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
+		try
+		{
+			NextShift();
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
 
-		NextShift();
-
-		Assert.Equal(loyalty + GameParametersDatabase.Instance.TortureFaintCHLPenalty, state.CityHall.Loyalty);
-		Assert.Equal(salary, state.Jack.Salary);
+		// A death costs more loyalty and salary, and a slot or an officer through the penalty window.
+		Assert.Empty(errors);
+		Assert.Contains(typeof(EmployeeSlotPenaltyWindow), ClosedAtStart);
+		Assert.Equal(loyalty + GameParametersDatabase.Instance.TortureDeathCHLPenalty, state.CityHall.Loyalty);
+		Assert.Equal(salary + Mathf.RoundToInt(GameParametersDatabase.Instance.TortureDeathSalaryPenaltyPercent / 100f * salary), state.Jack.Salary);
 		Assert.False(state.CityHall.TortureUsed);
-		Assert.False(state.CityHall.SuspectFaintedUnderTorture);
+		Assert.False(state.CityHall.SuspectDiedUnderTorture);
 	}
 
 	// Labour Union
@@ -329,9 +360,9 @@ public class FactionsTests
 		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuyNames).OnYes();
 		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuyNames));
 		GameManager.TimeScale = 60f;
-		Assert.True(GameHost.RunUntil(() => HasMessage("WitnessNamesTitle"), 10f));
-		// Reading it tells the names (the message window's officer cards are left out here).
-		state.LabourUnion.KnowTheNames = true;
+		OpenMessage("WitnessNamesTitle");
+		Assert.True(state.LabourUnion.KnowTheNames);
+		Assert.Equal(2, GenericMessageWindow.Instance.GetComponentsInChildren<EmployeeCard>().Count(c => c.Employee != null && state.LabourUnion.WitnessIds.Contains(c.Employee.Id)));
 		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuySilence).OnYes();
 		Assert.True(state.LabourUnion.SilenceBought);
 
@@ -368,6 +399,28 @@ public class FactionsTests
 	}
 
 	// Atticus
+
+	[Fact]
+	public void AtticusTriggerMissionOpensHimAndHisFactoryPaysOnceHeIsDefeated()
+	{
+		var state = StartShift(GameParametersDatabase.Instance.AtticusTriggerStartDay);
+		var mission = Call<AtticusMission>();
+		Assert.True(mission.IsTriggerMission);
+		Map.ShowDispatchWindow(mission);
+		Assert.Same(mission, AtticusMissionDispatchWindow.Instance.Assignment);
+		mission.SendOfficers(FreeOfficers(state).Take(mission.NumCops).Cast<Resource>().ToList());
+		Assert.True(GameHost.RunUntil(() => state.Atticus.IsAvailable, 30f));
+
+		// After the sweet war is lost, his factory's income comes each morning and is paid when its message is read.
+		state.Atticus.Defeat();
+		NextShift();
+		int money = state.Jack.Money;
+		int income = state.Atticus.SweetFactoryIncome;
+		Assert.InRange(income, GameParametersDatabase.Instance.SweetFactoryIncomeMin - 99, GameParametersDatabase.Instance.SweetFactoryIncomeMax);
+		OpenMessage("SweetFactoryIncomeTitle");
+		Assert.Equal(money + income, state.Jack.Money);
+		Assert.Equal(0, state.Atticus.SweetFactoryIncome);
+	}
 
 	[Fact]
 	public void AtticusSellsSlotsAndKeepsTheSecretAccount()
