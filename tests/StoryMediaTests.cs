@@ -140,10 +140,8 @@ public class StoryMediaTests
 	[Fact]
 	public void EndingPlaysAfterTheLastSceneEnablesTheCreditsAndReturnsToTheMainMenu()
 	{
-		GameHost.Reset();
+		GameHost.StartNewGame();
 		GameSettings.Current.CreditsEnabled = false;
-		GameHost.Load("DayStart");
-		GameHost.Run(0.5f);
 
 		DayStartScreen.ShowEnding();
 
@@ -161,6 +159,33 @@ public class StoryMediaTests
 		}, 20f));
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_01_TEXT"), seen);
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_02_TEXT"), seen);
+	}
+
+	[Fact]
+	public void SkipButtonsCutTheIntroAndTheEndingShort()
+	{
+		GameHost.Reset();
+		BuildInfo.Instance.ShowIntro = true;
+		try
+		{
+			GameHost.Load("Startup");
+			GameHost.Run(2.5f);
+			Object.FindObjectOfType<IntroVideoMovie>().GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+			Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
+		}
+		finally
+		{
+			BuildInfo.Instance.ShowIntro = false;
+		}
+
+		GameHost.Run(0.5f);
+		Object.FindObjectOfType<MainMenu>().NewGame();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null, 10f));
+		DayStartScreen.ShowEnding();
+		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
+		GameHost.Run(1f);
+		EndingVideo.Instance.GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
 	}
 
 	[Fact]
