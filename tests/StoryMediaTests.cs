@@ -45,10 +45,15 @@ public class StoryMediaTests
 		StoryScenePlayer.PlayScene("S05", r => { calls++; result = r; });
 		GameHost.Run(1.5f);
 
+		var sound = Player.GetComponentInChildren<SkipButton>().GetComponentInChildren<AudioSource>();
 		ClickSkip();
+		Assert.True(sound.isPlaying);
 		GameHost.Run(1f);
 		var choice = Object.FindObjectsOfType<StoryFrame>().Single(f => f.HasChoice);
 		Assert.True(choice.gameObject.activeInHierarchy);
+		// The skip button is off while the choice shows: hovering it is silent, and neither a click nor the player's own skips reach the scene.
+		ExecuteEvents.Execute<IPointerEnterHandler>(Player.GetComponentInChildren<SkipButton>().gameObject, new PointerEventData(EventSystem.current), (h, d) => h.OnPointerEnter((PointerEventData)d));
+		Assert.False(sound.isPlaying);
 		ClickSkip();
 		Player.Skip();
 		Player.SkipLine();
