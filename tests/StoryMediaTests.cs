@@ -244,8 +244,7 @@ public class StoryMediaTests
 	{
 		GameHost.StartNewGame();
 		GameHost.Load("Map");
-		var cycle = Object.FindObjectOfType<MapDayNightCycle>();
-		var room = (Animator)typeof(MapDayNightCycle).GetField("Animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cycle);
+		var room = RoomAnimator();
 		GameHost.Run(0.1f);
 		Assert.Equal(1f, room.GetFloat("DayNightSpeed"));
 		Assert.False(room.GetBool("CurtainsOpen"));
@@ -268,6 +267,39 @@ public class StoryMediaTests
 		Assert.True(GameHost.RunUntil(() => GameManager.State.ShouldStopTime, 5f));
 		GameHost.Run(0.05f);
 		Assert.Equal(0f, room.GetFloat("DayNightSpeed"));
+	}
+
+	[Fact]
+	public void RainFallsOnTheMapOnlyInsideItsDaysWindow()
+	{
+		GameHost.StartNewGame();
+		// Day 9 rains from 12:00 to 16:00.
+		while (GameManager.State.Day < 9)
+		{
+			GameManager.InitializeNewDay();
+		}
+		GameHost.Load("Map");
+		var rain = Object.FindObjectOfType<RainManager>();
+		var room = RoomAnimator();
+		GameHost.Run(0.5f);
+		Assert.False(rain.IsRaining);
+
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => rain.IsRaining, 10f));
+		Assert.Equal(12, GameManager.State.TimeOfDay.Hour);
+		// The first thunder comes five seconds into the rain.
+		GameManager.TimeScale = 1f;
+		Assert.False(room.GetBool("Lightning"));
+		Assert.True(GameHost.RunUntil(() => room.GetBool("Lightning"), 6f));
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => !rain.IsRaining, 10f));
+		Assert.Equal(16, GameManager.State.TimeOfDay.Hour);
+	}
+
+	/// <summary>The map room's light and curtains.</summary>
+	private static Animator RoomAnimator()
+	{
+		return (Animator)typeof(MapDayNightCycle).GetField("Animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Object.FindObjectOfType<MapDayNightCycle>());
 	}
 
 	[Fact]
