@@ -70,7 +70,7 @@ namespace UnityEngine
         private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children)
         {
             int wire = line.IndexOf("+=", StringComparison.Ordinal);
-            if (wire > 0)
+            if (wire > 0 && !line.Substring(0, wire).Contains(":="))
             {
                 var (eventHolder, eventField) = Walk(root, line.Substring(0, wire).Trim(), children);
                 var call = line.Substring(wire + 2).Trim();
