@@ -2,7 +2,9 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class StoryMediaTests
@@ -10,6 +12,12 @@ public class StoryMediaTests
 	private static StoryScenePlayer Player
 	{
 		get { return Object.FindObjectOfType<StoryScenePlayer>(); }
+	}
+
+	/// <summary>Clicks the story player's skip button, as the player does.</summary>
+	private static void ClickSkip()
+	{
+		Player.GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
 	}
 
 	[Fact]
@@ -37,10 +45,16 @@ public class StoryMediaTests
 		StoryScenePlayer.PlayScene("S05", r => { calls++; result = r; });
 		GameHost.Run(1.5f);
 
-		Player.Skip();
+		var sound = Player.GetComponentInChildren<SkipButton>().GetComponentInChildren<AudioSource>();
+		ClickSkip();
+		Assert.True(sound.isPlaying);
 		GameHost.Run(1f);
 		var choice = Object.FindObjectsOfType<StoryFrame>().Single(f => f.HasChoice);
 		Assert.True(choice.gameObject.activeInHierarchy);
+		// The skip button is off while the choice shows: hovering it is silent, and neither a click nor the player's own skips reach the scene.
+		ExecuteEvents.Execute<IPointerEnterHandler>(Player.GetComponentInChildren<SkipButton>().gameObject, new PointerEventData(EventSystem.current), (h, d) => h.OnPointerEnter((PointerEventData)d));
+		Assert.False(sound.isPlaying);
+		ClickSkip();
 		Player.Skip();
 		Player.SkipLine();
 		GameHost.Run(10f);
@@ -52,19 +66,21 @@ public class StoryMediaTests
 	}
 
 	[Fact]
-	public void PauseStopsTheSceneClockAndResumeRestartsIt()
+	public void MenuPausesTheSceneClockAndAnyButtonResumesIt()
 	{
 		GameHost.Reset();
 		int calls = 0;
 		StoryScenePlayer.PlayScene("S01", r => calls++);
 		GameHost.Run(1.5f);
 
-		Player.Pause();
+		Rewired.ReInput.PressButton("Menu");
+		GameHost.Run(0.1f);
 		Assert.Equal(0f, Time.timeScale);
 		GameHost.Run(5f);
 		Assert.Equal(0, calls);
 
-		Player.Resume();
+		Rewired.ReInput.PressButton("Submit");
+		GameHost.Run(0.1f);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(GameHost.RunUntil(() => calls == 1, 10f));
 	}
@@ -129,10 +145,8 @@ public class StoryMediaTests
 	[Fact]
 	public void EndingPlaysAfterTheLastSceneEnablesTheCreditsAndReturnsToTheMainMenu()
 	{
-		GameHost.Reset();
+		GameHost.StartNewGame();
 		GameSettings.Current.CreditsEnabled = false;
-		GameHost.Load("DayStart");
-		GameHost.Run(0.5f);
 
 		DayStartScreen.ShowEnding();
 
@@ -150,6 +164,33 @@ public class StoryMediaTests
 		}, 20f));
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_01_TEXT"), seen);
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_02_TEXT"), seen);
+	}
+
+	[Fact]
+	public void SkipButtonsCutTheIntroAndTheEndingShort()
+	{
+		GameHost.Reset();
+		BuildInfo.Instance.ShowIntro = true;
+		try
+		{
+			GameHost.Load("Startup");
+			GameHost.Run(2.5f);
+			Object.FindObjectOfType<IntroVideoMovie>().GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+			Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
+		}
+		finally
+		{
+			BuildInfo.Instance.ShowIntro = false;
+		}
+
+		GameHost.Run(0.5f);
+		Object.FindObjectOfType<MainMenu>().NewGame();
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null, 10f));
+		DayStartScreen.ShowEnding();
+		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
+		GameHost.Run(1f);
+		EndingVideo.Instance.GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
 	}
 
 	[Fact]
@@ -172,5 +213,141 @@ public class StoryMediaTests
 		Assert.Equal(WeatherTypes.None, WeatherDatabase.Instance[1].Type);
 		Assert.Equal(WeatherTypes.Rain, WeatherDatabase.Instance[9].Type);
 		Assert.Equal(WeatherTypes.Snow, WeatherDatabase.Instance[154].Type);
+	}
+
+	[Fact]
+	public void PoliceRadioSoundsForANewCallAndForUnitsSent()
+	{
+		GameHost.StartNewGame();
+		GameHost.Load("Map");
+		var radio = Object.FindObjectOfType<MapSoundManager>().GetComponentInChildren<AudioSource>();
+		var cards = Object.FindObjectsOfType<CallListItem>();
+		GameHost.Run(0.1f);
+		Assert.False(radio.isPlaying);
+
+		// The day's first crime comes in: static over the map.
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<CallListItem>().Length > cards.Length, 5f));
+		Assert.True(radio.isPlaying);
+		Assert.True(GameHost.RunUntil(() => !radio.isPlaying, 2f));
+
+		// Two officers sent from its window: the departure cue.
+		Object.FindObjectsOfType<CallListItem>().Except(cards).Single().GetComponent<Button>().onClick.Invoke();
+		var window = DispatchWindow.CurrentDispatch;
+		var officers = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && GameManager.State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
+		Assert.All(officers, c => Assert.True(window.AddResource(c)));
+		window.Send();
+		Assert.True(radio.isPlaying);
+	}
+
+	[Fact]
+	public void MapRoomLightFollowsTheGameClock()
+	{
+		GameHost.StartNewGame();
+		GameHost.Load("Map");
+		var room = RoomAnimator();
+		GameHost.Run(0.1f);
+		Assert.Equal(1f, room.GetFloat("DayNightSpeed"));
+		Assert.False(room.GetBool("CurtainsOpen"));
+		Assert.False(room.GetBool("Lamp"));
+
+		// The curtains open early in the shift; the lamp comes on as it gets dark, and the curtains close at night.
+		Assert.True(GameHost.RunUntil(() => room.GetBool("CurtainsOpen"), 3f));
+		Assert.True(GameManager.State.HoursPassed > 0.1f);
+		GameManager.TimeScale = 100f;
+		Assert.True(GameHost.RunUntil(() => GameManager.State.IsGettingDark, 5f));
+		Assert.Equal(100f, room.GetFloat("DayNightSpeed"));
+		GameHost.Run(0.05f);
+		Assert.True(room.GetBool("Lamp"));
+		Assert.True(room.GetBool("CurtainsOpen"));
+		Assert.True(GameHost.RunUntil(() => !GameManager.State.IsDay, 5f));
+		GameHost.Run(0.05f);
+		Assert.False(room.GetBool("CurtainsOpen"));
+
+		// An hour after the shift the clock stops, and so does the light.
+		Assert.True(GameHost.RunUntil(() => GameManager.State.ShouldStopTime, 5f));
+		GameHost.Run(0.05f);
+		Assert.Equal(0f, room.GetFloat("DayNightSpeed"));
+	}
+
+	[Fact]
+	public void RainFallsOnTheMapOnlyInsideItsDaysWindow()
+	{
+		GameHost.StartNewGame();
+		// Day 9 rains from 12:00 to 16:00.
+		while (GameManager.State.Day < 9)
+		{
+			GameManager.InitializeNewDay();
+		}
+		GameHost.Load("Map");
+		var rain = Object.FindObjectOfType<RainManager>();
+		var room = RoomAnimator();
+		GameHost.Run(0.5f);
+		Assert.False(rain.IsRaining);
+
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => rain.IsRaining, 10f));
+		Assert.Equal(12, GameManager.State.TimeOfDay.Hour);
+		// The first thunder comes five seconds into the rain.
+		GameManager.TimeScale = 1f;
+		Assert.False(room.GetBool("Lightning"));
+		Assert.True(GameHost.RunUntil(() => room.GetBool("Lightning"), 6f));
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => !rain.IsRaining, 10f));
+		Assert.Equal(16, GameManager.State.TimeOfDay.Hour);
+	}
+
+	/// <summary>The map room's light and curtains.</summary>
+	private static Animator RoomAnimator()
+	{
+		return (Animator)typeof(MapDayNightCycle).GetField("Animator", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Object.FindObjectOfType<MapDayNightCycle>());
+	}
+
+	[Fact]
+	public void AnOpenBuildingLightsUpWhileHoveredAndAClosedOneStaysDark()
+	{
+		GameHost.StartNewGame();
+		// The Church has come to the player; the mafia's building is not open on the first day.
+		GameManager.State.Church.IsAvailable = true;
+		GameHost.Load("Map");
+		var church = Object.FindObjectOfType<ChurchBuildingOnTheMap>();
+		var mafia = Object.FindObjectOfType<MafiaBuildingOnMap>();
+		Assert.True(GameHost.RunUntil(() => church.Interactable, 5f));
+		GameHost.Run(0.6f);
+		Assert.Equal(0.1f, Glow(church), 3);
+		Assert.Equal(0f, Glow(mafia));
+
+		// The pointer over each: the open one glows brighter over half a second, the closed one stays dark.
+		Point(church, true);
+		Point(mafia, true);
+		GameHost.Run(0.25f);
+		Assert.InRange(Glow(church), 0.15f, 0.35f);
+		GameHost.Run(0.35f);
+		Assert.Equal(0.4f, Glow(church), 3);
+		Assert.Equal(0f, Glow(mafia));
+
+		Point(church, false);
+		GameHost.Run(0.6f);
+		Assert.Equal(0.1f, Glow(church), 3);
+	}
+
+	/// <summary>The emission of a building's 3D model.</summary>
+	private static float Glow(ClickableBuilding building)
+	{
+		var item = building.GetComponentInChildren<Map3DItemMaterial>();
+		var material = (Material)typeof(Map3DItemMaterial).GetField("Material", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
+		return material.GetColor("_EmissionColor").r;
+	}
+
+	private static void Point(ClickableBuilding building, bool over)
+	{
+		var data = new PointerEventData(EventSystem.current);
+		if (over)
+		{
+			ExecuteEvents.Execute<IPointerEnterHandler>(building.gameObject, data, (h, d) => h.OnPointerEnter((PointerEventData)d));
+		}
+		else
+		{
+			ExecuteEvents.Execute<IPointerExitHandler>(building.gameObject, data, (h, d) => h.OnPointerExit((PointerEventData)d));
+		}
 	}
 }

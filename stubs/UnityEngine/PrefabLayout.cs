@@ -15,14 +15,16 @@ namespace UnityEngine
     /// `Path = Button+Component` a fresh child holding several components (the field gets the one of its type),
     /// `Path = Component * n` n fresh children for an array or list field,
     /// `Path = @Resource/Path` the prefab or asset at that path (`* n` for an array of n),
-    /// `Path := value` a value (an enum member's name, a number, true/false or text; a number for an AudioClip is a blank clip of that many seconds),
+    /// `Path := value` a value (an enum member's name, a number, true/false or text; a number for an AudioClip, also in a JSON array, is a blank clip of that many seconds),
     /// `+ = Components` those components added to the root object itself,
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),
     /// `Path = &Name` the object made by such a line (or its component of the field's type; `&` alone: the root),
     /// `Path = &Name, &Name` an array or list of them,
     /// `Path := [json]` or `{json}` a value read as a data asset's field,
-    /// `Path.m_ActiveSelf := false` the object of that field (or of a `+Name` line) starts inactive.
+    /// `Path.m_ActiveSelf := false` the object of that field (or of a `+Name` line) starts inactive,
+    /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
+    /// or a component class of the root).
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
     internal static class PrefabLayout
@@ -67,6 +69,23 @@ namespace UnityEngine
 
         private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children)
         {
+            int wire = line.IndexOf("+=", StringComparison.Ordinal);
+            if (wire > 0 && !line.Substring(0, wire).Contains(":="))
+            {
+                var (eventHolder, eventField) = Walk(root, line.Substring(0, wire).Trim(), children);
+                var call = line.Substring(wire + 2).Trim();
+                int dot = call.LastIndexOf('.');
+                var targetPath = call.Substring(0, dot);
+                var rootComponent = targetPath.Contains(".") ? null : Resources.FindType(targetPath);
+                object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
+                if (callTarget == null)
+                {
+                    var (holderOfTarget, targetField) = Walk(root, targetPath, children);
+                    callTarget = targetField.GetValue(holderOfTarget);
+                }
+                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, call.Substring(dot + 1));
+                return;
+            }
             bool isValue = line.Contains(":=");
             int eq = isValue ? line.IndexOf(":=", StringComparison.Ordinal) : line.IndexOf('=');
             var path = line.Substring(0, eq).Trim();
@@ -221,6 +240,24 @@ namespace UnityEngine
             {
                 Object.DestroyImmediate(go, true);
             }
+        }
+
+        /// <summary>The object holding the field at the end of a path, and that field.</summary>
+        private static (object, FieldInfo) Walk(GameObject root, string path, Dictionary<string, GameObject> children)
+        {
+            var segments = path.Split('.');
+            object holder = root;
+            int first = 0;
+            if (segments.Length > 1 && children.TryGetValue(segments[0], out var child))
+            {
+                holder = child;
+                first = 1;
+            }
+            for (int i = first; i < segments.Length - 1; i++)
+            {
+                holder = Get(holder, segments[i]);
+            }
+            return Find(holder, segments[segments.Length - 1]);
         }
 
         private static object Get(object holder, string segment)
