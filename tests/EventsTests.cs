@@ -116,6 +116,8 @@ public class EventsTests
 		GameHost.Load("Map");
 		GameHost.Run(1f);
 		state.Climax.ChooseSides(supportRogers);
+		// The day's tutorial message, just after its first mission, is read before the planning.
+		Assert.True(RunClosingMessages(() => state.HoursPassed > 1f && WindowManager.TopMostWindow == null, 20f));
 		return state;
 	}
 
@@ -136,10 +138,45 @@ public class EventsTests
 		}
 	}
 
-	private static void LaunchAssault()
+	private static T Field<T>(object holder, string name)
+	{
+		return (T)holder.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(holder);
+	}
+
+	private static void OpenAssaultScreen()
 	{
 		AssaultScreen.Instance.Open();
-		GameHost.Run(0.5f);
+		Assert.True(GameHost.RunUntil(() => AssaultScreen.Instance.CompletelyOpen, 2f));
+	}
+
+	/// <summary>
+	/// Places units as a player with a gamepad does: a press on the squad list's stack of the type picks one up, the stick
+	/// steers it onto the slot's marker, Submit drops it there. The gamepad stays the device in use until the test ends.
+	/// </summary>
+	private static void PlaceUnit(AssaultUnits type, AssaultSlots slot)
+	{
+		Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Joystick);
+		var stack = Object.FindObjectsOfType<SquadListItem>().Single(i => i.gameObject.activeInHierarchy && Field<AssaultUnits>(i, "UnitType") == type);
+		var marker = Object.FindObjectsOfType<AssaultMarker>().Single(m => m.gameObject.activeInHierarchy && m.SlotType == slot);
+		Click(stack);
+		var unit = Object.FindObjectsOfType<AssaultUnitObject>().Single(u => u.IsDragging);
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			var d = marker.transform.position - unit.transform.position;
+			Rewired.ReInput.SetAxis("Horizontal", Mathf.Clamp(d.x / 20f, -1f, 1f));
+			Rewired.ReInput.SetAxis("Vertical", Mathf.Clamp(d.y / 20f, -1f, 1f));
+			return d.magnitude < 1f;
+		}, 3f));
+		Rewired.ReInput.SetAxis("Horizontal", 0f);
+		Rewired.ReInput.SetAxis("Vertical", 0f);
+		Rewired.ReInput.PressButton("Submit");
+		GameHost.Run(0.05f);
+		Assert.False(unit.IsDragging);
+		Assert.Equal(slot, unit.Unit.CurrentSlot);
+	}
+
+	private static void LaunchAssault()
+	{
 		Object.FindObjectOfType<AssaultScreenInputManager>().StartTheAssault();
 		ConfirmationWindow.Instance.OnYes();
 	}
@@ -158,7 +195,24 @@ public class EventsTests
 	public void WonAssaultShowsTheLetterAndLeadsToTheNextDay()
 	{
 		var state = ClimaxDayOnTheMap(true);
-		PlaceUnits(state.Climax, AssaultSlots.None, 0);
+		OpenAssaultScreen();
+		try
+		{
+			// Each slot gets the units the plan expects there, the armoured vehicle its own marker.
+			foreach (var slot in ClimaxAssaultDatabase.Instance.GetItemsForPlan(state.Climax.AssaultPlan))
+			{
+				foreach (var type in new[] { slot.Unit1, slot.Unit2, slot.Unit3 }.Where(u => u != AssaultUnits.None))
+				{
+					PlaceUnit(type, slot.Slot);
+				}
+			}
+			PlaceUnit(AssaultUnits.ArmoredVehicle, AssaultSlots.ArmoredVehicle1);
+		}
+		finally
+		{
+			Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+		}
+		Assert.True(Field<Button>(Object.FindObjectOfType<AssaultScreenInputManager>(), "AssaultButton").interactable);
 		LaunchAssault();
 		Assert.True(RunClosingMessages(() => ClimaxLetterWindow.Instance.IsOpen, 15f));
 		Assert.True(state.Climax.Won);
@@ -171,7 +225,16 @@ public class EventsTests
 	public void LostAssaultOffersRetryWhichRestoresThePlan()
 	{
 		var state = ClimaxDayOnTheMap(true);
-		PlaceUnits(state.Climax, AssaultSlots.Slot4, 2);
+		OpenAssaultScreen();
+		try
+		{
+			PlaceUnit(AssaultUnits.TeamLead, AssaultSlots.Slot4);
+			PlaceUnit(AssaultUnits.Sniper, AssaultSlots.Slot1);
+		}
+		finally
+		{
+			Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+		}
 		LaunchAssault();
 		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
 		Assert.False(state.Climax.Won);
@@ -179,7 +242,11 @@ public class EventsTests
 		AssaultFailedWindow.Instance.Retry();
 		Assert.True(GameHost.RunUntil(() => !AssaultFailedWindow.Instance.IsOpen, 5f));
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
-		Assert.NotNull(GameManager.State);
+		Assert.Equal(2, state.Climax.Units.Count(u => u.CurrentSlot != AssaultSlots.None));
+
+		// Clear All takes the placed units back to the squad list.
+		Click(Field<Button>(Object.FindObjectOfType<AssaultScreenInputManager>(), "ClearAllButton"));
+		Assert.All(state.Climax.Units, u => Assert.Equal(AssaultSlots.None, u.CurrentSlot));
 	}
 
 	[Fact]

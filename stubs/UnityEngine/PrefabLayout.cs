@@ -23,6 +23,8 @@ namespace UnityEngine
     /// `Path = &Name, &Name` an array or list of them,
     /// `Path := [json]` or `{json}` a value read as a data asset's field,
     /// `Path.m_ActiveSelf := false` the object of that field (or of a `+Name` line) starts inactive,
+    /// `Path.m_LocalPosition := {"x": 0, "y": 0, "z": 0}` where it sits in its parent (`m_LocalScale` its scale),
+    /// a path may start with a root component's class name (`Shop.List`) where two root components have a field of that name,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
     /// or a component class of the root).
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
@@ -108,12 +110,7 @@ namespace UnityEngine
             // Walks to the object holding the last field.
             var segments = path.Split('.');
             object holder = root;
-            int first = 0;
-            if (segments.Length > 1 && children.TryGetValue(segments[0], out var child))
-            {
-                holder = child;
-                first = 1;
-            }
+            int first = Start(root, segments, children, ref holder);
             for (int i = first; i < segments.Length - 1; i++)
             {
                 holder = Get(holder, segments[i]);
@@ -247,17 +244,34 @@ namespace UnityEngine
         {
             var segments = path.Split('.');
             object holder = root;
-            int first = 0;
-            if (segments.Length > 1 && children.TryGetValue(segments[0], out var child))
-            {
-                holder = child;
-                first = 1;
-            }
+            int first = Start(root, segments, children, ref holder);
             for (int i = first; i < segments.Length - 1; i++)
             {
                 holder = Get(holder, segments[i]);
             }
             return Find(holder, segments[segments.Length - 1]);
+        }
+
+        /// <summary>A path may start at a `+Name` child or at one of the root's components named by its class; the segments used.</summary>
+        private static int Start(GameObject root, string[] segments, Dictionary<string, GameObject> children, ref object holder)
+        {
+            if (segments.Length < 2)
+            {
+                return 0;
+            }
+            if (children.TryGetValue(segments[0], out var child))
+            {
+                holder = child;
+                return 1;
+            }
+            var type = Resources.FindType(segments[0]);
+            var component = type != null && typeof(Component).IsAssignableFrom(type) ? root.GetComponent(type) : null;
+            if (component != null)
+            {
+                holder = component;
+                return 1;
+            }
+            return 0;
         }
 
         private static object Get(object holder, string segment)
@@ -296,8 +310,12 @@ namespace UnityEngine
                         return (c, f);
                     }
                 }
-                // An engine object's own serialized field (an AudioSource's m_Clip, a GameObject's m_ActiveSelf).
-                var own = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                // An engine object's own serialized field (an AudioSource's m_Clip, a GameObject's m_ActiveSelf, a Transform's m_LocalPosition).
+                FieldInfo own = null;
+                for (var t = c.GetType(); own == null && t != null; t = t.BaseType)
+                {
+                    own = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                }
                 if (own != null && own.IsDefined(typeof(SerializeField), false) && c.GetType().Assembly == typeof(Object).Assembly)
                 {
                     return (c, own);

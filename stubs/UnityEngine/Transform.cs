@@ -8,8 +8,10 @@ namespace UnityEngine
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
+        [SerializeField]
         private Vector3 m_LocalPosition = Vector3.zero;
         private Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField]
         private Vector3 m_LocalScale = Vector3.one;
 
         internal Transform()
