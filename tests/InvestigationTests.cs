@@ -47,14 +47,38 @@ public class InvestigationTests
 		}, 5f);
 	}
 
-	/// <summary>Day 5's case, its detectives sent from its dispatch window and arrived.</summary>
+	/// <summary>
+	/// Day 5's case, the shift's free detectives dealt by its dispatch window's card list put into its
+	/// slots and sent, as the player does, and arrived.
+	/// </summary>
 	private static Investigation StartCase()
 	{
 		StartShift(5);
 		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
-		Map.ShowDispatchWindow(Call<Investigation>());
-		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
-		investigation.SendOfficers(FreeDetectives());
+		var investigation = Call<Investigation>();
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
+		var window = InvestigationDispatchWindow.Instance;
+		try
+		{
+			Map.ShowDispatchWindow(investigation);
+			Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
+			GameHost.Run(0.1f);
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
+		Assert.Empty(errors);
+		var cards = DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>();
+		Assert.Equal(FreeDetectives(), cards.Select(c => c.Resource));
+		foreach (var card in cards)
+		{
+			Assert.True(window.AddResource(card));
+		}
+		GameHost.Run(0.1f);
+		window.Send();
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations[investigation.Id] != null, 5f));
 		return investigation;
 	}
@@ -152,16 +176,12 @@ public class InvestigationTests
 	[Fact]
 	public void CaseStartsFromTheMap()
 	{
-		StartShift(5);
-		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
-		Map.ShowDispatchWindow(Call<Investigation>());
-		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
-		var detectives = FreeDetectives();
-		investigation.SendOfficers(detectives);
+		var investigation = StartCase();
 
-		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations["INVESTIGATION0001"] == investigation, 5f));
-		Assert.Same(detectives[0], investigation.LeadDetective);
+		Assert.Same(investigation, GameManager.State.Investigations["INVESTIGATION0001"]);
+		Assert.Same(GameManager.State.Employees.CurrentShiftDetectives.Single(), investigation.LeadDetective);
 		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		Assert.False(InvestigationDispatchWindow.Instance.IsOpen);
 		Assert.Contains(Object.FindObjectsOfType<MessageListItem>(), m => m.Message == TextDatabase.GetLocalizedText("InvestigationStartedMessage"));
 	}
 
