@@ -426,4 +426,191 @@ public class EventsTests
 		GenericMessageWindow.Instance.Close();
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
 	}
+
+	/// <summary>Clicks the map's message of that title, as the player opens it.</summary>
+	private static void OpenMessage(string title)
+	{
+		// A message already clicked plays its exit for a second before it goes.
+		System.Func<MessageListItem> item = () => Object.FindObjectsOfType<MessageListItem>().FirstOrDefault(m => m.Title == title && !m.GetComponent<Animator>().GetBool("Exit"));
+		Assert.True(RunClosingMessages(() => item() != null, 20f), "No message: " + title);
+		Click(item());
+	}
+
+	[Fact]
+	public void ApprovedSwatRequestOffersTheNextLevelOfEachUpgradeAndTheChosenOneIsApplied()
+	{
+		var state = NewGameOnDay(8);
+		state.CityHall.SendARequest(new System.Collections.Generic.List<CityHallRequestTypes> { CityHallRequestTypes.SwatUpgrade });
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		OpenMessage(TextDatabase.GetLocalizedText("CityHallRequestResultMessageTitle"));
+		Assert.True(GameHost.RunUntil(() => CityHallRequestResultWindow.Instance.CompletelyOpen, 2f));
+		CityHallRequestResultWindow.Instance.Close();
+		Assert.True(GameHost.RunUntil(() => SwatUpgradeWindow.Instance.CompletelyOpen, 2f));
+
+		var items = SwatUpgradeWindow.Instance.GetComponentsInChildren<SwatUpgradeItem>();
+		Assert.Equal(6, items.Length);
+		Assert.Equal(2, items.Count(i => i.IsInteractable));
+		var endurance = items.Single(i => i.IsInteractable && i.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == SwatUpdateTypes.Endurance.GetDescription(1));
+		Click(endurance);
+		Assert.Equal(1, state.Swat.EnduranceLevel);
+		Assert.Equal(0, state.Swat.EffectivenessLevel);
+		Assert.Equal(2, state.Swat.MaxUseCount);
+		Assert.DoesNotContain(items, i => i.IsInteractable);
+		Assert.True(GameHost.RunUntil(() => !SwatUpgradeWindow.Instance.IsOpen, 2f));
+	}
+
+	/// <summary>The call a card of the map's call list stands for.</summary>
+	private static Assignment CallOf(CallListItem card)
+	{
+		return (Assignment)typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(card);
+	}
+
+	/// <summary>The map's call card of that kind, once it comes in.</summary>
+	private static CallListItem CallCard<T>() where T : Assignment
+	{
+		return Object.FindObjectsOfType<CallListItem>().FirstOrDefault(c => CallOf(c) is T);
+	}
+
+	[Fact]
+	public void SideQuestTakesItsNumberOfCopsWhoComeBackChangedWithTheRewardOrItLapses()
+	{
+		var state = NewGameOnDay(4);
+		GameHost.Load("Map");
+		System.Func<System.Collections.Generic.List<ResourceCard>> officerCards = () => Object.FindObjectsOfType<ResourceCard>()
+			.Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer && state.Employees.CurrentShiftCops.Contains(e)).Take(3).ToList();
+		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null && officerCards().Count == 3, 10f));
+		Click(CallCard<SideQuest>());
+		var window = Assert.IsType<SideQuestDispatchWindow>(DispatchWindow.CurrentDispatch);
+		var quest = (SideQuest)window.Assignment;
+		var cards = officerCards();
+		Assert.Equal(new[] { true, true, false }, cards.Select(c => window.AddResource(c)).ToArray());
+		var cops = cards.Take(2).Select(c => (Employee)c.Resource).ToList();
+		var before = cops.Select(c => (c.Energy, c.Professionalism)).ToList();
+		int money = state.Jack.Money;
+		window.Send();
+		GameManager.TimeScale = 10f;
+
+		OpenMessage(quest.Name);
+		var report = SideQuestReportWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+		Assert.Equal(money + 300, state.Jack.Money);
+		Assert.Equal(before.Select(b => (b.Energy - 1, b.Professionalism + 1)), cops.Select(c => (c.Energy, c.Professionalism)));
+		Assert.Contains(report.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == quest.ResultText && t.text.Length > 0);
+		var cardsRoot = report.GetComponentsInChildren<EmployeeCardReport>().Select(c => c.transform.parent).First(p => p != report.transform);
+		Assert.Equal(2, cardsRoot.childCount);
+		// The first close skips the card animations, the second closes.
+		report.Close();
+		GameHost.Run(2f);
+		report.Close();
+		Assert.True(GameHost.RunUntil(() => MoneyRecievedWindow.Instance.IsOpen, 2f));
+
+		// Atticus' sweet war quest: nobody goes, and once its time is up it leaves the map with no report, the war lost to Atticus.
+		state.Day = SideQuestDatabase.Instance[GameParametersDatabase.Instance.SweetWarQuestId].Day - 1;
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null, 30f));
+		quest = (SideQuest)CallOf(CallCard<SideQuest>());
+		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() == null, 30f));
+		Assert.True(quest.TimedOut);
+		Assert.False(quest.OfficersSent);
+		Assert.DoesNotContain(Object.FindObjectsOfType<MessageListItem>(), m => m.Title == quest.Name);
+		Assert.True(state.Atticus.SweetWarsDone);
+		Assert.False(state.Atticus.IsDefeated);
+	}
+
+	[Fact]
+	public void CopsOnACrimeAskingForReinforcementsWaitForTheOnesSentAndGoOnTogether()
+	{
+		var state = NewGameOnDay(3);
+		GameHost.Load("Map");
+		GameManager.TimeScale = 10f;
+		System.Func<System.Collections.Generic.List<ResourceCard>> officers = () => Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).ToList();
+		Assert.True(RunClosingMessages(() => CallCard<Crime>() != null && officers().Count >= 3, 10f));
+		Click(CallCard<Crime>());
+		var crime = (Crime)DispatchWindow.CurrentDispatch.Assignment;
+		Assert.Equal(2, crime.NumReinforcements);
+		var cards = officers();
+		Assert.True(DispatchWindow.CurrentDispatch.AddResource(cards[0]));
+		DispatchWindow.CurrentDispatch.Send();
+
+		var window = ReinforcementsDispatchWindow.Instance;
+		Assert.True(RunClosingMessages(() => window.CompletelyOpen, 20f));
+		Assert.Same(crime.Reinforcement, window.Assignment);
+		Assert.True(window.AddResource(cards[1]));
+		Assert.True(window.AddResource(cards[2]));
+		window.Send();
+		Assert.True(GameHost.RunUntil(() => crime.Reinforcement.OfficersSent && !crime.IsCallFinished, 1f));
+		Assert.Equal(new[] { cards[0].Resource }, crime.Cops);
+
+		Assert.True(RunClosingMessages(() => crime.IsCallFinished, 20f));
+		Assert.Equal(cards.Select(c => c.Resource), crime.Cops);
+	}
+
+	[Fact]
+	public void DetectivesAtTheKillersEvidenceSitesFindNothingAtAWrongOneAndTheEvidenceAtTheRightOne()
+	{
+		// Today's detective is kept on for tomorrow, as the shift window does, so the killer's first day has two (the first visit kills one).
+		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay - 1);
+		state.Employees.CurrentShiftDetectives.Single().WorksExtra = true;
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
+		SerialKillerMessageWindow.Instance.Close();
+		System.Func<CallListItem[]> sites = () => Object.FindObjectsOfType<CallListItem>().Where(c => CallOf(c) is SerialKillerEvidenceAssignment).ToArray();
+		Assert.True(GameHost.RunUntil(() => sites().Length == 3, 2f));
+		var murder = Assert.Single(state.SerialKiller.Murders);
+		var report = SerialKillerEvidenceReportWindow.Instance;
+
+		foreach (bool right in new[] { false, true })
+		{
+			Click(sites().First(c => ((SerialKillerAssignment)CallOf(c)).ShouldGiveXP == right));
+			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
+			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
+			foreach (var card in DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToList())
+			{
+				Assert.True(window.AddResource(card));
+			}
+			window.Send();
+			OpenMessage(TextDatabase.GetLocalizedText("MURDER1_TITLE"));
+			Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+			Assert.Contains(report.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText(right ? "SerialKillerEvidenceFoundMessage" : "SerialKillerEvidenceNotFoundMessage"));
+			Assert.Equal(right, report.GetComponentsInChildren<SVGImporter.SVGImage>().Any());
+			Assert.Equal(right, murder.EvidenceFound);
+			report.Close();
+			Assert.True(GameHost.RunUntil(() => !report.IsOpen, 2f));
+		}
+		Assert.True(GameHost.RunUntil(() => sites().Length == 0, 2f));
+	}
+
+	[Fact]
+	public void OfficerBlamedAtTheHearingLeavesTheForceAndTheProsecutorSaysSoTheNextDay()
+	{
+		var state = NewGameOnDay(12);
+		state.SpecialEvents.StartTheDay();
+		var officer = state.Employees.Employees.First(e => e.Type == ResourceTypes.Officer);
+		state.SpecialEvents.TodayEvent.SetOfficerToBlame(officer);
+		state.SpecialEvents.ScheduleHearing();
+		state.SpecialEvents.BuyTotem(TotemTypes.BlameOfficer, 800);
+		state.Day = 18;
+		GameManager.InitializeNewDay();
+
+		GameHost.Load("Hearing");
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
+		Click(Answers()[1]);
+		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
+		Click(Answers()[3]);
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
+		Assert.DoesNotContain(officer, state.Employees.Employees);
+		Assert.Contains(officer, state.Employees.FiredEmployees);
+
+		GameHost.Load("Map");
+		OpenMessage(TextDatabase.GetLocalizedText("SpecialEventOfficerUnderInvestigationMessageTitle"));
+		var window = EmployeeUnderInvestigationWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
+		Assert.Contains(window.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == string.Format(TextDatabase.GetLocalizedText("SpecialEventOfficerUnderInvestigationMessage"), officer.FullName));
+		Assert.Same(officer, window.GetComponentInChildren<EmployeeCard>().Employee);
+	}
 }
