@@ -33,6 +33,8 @@ public class DayTests
 	{
 		CallCards().Except(before).Single().GetComponent<Button>().onClick.Invoke();
 		Assert.NotNull(DispatchWindow.CurrentDispatch);
+		// The player acts once the window is open.
+		Assert.True(GameHost.RunUntil(() => DispatchWindow.CurrentDispatch.CompletelyOpen, 2f));
 		return DispatchWindow.CurrentDispatch.Assignment;
 	}
 
@@ -89,6 +91,20 @@ public class DayTests
 		Assert.Equal(1, State.CrimesSolved + State.CrimesFailed);
 		Assert.True(cops.Select(c => c.Professionalism).Where((p, i) => p != professionalism[i]).Any());
 		Assert.True(cops.All(c => c.IsGoingBack));
+
+		// Its report, read from its message, tells the outcome line by line beside the officers' cards.
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
+		Object.FindObjectsOfType<MessageListItem>().Single(m => m.Title == crime.Title).GetComponent<Button>().onClick.Invoke();
+		var report = BaseWindowSingleton<CrimeReportWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+		// A first close skips the report's pauses.
+		report.Close();
+		Assert.True(GameHost.RunUntil(() => report.GetComponentsInChildren<CrimeReportItem>().Count(i => i.name.EndsWith("(Clone)")) >= 2, 2f));
+		Application.logMessageReceived -= log;
+		Assert.Empty(errors);
+		Assert.Equal(cops, report.GetComponentsInChildren<EmployeeCard>().Select(c => c.Employee).Where(e => e != null));
 	}
 
 	[Fact]
@@ -150,7 +166,9 @@ public class DayTests
 		foreach (var message in MessageList.Instance.GetComponentsInChildren<MessageListItem>().Where(m => m != template))
 		{
 			message.GetComponent<Button>().onClick.Invoke();
-			WindowManager.TopMostWindow.Close();
+			// Once open, a close skips a report's steps and the next one closes it.
+			var window = WindowManager.TopMostWindow;
+			Assert.True(GameHost.RunUntil(() => { if (window.CompletelyOpen) window.Close(); return !window.IsOpen; }, 5f));
 		}
 		GameHost.Run(1.1f);
 		Assert.Equal(0, MessageList.Instance.NumUnreadMessages);
