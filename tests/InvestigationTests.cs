@@ -479,12 +479,19 @@ public class InvestigationTests
 		screen.Show(investigation);
 		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
 
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
 		foreach (int frame in new[] { 2, 5, 1 })
 		{
 			GameHost.Run(0.1f);
 			Click(grid.GetComponentsInChildren<InvestigationFrameSlot>().First(s => s.Frame != null && s.Frame.FrameId == frame));
 		}
 		Assert.True(GameHost.RunUntil(() => investigation.SequenceIsSolved, 2f));
+		// The solved window names the lead detective.
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<EmployeeCard>().Any(c => c.Employee == investigation.LeadDetective), 2f));
+		Application.logMessageReceived -= log;
+		Assert.Empty(errors);
 		Assert.Equal(new[] { 2, 5, 1 }, investigation.FramesOnTheWall);
 		Assert.Equal(3, grid.GetComponentsInChildren<InvestigationFrame>().Single().FrameId);
 		Assert.NotNull(Call<InvestigationArrest>());
