@@ -370,9 +370,15 @@ public class InvestigationTests
 		var hideout = arrests.Single(a => !a.IsWrongPlace);
 		Assert.DoesNotContain(TextDatabase.GetLocalizedText("INVESTIGATION0001_SUSPECTNAME3"), hideout.ArrestTitle);
 
+		// Two officers' cards from the map's list go into the window's slots and are sent; the lead, on shift, goes first.
 		Map.ShowDispatchWindow(hideout);
-		Assert.Same(hideout, DispatchWindow.CurrentDispatch.Assignment);
-		hideout.SendOfficers(GameManager.State.Employees.CurrentShiftCops.Take(2).Cast<Resource>().ToList());
+		var window = ArrestDispatchWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
+		Assert.Same(hideout, window.Assignment);
+		var cops = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && GameManager.State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
+		Assert.All(cops, c => Assert.True(window.AddResource(c)));
+		window.Send();
+		Assert.Equal(cops.Select(c => c.Resource).Prepend(investigation.LeadDetective), hideout.AllocatedResources);
 		Assert.True(GameHost.RunUntil(() => hideout.IsCallFinished, 5f));
 		Assert.True(investigation.ArrestLocationsInvestigated[0]);
 		Assert.True(investigation.CaseIsClosed);
