@@ -72,7 +72,8 @@ namespace UnityEngine
             int wire = line.IndexOf("+=", StringComparison.Ordinal);
             if (wire > 0 && !line.Substring(0, wire).Contains(":="))
             {
-                var (eventHolder, eventField) = Walk(root, line.Substring(0, wire).Trim(), children);
+                var (eventPathHolder, eventName) = Walk(root, line.Substring(0, wire).Trim(), children);
+                var (eventHolder, eventField) = Find(eventPathHolder, eventName);
                 var call = line.Substring(wire + 2).Trim();
                 int dot = call.LastIndexOf('.');
                 var targetPath = call.Substring(0, dot);
@@ -80,7 +81,8 @@ namespace UnityEngine
                 object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
                 if (callTarget == null)
                 {
-                    var (holderOfTarget, targetField) = Walk(root, targetPath, children);
+                    var (targetPathHolder, targetName) = Walk(root, targetPath, children);
+                    var (holderOfTarget, targetField) = Find(targetPathHolder, targetName);
                     callTarget = targetField.GetValue(holderOfTarget);
                 }
                 ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, call.Substring(dot + 1));
@@ -105,20 +107,7 @@ namespace UnityEngine
                 return;
             }
 
-            // Walks to the object holding the last field.
-            var segments = path.Split('.');
-            object holder = root;
-            int first = 0;
-            if (segments.Length > 1 && children.TryGetValue(segments[0], out var child))
-            {
-                holder = child;
-                first = 1;
-            }
-            for (int i = first; i < segments.Length - 1; i++)
-            {
-                holder = Get(holder, segments[i]);
-            }
-            var last = segments[segments.Length - 1];
+            var (holder, last) = Walk(root, path, children);
             var (target, field) = Find(holder, last);
             var owner = (target as Component)?.gameObject ?? (holder as Component)?.gameObject ?? root;
 
@@ -242,8 +231,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The object holding the field at the end of a path, and that field.</summary>
-        private static (object, FieldInfo) Walk(GameObject root, string path, Dictionary<string, GameObject> children)
+        /// <summary>The object holding the field at the end of a path, and that field's name.</summary>
+        private static (object, string) Walk(GameObject root, string path, Dictionary<string, GameObject> children)
         {
             var segments = path.Split('.');
             object holder = root;
@@ -257,7 +246,7 @@ namespace UnityEngine
             {
                 holder = Get(holder, segments[i]);
             }
-            return Find(holder, segments[segments.Length - 1]);
+            return (holder, segments[segments.Length - 1]);
         }
 
         private static object Get(object holder, string segment)
