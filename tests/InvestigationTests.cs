@@ -47,14 +47,38 @@ public class InvestigationTests
 		}, 5f);
 	}
 
-	/// <summary>Day 5's case, its detectives sent from its dispatch window and arrived.</summary>
+	/// <summary>
+	/// Day 5's case, the shift's free detectives dealt by its dispatch window's card list put into its
+	/// slots and sent, as the player does, and arrived.
+	/// </summary>
 	private static Investigation StartCase()
 	{
 		StartShift(5);
 		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
-		Map.ShowDispatchWindow(Call<Investigation>());
-		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
-		investigation.SendOfficers(FreeDetectives());
+		var investigation = Call<Investigation>();
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
+		var window = InvestigationDispatchWindow.Instance;
+		try
+		{
+			Map.ShowDispatchWindow(investigation);
+			Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
+			GameHost.Run(0.1f);
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
+		Assert.Empty(errors);
+		var cards = DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>();
+		Assert.Equal(FreeDetectives(), cards.Select(c => c.Resource));
+		foreach (var card in cards)
+		{
+			Assert.True(window.AddResource(card));
+		}
+		GameHost.Run(0.1f);
+		window.Send();
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations[investigation.Id] != null, 5f));
 		return investigation;
 	}
@@ -152,16 +176,12 @@ public class InvestigationTests
 	[Fact]
 	public void CaseStartsFromTheMap()
 	{
-		StartShift(5);
-		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
-		Map.ShowDispatchWindow(Call<Investigation>());
-		var investigation = (Investigation)InvestigationDispatchWindow.Instance.Assignment;
-		var detectives = FreeDetectives();
-		investigation.SendOfficers(detectives);
+		var investigation = StartCase();
 
-		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations["INVESTIGATION0001"] == investigation, 5f));
-		Assert.Same(detectives[0], investigation.LeadDetective);
+		Assert.Same(investigation, GameManager.State.Investigations["INVESTIGATION0001"]);
+		Assert.Same(GameManager.State.Employees.CurrentShiftDetectives.Single(), investigation.LeadDetective);
 		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		Assert.False(InvestigationDispatchWindow.Instance.IsOpen);
 		Assert.Contains(Object.FindObjectsOfType<MessageListItem>(), m => m.Message == TextDatabase.GetLocalizedText("InvestigationStartedMessage"));
 	}
 
@@ -350,9 +370,15 @@ public class InvestigationTests
 		var hideout = arrests.Single(a => !a.IsWrongPlace);
 		Assert.DoesNotContain(TextDatabase.GetLocalizedText("INVESTIGATION0001_SUSPECTNAME3"), hideout.ArrestTitle);
 
+		// Two officers' cards from the map's list go into the window's slots and are sent; the lead, on shift, goes first.
 		Map.ShowDispatchWindow(hideout);
-		Assert.Same(hideout, DispatchWindow.CurrentDispatch.Assignment);
-		hideout.SendOfficers(GameManager.State.Employees.CurrentShiftCops.Take(2).Cast<Resource>().ToList());
+		var window = ArrestDispatchWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
+		Assert.Same(hideout, window.Assignment);
+		var cops = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && GameManager.State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
+		Assert.All(cops, c => Assert.True(window.AddResource(c)));
+		window.Send();
+		Assert.Equal(cops.Select(c => c.Resource).Prepend(investigation.LeadDetective), hideout.AllocatedResources);
 		Assert.True(GameHost.RunUntil(() => hideout.IsCallFinished, 5f));
 		Assert.True(investigation.ArrestLocationsInvestigated[0]);
 		Assert.True(investigation.CaseIsClosed);
@@ -459,12 +485,19 @@ public class InvestigationTests
 		screen.Show(investigation);
 		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
 
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
 		foreach (int frame in new[] { 2, 5, 1 })
 		{
 			GameHost.Run(0.1f);
 			Click(grid.GetComponentsInChildren<InvestigationFrameSlot>().First(s => s.Frame != null && s.Frame.FrameId == frame));
 		}
 		Assert.True(GameHost.RunUntil(() => investigation.SequenceIsSolved, 2f));
+		// The solved window names the lead detective.
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<EmployeeCard>().Any(c => c.Employee == investigation.LeadDetective), 2f));
+		Application.logMessageReceived -= log;
+		Assert.Empty(errors);
 		Assert.Equal(new[] { 2, 5, 1 }, investigation.FramesOnTheWall);
 		Assert.Equal(3, grid.GetComponentsInChildren<InvestigationFrame>().Single().FrameId);
 		Assert.NotNull(Call<InvestigationArrest>());
