@@ -29,7 +29,9 @@ public class StoryMediaTests
 
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("S01_02_TEXT")), 3f));
 		Assert.True(StoryScenePlayer.IsPlaying);
-		Assert.True(GameHost.RunUntil(() => calls > 0, 10f));
+		// A click on the scene skips its last line: the five-second voice runs out at once.
+		Player.GetComponentsInChildren<Button>().Single(b => b.name == "Line").OnPointerClick(new PointerEventData(EventSystem.current));
+		Assert.True(GameHost.RunUntil(() => calls > 0, 2.5f));
 		GameHost.Run(1f);
 
 		Assert.Equal(1, calls);
