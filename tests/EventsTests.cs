@@ -182,6 +182,26 @@ public class EventsTests
 	}
 
 	[Fact]
+	public void DetectivesReachingAClimaxMissionUnlockItsNoteOnTheAssaultScreen()
+	{
+		var state = ClimaxDayOnTheMap(true);
+		Assert.True(GameHost.RunUntil(() => CallCard<ClimaxAssignment>() != null, 5f));
+		Click(CallCard<ClimaxAssignment>());
+		var window = Assert.IsType<ClimaxDispatchWindow>(DispatchWindow.CurrentDispatch);
+		Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
+		var detective = Assert.Single(DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>());
+		Assert.True(window.AddResource(detective));
+		window.Send();
+		GameManager.TimeScale = 10f;
+		Assert.True(RunClosingMessages(() => state.Climax.Notes.Count == 1, 20f));
+		Assert.Equal("CLIMAX1", state.Climax.Notes[0].Id);
+
+		OpenAssaultScreen();
+		var note = Assert.Single(Object.FindObjectsOfType<ClimaxNoteItem>().Where(i => i.transform.parent.GetComponent<UIGroupNavigation>() != null));
+		Assert.True(note.IsNew);
+	}
+
+	[Fact]
 	public void FirstClimaxDayWithoutAChosenSideRostersRogersTwelveUnits()
 	{
 		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxStartingDay);
@@ -341,6 +361,32 @@ public class EventsTests
 		Assert.False(RiotDispatchWindow.Instance.IsOpen);
 		Assert.Equal(chl - 10, state.CityHall.Loyalty);
 		Assert.Equal(BacklogItemProgress.Fail, order.Progress);
+	}
+
+	[Fact]
+	public void OfficersSentToTheRiotPutOneUpForBlameOfferTheTotemsAndObeyingTheMayorCarriesOutTheOrder()
+	{
+		var state = NewGameOnDay(12);
+		string title = TextDatabase.GetLocalizedText("SPECIALEVENT001_TITLE");
+		GameHost.Load("Map");
+		Assert.True(RunClosingMessages(() => RiotDispatchWindow.Instance.IsOpen, 30f));
+		var window = RiotDispatchWindow.Instance;
+		var cards = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).Take(3).ToList();
+		Assert.Equal(new[] { true, true, false }, cards.Select(c => window.AddResource(c)).ToArray());
+		window.Send();
+		Assert.True(GameHost.RunUntil(() => TotemShopWindow.Instance.IsOpen, 2f));
+		Assert.NotNull(state.SpecialEvents.TodayEvent.OfficerToBlame);
+		TotemShopWindow.Instance.Close();
+
+		GameManager.TimeScale = 10f;
+		var quest = RiotTextQuestWindow.Instance;
+		Assert.True(RunClosingMessages(() => quest.CompletelyOpen, 20f));
+		// The options come in random order; the first of the data's is obeying the mayor.
+		string obey = TextDatabase.GetLocalizedText("SPECIALEVENT001_OPTION1"), disobey = TextDatabase.GetLocalizedText("SPECIALEVENT001_OPTION2");
+		var options = quest.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).Where(t => t == obey || t == disobey).ToList();
+		quest.OnOptionSelected(options.IndexOf(obey));
+		GameHost.Run(0.5f);
+		Assert.Equal(BacklogItemProgress.Success, state.Backlog.Single(m => m.Title == title).Progress);
 	}
 
 	private static string[] Titles(BacklogDayItem day)
