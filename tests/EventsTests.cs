@@ -369,7 +369,7 @@ public class EventsTests
 		var state = NewGameOnDay(12);
 		string title = TextDatabase.GetLocalizedText("SPECIALEVENT001_TITLE");
 		GameHost.Load("Map");
-		Assert.True(RunClosingMessages(() => RiotDispatchWindow.Instance.IsOpen, 30f));
+		Assert.True(RunClosingMessages(() => RiotDispatchWindow.Instance.CompletelyOpen, 30f));
 		var window = RiotDispatchWindow.Instance;
 		var cards = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).Take(3).ToList();
 		Assert.Equal(new[] { true, true, false }, cards.Select(c => window.AddResource(c)).ToArray());
@@ -595,6 +595,7 @@ public class EventsTests
 		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null && officerCards().Count == 3, 10f));
 		Click(CallCard<SideQuest>());
 		var window = Assert.IsType<SideQuestDispatchWindow>(DispatchWindow.CurrentDispatch);
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
 		var quest = (SideQuest)window.Assignment;
 		var cards = officerCards();
 		Assert.Equal(new[] { true, true, false }, cards.Select(c => window.AddResource(c)).ToArray());
@@ -642,6 +643,7 @@ public class EventsTests
 		System.Func<System.Collections.Generic.List<ResourceCard>> officers = () => Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).ToList();
 		Assert.True(RunClosingMessages(() => CallCard<Crime>() != null && officers().Count >= 3, 10f));
 		Click(CallCard<Crime>());
+		Assert.True(GameHost.RunUntil(() => DispatchWindow.CurrentDispatch.CompletelyOpen, 2f));
 		var crime = (Crime)DispatchWindow.CurrentDispatch.Assignment;
 		Assert.Equal(2, crime.NumReinforcements);
 		var cards = officers();
