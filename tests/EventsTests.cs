@@ -143,9 +143,10 @@ public class EventsTests
 		return (T)holder.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(holder);
 	}
 
+	/// <summary>The map's assault button, clicked as the player does.</summary>
 	private static void OpenAssaultScreen()
 	{
-		AssaultScreen.Instance.Open();
+		Object.FindObjectOfType<AssaultButton>().GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
 		Assert.True(GameHost.RunUntil(() => AssaultScreen.Instance.CompletelyOpen, 2f));
 	}
 
