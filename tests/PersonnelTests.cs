@@ -79,6 +79,29 @@ public class PersonnelTests
 		return card;
 	}
 
+	/// <summary>The police station window opened, as its building on the map opens it, on the tab of the given tab button.</summary>
+	private static Transform StationTab(string tab)
+	{
+		var window = BaseWindowSingleton<PoliceStationWindow>.Instance;
+		window.Open();
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
+		Press(window.transform.Find("TabButtons"), tab);
+		GameHost.Run(0.1f);
+		return window.transform.Find("Tabs/" + tab);
+	}
+
+	/// <summary>The employee's card on the station's staff tab.</summary>
+	private static EmployeeCard StaffCard(Employee employee)
+	{
+		return StationTab("Personnel").GetComponentsInChildren<EmployeeCard>().Single(c => c.Employee == employee);
+	}
+
+	/// <summary>A click on the named button inside the object.</summary>
+	private static void Press(Component holder, string button)
+	{
+		holder.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+	}
+
 	// Jobs
 
 	[Fact]
@@ -119,6 +142,9 @@ public class PersonnelTests
 		Assert.Equal(staff.Candidates.Count, cards.Count);
 		var officers = cards.Where(c => c.Employee.Type == ResourceTypes.Officer).ToList();
 		Assert.All(cards, c => Assert.True(c.GetComponent<Button>().interactable));
+		// The tab's button counts the possible hires.
+		var notification = Object.FindObjectOfType<LabourMarketTabNotification>().GetComponentInChildren<TextMeshProUGUI>();
+		Assert.Equal(staff.Candidates.NumPossibleHires.ToString(), notification.text);
 
 		var candidate = officers[0].Employee;
 		officers[0].HireForShiftB();
@@ -132,6 +158,8 @@ public class PersonnelTests
 		Assert.All(officers, c => Assert.False(c.GetComponent<Button>().interactable));
 		Assert.All(cards.Where(c => c.Employee.Type == ResourceTypes.Detective), c => Assert.True(c.GetComponent<Button>().interactable));
 		Assert.Contains(tab.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text == staff.NumCops + "/" + staff.CopSlots);
+		GameHost.Run(0.1f);
+		Assert.Equal(staff.Candidates.NumPossibleHires.ToString(), notification.text);
 
 		// The new officer works from the next day of shift B on.
 		GameManager.InitializeNewDay();
@@ -143,37 +171,46 @@ public class PersonnelTests
 	{
 		StartDayOnTheMap(5);
 		var staff = State.Employees;
+		var fireWindow = BaseWindowSingleton<EmployeeFireWindow>.Instance;
 		var first = OnShift(Shifts.B);
-		bool? fired = null;
 
-		BaseWindowSingleton<EmployeeFireWindow>.Instance.Show(first, f => fired = f);
-		BaseWindowSingleton<EmployeeFireWindow>.Instance.FireLegally();
+		// The fire button of the employee's card on the station's staff tab asks how to fire them.
+		var firstCard = StaffCard(first);
+		Press(firstCard, "FireButton");
+		GameHost.Run(0.5f);
+		Assert.True(fireWindow.IsOpen);
+		fireWindow.FireLegally();
 		GameHost.Run(1f);
 
-		Assert.True(fired);
 		Assert.True(first.IsFired);
+		Assert.False(firstCard.GetComponent<Button>().interactable);
 		Assert.Equal(Parameters.InitialTL, staff.TeamLoyalty);
 		Assert.False(State.LabourUnion.HadRecentIllegalActivity);
 
 		var second = OnShift(Shifts.B);
-		fired = null;
-		BaseWindowSingleton<EmployeeFireWindow>.Instance.Show(second, f => fired = f);
-		BaseWindowSingleton<EmployeeFireWindow>.Instance.FireIllegally();
+		var secondCard = StaffCard(second);
+		Press(secondCard, "FireButton");
+		GameHost.Run(0.5f);
+		fireWindow.FireIllegally();
 		GameHost.Run(1f);
 
-		Assert.True(fired);
+		Assert.True(second.IsFired);
+		Assert.False(secondCard.GetComponent<Button>().interactable);
 		Assert.Equal(Parameters.InitialTL + Parameters.IllegalFireTLPenalty, staff.TeamLoyalty);
 		Assert.True(State.LabourUnion.HadRecentIllegalActivity);
 		Assert.Equal(2, staff.OfficersFired);
+		// The statistics tab counts them.
+		Assert.Equal("2", StationTab("Stats").Find("OfficersFired").GetComponent<TextMeshProUGUI>().text);
 
-		// Closing without a choice reports no firing.
+		// Closing without a choice fires no one.
 		var third = OnShift(Shifts.A);
-		fired = null;
-		BaseWindowSingleton<EmployeeFireWindow>.Instance.Show(third, f => fired = f);
-		BaseWindowSingleton<EmployeeFireWindow>.Instance.Close();
+		var thirdCard = StaffCard(third);
+		Press(thirdCard, "FireButton");
+		GameHost.Run(0.5f);
+		fireWindow.Close();
 		GameHost.Run(1f);
-		Assert.False(fired);
 		Assert.False(third.IsFired);
+		Assert.True(thirdCard.GetComponent<Button>().interactable);
 
 		// The fired are archived with the next day.
 		GameManager.InitializeNewDay();
@@ -225,14 +262,13 @@ public class PersonnelTests
 		var mover = OnShift(Shifts.A);
 		var extra = staff.ShiftA.First(e => e.Type == ResourceTypes.Officer && e != mover);
 
-		var station = Object.Instantiate(Resources.Load<EmployeeCardPoliceStation>("Tests/EmployeeCardPoliceStation"));
-		var stationCard = station.GetComponentInChildren<EmployeeCard>();
-		stationCard.Initialize(mover);
-		station.ChangeShift();
+		// The card's change-shift button on the station's staff tab; a second press takes the move back.
+		var stationCard = StaffCard(mover);
+		Press(stationCard, "ChangeShiftButton");
 		Assert.True(mover.IsMovingToOtherShift);
-		station.ChangeShift();
+		Press(stationCard, "ChangeShiftButton");
 		Assert.False(mover.IsMovingToOtherShift);
-		station.ChangeShift();
+		Press(stationCard, "ChangeShiftButton");
 
 		var card = ShiftCard(extra);
 		card.GetComponent<ShiftEmployeeCard>().OrderToWorkTomorrow();
@@ -422,7 +458,14 @@ public class PersonnelTests
 		var staff = State.Employees;
 		var dead = staff.CurrentShiftCops[0];
 		dead.Kill();
-		dead.DeclareDead();
+		StartTheShift();
+		// The dead officer's card on the station's staff tab offers to declare them dead.
+		var card = StaffCard(dead);
+		Assert.True(card.transform.Find("DeclareDeadButton").gameObject.activeSelf);
+		Press(card, "DeclareDeadButton");
+		Assert.True(dead.IsDeclaredDead);
+		Assert.False(card.GetComponent<Button>().interactable);
+
 		GameManager.InitializeNewDay();
 		Assert.Contains(dead, staff.DeadEmployees);
 		Assert.DoesNotContain(dead, staff.Employees);
