@@ -574,7 +574,7 @@ public class PersonnelTests
 	}
 
 	[Fact]
-	public void WarningsCutTheSalaryThenTheStaffThenArrestTheChief()
+	public void WarningsCutTheSalaryThenTheStaffThenArrestTheChiefAndStayInTheBacklog()
 	{
 		StartDayOnTheMap(10);
 		var jack = State.Jack;
@@ -585,6 +585,15 @@ public class PersonnelTests
 		BaseWindowSingleton<GenericMessageWindow>.Instance.Close();
 		GameHost.Run(1f);
 		Assert.Equal(salary + Mathf.RoundToInt(salary * Parameters.SalaryPenaltyPercent1 / 100f), jack.Salary);
+		// The warning stays in the station's backlog under its day, where a click shows it again.
+		var day = StationTab("Backlog").GetComponentInChildren<BacklogDayItem>();
+		Assert.Equal(State.Day, day.Day);
+		var item = day.GetComponentsInChildren<BacklogMessageItem>().Single(m => m.transform.Find("Title").GetComponent<TextMeshProUGUI>().text == Text("UnionComplaintTitle"));
+		item.GetComponent<Button>().onClick.Invoke();
+		GameHost.Run(0.5f);
+		Assert.Contains(BaseWindowSingleton<GenericMessageWindow>.Instance.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text == Text("UnionComplaintTitle"));
+		BaseWindowSingleton<GenericMessageWindow>.Instance.Close();
+		GameHost.Run(1f);
 
 		// Staff is cut to half the slots; with every slot filled that is half the staff.
 		var staff = State.Employees;
