@@ -87,6 +87,12 @@ public class FactionsTests
 		typeof(ListUIItem).GetMethod("OnClick", Private).Invoke(item, null);
 	}
 
+	/// <summary>Clicks the map's button of that kind, as the player does (a disabled button does nothing).</summary>
+	private static void ClickMapButton<T>() where T : NoFocusButton
+	{
+		UnityEngine.Object.FindObjectOfType<T>().GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+	}
+
 	/// <summary>The call of that kind on the map's call list (the item the player clicks).</summary>
 	private static T Call<T>() where T : Assignment
 	{
@@ -355,7 +361,8 @@ public class FactionsTests
 		Assert.Equal(2, state.LabourUnion.WitnessIds.Count);
 		// The deputy sells the names, which come in a message, and then the silence.
 		state.Jack.Money = 5000;
-		DeputyServicesWindow.Instance.Open();
+		ClickMapButton<DeputySevicesButton>();
+		Assert.True(DeputyServicesWindow.Instance.IsOpen);
 		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuySilence));
 		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuyNames).OnYes();
 		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuyNames));
@@ -459,7 +466,8 @@ public class FactionsTests
 	{
 		var state = StartShift(8);
 		var affairs = BaseWindowSingleton<AffairsWindow>.Instance;
-		affairs.Open();
+		ClickMapButton<AffairsButton>();
+		Assert.True(affairs.IsOpen);
 		var button = affairs.GetComponentInChildren<AffairsWindowAtticusCorpButton>();
 		Assert.True(button.IsUnknown);
 		Assert.False(affairs.GetComponentInChildren<AffairsWindowMafiaButton>().IsUnknown);
@@ -467,7 +475,7 @@ public class FactionsTests
 		state.Atticus.IsAvailable = true;
 		affairs.Close();
 		GameHost.Run(1f);
-		affairs.Open();
+		ClickMapButton<AffairsButton>();
 		Assert.False(button.IsUnknown);
 		Click(button);
 		Assert.True(AtticusServicesWindow.Instance.IsOpen);
@@ -480,7 +488,14 @@ public class FactionsTests
 	{
 		var state = StartShift(8);
 		state.Jack.Money = 5000;
-		DeputyServicesWindow.Instance.Open();
+		// The deputy is reached from the map only from his introduction day until the second blackout ends.
+		foreach (int day in new[] { GameParametersDatabase.Instance.DeputyIntroductionDay - 1, GameParametersDatabase.Instance.SecondBlackoutEndDay, 8 })
+		{
+			state.Day = day;
+			GameHost.Run(0.05f);
+			ClickMapButton<DeputySevicesButton>();
+			Assert.Equal(day == 8, DeputyServicesWindow.Instance.IsOpen);
+		}
 		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.PoliceAcademy).OnYes();
 		GameHost.Run(1f);
 		var window = CopSelectionWindow.Instance;
