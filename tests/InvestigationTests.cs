@@ -482,7 +482,13 @@ public class InvestigationTests
 		investigation.FramesFound.AddRange(new[] { 1, 2, 3, 5 });
 		var screen = InvestigationScreen.Instance;
 		var grid = (Transform)typeof(InvestigationScreen).GetField("FramesGrid", Private).GetValue(screen);
-		screen.Show(investigation);
+		// The map's investigations button lists the case (on the introduction day too, once a case is open); its card opens the screen.
+		GameManager.State.Day = GameParametersDatabase.Instance.InvestigationIntroductionDay;
+		GameHost.Run(0.05f);
+		Object.FindObjectOfType<InvestigationsButton>().GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		GameManager.State.Day = 5;
+		Assert.True(GameHost.RunUntil(() => InvestigationsWindow.Instance.CompletelyOpen, 3f));
+		InvestigationsWindow.Instance.GetComponentsInChildren<InvestigationCard>().Single().ShowDetails();
 		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
 
 		var errors = new List<string>();
