@@ -147,9 +147,9 @@ public class WebServicesTests
 		Assert.True(GameHost.RunUntil(() => window.IsOpen, 5f));
 		window.Send();
 
-		Assert.True(GameHost.RunUntil(() => Directory.GetDirectories(Reports).Length > before, 10f, true));
-		var report = Directory.GetDirectories(Reports).OrderBy(d => d).Last();
-		Assert.True(File.Exists(Path.Combine(report, "screenshot.jpg")));
-		Assert.Contains("gameVersion", File.ReadAllText(Path.Combine(report, "log.txt")));
+		// The endpoint makes the report's folder, then writes its files one by one.
+		System.Func<string> log = () => Path.Combine(Directory.GetDirectories(Reports).Max(), "log.txt");
+		Assert.True(GameHost.RunUntil(() => Directory.GetDirectories(Reports).Length > before && File.Exists(log()) && File.ReadAllText(log()).Contains("gameVersion"), 10f, true));
+		Assert.True(File.Exists(Path.Combine(Directory.GetDirectories(Reports).Max(), "screenshot.jpg")));
 	}
 }

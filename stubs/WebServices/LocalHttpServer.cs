@@ -76,7 +76,8 @@ namespace WebServices
                 {
                     return;
                 }
-                _ = Task.Run(() => Serve(client));
+                // A connection is kept open between requests, so each gets its own thread rather than holding a pooled one.
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
 
