@@ -147,7 +147,7 @@ public class PersonnelTests
 		Assert.Equal(staff.Candidates.NumPossibleHires.ToString(), notification.text);
 
 		var candidate = officers[0].Employee;
-		officers[0].HireForShiftB();
+		Press(officers[0], "HireForShiftB");
 
 		Assert.Equal(1, hired);
 		Assert.True(staff.IsHired(candidate));
