@@ -79,7 +79,7 @@ public class PersonnelTests
 		return card;
 	}
 
-	/// <summary>The police station window opened, as its building on the map opens it, on the tab of the given tab button.</summary>
+	/// <summary>The police station window opened (its building on the map does the same), on the tab of the given tab button.</summary>
 	private static Transform StationTab(string tab)
 	{
 		var window = BaseWindowSingleton<PoliceStationWindow>.Instance;
@@ -134,7 +134,13 @@ public class PersonnelTests
 		staff.CopSlots = staff.NumCops + 1;
 		int hired = 0;
 
-		BaseWindowSingleton<PoliceStationWindow>.Instance.ShowLabourMarket();
+		// The police station's building on the map opens its window; the tab's button shows the labour market.
+		var building = ClickableBuildingSingleton<PoliceStationBuildingOnMap>.Instance;
+		Assert.True(GameHost.RunUntil(() => building.Interactable, 5f));
+		building.GetComponent<Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+		var window = BaseWindowSingleton<PoliceStationWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
+		Press(window.transform.Find("TabButtons"), "LabourMarket");
 		var tab = Object.FindObjectOfType<LabourMarketTab>();
 		tab.OnHired += () => hired++;
 		GameHost.Run(0.2f);
