@@ -298,6 +298,19 @@ public class StoryMediaTests
 		Assert.Equal(16, GameManager.State.TimeOfDay.Hour);
 	}
 
+	[Fact]
+	public void TheMapRoomsChristmasTreeStandsFromItsDayOn()
+	{
+		GameHost.StartNewGame();
+		foreach (int day in new[] { GameParametersDatabase.Instance.ChristmasTreeLightsStartingDay - 1, GameParametersDatabase.Instance.ChristmasTreeLightsStartingDay })
+		{
+			GameManager.State.Day = day;
+			GameHost.Load("Map");
+			GameHost.Run(0.1f);
+			Assert.Equal(day == GameParametersDatabase.Instance.ChristmasTreeLightsStartingDay, Object.FindObjectsOfType<ChristmasTree>(true).Single().gameObject.activeSelf);
+		}
+	}
+
 	/// <summary>The map room's light and curtains.</summary>
 	private static Animator RoomAnimator()
 	{
