@@ -34,11 +34,6 @@ public class EventsTests
 		}, maxSeconds);
 	}
 
-	private static void Click(Component item)
-	{
-		item.GetComponent<Button>().onClick.Invoke();
-	}
-
 	[Fact]
 	public void PressConferenceAnswersChangeLoyaltiesAndTomorrowsPaperThenTheShiftStarts()
 	{
@@ -50,9 +45,9 @@ public class EventsTests
 
 		GameHost.Load("PressConference");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 3, 2f));
-		Click(Answers()[0]);
+		GameHost.Click(Answers()[0]);
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 10f));
-		Click(Answers()[1]);
+		GameHost.Click(Answers()[1]);
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "ShiftStart", 15f));
 
 		Assert.Equal(chl + 5 - 5, state.CityHall.Loyalty);
@@ -78,11 +73,11 @@ public class EventsTests
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
-		Click(Answers()[1]);
+		GameHost.Click(Answers()[1]);
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
 		var answers = Answers();
 		Assert.Equal(new[] { true, true, true, false }, answers.Select(a => a.IsInteractable).ToArray());
-		Click(answers[1]);
+		GameHost.Click(answers[1]);
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
 
 		Assert.Equal(ml + 10, state.Mafia.Loyalty);
@@ -102,9 +97,9 @@ public class EventsTests
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
-		Click(Answers()[0]);
+		GameHost.Click(Answers()[0]);
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
-		Click(Answers()[0]);
+		GameHost.Click(Answers()[0]);
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GameOverWindow>() != null && Object.FindObjectOfType<GameOverWindow>().IsOpen, 10f));
 		Assert.Equal("Hearing", SceneManager.GetActiveScene().name);
 	}
@@ -146,7 +141,7 @@ public class EventsTests
 	/// <summary>The map's assault button, clicked as the player does.</summary>
 	private static void OpenAssaultScreen()
 	{
-		Object.FindObjectOfType<AssaultButton>().GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+		GameHost.PointerClick(Object.FindObjectOfType<AssaultButton>());
 		Assert.True(GameHost.RunUntil(() => AssaultScreen.Instance.CompletelyOpen, 2f));
 	}
 
@@ -159,7 +154,7 @@ public class EventsTests
 		Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Joystick);
 		var stack = Object.FindObjectsOfType<SquadListItem>().Single(i => i.gameObject.activeInHierarchy && Field<AssaultUnits>(i, "UnitType") == type);
 		var marker = Object.FindObjectsOfType<AssaultMarker>().Single(m => m.gameObject.activeInHierarchy && m.SlotType == slot);
-		Click(stack);
+		GameHost.Click(stack);
 		var unit = Object.FindObjectsOfType<AssaultUnitObject>().Single(u => u.IsDragging);
 		Assert.True(GameHost.RunUntil(() =>
 		{
@@ -187,7 +182,7 @@ public class EventsTests
 	{
 		var state = ClimaxDayOnTheMap(true);
 		Assert.True(GameHost.RunUntil(() => CallCard<ClimaxAssignment>() != null, 5f));
-		Click(CallCard<ClimaxAssignment>());
+		GameHost.Click(CallCard<ClimaxAssignment>());
 		var window = Assert.IsType<ClimaxDispatchWindow>(DispatchWindow.CurrentDispatch);
 		Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
 		var detective = Assert.Single(DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>());
@@ -266,7 +261,7 @@ public class EventsTests
 		Assert.Equal(2, state.Climax.Units.Count(u => u.CurrentSlot != AssaultSlots.None));
 
 		// Clear All takes the placed units back to the squad list.
-		Click(Field<Button>(Object.FindObjectOfType<AssaultScreenInputManager>(), "ClearAllButton"));
+		GameHost.Click(Field<Button>(Object.FindObjectOfType<AssaultScreenInputManager>(), "ClearAllButton"));
 		Assert.All(state.Climax.Units, u => Assert.Equal(AssaultSlots.None, u.CurrentSlot));
 	}
 
@@ -547,7 +542,7 @@ public class EventsTests
 		// A message already clicked plays its exit for a second before it goes.
 		System.Func<MessageListItem> item = () => Object.FindObjectsOfType<MessageListItem>().FirstOrDefault(m => m.Title == title && !m.GetComponent<Animator>().GetBool("Exit"));
 		Assert.True(RunClosingMessages(() => item() != null, 20f), "No message: " + title);
-		Click(item());
+		GameHost.Click(item());
 	}
 
 	[Fact]
@@ -566,7 +561,7 @@ public class EventsTests
 		Assert.Equal(6, items.Length);
 		Assert.Equal(2, items.Count(i => i.IsInteractable));
 		var endurance = items.Single(i => i.IsInteractable && i.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == SwatUpdateTypes.Endurance.GetDescription(1));
-		Click(endurance);
+		GameHost.Click(endurance);
 		Assert.Equal(1, state.Swat.EnduranceLevel);
 		Assert.Equal(0, state.Swat.EffectivenessLevel);
 		Assert.Equal(2, state.Swat.MaxUseCount);
@@ -594,7 +589,7 @@ public class EventsTests
 		System.Func<System.Collections.Generic.List<ResourceCard>> officerCards = () => Object.FindObjectsOfType<ResourceCard>()
 			.Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer && state.Employees.CurrentShiftCops.Contains(e)).Take(3).ToList();
 		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null && officerCards().Count == 3, 10f));
-		Click(CallCard<SideQuest>());
+		GameHost.Click(CallCard<SideQuest>());
 		var window = Assert.IsType<SideQuestDispatchWindow>(DispatchWindow.CurrentDispatch);
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
 		var quest = (SideQuest)window.Assignment;
@@ -643,7 +638,7 @@ public class EventsTests
 		GameManager.TimeScale = 10f;
 		System.Func<System.Collections.Generic.List<ResourceCard>> officers = () => Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).ToList();
 		Assert.True(RunClosingMessages(() => CallCard<Crime>() != null && officers().Count >= 3, 10f));
-		Click(CallCard<Crime>());
+		GameHost.Click(CallCard<Crime>());
 		Assert.True(GameHost.RunUntil(() => DispatchWindow.CurrentDispatch.CompletelyOpen, 2f));
 		var crime = (Crime)DispatchWindow.CurrentDispatch.Assignment;
 		Assert.Equal(2, crime.NumReinforcements);
@@ -682,7 +677,7 @@ public class EventsTests
 
 		foreach (bool right in new[] { false, true })
 		{
-			Click(sites().First(c => ((SerialKillerAssignment)CallOf(c)).ShouldGiveXP == right));
+			GameHost.Click(sites().First(c => ((SerialKillerAssignment)CallOf(c)).ShouldGiveXP == right));
 			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
 			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
 			foreach (var card in DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToList())
@@ -715,9 +710,9 @@ public class EventsTests
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
-		Click(Answers()[1]);
+		GameHost.Click(Answers()[1]);
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
-		Click(Answers()[3]);
+		GameHost.Click(Answers()[3]);
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
 		Assert.DoesNotContain(officer, state.Employees.Employees);
 		Assert.Contains(officer, state.Employees.FiredEmployees);

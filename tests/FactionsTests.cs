@@ -90,7 +90,7 @@ public class FactionsTests
 	/// <summary>Clicks the map's button of that kind, as the player does (a disabled button does nothing).</summary>
 	private static void ClickMapButton<T>() where T : NoFocusButton
 	{
-		UnityEngine.Object.FindObjectOfType<T>().GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		GameHost.PointerClick(UnityEngine.Object.FindObjectOfType<T>());
 	}
 
 	/// <summary>The call of that kind on the map's call list (the item the player clicks).</summary>

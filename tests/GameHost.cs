@@ -33,6 +33,18 @@ public static class GameHost
 		Xunit.Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
 	}
 
+	/// <summary>A click on the object's button, as the button's listeners receive it.</summary>
+	public static void Click(Component item)
+	{
+		item.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+	}
+
+	/// <summary>A pointer's click on the object's button (or its child's): nothing happens while the button is off or disabled.</summary>
+	public static void PointerClick(Component item)
+	{
+		item.GetComponentInChildren<UnityEngine.UI.Button>(true).OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+	}
+
 	/// <summary>Loads a scene at once, as the host does with the first one.</summary>
 	public static void Load(string scene)
 	{

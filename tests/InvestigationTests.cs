@@ -98,14 +98,9 @@ public class InvestigationTests
 	/// <summary>Clicks the message with that text, as the player does.</summary>
 	private static void OpenMessage(string key)
 	{
-		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Message == TextDatabase.GetLocalizedText(key)));
+		GameHost.Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Message == TextDatabase.GetLocalizedText(key)));
 	}
 
-
-	private static void Click(ListUIItem item)
-	{
-		item.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-	}
 
 	/// <summary>The option buttons on show, by their text.</summary>
 	private static GangInterrogationButton Option(string key)
@@ -142,7 +137,7 @@ public class InvestigationTests
 	{
 		Assert.True(GameHost.RunUntil(() => Option(question) != null, 3f));
 		GameHost.Run(1f);
-		Click(Option(question));
+		GameHost.Click(Option(question));
 		GameHost.Run(1f);
 		// Any button goes on once the answer has been read; the options then leave.
 		Assert.True(GameHost.RunUntil(() =>
@@ -160,7 +155,7 @@ public class InvestigationTests
 		Ask("GANGINTERROGATION0001_QUESTION");
 		Ask("GANGINTERROGATION0003_QUESTION");
 		Assert.True(GameHost.RunUntil(() => Option("StartTorture") != null, 3f));
-		Click(Option("StartTorture"));
+		GameHost.Click(Option("StartTorture"));
 		return interrogation;
 	}
 
@@ -168,7 +163,7 @@ public class InvestigationTests
 	private static void Use(string key)
 	{
 		Assert.True(GameHost.RunUntil(() => Option(key) != null, 3f));
-		Click(Option(key));
+		GameHost.Click(Option(key));
 		Assert.True(GameHost.RunUntil(() => Option(key) == null, 3f));
 		GameHost.Run(1f);
 	}
@@ -210,7 +205,7 @@ public class InvestigationTests
 		Assert.True(GameHost.RunUntil(() => Option("EndInterrogation") != null, 3f));
 		Assert.NotNull(Option("StartTorture"));
 		Assert.Null(Option("GANGINTERROGATION0002_QUESTION"));
-		Click(Option("EndInterrogation"));
+		GameHost.Click(Option("EndInterrogation"));
 		var confirmation = BaseWindowSingleton<ConfirmationWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => confirmation.CompletelyOpen, 3f));
 		confirmation.OnYes();
@@ -485,7 +480,7 @@ public class InvestigationTests
 		// The map's investigations button lists the case (on the introduction day too, once a case is open); its card opens the screen.
 		GameManager.State.Day = GameParametersDatabase.Instance.InvestigationIntroductionDay;
 		GameHost.Run(0.05f);
-		Object.FindObjectOfType<InvestigationsButton>().GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		GameHost.PointerClick(Object.FindObjectOfType<InvestigationsButton>());
 		GameManager.State.Day = 5;
 		Assert.True(GameHost.RunUntil(() => InvestigationsWindow.Instance.CompletelyOpen, 3f));
 		InvestigationsWindow.Instance.GetComponentsInChildren<InvestigationCard>().Single().ShowDetails();
@@ -497,7 +492,7 @@ public class InvestigationTests
 		foreach (int frame in new[] { 2, 5, 1 })
 		{
 			GameHost.Run(0.1f);
-			Click(grid.GetComponentsInChildren<InvestigationFrameSlot>().First(s => s.Frame != null && s.Frame.FrameId == frame));
+			GameHost.Click(grid.GetComponentsInChildren<InvestigationFrameSlot>().First(s => s.Frame != null && s.Frame.FrameId == frame));
 		}
 		Assert.True(GameHost.RunUntil(() => investigation.SequenceIsSolved, 2f));
 		// The solved window names the lead detective.

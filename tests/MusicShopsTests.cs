@@ -31,11 +31,6 @@ public class MusicShopsTests
 		GameHost.Run(1f);
 	}
 
-	private static void Click(Component c)
-	{
-		c.GetComponent<Button>().onClick.Invoke();
-	}
-
 	private static T Live<T>() where T : Object
 	{
 		return Object.FindObjectOfType<T>();
@@ -48,7 +43,7 @@ public class MusicShopsTests
 		var button = Live<MusicRoomButton>();
 		Assert.True(button.GetComponent<Button>().interactable);
 
-		Click(button);
+		GameHost.Click(button);
 		GameHost.Run(2f);
 
 		Assert.True(MusicRoom.Instance.IsOpen);
@@ -72,10 +67,10 @@ public class MusicShopsTests
 	public void ARecordChosenOnTheShelfIsPutOnAndPlayedAndTheRoomGoesBackToTheMap()
 	{
 		StartMapOnDay(3);
-		Click(Live<MusicRoomButton>());
+		GameHost.Click(Live<MusicRoomButton>());
 		GameHost.Run(2f);
 		var cover = MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>().First(c => c.gameObject.activeSelf);
-		Click(cover);
+		GameHost.Click(cover);
 		GameHost.Run(1f);
 
 		var window = CoverWindow.Instance;
@@ -111,9 +106,9 @@ public class MusicShopsTests
 	{
 		StartMapOnDay(4);
 		GameManager.State.Jack.Money = 1310;
-		Click(Live<MusicRoomButton>());
+		GameHost.Click(Live<MusicRoomButton>());
 		GameHost.Run(2f);
-		Click(MusicRoom.Instance.GetComponentInChildren<CatalogButton>());
+		GameHost.Click(MusicRoom.Instance.GetComponentInChildren<CatalogButton>());
 		CatalogWindow.Instance.Open();
 		GameHost.Run(1f);
 		Assert.Equal(1, GameManager.State.Jack.LastCatalogOpened);
@@ -122,7 +117,7 @@ public class MusicShopsTests
 
 		// The record of the next issue costs 15% less and waits for its issue off the shelf.
 		var preorder = CatalogItemFor("SHOP03");
-		Click(preorder);
+		GameHost.Click(preorder);
 		var message = preorder.GetComponentInChildren<ConfirmationMessage>(true);
 		message.OnYes();
 		message.OnOK();
@@ -131,7 +126,7 @@ public class MusicShopsTests
 
 		var inStore = CatalogItemFor("SHOP02");
 		Assert.True(inStore.GetComponent<Button>().interactable);
-		Click(inStore);
+		GameHost.Click(inStore);
 		inStore.GetComponentInChildren<ConfirmationMessage>(true).OnYes();
 		Assert.Equal(0, GameManager.State.Jack.Money);
 		Assert.Equal(3, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
@@ -180,7 +175,7 @@ public class MusicShopsTests
 		var screen = Live<BuyingGlassesScreen>();
 		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 4, 5f));
 		var answer = screen.GetComponentsInChildren<GangInterrogationButton>().First(b => b.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesAnswer2")));
-		Click(answer);
+		GameHost.Click(answer);
 		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<CanvasGroup>().Single(c => c.name == "HeadsListCanvas").interactable, 5f));
 
 		screen.Buy(1);
@@ -211,7 +206,7 @@ public class MusicShopsTests
 		Assert.False(mafia.GetComponent<Button>().interactable);
 		Assert.True(officer.GetComponent<Button>().interactable);
 
-		Click(officer);
+		GameHost.Click(officer);
 		officer.OnYes();
 		Assert.Equal(700 - riot.BlameOfficerPrice, GameManager.State.Jack.Money);
 		Assert.Equal(TotemTypes.BlameOfficer, riot.BoughtTotem);
@@ -222,7 +217,7 @@ public class MusicShopsTests
 	public void CatalogBookletTurnsItsPagesOneAtATimeBetweenTheCovers()
 	{
 		StartMapOnDay(4);
-		Click(Live<MusicRoomButton>());
+		GameHost.Click(Live<MusicRoomButton>());
 		GameHost.Run(2f);
 		CatalogWindow.Instance.Open();
 		GameHost.Run(1f);

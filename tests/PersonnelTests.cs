@@ -137,7 +137,7 @@ public class PersonnelTests
 		// The police station's building on the map opens its window; the tab's button shows the labour market.
 		var building = ClickableBuildingSingleton<PoliceStationBuildingOnMap>.Instance;
 		Assert.True(GameHost.RunUntil(() => building.Interactable, 5f));
-		building.GetComponent<Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+		GameHost.PointerClick(building);
 		var window = BaseWindowSingleton<PoliceStationWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
 		Press(window.transform.Find("TabButtons"), "LabourMarket");

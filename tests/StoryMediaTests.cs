@@ -17,7 +17,7 @@ public class StoryMediaTests
 	/// <summary>Clicks the story player's skip button, as the player does.</summary>
 	private static void ClickSkip()
 	{
-		Player.GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		GameHost.PointerClick(Player.GetComponentInChildren<SkipButton>());
 	}
 
 	[Fact]
@@ -30,7 +30,7 @@ public class StoryMediaTests
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("S01_02_TEXT")), 3f));
 		Assert.True(StoryScenePlayer.IsPlaying);
 		// A click on the scene skips its last line: the five-second voice runs out at once.
-		Player.GetComponentsInChildren<Button>().Single(b => b.name == "Line").OnPointerClick(new PointerEventData(EventSystem.current));
+		GameHost.PointerClick(Player.GetComponentsInChildren<Button>().Single(b => b.name == "Line"));
 		Assert.True(GameHost.RunUntil(() => calls > 0, 2.5f));
 		GameHost.Run(1f);
 
@@ -177,7 +177,7 @@ public class StoryMediaTests
 		{
 			GameHost.Load("Startup");
 			GameHost.Run(2.5f);
-			Object.FindObjectOfType<IntroVideoMovie>().GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+			GameHost.PointerClick(Object.FindObjectOfType<IntroVideoMovie>().GetComponentInChildren<SkipButton>());
 			Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
 		}
 		finally
@@ -191,7 +191,7 @@ public class StoryMediaTests
 		DayStartScreen.ShowEnding();
 		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
 		GameHost.Run(1f);
-		EndingVideo.Instance.GetComponentInChildren<SkipButton>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+		GameHost.PointerClick(EndingVideo.Instance.GetComponentInChildren<SkipButton>());
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
 	}
 
