@@ -1,11 +1,14 @@
 // The host's part at start-up: the scene table, the start-up methods, the first scene, and frames at 60 per second,
-// with typed lines on standard input: "Type.Method [args]", "press Action", "wait N", "quit".
+// with typed lines on standard input: "Type.Method [args]", "press Action", "wait N", "quit", and the engine's screen and
+// pointer: "show [TEXT]", "click TEXT", "drag FROM TO", "mouse X Y", "axis ACTION VALUE".
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class Program
 {
@@ -80,7 +83,8 @@ public static class Program
         return game;
     }
 
-    private static bool Execute(Assembly game, string line)
+    /// <summary>Carries out one typed line; false when it ends the host.</summary>
+    public static bool Execute(Assembly game, string line)
     {
         var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0)
@@ -96,6 +100,24 @@ public static class Program
                 return true;
             case "press":
                 Rewired.ReInput.PressButton(parts[1]);
+                return true;
+            case "show":
+                Show(Rest(line));
+                return true;
+            case "click":
+                Click(Rest(line));
+                return true;
+            case "drag":
+                var ends = Rest(line).Split('"', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Where(p => p.Length > 0).ToArray();
+                Drag(ends.Length == 2 ? ends : parts.Skip(1).ToArray());
+                return true;
+            case "mouse":
+                Input.SetMousePosition(new Vector3(Number(parts[1]), Number(parts[2]), 0f));
+                Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+                return true;
+            case "axis":
+                Rewired.ReInput.SetAxis(parts[1], Number(parts[2]));
+                Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Joystick);
                 return true;
         }
         int dot = parts[0].LastIndexOf('.');
@@ -114,9 +136,18 @@ public static class Program
             Console.WriteLine("Nothing to call for: " + line);
             return true;
         }
-        var converted = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
-            ? Enum.Parse(p.ParameterType, argValues[i])
-            : Convert.ChangeType(argValues[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        object[] converted;
+        try
+        {
+            converted = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+                ? Enum.Parse(p.ParameterType, argValues[i])
+                : Convert.ChangeType(argValues[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        }
+        catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is ArgumentException || ex is OverflowException)
+        {
+            Console.WriteLine("Can't convert the arguments of: " + line + " (" + ex.Message + ")");
+            return true;
+        }
         try
         {
             method.Invoke(method.IsStatic ? null : target, converted);
@@ -126,5 +157,120 @@ public static class Program
             Debug.LogException(ex.InnerException);
         }
         return true;
+    }
+
+    private static string Rest(string line)
+    {
+        int space = line.IndexOf(' ');
+        return space < 0 ? "" : line.Substring(space + 1).Trim();
+    }
+
+    private static float Number(string text)
+    {
+        return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Every active object of the screen in hierarchy order (the roots as they were made, each before its children).</summary>
+    private static IEnumerable<GameObject> OnScreen()
+    {
+        var stack = new Stack<Transform>(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Reverse());
+        while (stack.Count > 0)
+        {
+            var t = stack.Pop();
+            if (!t.gameObject.activeInHierarchy)
+            {
+                continue;
+            }
+            yield return t.gameObject;
+            for (int i = t.childCount - 1; i >= 0; i--)
+            {
+                stack.Push(t.GetChild(i));
+            }
+        }
+    }
+
+    private static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    /// <summary>What the pointer can click on the object: its enabled selectable or click handler.</summary>
+    private static bool IsClickable(GameObject go)
+    {
+        return go.GetComponents<Component>().Any(c => (c is UnityEngine.UI.Selectable || c is IPointerClickHandler) && (!(c is Behaviour b) || b.enabled));
+    }
+
+    /// <summary>The object's own texts: its own and its children's, except those under another clickable object.</summary>
+    private static IEnumerable<string> TextsOf(GameObject go)
+    {
+        return go.GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.enabled
+            && (t.gameObject == go || !t.GetComponentsInParent<Transform>().TakeWhile(p => p.gameObject != go).Any(p => IsClickable(p.gameObject))))
+            .Select(t => t.text);
+    }
+
+    private static void Show(string filter)
+    {
+        var shown = new List<string> { "Scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name };
+        foreach (var go in OnScreen())
+        {
+            foreach (var text in go.GetComponents<TMPro.TMP_Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            {
+                shown.Add("  " + PathOf(go.transform) + ": \"" + text.text + "\"");
+            }
+            if (IsClickable(go))
+            {
+                var selectable = go.GetComponent<UnityEngine.UI.Selectable>();
+                shown.Add("  [click] " + PathOf(go.transform) + (selectable != null && !selectable.IsInteractable() ? " (off)" : ""));
+            }
+        }
+        foreach (var l in shown.Where(l => filter.Length == 0 || l.Contains(filter)))
+        {
+            Console.WriteLine(l);
+        }
+    }
+
+    /// <summary>The first active object, clickable when asked, whose path ends with the name or that holds a text equal to it.</summary>
+    private static GameObject Find(string name, bool clickable)
+    {
+        var found = OnScreen().FirstOrDefault(go => (!clickable || IsClickable(go)) && (PathOf(go.transform).EndsWith(name) || TextsOf(go).Contains(name)));
+        if (found == null)
+        {
+            Console.WriteLine("Nothing on the screen to point at: " + name);
+        }
+        return found;
+    }
+
+    /// <summary>The pointer's click, as the event system sends it: down, up and click to the object's handlers.</summary>
+    private static void Click(string name)
+    {
+        var go = Find(name, true);
+        if (go == null)
+        {
+            return;
+        }
+        var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerCurrentRaycast = new RaycastResult { gameObject = go } };
+        ExecuteEvents.Execute<IPointerDownHandler>(go, pointer, (h, d) => h.OnPointerDown((PointerEventData)d));
+        ExecuteEvents.Execute<IPointerUpHandler>(go, pointer, (h, d) => h.OnPointerUp((PointerEventData)d));
+        ExecuteEvents.Execute<IPointerClickHandler>(go, pointer, (h, d) => h.OnPointerClick((PointerEventData)d));
+    }
+
+    /// <summary>The pointer's drag from one object onto another: begin-drag and drag on the first, then, with the second under
+    /// the pointer, drop on it (or the nearest parent that takes drops) and end-drag on the first.</summary>
+    private static void Drag(string[] ends)
+    {
+        var from = ends.Length == 2 ? Find(ends[0], false) : null;
+        var to = from != null ? Find(ends[1], false) : null;
+        if (to == null)
+        {
+            Console.WriteLine(ends.Length == 2 ? "Nothing dragged." : "drag takes two objects: drag FROM TO");
+            return;
+        }
+        var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerDrag = from, pointerCurrentRaycast = new RaycastResult { gameObject = from } };
+        ExecuteEvents.Execute<IBeginDragHandler>(from, pointer, (h, d) => h.OnBeginDrag((PointerEventData)d));
+        ExecuteEvents.Execute<IDragHandler>(from, pointer, (h, d) => h.OnDrag((PointerEventData)d));
+        pointer.pointerCurrentRaycast = new RaycastResult { gameObject = to };
+        var dropTarget = to.GetComponentsInParent<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.GetComponent<IDropHandler>() != null);
+        ExecuteEvents.Execute<IDropHandler>(dropTarget, pointer, (h, d) => h.OnDrop((PointerEventData)d));
+        ExecuteEvents.Execute<IEndDragHandler>(from, pointer, (h, d) => h.OnEndDrag((PointerEventData)d));
     }
 }

@@ -1,3 +1,5 @@
+using Console = System.Console;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,6 +17,34 @@ public class StartTests
 		Assert.Contains(state.Employees.Employees, e => e.Shift == Shifts.B);
 		Assert.Equal(GameParametersDatabase.Instance.InitialBadges, state.Badges);
 		Assert.False(GameManager.CanLoad);
+	}
+
+	[Fact]
+	public void ThePlayerReachesTheMapAndPutsTwoOfficersInTheCallsSlotsWithTheHostsLines()
+	{
+		GameHost.Reset();
+		GameHost.Load("Startup");
+		var screen = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(screen);
+		try
+		{
+			foreach (var line in new[] { "wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x" })
+			{
+				Assert.True(Program.Execute(typeof(GameManager).Assembly, line));
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+
+		var shown = screen.ToString();
+		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
+		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
+		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
+		Assert.Contains("CrimeDispatchWindow(Clone)/Slots1/EmployeeCardObject(Clone)/SurnameText: \"Hill\"", shown);
+		Assert.Contains("Can't convert the arguments of: Map.ShowDispatchWindow x", shown);
 	}
 
 	[Fact]
