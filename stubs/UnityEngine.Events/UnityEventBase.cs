@@ -24,6 +24,9 @@ namespace UnityEngine.Events
             public Object m_Target;
             [SerializeField]
             public string m_MethodName;
+            // The constant argument the editor gave the call (an int, float, string or bool, as text), or null for none.
+            [SerializeField]
+            public string m_Argument;
         }
 
         protected UnityEventBase()
@@ -55,14 +58,14 @@ namespace UnityEngine.Events
             m_Calls.RemoveAll(existing => existing.Equals(call));
         }
 
-        internal void AddPersistentCall(Object target, string methodName)
+        internal void AddPersistentCall(Object target, string methodName, string argument = null)
         {
-            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
+            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName, m_Argument = argument });
         }
 
         /// <summary>
-        /// The wired methods without arguments, called before the listeners added in code as in the engine; one whose
-        /// target has been destroyed is skipped.
+        /// The wired methods, without arguments or with their constant one, called before the listeners added in code as in
+        /// the engine; one whose target has been destroyed is skipped.
         /// </summary>
         protected UnityAction[] PreparePersistentInvoke()
         {
@@ -73,10 +76,40 @@ namespace UnityEngine.Events
                 {
                     continue;
                 }
-                var method = call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                calls.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), call.m_Target, method));
+                if (call.m_Argument == null)
+                {
+                    var method = call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    calls.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), call.m_Target, method));
+                    continue;
+                }
+                calls.Add(WithArgument(call.m_Target, call.m_MethodName, call.m_Argument));
             }
             return calls.ToArray();
+        }
+
+        /// <summary>The method of that name taking one int, float, string or bool, called with the argument read as that type.</summary>
+        private static UnityAction WithArgument(Object target, string methodName, string argument)
+        {
+            foreach (var type in new[] { typeof(int), typeof(float), typeof(string), typeof(bool) })
+            {
+                var method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { type }, null);
+                if (method != null)
+                {
+                    var value = Convert.ChangeType(argument, type, System.Globalization.CultureInfo.InvariantCulture);
+                    return () =>
+                    {
+                        try
+                        {
+                            method.Invoke(target, new[] { value });
+                        }
+                        catch (TargetInvocationException e)
+                        {
+                            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                        }
+                    };
+                }
+            }
+            throw new MissingMethodException(target.GetType().Name, methodName);
         }
 
         /// <summary>

@@ -21,11 +21,15 @@ namespace UnityEngine.Events
         }
 
         /// <summary>
-        /// Calls every listener in turn with the argument; a listener's exception leaves Invoke as in
-        /// the engine.
+        /// Calls the wired methods (with their own constant argument or none), then every listener in turn with the argument;
+        /// a listener's exception leaves Invoke as in the engine.
         /// </summary>
         public void Invoke(T0 arg0)
         {
+            foreach (var call in PreparePersistentInvoke())
+            {
+                call();
+            }
             Delegate[] calls = PrepareInvoke();
             for (int i = 0; i < calls.Length; i++)
             {

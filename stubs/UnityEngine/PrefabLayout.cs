@@ -26,7 +26,8 @@ namespace UnityEngine
     /// `Path.m_LocalPosition := {"x": 0, "y": 0, "z": 0}` where it sits in its parent (`m_LocalScale` its scale),
     /// a path may start with a root component's class name (`Shop.List`) where two root components have a field of that name,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
-    /// or a component class of the root).
+    /// or a component class of the root); `Path += Target.Method(value)` wired to the method taking one int, float, string or
+    /// bool, called with that constant value, as the editor's persistent call with an argument.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
     internal static class PrefabLayout
@@ -77,6 +78,13 @@ namespace UnityEngine
                 var (eventPathHolder, eventName) = Walk(root, line.Substring(0, wire).Trim(), children);
                 var (eventHolder, eventField) = Find(eventPathHolder, eventName);
                 var call = line.Substring(wire + 2).Trim();
+                string argument = null;
+                int open = call.IndexOf('(');
+                if (open > 0 && call.EndsWith(")"))
+                {
+                    argument = call.Substring(open + 1, call.Length - open - 2).Trim();
+                    call = call.Substring(0, open).Trim();
+                }
                 int dot = call.LastIndexOf('.');
                 var targetPath = call.Substring(0, dot);
                 var rootComponent = targetPath.Contains(".") ? null : Resources.FindType(targetPath);
@@ -87,7 +95,7 @@ namespace UnityEngine
                     var (holderOfTarget, targetField) = Find(targetPathHolder, targetName);
                     callTarget = targetField.GetValue(holderOfTarget);
                 }
-                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, call.Substring(dot + 1));
+                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, call.Substring(dot + 1), argument);
                 return;
             }
             bool isValue = line.Contains(":=");
