@@ -45,6 +45,27 @@ public static class GameHost
 		item.GetComponentInChildren<UnityEngine.UI.Button>(true).OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
 	}
 
+	/// <summary>The host's typed lines (`click`, `drag`, `show`, `Type.Method`...), as the player types them; what they printed.</summary>
+	public static string Play(params string[] lines)
+	{
+		var screen = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(screen);
+		try
+		{
+			foreach (var line in lines)
+			{
+				Xunit.Assert.True(Program.Execute(typeof(GameManager).Assembly, line));
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		console.Write(screen.ToString());
+		return screen.ToString();
+	}
+
 	/// <summary>Loads a scene at once, as the host does with the first one.</summary>
 	public static void Load(string scene)
 	{

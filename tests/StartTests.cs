@@ -1,5 +1,3 @@
-using Console = System.Console;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,22 +22,8 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var screen = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(screen);
-		try
-		{
-			foreach (var line in new[] { "wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x" })
-			{
-				Assert.True(Program.Execute(typeof(GameManager).Assembly, line));
-			}
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
+		var shown = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
 
-		var shown = screen.ToString();
 		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
 		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
 		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
