@@ -242,7 +242,7 @@ public class AssetServerConnector
 
 	private static void SaveResource(Texture2D image, string resourcePath)
 	{
-		if ((image.width <= 16) && (image.height <= 8))
+		if ((image.width <= 8) && (image.height <= 8))
 		{
 			// The server returns an empty 8x8 image when image not found.
 			return;

@@ -46,8 +46,9 @@ public static class GameLevelManager
 
             GameState finishedDay = day == 0 ? GameManager.GameSave.LastDay : GameManager.GameSave.FinishedDays.Find(d => d.Day == day);
             GameState state = finishedDay.GetDeepCopy();
-            state.OnDeserialization();
+            // The rebuild links to GameManager.State's people, so the loaded state is made current first.
             GameManager.State = state;
+            state.OnDeserialization();
         });
     }
 

@@ -138,15 +138,14 @@ public class Inspection
     }
 
     /// <summary>
-    /// Needs at least three eligible cops on the current shift after filtering, or indexing past
-    /// the end throws.
+    /// Up to three eligible cops of the current shift, fewer when fewer are left after filtering.
     /// </summary>
     private void GetCopsForQuestioning()
     {
         var cops = GameManager.State.Employees.CurrentShift.Randomize();
         // Dead, fired or investigated cops can't be questioned.
         cops.RemoveAll(cop => cop.IsDead || cop.IsFired || cop.IsUnderInvestigation);
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < Mathf.Min(3, cops.Count); i++)
         {
             var cop = cops[i];
             cop.IsBeingQuestionedForInspection = true;

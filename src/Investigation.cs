@@ -87,7 +87,7 @@ public class Investigation : Assignment
 
     [XmlIgnore]
 	public InvestigationResults Result { get; private set; }
-	public List<int> NewFramesThisDay { get; private set; }
+	public List<int> NewFramesThisDay { get; set; }
     
     [XmlIgnore]
 	public List<Employee> DeadDetectives { get; private set; }

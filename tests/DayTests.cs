@@ -151,12 +151,24 @@ public class DayTests
 	[Fact]
 	public void EndingTheDaySavesItAndGoesOnToTheNextDay()
 	{
-		StartFirstShift();
+		// Day 5, with its case open: the detective sent to it brings new frames in the shift's last hours.
+		GameHost.StartNewGame();
+		while (State.Day < 5)
+		{
+			GameManager.InitializeNewDay();
+		}
+		GameHost.Load("Map");
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => CallCards().Any(c => c.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == "Jewellery store robbery"), 10f));
+		GameHost.Play("click Jewellery store robbery", "wait 1", "click Mori", "InvestigationDispatchWindow.Send");
+		Assert.True(GameHost.RunUntil(() => State.Investigations["INVESTIGATION0001"] != null, 5f));
+		var investigation = State.Investigations["INVESTIGATION0001"];
 		var button = Object.FindObjectOfType<EndTheDayButton>().GetComponent<Button>();
 		var template = typeof(MessageList).GetField("MessageItemTemplate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MessageList.Instance);
 		GameManager.TimeScale = 1000f;
 		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
 		GameHost.Run(1.1f);
+		Assert.NotNull(investigation.NewFramesThisDay);
 		Assert.True(button.interactable);
 		button.onClick.Invoke();
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
@@ -174,12 +186,18 @@ public class DayTests
 		Assert.Equal(0, MessageList.Instance.NumUnreadMessages);
 
 		button.onClick.Invoke();
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "ShiftEnd", 5f));
+		// Day 5 is the last short day: its warning is read before the shift ends.
+		Assert.True(GameHost.RunUntil(() =>
+		{
+			var top = WindowManager.TopMostWindow;
+			if (top is GenericMessageWindow && top.CompletelyOpen) top.Close();
+			return SceneManager.GetActiveScene().name == "ShiftEnd";
+		}, 5f));
 		Assert.False(GameManager.DayStarted);
-		Assert.Equal(new[] { 1 }, GameManager.GameSave.FinishedDays.Select(d => d.Day));
+		Assert.Equal(new[] { 5 }, GameManager.GameSave.FinishedDays.Select(d => d.Day));
 		Assert.True(GameManager.CanLoad);
 
-		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && State.Day == 2, 10f));
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && State.Day == 6, 10f));
 	}
 
 	[Fact]

@@ -503,6 +503,37 @@ public class EventsTests
 	}
 
 	[Fact]
+	public void InspectionsQuestioningTakesTheTwoOfficersLeftWhenFewerThanThreeCanBeQuestioned()
+	{
+		var state = NewGameOnDay(6);
+		// The inspection's fourth day schedules its second round of questioning for the afternoon.
+		state.CityHall.Inspection.IsInspecting = true;
+		state.CityHall.Inspection.InspectionDay = 3;
+		// Two officers of the shift are left alive (fewer than two would have Jack arrested).
+		var left = state.Employees.CurrentShiftCops.Take(2).ToList();
+		foreach (var dead in state.Employees.CurrentShift.Except(left))
+		{
+			dead.IsDead = true;
+		}
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+		Application.logMessageReceived += log;
+		try
+		{
+			GameHost.Load("Map");
+			GameManager.TimeScale = 20f;
+			Assert.True(RunClosingMessages(() => state.CityHall.Inspection.CopsForQuestioningIds.Count > 0 || errors.Count > 0, 60f));
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
+		Assert.Empty(errors);
+		Assert.Equal(left.Select(e => e.Id).OrderBy(id => id), state.CityHall.Inspection.CopsForQuestioningIds.OrderBy(id => id));
+		Assert.True(left.All(e => e.IsBeingQuestionedForInspection));
+	}
+
+	[Fact]
 	public void SerialKillersMessageComesUpOnTheFirstMurderDayAndReadingItFindsTheClue()
 	{
 		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay);

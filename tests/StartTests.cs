@@ -22,7 +22,7 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var shown = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
+		var shown = GameHost.Play("wait 12", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
 
 		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
 		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
@@ -37,6 +37,11 @@ public class StartTests
 		GameHost.StartNewGame();
 		GameManager.State.Jack.Earn(1234);
 		var money = GameManager.State.Jack.Money;
+		// City Hall's inspection runs: its first round has three officers under questioning.
+		var inspection = GameManager.State.CityHall.Inspection;
+		inspection.IsInspecting = true;
+		inspection.InspectionDay = 2;
+		inspection.CopsForQuestioningIds.AddRange(GameManager.State.Employees.CurrentShiftCops.Take(3).Select(e => e.Id));
 		GameLevelManager.LoadLevel("DayStart", true);
 		Assert.True(GameHost.RunUntil(() => GameManager.CanLoad, 5f));
 		var saved = GameManager.GameSave.GetBytes();
@@ -49,6 +54,7 @@ public class StartTests
 
 		Assert.True(GameHost.RunUntil(() => GameManager.State != null && GameManager.State.Day == 2, 10f));
 		Assert.Equal(money, GameManager.State.Jack.Money);
+		Assert.True(GameManager.State.CityHall.Inspection.IsInspecting);
 	}
 
 	[Fact]

@@ -119,29 +119,21 @@ public class StoryMediaTests
 	public void IntroPlaysAtStartupThenTheMainMenuLoads()
 	{
 		GameHost.Reset();
-		BuildInfo.Instance.ShowIntro = true;
-		try
+		GameHost.Load("Startup");
+		// The layout gives the intro's track and video their length: the titles and both subtitles show before the menu.
+		var seen = new System.Collections.Generic.HashSet<string>();
+		Assert.True(GameHost.RunUntil(() =>
 		{
-			GameHost.Load("Startup");
-			// The layout gives the intro's track and video their length: the titles and both subtitles show before the menu.
-			var seen = new System.Collections.Generic.HashSet<string>();
-			Assert.True(GameHost.RunUntil(() =>
+			foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>())
 			{
-				foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>())
-				{
-					seen.Add(text.text);
-				}
-				return SceneManager.GetActiveScene().name == "MainMenu";
-			}, 20f));
-			Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("PublisherName2")));
-			Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("DeveloperName")));
-			Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_01_TEXT"), seen);
-			Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_02_TEXT"), seen);
-		}
-		finally
-		{
-			BuildInfo.Instance.ShowIntro = false;
-		}
+				seen.Add(text.text);
+			}
+			return SceneManager.GetActiveScene().name == "MainMenu";
+		}, 20f));
+		Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("PublisherName2")));
+		Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("DeveloperName")));
+		Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_01_TEXT"), seen);
+		Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_02_TEXT"), seen);
 	}
 
 	[Fact]
@@ -172,18 +164,10 @@ public class StoryMediaTests
 	public void SkipButtonsCutTheIntroAndTheEndingShort()
 	{
 		GameHost.Reset();
-		BuildInfo.Instance.ShowIntro = true;
-		try
-		{
-			GameHost.Load("Startup");
-			GameHost.Run(2.5f);
-			GameHost.PointerClick(Object.FindObjectOfType<IntroVideoMovie>().GetComponentInChildren<SkipButton>());
-			Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
-		}
-		finally
-		{
-			BuildInfo.Instance.ShowIntro = false;
-		}
+		GameHost.Load("Startup");
+		GameHost.Run(2.5f);
+		GameHost.PointerClick(Object.FindObjectOfType<IntroVideoMovie>().GetComponentInChildren<SkipButton>());
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
 
 		GameHost.Run(0.5f);
 		Object.FindObjectOfType<MainMenu>().NewGame();
