@@ -20,7 +20,7 @@ public static class Program
         ("Startup", new[] { "StartupScreen" }),
         ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportUploader", "BugReportWindow", "UnityEngine.EventSystems.EventSystem" }),
         ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
-        ("ShiftStart", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("ShiftStart", new[] { "ShiftWindow", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "AssaultButton", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "AffairsButton", "DeputySevicesButton", "InvestigationsButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle", "ChristmasTree", "UnityEngine.EventSystems.EventSystem" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Credits", new[] { "CreditsScreen" }),

@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The drive to work or home. Placed in the ShiftStart scene it plays by itself and leads to the
-/// map, in the ShiftEnd scene to the next day; instantiated by the day start screen it waits for
-/// Play.
+/// The drive to work or home. Placed in the ShiftEnd scene it plays by itself and leads to the next
+/// day; instantiated by the day start screen it waits for Play.
 /// </summary>
 public class StartCarAnimation : MonoBehaviour
 {
@@ -34,8 +32,7 @@ public class StartCarAnimation : MonoBehaviour
 		yield return null;
 		if (!played && transform.parent == null)
 		{
-			string nextLevel = SceneManager.GetActiveScene().name == "ShiftStart" ? "Map" : "DayStart";
-			Play(() => GameLevelManager.LoadLevel(nextLevel));
+			Play(() => GameLevelManager.LoadLevel("DayStart"));
 		}
 	}
 

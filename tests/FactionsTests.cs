@@ -251,7 +251,7 @@ public class FactionsTests
 		StoryFrame choice = null;
 		Assert.True(GameHost.RunUntil(() => (choice = UnityEngine.Object.FindObjectsOfType<StoryFrame>().FirstOrDefault(f => f.HasChoice && f.gameObject.activeInHierarchy)) != null, 30f));
 		choice.OnChoice(1);
-		Assert.True(GameHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 30f));
+		GameHost.StartTheShift();
 		Assert.True(state.Mafia.Wars.SupportingNewMafia);
 
 		NextShift();

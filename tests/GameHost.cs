@@ -33,6 +33,14 @@ public static class GameHost
 		Xunit.Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
 	}
 
+	/// <summary>From the day start on: the shift started with the shift start screen's button, as the player does; runs until the map.</summary>
+	public static void StartTheShift()
+	{
+		Xunit.Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "ShiftStart", 30f));
+		Play("click StartShiftButton");
+		Xunit.Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 10f));
+	}
+
 	/// <summary>A click on the object's button, as the button's listeners receive it.</summary>
 	public static void Click(Component item)
 	{

@@ -22,13 +22,47 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var shown = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
+		var shown = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "click No", "click StartShiftButton", "wait 18", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
 
 		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
 		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
 		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
 		Assert.Contains("CrimeDispatchWindow(Clone)/Slots1/EmployeeCardObject(Clone)/SurnameText: \"Hill\"", shown);
 		Assert.Contains("Can't convert the arguments of: Map.ShowDispatchWindow x", shown);
+	}
+
+	[Fact]
+	public void TheFirstShiftAsksForTheTutorialsAndAYesStepsThroughTheEmployeeCardThenTheMapsTutorialsShow()
+	{
+		GameHost.Reset();
+		GameHost.Load("Startup");
+		var question = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "show TutorialStartWindow");
+		Assert.Contains(TextDatabase.GetLocalizedText("TutorialStartQuestion"), question);
+
+		GameHost.Play("click Yes", "wait 1");
+		for (int step = 1; step <= 4; step++)
+		{
+			var page = GameHost.Play("show EmployeeTutorialWindow");
+			Assert.Contains("EmployeeTutorialWindow/Title: \"" + TextDatabase.GetLocalizedText("EmployeeCardTutorial" + step + "Title") + "\"", page);
+			GameHost.Play("click EmployeeTutorialWindow/Proceed", "wait 1");
+		}
+		// The screen is used once the tutorial is closed: the badges show.
+		var screen = GameHost.Play("show");
+		Assert.DoesNotContain("TutorialWindow", screen);
+		Assert.Contains("BadgesWindow/Badge/Count: \"" + GameManager.State.Badges + "\"", screen);
+		Assert.True(GameSettings.Current.Tutorial.IsEnabled);
+
+		// The next day's first call opens with the map's tutorial.
+		GameHost.StartTheShift();
+		GameLevelManager.LoadLevel("DayStart", true);
+		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == 2 && Object.FindObjectOfType<NewspaperScreen>() != null, 10f));
+		GameHost.Play("NewspaperScreen.GoToWork");
+		GameHost.StartTheShift();
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<CallListItem>() != null, 20f));
+		Assert.Null(Object.FindObjectOfType<GenericTutorialWindow>());
+		GameHost.PointerClick(Object.FindObjectOfType<CallListItem>());
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GenericTutorialWindow>() != null, 2f));
 	}
 
 	[Fact]
