@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using TMPro;
@@ -66,17 +65,18 @@ public class PersonnelTests
 		return State.Employees.Employees.First(e => e.Shift == shift && e.Type == type && !e.IsFired && !e.IsDead);
 	}
 
-	/// <summary>A card laid out as in the shift window: the employee card with its shift controls.</summary>
+	/// <summary>The day's shift start screen, where the day start leads; the player acts once its window is open.</summary>
+	private static void ShiftStartScreen()
+	{
+		GameHost.Load("ShiftStart");
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<ShiftWindow>().CompletelyOpen, 2f));
+		GameHost.Run(0.2f);
+	}
+
+	/// <summary>The employee's card in the shift start screen's grid on show.</summary>
 	private static EmployeeCard ShiftCard(Employee employee)
 	{
-		var folder = Path.Combine(Resources.RootPath, "Tests");
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "ShiftEmployeeCard.prefab"), "UnityEngine.UI.Button\nEmployeeCard\nShiftEmployeeCard\n");
-		var card = Object.Instantiate(Resources.Load<EmployeeCard>("Tests/ShiftEmployeeCard"));
-		card.transform.SetParent(new GameObject("ShiftGrid").transform);
-		card.Initialize(employee);
-		GameHost.Run(0.1f);
-		return card;
+		return Object.FindObjectsOfType<EmployeeCard>().Single(c => c.Employee == employee);
 	}
 
 	/// <summary>The police station window opened (its building on the map does the same), on the tab of the given tab button.</summary>
@@ -263,10 +263,17 @@ public class PersonnelTests
 	[Fact]
 	public void MovingToTheOtherShiftAndWorkingExtraTakeEffectTheNextDay()
 	{
-		StartDayOnTheMap(3);
+		NewGameOnDay(3);
 		var staff = State.Employees;
 		var mover = OnShift(Shifts.A);
 		var extra = staff.ShiftA.First(e => e.Type == ResourceTypes.Officer && e != mover);
+
+		// At the shift start the card's button orders one to work tomorrow too; the screen's button starts the shift.
+		ShiftStartScreen();
+		var card = ShiftCard(extra);
+		GameHost.PointerClick(card.transform.Find("ComeToWorkTomorrowButton"));
+		Assert.False(card.GetComponent<Button>().interactable);
+		GameHost.StartTheShift();
 
 		// The card's change-shift button on the station's staff tab; a second press takes the move back.
 		var stationCard = StaffCard(mover);
@@ -275,9 +282,6 @@ public class PersonnelTests
 		Press(stationCard, "ChangeShiftButton");
 		Assert.False(mover.IsMovingToOtherShift);
 		Press(stationCard, "ChangeShiftButton");
-
-		var card = ShiftCard(extra);
-		card.GetComponent<ShiftEmployeeCard>().OrderToWorkTomorrow();
 
 		// Day 4 is shift B's: the mover works it from now on, the other works it once.
 		GameManager.InitializeNewDay();
@@ -380,48 +384,58 @@ public class PersonnelTests
 	}
 
 	[Fact]
-	public void PromotingWithABadgeSpendsItAndRaisesTheOfficerOnlyWhenAllowed()
+	public void ABadgeDraggedOntoACardPromotesTheOfficerWhileOneThatMayNotBePromotedOnlyShakes()
 	{
-		StartDayOnTheMap(3);
+		NewGameOnDay(3);
+		ShiftStartScreen();
 		var officer = State.Employees.CurrentShiftCops.First(e => e.Badges == 0);
 		int badges = State.Badges, professionalism = officer.Professionalism;
 		var card = ShiftCard(officer);
-		var shiftCard = card.GetComponent<ShiftEmployeeCard>();
 
-		shiftCard.TryPromote();
+		GameHost.Play("drag Badge " + officer.Surname);
 		Assert.Equal(badges - 1, State.Badges);
 		Assert.Equal(1, officer.Badges);
 		Assert.Equal(professionalism + Parameters.PromotionProfessionalismBonus, officer.Professionalism);
 		Assert.Same(card.gameObject, InputManager.ExclusiveFocusHolder);
-		// The badge animation's event redraws the card and gives the focus back.
-		card.GetComponentInChildren<BadgeAnimation>(true).OnUpdateBadges();
+		// The badge animation's event redraws the card and gives the focus back; the badge shows the count left.
+		card.GetComponentInChildren<BadgeAnimation>().OnUpdateBadges();
 		Assert.NotSame(card.gameObject, InputManager.ExclusiveFocusHolder);
+		Assert.Contains("Badge/Count: \"" + (badges - 1) + "\"", GameHost.Play("wait 0.1", "show Badge/Count"));
 
-		// An officer with three badges or one not at work only shakes.
+		// An officer with three badges, or one of the next shift (not at work today), only shakes: the focus is held
+		// while the card shakes, and no badge is spent.
 		officer.Badges = 3;
-		shiftCard.TryPromote();
-		var absent = ShiftCard(State.Employees.Employees.First(e => !e.IsWorkingToday));
-		absent.GetComponent<ShiftEmployeeCard>().TryPromote();
-		Assert.Equal(badges - 1, State.Badges);
+		GameHost.Play("drag Badge " + officer.Surname);
+		Assert.Same(card.gameObject, InputManager.ExclusiveFocusHolder);
 		GameHost.Run(1f);
-		Assert.NotSame(card.gameObject, InputManager.ExclusiveFocusHolder);
-		Assert.NotSame(absent.gameObject, InputManager.ExclusiveFocusHolder);
+		Assert.False(card.transform.Find("Animator").GetComponent<Animator>().enabled);
+		var resting = State.Employees.Employees.First(e => !e.IsWorkingToday);
+		int restingBadges = resting.Badges;
+		GameHost.Play("click NextShiftTitle", "wait 0.1", "drag Badge " + resting.Surname);
+		Assert.Same(ShiftCard(resting).gameObject, InputManager.ExclusiveFocusHolder);
+		GameHost.Run(1f);
+		Assert.NotSame(ShiftCard(resting).gameObject, InputManager.ExclusiveFocusHolder);
+		Assert.Equal(badges - 1, State.Badges);
+		Assert.Equal(3, officer.Badges);
+		Assert.Equal(restingBadges, resting.Badges);
 
 		// No badges left: nothing happens.
 		officer.Badges = 1;
 		State.Badges = 0;
-		shiftCard.TryPromote();
+		GameHost.Play("click CurrentShiftTitle", "drag Badge " + officer.Surname);
 		Assert.Equal(1, officer.Badges);
+		Assert.NotSame(card.gameObject, InputManager.ExclusiveFocusHolder);
 	}
 
 	[Fact]
 	public void NoPromotionOnTheFirstTwoDays()
 	{
-		StartDayOnTheMap(2);
+		NewGameOnDay(2);
+		ShiftStartScreen();
 		var officer = State.Employees.CurrentShiftCops.First(e => e.Badges == 0);
 		int badges = State.Badges;
 
-		ShiftCard(officer).GetComponent<ShiftEmployeeCard>().TryPromote();
+		GameHost.Play("drag Badge " + officer.Surname);
 
 		Assert.Equal(badges, State.Badges);
 		Assert.Equal(0, officer.Badges);
@@ -526,16 +540,14 @@ public class PersonnelTests
 		var extra = staff.ShiftA[1];
 		var joiningToday = staff.ShiftB[0];
 		leaving.IsMovingToOtherShift = true;
-		extra.WorksExtra = true;
 		joiningToday.IsMovingToOtherShift = true;
+		ShiftStartScreen();
 
-		var toggle = Object.Instantiate(Resources.Load<NextShiftToggle>("Tests/NextShiftToggle"));
-		var window = toggle.GetComponentInChildren<ShiftWindow>(true);
-		window.Open();
-		GameHost.Run(0.5f);
-		toggle.ShowNextShift();
+		// One of today's shift ordered to work tomorrow too, with the card's button; then the next shift's title.
+		GameHost.PointerClick(ShiftCard(extra).transform.Find("ComeToWorkTomorrowButton"));
+		GameHost.Play("click NextShiftTitle");
 
-		var listed = toggle.GetComponentsInChildren<EmployeeCard>(true).Where(c => c.Employee != null).Select(c => c.Employee).ToList();
+		var listed = Object.FindObjectsOfType<EmployeeCard>().Select(c => c.Employee).ToList();
 		Assert.Contains(leaving, listed);
 		Assert.Contains(extra, listed);
 		Assert.DoesNotContain(joiningToday, listed);
