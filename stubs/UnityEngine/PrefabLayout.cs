@@ -26,7 +26,8 @@ namespace UnityEngine
     /// `Path.m_LocalPosition := {"x": 0, "y": 0, "z": 0}` where it sits in its parent (`m_LocalScale` its scale),
     /// a path may start with a root component's class name (`Shop.List`) where two root components have a field of that name,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
-    /// or a component class of the root); `Path += Target.Method(value)` wired to the method taking one int, float, string or
+    /// or a component class of the root, or `&Name` a `+Name` object itself and `&Name.Component` its component of that class);
+    /// `Path += Target.Method(value)` wired to the method taking one int, float, string or
     /// bool, called with that constant value, as the editor's persistent call with an argument.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
@@ -87,9 +88,16 @@ namespace UnityEngine
                 }
                 int dot = call.LastIndexOf('.');
                 var targetPath = call.Substring(0, dot);
-                var rootComponent = targetPath.Contains(".") ? null : Resources.FindType(targetPath);
+                var rootComponent = targetPath.Contains(".") || targetPath.StartsWith("&") ? null : Resources.FindType(targetPath);
                 object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
-                if (callTarget == null)
+                if (targetPath.StartsWith("&"))
+                {
+                    // A `+Name` child (`&` alone: the root) as the target object, or its component of a class: `&Name.Component`.
+                    int componentDot = targetPath.IndexOf('.');
+                    var targetType = componentDot < 0 ? typeof(GameObject) : Resources.FindType(targetPath.Substring(componentDot + 1));
+                    callTarget = Linked(root, children, componentDot < 0 ? targetPath : targetPath.Substring(0, componentDot), targetType);
+                }
+                else if (callTarget == null)
                 {
                     var (targetPathHolder, targetName) = Walk(root, targetPath, children);
                     var (holderOfTarget, targetField) = Find(targetPathHolder, targetName);
