@@ -100,21 +100,18 @@ public class FactionsTests
 		return UnityEngine.Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<T>().FirstOrDefault();
 	}
 
-	/// <summary>The window's card of that service.</summary>
-	private static TCard Card<TCard>(BaseWindow window, object service) where TCard : ServiceCardBase
-	{
-		var field = typeof(TCard).GetField("Service", Private);
-		return window.GetComponentsInChildren<TCard>().Single(c => Equals(field.GetValue(c), service));
-	}
-
 	private static List<Employee> FreeOfficers(GameState state)
 	{
 		return state.Employees.CurrentShift.Where(e => e.Type == ResourceTypes.Officer && !e.IsDead && !e.IsFired).ToList();
 	}
 
-	private static bool ButtonIsOn(ServiceCardBase card)
+	/// <summary>Clicks the call's card and the cards of as many free officers as it asks, then its window's Send.</summary>
+	private static void SendThroughItsWindow(GameState state, string callTitle, int numCops)
 	{
-		return ((UnityEngine.UI.Button)typeof(ServiceCardBase).GetField("Button", Private).GetValue(card)).interactable;
+		var lines = new List<string> { "click " + callTitle, "wait 2" };
+		lines.AddRange(FreeOfficers(state).Take(numCops).SelectMany(cop => new[] { "click " + cop.Surname, "wait 0.2" }));
+		lines.Add("click SendButton");
+		GameHost.Play(lines.ToArray());
 	}
 
 	// Mafia
@@ -124,10 +121,8 @@ public class FactionsTests
 	{
 		var state = StartShift(8);
 		state.Jack.Money = 5000;
-		ClickableBuildingSingleton<MafiaBuildingOnMap>.Instance.Click();
-		var card = Card<MafiaServiceCard>(MafiaServicesWindow.Instance, MafiaServices.CrimeTrap);
 
-		card.OnYes();
+		GameHost.Play("wait 1", "click Mafia", "click CrimeTrap", "click Yes");
 
 		Assert.Equal(5000 - GameParametersDatabase.Instance.MafiaCrimeTrapPrice, state.Jack.Money);
 		var bought = Assert.Single(state.Mafia.BoughtServices);
@@ -144,18 +139,26 @@ public class FactionsTests
 	public void MafiaServiceNeedsTheMoneyAndIsBoughtOncePerDay()
 	{
 		var state = StartShift(8);
-		state.Jack.Money = GameParametersDatabase.Instance.MafiaInvestigationTrapPrice - 1;
-		ClickableBuildingSingleton<MafiaBuildingOnMap>.Instance.Click();
-		Assert.True(MafiaServicesWindow.Instance.IsOpen);
-		var card = Card<MafiaServiceCard>(MafiaServicesWindow.Instance, MafiaServices.InvestigationTrap);
-		Assert.False(ButtonIsOn(card));
+		int price = GameParametersDatabase.Instance.MafiaInvestigationTrapPrice;
+		state.Jack.Money = price - 1;
+		// Short of the money, the card is off and a click on it asks nothing.
+		var shown = GameHost.Play("wait 1", "click Mafia", "click InvestigationTrap", "show InvestigationTrap");
+		Assert.Contains("InvestigationTrap (off)", shown);
+		Assert.DoesNotContain("/Yes", shown);
+		MafiaServicesWindow.Instance.Close();
+		GameHost.Run(1f);
 
 		state.Jack.Money = 5000;
-		Assert.True(state.Mafia.CanBuyService(MafiaServices.InvestigationTrap));
-		card.OnYes();
-		Assert.False(state.Mafia.CanBuyService(MafiaServices.InvestigationTrap));
+		GameHost.Play("click Mafia", "click InvestigationTrap", "click Yes", "click OK");
+		Assert.Equal(5000 - price, state.Jack.Money);
+		// Bought for the day: the card is off again and no panel is left to buy it through.
+		shown = GameHost.Play("click InvestigationTrap", "show InvestigationTrap");
+		Assert.Contains("InvestigationTrap (off)", shown);
+		Assert.DoesNotContain("/Yes", shown);
+		Assert.DoesNotContain("/OK", shown);
+		Assert.Equal(5000 - price, state.Jack.Money);
 		// Threatening needs a prosecutor to threaten: a scheduled hearing of the union's complaint.
-		Assert.False(state.Mafia.CanBuyService(MafiaServices.Threaten));
+		Assert.Contains("Threaten (off)", GameHost.Play("show Threaten"));
 	}
 
 	[Fact]
@@ -282,11 +285,7 @@ public class FactionsTests
 	{
 		var state = StartShift(8);
 		int slots = state.Employees.CopSlots;
-		ClickableBuildingSingleton<CityHallBuildingOnMap>.Instance.Click();
-		var window = CityHallRequestsWindow.Instance;
-		var card = window.GetComponentsInChildren<CityHallRequestCard>().Single(c => c.RequestType == CityHallRequestTypes.NewOfficer);
-		Click(card);
-		window.OnSendButton();
+		GameHost.Play("wait 1", "click CityHall", "click NewOfficer", "wait 0.1", "click SendButton");
 
 		Assert.False(state.CityHall.CanSendARequest);
 		Assert.False(HasMessage("CityHallRequestResultMessageTitle"));
@@ -335,18 +334,14 @@ public class FactionsTests
 		var state = StartShift(GameParametersDatabase.Instance.LabourUnionTriggerDayStart);
 		var mission = Call<LabourUnionMission>();
 		Assert.NotNull(mission);
-		Map.ShowDispatchWindow(mission);
-		mission.SendOfficers(FreeOfficers(state).Take(mission.NumCops).Cast<Resource>().ToList());
+		SendThroughItsWindow(state, mission.Title, mission.NumCops);
 		Assert.True(GameHost.RunUntil(() => state.LabourUnion.IsAvailable, 30f));
 		Assert.True(ClickableBuildingSingleton<LabourUnionBuildingOnTheMap>.Instance.Interactable);
 
 		state.Jack.Money = 5000;
-		ClickableBuildingSingleton<LabourUnionBuildingOnTheMap>.Instance.Click();
-		var card = Card<LabourUnionServiceCard>(LabourUnionServicesWindow.Instance, LabourUnionServices.NoMunicipal);
-		card.OnYes();
+		GameHost.Play("click LabourUnion", "click NoMunicipal", "click Yes");
 		Assert.True(state.LabourUnion.NoMunicipalServiceBought);
-		card.OnOK();
-		Assert.False(ButtonIsOn(card));
+		Assert.Contains("NoMunicipal (off)", GameHost.Play("click OK", "show NoMunicipal"));
 	}
 
 	[Fact]
@@ -363,14 +358,17 @@ public class FactionsTests
 		state.Jack.Money = 5000;
 		ClickMapButton<DeputySevicesButton>();
 		Assert.True(DeputyServicesWindow.Instance.IsOpen);
-		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuySilence));
-		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuyNames).OnYes();
-		Assert.False(state.Deputy.CanBuyService(DeputyServices.BuyNames));
+		Assert.Contains("BuySilence (off)", GameHost.Play("show BuySilence"));
+		Assert.Contains("BuyNames (off)", GameHost.Play("click BuyNames", "click Yes", "click OK", "show BuyNames"));
 		GameManager.TimeScale = 60f;
 		OpenMessage("WitnessNamesTitle");
 		Assert.True(state.LabourUnion.KnowTheNames);
 		Assert.Equal(2, GenericMessageWindow.Instance.GetComponentsInChildren<EmployeeCard>().Count(c => c.Employee != null && state.LabourUnion.WitnessIds.Contains(c.Employee.Id)));
-		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.BuySilence).OnYes();
+		// The silence is on sale once the names are known, when the deputy's window opens again.
+		DeputyServicesWindow.Instance.Close();
+		GameHost.Run(1f);
+		ClickMapButton<DeputySevicesButton>();
+		GameHost.Play("click BuySilence", "click Yes");
 		Assert.True(state.LabourUnion.SilenceBought);
 
 		NextShift();
@@ -392,15 +390,13 @@ public class FactionsTests
 		var state = StartShift(8);
 		state.Church.IsAvailable = true;
 		state.Jack.Money = 10000;
-		ClickableBuildingSingleton<ChurchBuildingOnTheMap>.Instance.Click();
-		var burial = Card<ChurchServiceCard>(ChurchServicesWindow.Instance, ChurchServices.Burial);
-		var absentia = Card<ChurchServiceCard>(ChurchServicesWindow.Instance, ChurchServices.BurialInAbsentia);
 
-		burial.OnYes();
+		var shown = GameHost.Play("wait 1", "click Church", "click Burial", "click Yes", "click OK", "show ChurchServicesWindow");
 
 		Assert.Equal(10000 - GameParametersDatabase.Instance.ChurchServiceBurialPrice, state.Jack.Money);
-		Assert.False(state.Church.CanBuyService(ChurchServices.BurialInAbsentia));
-		Assert.True(state.Church.CanBuyService(ChurchServices.Homily));
+		Assert.Contains("BurialInAbsentia (off)", shown);
+		Assert.Contains("/Homily", shown);
+		Assert.DoesNotContain("Homily (off)", shown);
 		state.Church.Eliminate();
 		Assert.False(ClickableBuildingSingleton<ChurchBuildingOnTheMap>.Instance.Interactable);
 	}
@@ -413,9 +409,7 @@ public class FactionsTests
 		var state = StartShift(GameParametersDatabase.Instance.AtticusTriggerStartDay);
 		var mission = Call<AtticusMission>();
 		Assert.True(mission.IsTriggerMission);
-		Map.ShowDispatchWindow(mission);
-		Assert.Same(mission, AtticusMissionDispatchWindow.Instance.Assignment);
-		mission.SendOfficers(FreeOfficers(state).Take(mission.NumCops).Cast<Resource>().ToList());
+		SendThroughItsWindow(state, mission.Title, mission.NumCops);
 		Assert.True(GameHost.RunUntil(() => state.Atticus.IsAvailable, 30f));
 
 		// After the sweet war is lost, his factory's income comes each morning and is paid when its message is read.
@@ -437,24 +431,18 @@ public class FactionsTests
 		state.Jack.Money = 2500;
 		int slots = state.Employees.DetectivesSlots;
 		int officerSlots = state.Employees.CopSlots;
-		ClickableBuildingSingleton<AtticusCorpBuildingOnTheMap>.Instance.Click();
-		var window = AtticusServicesWindow.Instance;
-		Assert.True(window.IsOpen);
-
-		var buttons = (UnityEngine.UI.Button[])typeof(AtticusServicesWindow).GetField("ServiceButtons", Private).GetValue(window);
-		Assert.True(buttons[(int)AtticusServices.DetectiveSlot].interactable);
-		window.OnDetectiveSlotButton();
+		GameHost.Play("wait 1", "click AtticusCorp", "click DetectiveSlot");
+		Assert.True(AtticusServicesWindow.Instance.IsOpen);
 		Assert.Equal(slots + 1, state.Employees.DetectivesSlots);
 		Assert.Equal(1500, state.Jack.Money);
 
-		window.OnDepositButton();
+		GameHost.Play("click SecretAccount");
 		Assert.Equal(1000, state.Atticus.SecretAccountAmount);
 		Assert.Equal(500, state.Jack.Money);
 		// Money in the secret account does not pay for services.
-		Assert.False(buttons[(int)AtticusServices.OfficerSlot].interactable);
-		window.OnOfficerSlotButton();
+		Assert.Contains("OfficerSlot (off)", GameHost.Play("click OfficerSlot", "show OfficerSlot"));
 		Assert.Equal(officerSlots, state.Employees.CopSlots);
-		window.OnWithdrawButton();
+		GameHost.Play("click Withdraw");
 		Assert.Equal(0, state.Atticus.SecretAccountAmount);
 		Assert.Equal(1500, state.Jack.Money);
 	}
@@ -496,15 +484,13 @@ public class FactionsTests
 			ClickMapButton<DeputySevicesButton>();
 			Assert.Equal(day == 8, DeputyServicesWindow.Instance.IsOpen);
 		}
-		Card<DeputyServiceCard>(DeputyServicesWindow.Instance, DeputyServices.PoliceAcademy).OnYes();
-		GameHost.Run(1f);
+		GameHost.Play("click PoliceAcademy", "click Yes", "wait 1");
 		var window = CopSelectionWindow.Instance;
 		Assert.True(window.IsOpen);
 		var card = window.GetComponentsInChildren<EmployeeCard>().Where(c => c.Employee != null && c.Employee.Type == ResourceTypes.Officer).Select(c => c.GetComponent<ResourceCard>()).First(c => c.IsInteractable);
 		var cop = (Employee)card.Resource;
-		Click(card);
-		window.Accept();
-		GameHost.Run(1f);
+		GameHost.PointerClick(card);
+		GameHost.Play("wait 0.1", "click AcceptButton", "wait 1");
 
 		Assert.Contains(cop.Id, state.Deputy.CopsSentToAcademy);
 		Assert.Equal(5000 - GameParametersDatabase.Instance.PoliceAcademyPrice, state.Jack.Money);
