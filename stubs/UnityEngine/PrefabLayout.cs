@@ -26,7 +26,8 @@ namespace UnityEngine
     /// `Path.m_LocalPosition := {"x": 0, "y": 0, "z": 0}` where it sits in its parent (`m_LocalScale` its scale),
     /// a path may start with a root component's class name (`Shop.List`) where two root components have a field of that name,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
-    /// a component class of the root, or `&Name`: the component of that `+Name` object that has the method);
+    /// a component class of the root, or `&Name`: a `+Name` object (`&` alone: the root), its component that has the method,
+    /// else the object itself, and `&Name.Component` its component of that class);
     /// `Path += Target.Method(value)` wired to the method taking one int, float, string or bool, called with that constant
     /// value, as the editor's persistent call with an argument.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
@@ -88,14 +89,17 @@ namespace UnityEngine
                 }
                 int dot = call.LastIndexOf('.');
                 var targetPath = call.Substring(0, dot);
-                var rootComponent = targetPath.Contains(".") ? null : Resources.FindType(targetPath);
+                var rootComponent = targetPath.Contains(".") || targetPath.StartsWith("&") ? null : Resources.FindType(targetPath);
                 object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
                 if (targetPath.StartsWith("&"))
                 {
-                    // The component of a `+Name` object that has the method: the editor wires an event to any object.
+                    // A `+Name` child (`&` alone: the root): its component of a class (`&Name.Component`), else its component
+                    // that has the method, else the object itself (the editor wires an event to any object).
                     var method = call.Substring(dot + 1);
-                    var linked = (GameObject)Linked(root, children, targetPath, typeof(GameObject));
-                    callTarget = Array.Find(linked.GetComponents<Component>(), c => Array.Exists(c.GetType().GetMethods(), m => m.Name == method));
+                    int componentDot = targetPath.IndexOf('.');
+                    var linked = (GameObject)Linked(root, children, componentDot < 0 ? targetPath : targetPath.Substring(0, componentDot), typeof(GameObject));
+                    callTarget = componentDot >= 0 ? linked.GetComponent(Resources.FindType(targetPath.Substring(componentDot + 1)))
+                        : (object)Array.Find(linked.GetComponents<Component>(), c => Array.Exists(c.GetType().GetMethods(), m => m.Name == method)) ?? linked;
                 }
                 else if (callTarget == null)
                 {
