@@ -36,7 +36,7 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var question = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "show TutorialStartWindow");
+		var question = GameHost.Play("wait 12", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "show TutorialStartWindow");
 		Assert.Contains(TextDatabase.GetLocalizedText("TutorialStartQuestion"), question);
 
 		GameHost.Play("click Yes", "wait 1");
