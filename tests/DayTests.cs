@@ -96,15 +96,23 @@ public class DayTests
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
 		Application.logMessageReceived += log;
-		Object.FindObjectsOfType<MessageListItem>().Single(m => m.Title == crime.Title).GetComponent<Button>().onClick.Invoke();
+		GameHost.Play("click " + crime.Title);
 		var report = BaseWindowSingleton<CrimeReportWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
 		// A first close skips the report's pauses.
-		report.Close();
+		GameHost.Play("click Skip");
 		Assert.True(GameHost.RunUntil(() => report.GetComponentsInChildren<CrimeReportItem>().Count(i => i.name.EndsWith("(Clone)")) >= 2, 2f));
 		Application.logMessageReceived -= log;
 		Assert.Empty(errors);
 		Assert.Equal(cops, report.GetComponentsInChildren<EmployeeCard>().Select(c => c.Employee).Where(e => e != null));
+
+		// The loot found waits for the player's choice before the report closes.
+		GameHost.Run(0.1f);
+		GameHost.Play("click Proceed", "wait 0.5");
+		Assert.True(report.IsOpen);
+		GameHost.Play("click Give it to the Mafia to sell", "wait 1");
+		Assert.False(report.IsOpen);
+		Assert.Equal(crime.Result.FoundLoot, State.Mafia.Loots.Single());
 	}
 
 	[Fact]

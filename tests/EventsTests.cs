@@ -470,11 +470,8 @@ public class EventsTests
 		quest.Run(() => answered = true);
 		Assert.True(GameHost.RunUntil(() => TextQuestWindow.Instance.CompletelyOpen, 2f));
 
-		var options = Enumerable.Range(0, 3)
-			.Select(i => TextQuestWindow.Instance.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(t => t.name == "OptionTexts" + i).text).ToList();
-		int right = options.IndexOf(quest.GetAnswerText(TextQuestAnswers.Right));
-		Assert.True(right >= 0);
-		TextQuestWindow.Instance.OnOptionSelected(right);
+		// The options come in random order: the player clicks the right one by its text.
+		GameHost.Play("click " + quest.GetAnswerText(TextQuestAnswers.Right));
 		Assert.True(GameHost.RunUntil(() => answered, 2f));
 
 		float min = 50f, max = 50f;

@@ -191,15 +191,23 @@ public class FactionsTests
 	{
 		var state = StartShift(8);
 		int loyalty = state.Mafia.Loyalty;
-		state.Mafia.GiveLootToSell(new Loot("LOOT_CASH"));
+		var loot = new Loot("LOOT_CASH");
+		state.Mafia.GiveLootToSell(loot);
 		Assert.Equal(loyalty + GameParametersDatabase.Instance.MafiaLootSaleLoyaltyBonus, state.Mafia.Loyalty);
 
 		NextShift();
 		Assert.False(HasMessage("LootSoldMessageTitle"));
 		NextShift();
 		OpenMessage("LootSoldMessageTitle");
-		Assert.True(BaseWindowSingleton<LootSoldWindow>.Instance.IsOpen);
+		var window = BaseWindowSingleton<LootSoldWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
 		Assert.Empty(state.Mafia.Loots);
+
+		// Sharing with the staff earns only the chief's share.
+		int money = state.Jack.Money;
+		GameHost.Play(string.Format("click " + TextDatabase.GetLocalizedText("LootShareButton"), GameParametersDatabase.Instance.LootSharePercentage), "wait 1");
+		Assert.False(window.IsOpen);
+		Assert.Equal(money + loot.SellPrice * GameParametersDatabase.Instance.LootSharePercentage / 100, state.Jack.Money);
 	}
 
 	[Fact]
