@@ -130,9 +130,9 @@ public class PersonnelTests
 	{
 		StartDayOnTheMap(3);
 		var staff = State.Employees;
-		// One free officer slot left.
-		staff.CopSlots = staff.NumCops + 1;
-		int hired = 0;
+		// Two free officer slots left.
+		staff.CopSlots = staff.NumCops + 2;
+		int hired = 0, employees = staff.Employees.Count;
 
 		// The police station's building on the map opens its window; the tab's button shows the labour market.
 		var building = ClickableBuildingSingleton<PoliceStationBuildingOnMap>.Instance;
@@ -140,28 +140,34 @@ public class PersonnelTests
 		GameHost.PointerClick(building);
 		var window = BaseWindowSingleton<PoliceStationWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
-		Press(window.transform.Find("TabButtons"), "LabourMarket");
+		GameHost.Play("click TabButtons/LabourMarket");
 		var tab = Object.FindObjectOfType<LabourMarketTab>();
 		tab.OnHired += () => hired++;
 		GameHost.Run(0.2f);
-		var cards = Object.FindObjectsOfType<CandidateCard>().Where(c => c.Employee != null).ToList();
+		// One live card per candidate (the template is none).
+		var cards = Object.FindObjectsOfType<CandidateCard>().ToList();
 		Assert.Equal(staff.Candidates.Count, cards.Count);
-		var officers = cards.Where(c => c.Employee.Type == ResourceTypes.Officer).ToList();
+		var officers = cards.Where(c => c.Employee.Type == ResourceTypes.Officer).Select(c => c.Employee).ToList();
 		Assert.All(cards, c => Assert.True(c.GetComponent<Button>().interactable));
 		// The tab's button counts the possible hires.
 		var notification = Object.FindObjectOfType<LabourMarketTabNotification>().GetComponentInChildren<TextMeshProUGUI>();
 		Assert.Equal(staff.Candidates.NumPossibleHires.ToString(), notification.text);
 
-		var candidate = officers[0].Employee;
-		Press(officers[0], "HireForShiftB");
+		// A click on a card opens its shift menu, whose item hires.
+		GameHost.Play("click " + officers[0].FullName, "wait 0.5", "click Hire for shift B", "wait 0.5");
+		GameHost.Play("click " + officers[1].FullName, "wait 0.5", "click Hire for shift A", "wait 0.5");
 
-		Assert.Equal(1, hired);
-		Assert.True(staff.IsHired(candidate));
-		Assert.Equal(Shifts.B, candidate.Shift);
-		Assert.Equal(State.Day, candidate.HireDay);
-		Assert.DoesNotContain(candidate.Id, staff.Candidates);
-		// The officer slots are full now: no officer card can be hired, detective cards still can.
-		Assert.All(officers, c => Assert.False(c.GetComponent<Button>().interactable));
+		Assert.Equal(2, hired);
+		Assert.True(staff.IsHired(officers[0]));
+		Assert.Equal(Shifts.B, officers[0].Shift);
+		Assert.Equal(Shifts.A, officers[1].Shift);
+		Assert.Equal(State.Day, officers[0].HireDay);
+		Assert.DoesNotContain(officers[0].Id, staff.Candidates);
+		// The officer slots are full now: no officer card opens its menu, neither a third candidate's nor a hired one's;
+		// detective cards still can.
+		Assert.DoesNotContain("Hire for", GameHost.Play("click " + officers[2].FullName, "click " + officers[0].FullName, "wait 0.5", "show"));
+		Assert.False(staff.IsHired(officers[2]));
+		Assert.Equal(employees + 2, staff.Employees.Count);
 		Assert.All(cards.Where(c => c.Employee.Type == ResourceTypes.Detective), c => Assert.True(c.GetComponent<Button>().interactable));
 		Assert.Contains(tab.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text == staff.NumCops + "/" + staff.CopSlots);
 		GameHost.Run(0.1f);
@@ -169,7 +175,7 @@ public class PersonnelTests
 
 		// The new officer works from the next day of shift B on.
 		GameManager.InitializeNewDay();
-		Assert.Contains(candidate.Id, staff.CurrentShift.Select(e => e.Id));
+		Assert.Contains(officers[0].Id, staff.CurrentShift.Select(e => e.Id));
 	}
 
 	[Fact]
@@ -178,27 +184,28 @@ public class PersonnelTests
 		StartDayOnTheMap(5);
 		var staff = State.Employees;
 		var fireWindow = BaseWindowSingleton<EmployeeFireWindow>.Instance;
-		var first = OnShift(Shifts.B);
+		// Old age is a reason to fire an officer legally.
+		var first = staff.Employees.First(e => e.Shift == Shifts.B && e.Type == ResourceTypes.Officer && e.Age == AgeGroups.Old);
 
 		// The fire button of the employee's card on the station's staff tab asks how to fire them.
 		var firstCard = StaffCard(first);
-		Press(firstCard, "FireButton");
+		GameHost.PointerClick(firstCard.transform.Find("FireButton"));
 		GameHost.Run(0.5f);
 		Assert.True(fireWindow.IsOpen);
-		fireWindow.FireLegally();
-		GameHost.Run(1f);
+		GameHost.Play("click Fire legally", "wait 1");
 
 		Assert.True(first.IsFired);
 		Assert.False(firstCard.GetComponent<Button>().interactable);
 		Assert.Equal(Parameters.InitialTL, staff.TeamLoyalty);
 		Assert.False(State.LabourUnion.HadRecentIllegalActivity);
 
+		// Without a reason only the illegal firing can be clicked.
 		var second = OnShift(Shifts.B);
 		var secondCard = StaffCard(second);
-		Press(secondCard, "FireButton");
-		GameHost.Run(0.5f);
-		fireWindow.FireIllegally();
-		GameHost.Run(1f);
+		GameHost.PointerClick(secondCard.transform.Find("FireButton"));
+		GameHost.Play("wait 0.5", "click Fire legally", "wait 0.5");
+		Assert.False(second.IsFired);
+		GameHost.Play("click Fire illegally", "wait 1");
 
 		Assert.True(second.IsFired);
 		Assert.False(secondCard.GetComponent<Button>().interactable);
@@ -211,10 +218,9 @@ public class PersonnelTests
 		// Closing without a choice fires no one.
 		var third = OnShift(Shifts.A);
 		var thirdCard = StaffCard(third);
-		Press(thirdCard, "FireButton");
-		GameHost.Run(0.5f);
-		fireWindow.Close();
-		GameHost.Run(1f);
+		GameHost.PointerClick(thirdCard.transform.Find("FireButton"));
+		GameHost.Play("wait 0.5", "click EmployeeFireWindow(Clone)/Close", "wait 1");
+		Assert.False(fireWindow.IsOpen);
 		Assert.False(third.IsFired);
 		Assert.True(thirdCard.GetComponent<Button>().interactable);
 
@@ -626,10 +632,8 @@ public class PersonnelTests
 		for (int i = 0; i < items; i++)
 		{
 			Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<PsychoTestButton>().Count(b => b.transform.parent.name == "Answers") >= 3, 3f));
-			var answers = Object.FindObjectsOfType<PsychoTestButton>().Where(b => b.transform.parent.name == "Answers").ToList();
 			// The sound first answer for the first half, a disturbing one after that.
-			Click(answers.First(b => b.AnswerIndex == (i < items / 2 ? 0 : 2)));
-			GameHost.Run(1.2f);
+			GameHost.Play("click " + Text(PsychoTestDatabase.Instance.Items[i].Id + (i < items / 2 ? "_ANSWER1" : "_ANSWER3")), "wait 1.2");
 		}
 
 		Assert.Equal(10 - (items - items / 2), State.Jack.PsychoTestScore);
