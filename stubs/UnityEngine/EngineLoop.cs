@@ -79,8 +79,12 @@ namespace UnityEngine
                 var go = new GameObject(type.Name);
                 go.m_ActiveSelf = false;
                 go.AddComponent(type, true, 0);
-                PrefabLayout.ApplySceneRoot(go, name, type);
                 roots.Add(go);
+            }
+            // The roots are laid out once all exist: a wired call may go to another root of the scene.
+            for (int i = 0; i < roots.Count; i++)
+            {
+                PrefabLayout.ApplySceneRoot(roots[i], name, s_Scenes[index].roots[i], roots);
             }
             foreach (var go in roots)
             {

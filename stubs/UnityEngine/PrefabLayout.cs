@@ -26,7 +26,8 @@ namespace UnityEngine
     /// `Path.m_LocalPosition := {"x": 0, "y": 0, "z": 0}` where it sits in its parent (`m_LocalScale` its scale),
     /// a path may start with a root component's class name (`Shop.List`) where two root components have a field of that name,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
-    /// or a component class of the root); `Path += Target.Method(value)` wired to the method taking one int, float, string or
+    /// a component class of the root or, for a scene root, of another root of the scene, or `&Name` the object made by a `+Name`
+    /// line); `Path += Target.Method(value)` wired to the method taking one int, float, string or
     /// bool, called with that constant value, as the editor's persistent call with an argument.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
@@ -40,16 +41,16 @@ namespace UnityEngine
             return eq > 0 && (json < 0 || eq < json);
         }
 
-        public static void ApplySceneRoot(GameObject root, string scene, Type rootType)
+        public static void ApplySceneRoot(GameObject root, string scene, Type rootType, IList<GameObject> sceneRoots)
         {
             var file = Path.Combine(Resources.RootPath, "Scenes", scene, rootType.Name + ".prefab");
             if (File.Exists(file))
             {
-                Apply(root, File.ReadAllLines(file), file);
+                Apply(root, File.ReadAllLines(file), file, sceneRoots);
             }
         }
 
-        public static void Apply(GameObject root, IEnumerable<string> lines, string file)
+        public static void Apply(GameObject root, IEnumerable<string> lines, string file, IList<GameObject> sceneRoots = null)
         {
             var children = new Dictionary<string, GameObject>();
             foreach (var raw in lines)
@@ -61,7 +62,7 @@ namespace UnityEngine
                 }
                 try
                 {
-                    ApplyLine(root, line, children);
+                    ApplyLine(root, line, children, sceneRoots);
                 }
                 catch (Exception ex)
                 {
@@ -70,7 +71,7 @@ namespace UnityEngine
             }
         }
 
-        private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children)
+        private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children, IList<GameObject> sceneRoots)
         {
             int wire = line.IndexOf("+=", StringComparison.Ordinal);
             if (wire > 0 && !line.Substring(0, wire).Contains(":="))
@@ -87,15 +88,26 @@ namespace UnityEngine
                 }
                 int dot = call.LastIndexOf('.');
                 var targetPath = call.Substring(0, dot);
+                var methodName = call.Substring(dot + 1);
                 var rootComponent = targetPath.Contains(".") ? null : Resources.FindType(targetPath);
                 object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
-                if (callTarget == null)
+                for (int i = 0; callTarget == null && rootComponent != null && sceneRoots != null && i < sceneRoots.Count; i++)
+                {
+                    callTarget = sceneRoots[i].GetComponent(rootComponent);
+                }
+                if (targetPath.StartsWith("&"))
+                {
+                    // The component of that object which has the method.
+                    var linked = (GameObject)Linked(root, children, targetPath, typeof(GameObject));
+                    callTarget = Array.Find(linked.GetComponents<Component>(), c => Array.Exists(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), m => m.Name == methodName));
+                }
+                else if (callTarget == null)
                 {
                     var (targetPathHolder, targetName) = Walk(root, targetPath, children);
                     var (holderOfTarget, targetField) = Find(targetPathHolder, targetName);
                     callTarget = targetField.GetValue(holderOfTarget);
                 }
-                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, call.Substring(dot + 1), argument);
+                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, methodName, argument);
                 return;
             }
             bool isValue = line.Contains(":=");
