@@ -18,10 +18,10 @@ public static class Program
     public static readonly (string scene, string[] roots)[] Scenes =
     {
         ("Startup", new[] { "StartupScreen" }),
-        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportUploader", "BugReportWindow", "UnityEngine.EventSystems.EventSystem" }),
+        ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportButton", "BugReportUploader", "BugReportWindow", "LoadGameWindow", "UnityEngine.EventSystems.EventSystem" }),
         ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
-        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "AssaultButton", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "AffairsButton", "DeputySevicesButton", "InvestigationsButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle", "ChristmasTree", "UnityEngine.EventSystems.EventSystem" }),
+        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "AssaultButton", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "AffairsButton", "DeputySevicesButton", "InvestigationsButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle", "ChristmasTree", "BugReportButton", "BugReportUploader", "BugReportWindow", "UnityEngine.EventSystems.EventSystem" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),

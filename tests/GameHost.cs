@@ -28,8 +28,7 @@ public static class GameHost
 	{
 		Reset();
 		Load("MainMenu");
-		Run(0.5f);
-		UnityEngine.Object.FindObjectOfType<MainMenu>().NewGame();
+		Play("wait 0.5", "click New game");
 		Xunit.Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
 	}
 

@@ -19,24 +19,29 @@ public class MenusTests
 	}
 
 	[Fact]
-	public void GraphicsOptionsChangedInTheMainMenuAreAppliedAndSaved()
+	public void OptionsChangedInTheMainMenuAreAppliedAndSaved()
 	{
 		GameHost.Reset();
 		GameHost.Load("MainMenu");
 		GameHost.Run(0.5f);
-		var options = UnityEngine.Object.FindObjectOfType<OptionsManager>();
-		options.ShowGraphicsOptions();
+		GameHost.Play("click Options");
+		Assert.True(UnityEngine.Object.FindObjectOfType<OptionsManager>().transform.Find("OptionsMenu").GetComponent<Animator>().GetBool("IsVisible"));
+		GameHost.Play("click Graphics");
 		var resolutions = UnityEngine.Object.FindObjectOfType<ResolutionSelector>().GetComponentInChildren<OptionsList>();
 		Assert.Equal(Screen.resolutions.Length, resolutions.Count);
-		resolutions.Previous();
+		Assert.Equal(0, GameSettings.Current.AntiAliasing);
+
+		GameHost.Play("click Resolution/Previous");
 		var chosen = Screen.resolutions[resolutions.CurrentIndex];
 		Assert.NotEqual(Screen.width, chosen.width);
 
-		options.ApplyGraphicsOptions();
+		GameHost.Play("click AntiAliasing/Next", "click AntiAliasing/Next", "click GraphicsOptions/Apply", "click GraphicsOptions/Back", "click Audio", "click MusicVolume/Previous", "click AudioOptions/Apply");
 
 		Assert.Equal(chosen.width, Screen.width);
 		GameHost.Reset(GameHost.DataPath);
 		Assert.Equal(chosen.height, GameSettings.Current.Height);
+		Assert.Equal(4, GameSettings.Current.AntiAliasing);
+		Assert.Equal(0.9f, GameSettings.Current.MusicVolume);
 	}
 
 	[Fact]
@@ -62,8 +67,7 @@ public class MenusTests
 		Assert.Empty(errors);
 		Assert.Equal(SystemLanguage.English, TextDatabase.Instance.CurrentLanguage);
 		Assert.Equal("en-US", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
-		var label = UnityEngine.Object.FindObjectOfType<UITextLocalizer>().GetComponentInChildren<TMPro.TextMeshProUGUI>();
-		Assert.Equal("Continue", label.text);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => t.text == "Continue");
 	}
 
 	[Fact]
@@ -75,8 +79,7 @@ public class MenusTests
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f));
 		GameHost.Run(0.5f);
 
-		BaseWindowSingleton<LoadGameWindow>.Instance.Open();
-		GameHost.Run(0.5f);
+		GameHost.Play("click Load", "wait 0.5");
 
 		var days = UnityEngine.Object.FindObjectsOfType<CalendarDayButton>()
 			.ToDictionary(d => int.Parse(d.GetComponentInChildren<TMPro.TextMeshProUGUI>().text), d => d.GetComponent<Button>());
@@ -84,8 +87,8 @@ public class MenusTests
 		// July 1985 starts on a Monday: the first day, Monday the 8th (the 7th day's save) and the 9th (the last save).
 		Assert.Equal(new[] { 1, 8, 9 }, days.Where(d => d.Value.interactable).Select(d => d.Key).OrderBy(d => d));
 
-		days[8].onClick.Invoke();
-		BaseWindowSingleton<ConfirmationWindow>.Instance.OnYes();
+		// A click on a day selects it (its day and money show) and loads it after the confirmation.
+		Assert.Contains("LoadGameWindow/InfoDate: \"Day 8\"", GameHost.Play("click 8", "wait 0.5", "show Info", "click Yes"));
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State.Day == 8, 10f));
 	}
 
@@ -225,9 +228,8 @@ public class MenusTests
 		GameHost.Reset();
 		GameHost.Load("MainMenu");
 		GameHost.Run(0.5f);
-		var menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
-		Assert.DoesNotContain(menu.GetComponentsInChildren<Button>(), b => b.name == "CreditsButton");
-		menu.ExitGame();
+		Assert.DoesNotContain("Credits", GameHost.Play("show MainButtons"));
+		GameHost.Play("click Exit");
 		Assert.True(GameHost.RunUntil(() => EngineLoop.QuitRequested, 5f));
 
 		GameSettings.Current.CreditsEnabled = true;
@@ -235,9 +237,7 @@ public class MenusTests
 		GameHost.Reset(GameHost.DataPath);
 		GameHost.Load("MainMenu");
 		GameHost.Run(0.5f);
-		menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
-		Assert.Contains(menu.GetComponentsInChildren<Button>(), b => b.name == "CreditsButton");
-		menu.LoadCredits();
+		GameHost.Play("click Credits");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Credits", 5f));
 	}
 }

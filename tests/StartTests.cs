@@ -22,7 +22,7 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var shown = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
+		var shown = GameHost.Play("wait 3", "click New game", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
 
 		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
 		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
@@ -44,8 +44,7 @@ public class StartTests
 		GameHost.Reset(GameHost.DataPath);
 		Assert.Equal(saved, GameManager.GameSave.GetBytes());
 		GameHost.Load("MainMenu");
-		GameHost.Run(0.5f);
-		Object.FindObjectOfType<MainMenu>().Continue();
+		GameHost.Play("wait 0.5", "click Continue");
 
 		Assert.True(GameHost.RunUntil(() => GameManager.State != null && GameManager.State.Day == 2, 10f));
 		Assert.Equal(money, GameManager.State.Jack.Money);

@@ -185,8 +185,7 @@ public class StoryMediaTests
 			BuildInfo.Instance.ShowIntro = false;
 		}
 
-		GameHost.Run(0.5f);
-		Object.FindObjectOfType<MainMenu>().NewGame();
+		GameHost.Play("wait 0.5", "click New game");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null, 10f));
 		DayStartScreen.ShowEnding();
 		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));

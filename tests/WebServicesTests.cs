@@ -64,7 +64,11 @@ public class WebServicesTests
 		ReflectionUtils.ShallowCopy(shipped[0], firstDay);
 		try
 		{
-			Assert.True(Refresh());
+			// The main menu's update-data button: its label comes back once the data and the assets are in.
+			GameHost.Load("MainMenu");
+			GameHost.Play("wait 0.1", "click Update Data", "wait 0.1");
+			var label = UnityEngine.Object.FindObjectOfType<UpdateDataButton>().GetComponentInChildren<TMPro.TextMeshProUGUI>();
+			Assert.True(GameHost.RunUntil(() => label.text == "Update Data", 30f, true));
 
 			var day = Assert.Single(WeatherDatabase.Instance.Items);
 			Assert.Equal(WeatherTypes.Rain, day.Type);
@@ -129,7 +133,8 @@ public class WebServicesTests
 		Assert.True(AssetServerConnector.HasInCache(path));
 		Assert.Equal(32, MyResourceManager.LoadSprite(path).texture.width);
 
-		AssetServerConnector.ClearCache();
+		GameHost.Load("MainMenu");
+		GameHost.Play("click Clear Cache");
 		Assert.False(AssetServerConnector.HasInCache(path));
 		Assert.Null(MyResourceManager.LoadSprite(path));
 	}
@@ -143,9 +148,9 @@ public class WebServicesTests
 		var window = UnityEngine.Object.FindObjectsOfType<BugReportWindow>(true).Single();
 		int before = Directory.GetDirectories(Reports).Length;
 
-		window.Show();
+		GameHost.Play("click Report a bug");
 		Assert.True(GameHost.RunUntil(() => window.IsOpen, 5f));
-		window.Send();
+		GameHost.Play("click Send");
 
 		// The endpoint makes the report's folder, then writes its files one by one.
 		System.Func<string> log = () => Path.Combine(Directory.GetDirectories(Reports).Max(), "log.txt");
