@@ -4,5 +4,6 @@
 public enum InputActions
 {
     Submit,
-    Menu
+    Menu,
+    Cancel
 }

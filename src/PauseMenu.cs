@@ -4,4 +4,12 @@
 /// </summary>
 public class PauseMenu : BaseWindowSingleton<PauseMenu>
 {
+    /// <summary>
+    /// The menu is kept across scenes, so it closes as the main menu loads.
+    /// </summary>
+    public void GoToMainMenu()
+    {
+        Close();
+        GameLevelManager.LoadLevel("MainMenu");
+    }
 }

@@ -99,22 +99,25 @@ public class MenusTests
 		GameHost.Load("Startup");
 		EngineLoop.RunInitializeOnLoadMethods(typeof(PauseMenu).Assembly, RuntimeInitializeLoadType.AfterSceneLoad);
 		GameHost.Load("MainMenu");
-		GameHost.Run(0.5f);
-		UnityEngine.Object.FindObjectOfType<MainMenu>().NewGame();
+		GameHost.Play("wait 0.5", "click New game");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null && GameManager.State.Day == 1, 10f));
 		GameHost.Run(0.5f);
 
-		Rewired.ReInput.PressButton("Menu");
-		GameHost.Run(0.1f);
+		GameHost.Play("press Menu", "wait 0.1");
 
 		var menu = BaseWindowSingleton<PauseMenu>.Instance;
 		Assert.True(menu.IsOpen);
 		Assert.Same(menu, WindowManager.TopMostWindow);
 		Assert.True(GameManager.IsPaused);
 
-		menu.Close();
-		GameHost.Run(0.5f);
+		// Resume closes it, and so does Cancel; Main menu leaves for the main menu.
+		GameHost.Play("click Resume", "wait 0.5");
 		Assert.False(GameManager.IsPaused);
+		Assert.False(menu.IsOpen);
+		GameHost.Play("press Menu", "wait 0.5", "press Cancel", "wait 0.5");
+		Assert.False(menu.IsOpen);
+		GameHost.Play("press Menu", "wait 0.5", "click Main menu");
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 5f));
 		Assert.False(menu.IsOpen);
 	}
 
