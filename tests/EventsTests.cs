@@ -102,6 +102,9 @@ public class EventsTests
 		GameHost.Click(Answers()[0]);
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GameOverWindow>() != null && Object.FindObjectOfType<GameOverWindow>().IsOpen, 10f));
 		Assert.Equal("Hearing", SceneManager.GetActiveScene().name);
+		GameHost.Play("click GameOverWindow(Clone)/MainMenu");
+		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 5f));
+		Assert.Null(GameManager.State);
 	}
 
 	/// <summary>The first climax day on the map, with the given side's roster.</summary>

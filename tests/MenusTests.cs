@@ -171,10 +171,10 @@ public class MenusTests
 		Assert.Equal("First", title.text);
 		Assert.Equal(new[] { "First" }, GameManager.State.Backlog.Select(m => m.Title));
 
-		window.Close();
+		GameHost.Play("click Close");
 		Assert.True(GameHost.RunUntil(() => closed.Count == 1 && window.IsOpen, 2f));
 		Assert.Equal("Second", title.text);
-		window.Close();
+		GameHost.Play("click Close");
 		Assert.True(GameHost.RunUntil(() => closed.Count == 2, 2f));
 		Assert.Equal(new[] { "First", "Second" }, closed);
 		Assert.Equal(new[] { "First", "Second" }, GameManager.State.Backlog.Select(m => m.Title));
@@ -188,9 +188,10 @@ public class MenusTests
 		var answers = new System.Collections.Generic.List<object>();
 
 		var offer = BaseWindowSingleton<ConfirmationWithImageWindow>.Instance;
-		offer.Show("Offer", "Mafia", "A deal.", "Messages/IllegalMoney", GameManager.State.Jack.Money + 1, a => answers.Add(a));
-		Assert.False(offer.GetComponentInChildren<Button>(true).interactable);
-		offer.OnNo();
+		// Without a sender only the sender's row hides.
+		offer.Show("Offer", null, "A deal.", "Messages/IllegalMoney", GameManager.State.Jack.Money + 1, a => answers.Add(a));
+		Assert.Contains("(off)", GameHost.Play("show Yes"));
+		GameHost.Play("click No");
 		Assert.True(GameHost.RunUntil(() => answers.Count == 1, 2f));
 
 		var cop = GameManager.State.Employees.Employees.First(e => !e.IsFromOtherShift);

@@ -236,7 +236,7 @@ public class PersonnelTests
 		window.Show(() => closed++);
 		var slots = window.transform.Find("SlotsGrid");
 		Assert.Equal(staff.CopSlots - staff.NumCops + staff.DetectivesSlots - staff.NumDetectives, slots.childCount);
-		slots.GetChild(0).GetComponent<Button>().onClick.Invoke();
+		GameHost.PointerClick(slots.GetChild(0));
 		GameHost.Run(1f);
 
 		Assert.Equal(1, closed);
@@ -251,7 +251,7 @@ public class PersonnelTests
 		var card = window.transform.Find("ShiftBGrid").GetComponentsInChildren<EmployeeCard>().First(c => c.Employee.Type == ResourceTypes.Officer);
 		var employee = card.Employee;
 		int cops = staff.NumCops;
-		card.GetComponent<Button>().onClick.Invoke();
+		GameHost.PointerClick(card);
 		GameHost.Run(1f);
 
 		Assert.Equal(2, closed);
@@ -449,7 +449,7 @@ public class PersonnelTests
 		int money = State.Jack.Money;
 		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Title == Text("DeadSoulSalaryMessageTitle")));
 		GameHost.Run(0.5f);
-		BaseWindowSingleton<DeadSoulSalaryWindow>.Instance.TakeEverything();
+		GameHost.Play("click Take everything");
 		GameHost.Run(1f);
 		Assert.Equal(money + Parameters.CopSalary0Badges * 2, State.Jack.Money);
 		Assert.Equal(0, dead.OutstandingSalary);
