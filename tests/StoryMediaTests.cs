@@ -62,7 +62,7 @@ public class StoryMediaTests
 		GameHost.Run(10f);
 		Assert.Equal(0, calls);
 
-		choice.OnChoice(2);
+		GameHost.Play("click Refuse");
 		Assert.True(GameHost.RunUntil(() => calls > 0, 5f));
 		Assert.Equal(2, result);
 	}
