@@ -22,7 +22,7 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var shown = GameHost.Play("wait 12", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "click No", "click StartShiftButton", "wait 18", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
+		var shown = GameHost.Play("wait 12", "click New game", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "click No", "click StartShiftButton", "wait 18", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
 
 		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
 		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
@@ -36,7 +36,7 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var question = GameHost.Play("wait 12", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "show TutorialStartWindow");
+		var question = GameHost.Play("wait 12", "click New game", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "show TutorialStartWindow");
 		Assert.Contains(TextDatabase.GetLocalizedText("TutorialStartQuestion"), question);
 
 		GameHost.Play("click Yes", "wait 1");
@@ -83,8 +83,7 @@ public class StartTests
 		GameHost.Reset(GameHost.DataPath);
 		Assert.Equal(saved, GameManager.GameSave.GetBytes());
 		GameHost.Load("MainMenu");
-		GameHost.Run(0.5f);
-		Object.FindObjectOfType<MainMenu>().Continue();
+		GameHost.Play("wait 0.5", "click Continue");
 
 		Assert.True(GameHost.RunUntil(() => GameManager.State != null && GameManager.State.Day == 2, 10f));
 		Assert.Equal(money, GameManager.State.Jack.Money);

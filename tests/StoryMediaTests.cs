@@ -62,7 +62,7 @@ public class StoryMediaTests
 		GameHost.Run(10f);
 		Assert.Equal(0, calls);
 
-		choice.OnChoice(2);
+		GameHost.Play("click Refuse");
 		Assert.True(GameHost.RunUntil(() => calls > 0, 5f));
 		Assert.Equal(2, result);
 	}
@@ -169,8 +169,7 @@ public class StoryMediaTests
 		GameHost.PointerClick(Object.FindObjectOfType<IntroVideoMovie>().GetComponentInChildren<SkipButton>());
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 3f));
 
-		GameHost.Run(0.5f);
-		Object.FindObjectOfType<MainMenu>().NewGame();
+		GameHost.Play("wait 0.5", "click New game");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State != null, 10f));
 		DayStartScreen.ShowEnding();
 		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));

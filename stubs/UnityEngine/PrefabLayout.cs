@@ -26,10 +26,10 @@ namespace UnityEngine
     /// `Path.m_LocalPosition := {"x": 0, "y": 0, "z": 0}` where it sits in its parent (`m_LocalScale` its scale),
     /// a path may start with a root component's class name (`Shop.List`) where two root components have a field of that name,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
-    /// a component class of the root, or `&Name`: a `+Name` object (`&` alone: the root), its component that has the method,
-    /// else the object itself, and `&Name.Component` its component of that class);
-    /// `Path += Target.Method(value)` wired to the method taking one int, float, string or bool, called with that constant
-    /// value, as the editor's persistent call with an argument.
+    /// a component class of the root or, for a scene root, of another root of the scene, or `&Name`: a `+Name` object (`&`
+    /// alone: the root), its component that has the method, else the object itself, and `&Name.Component` its component of
+    /// that class); `Path += Target.Method(value)` wired to the method taking one int, float, string or bool, called with that
+    /// constant value, as the editor's persistent call with an argument.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
     internal static class PrefabLayout
@@ -42,16 +42,16 @@ namespace UnityEngine
             return eq > 0 && (json < 0 || eq < json);
         }
 
-        public static void ApplySceneRoot(GameObject root, string scene, Type rootType)
+        public static void ApplySceneRoot(GameObject root, string scene, Type rootType, IList<GameObject> sceneRoots)
         {
             var file = Path.Combine(Resources.RootPath, "Scenes", scene, rootType.Name + ".prefab");
             if (File.Exists(file))
             {
-                Apply(root, File.ReadAllLines(file), file);
+                Apply(root, File.ReadAllLines(file), file, sceneRoots);
             }
         }
 
-        public static void Apply(GameObject root, IEnumerable<string> lines, string file)
+        public static void Apply(GameObject root, IEnumerable<string> lines, string file, IList<GameObject> sceneRoots = null)
         {
             var children = new Dictionary<string, GameObject>();
             foreach (var raw in lines)
@@ -63,7 +63,7 @@ namespace UnityEngine
                 }
                 try
                 {
-                    ApplyLine(root, line, children);
+                    ApplyLine(root, line, children, sceneRoots);
                 }
                 catch (Exception ex)
                 {
@@ -72,7 +72,7 @@ namespace UnityEngine
             }
         }
 
-        private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children)
+        private static void ApplyLine(GameObject root, string line, Dictionary<string, GameObject> children, IList<GameObject> sceneRoots)
         {
             int wire = line.IndexOf("+=", StringComparison.Ordinal);
             if (wire > 0 && !line.Substring(0, wire).Contains(":="))
@@ -89,17 +89,21 @@ namespace UnityEngine
                 }
                 int dot = call.LastIndexOf('.');
                 var targetPath = call.Substring(0, dot);
+                var methodName = call.Substring(dot + 1);
                 var rootComponent = targetPath.Contains(".") || targetPath.StartsWith("&") ? null : Resources.FindType(targetPath);
                 object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
+                for (int i = 0; callTarget == null && rootComponent != null && sceneRoots != null && i < sceneRoots.Count; i++)
+                {
+                    callTarget = sceneRoots[i].GetComponent(rootComponent);
+                }
                 if (targetPath.StartsWith("&"))
                 {
                     // A `+Name` child (`&` alone: the root): its component of a class (`&Name.Component`), else its component
                     // that has the method, else the object itself (the editor wires an event to any object).
-                    var method = call.Substring(dot + 1);
                     int componentDot = targetPath.IndexOf('.');
                     var linked = (GameObject)Linked(root, children, componentDot < 0 ? targetPath : targetPath.Substring(0, componentDot), typeof(GameObject));
                     callTarget = componentDot >= 0 ? linked.GetComponent(Resources.FindType(targetPath.Substring(componentDot + 1)))
-                        : (object)Array.Find(linked.GetComponents<Component>(), c => Array.Exists(c.GetType().GetMethods(), m => m.Name == method)) ?? linked;
+                        : (object)Array.Find(linked.GetComponents<Component>(), c => Array.Exists(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), m => m.Name == methodName)) ?? linked;
                 }
                 else if (callTarget == null)
                 {
@@ -107,7 +111,7 @@ namespace UnityEngine
                     var (holderOfTarget, targetField) = Find(targetPathHolder, targetName);
                     callTarget = targetField.GetValue(holderOfTarget);
                 }
-                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, call.Substring(dot + 1), argument);
+                ((UnityEngine.Events.UnityEventBase)eventField.GetValue(eventHolder)).AddPersistentCall((Object)callTarget, methodName, argument);
                 return;
             }
             bool isValue = line.Contains(":=");
