@@ -347,7 +347,7 @@ public class FactionsTests
 		Assert.True(ClickableBuildingSingleton<LabourUnionBuildingOnTheMap>.Instance.Interactable);
 
 		state.Jack.Money = 5000;
-		GameHost.Play("click LabourUnion", "click NoMunicipal", "click Yes");
+		GameHost.Play("click LabourUnion", "click NoMunicipal", "click NoMunicipal/Confirmation/Yes");
 		Assert.True(state.LabourUnion.NoMunicipalServiceBought);
 		Assert.Contains("NoMunicipal (off)", GameHost.Play("click OK", "show NoMunicipal"));
 	}
