@@ -13,61 +13,77 @@ public class PokerTests
 	[Fact]
 	public void PokerNightFromTheInvitationToTheNextDay()
 	{
+		// The first Saturday, the Labour Union won over and the chief with money enough for the middle limit.
 		GameHost.Reset();
 		GameManager.NewGame();
 		GameManager.InitializeNewDay();
 		var state = GameManager.State;
+		state.Day = 5;
+		GameManager.InitializeNewDay();
+		state.LabourUnion.IsAvailable = true;
 		state.Jack.Money = 50000;
+		int limit = GameParametersDatabase.Instance.PokerLimit2, minimumBet = GameParametersDatabase.Instance.PokerMinimumBet;
 		GameHost.Load("Map");
-		Play(() => false, 0.2f);
+		GameManager.TimeScale = 1000f;
+		Assert.True(Play(() => state.ShiftFinished, 10f));
 
-		// The Labour Union's message opens the invitation; the chief comes with the middle limit.
-		var invitation = BaseWindowSingleton<PokerInvitationWindow>.Instance;
-		invitation.Open();
-		invitation.OnYes();
-		invitation.OnLimit(2);
-		Play(() => !invitation.IsOpen, 2f);
-		Assert.False(invitation.IsOpen);
+		// The union's message opens the invitation; the chief comes with the middle limit.
+		GameHost.Play("wait 1.1", "click Poker night", "click YesButton", "click $" + limit, "wait 1.1");
+		Assert.False(BaseWindowSingleton<PokerInvitationWindow>.Instance.IsOpen);
 		Assert.True(state.LabourUnion.IsPokerNight);
-		Assert.Equal(50000 - GameParametersDatabase.Instance.PokerLimit2, state.Jack.Money);
+		Assert.Equal(50000 - limit, state.Jack.Money);
 
-		// Ending the day leads to the poker table, laid out by its scene's layout files.
-		var endTheDay = Object.Instantiate(Resources.Load<EndTheDayButton>("Map/EndTheDayButton"));
-		endTheDay.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		// The day's other messages read, ending the day leads to the poker table, laid out by its scene's layout files.
+		ReadTheMessages();
+		GameHost.Play("click EndTheDayButton");
 		Assert.True(Play(() => SceneManager.GetActiveScene().name == "Poker", 5f));
-
 		var manager = Object.FindObjectOfType<PokerGameManager>();
-		var controls = Object.FindObjectOfType<PokerPlayerControls>();
 		Assert.True(Play(() => manager.Game != null && manager.Game.Pot.Amount > 0, 5f));
 		var game = manager.Game;
 		var human = game.HumanPlayer;
 		Assert.Equal(4, game.Players.Count);
-		Assert.Equal(4 * GameParametersDatabase.Instance.PokerMinimumBet, game.Pot.Amount);
+		Assert.Equal(4 * minimumBet, game.Pot.Amount);
 
-		// One hand: the chief checks or calls whenever it is his turn, until the pot is paid out.
+		// The chief, first to bet, folds the first hand, which the others play out.
+		// (His controls turn on in the frame after his turn comes.)
+		Assert.True(Play(() => human.IsBetting, 10f));
+		GameHost.Play("wait 0.1", "click FoldButton");
+		Assert.True(human.HasFolded);
+		Assert.True(Play(() => game.Players.Any(p => p.LastAction == PokerActions.Win), 120f));
+
+		// In the next he bets two minimum bets through the amount panel, then checks or calls (all in when short) at
+		// each turn, until the hand is won; a split's odd chips stay in the pot for the next hand.
+		Assert.True(Play(() => human.IsBetting, 10f));
+		GameHost.Play("wait 0.1", "click Actions/BetButton", "click IncreaseButton", "click BetControls/BetButton");
+		Assert.Equal(PokerActions.Bet, human.LastAction);
+		Assert.Equal(2 * minimumBet, human.LastBetAmount);
 		Assert.True(Play(() =>
 		{
 			if (human.IsBetting)
-			{
-				if (game.CurrentBet == human.CurrentBet)
-					controls.Check();
-				else
-					controls.Call();
-			}
-			return game.Pot.Amount == 0;
-		}, 60f));
-		Assert.Equal(4 * GameParametersDatabase.Instance.PokerLimit2, game.Players.Sum(p => p.Money));
-		Assert.Contains(game.Players, p => p.LastAction == PokerActions.Win);
+				GameHost.Play(game.CurrentBet == human.CurrentBet ? "click CheckButton" : "click CallButton");
+			return game.Players.Any(p => p.LastAction == PokerActions.Win);
+		}, 120f));
+		Assert.Equal(4 * limit, game.Players.Sum(p => p.Money) + game.Pot.Amount);
 
-		// Leaving pays the chief's table money into his own and goes on to the next day.
+		// Leaving (confirmed unless he has lost it all) pays the chief's table money into his own and goes on to the next day.
 		int tableMoney = human.Money;
-		controls.Quit();
+		GameHost.Play("click QuitButton");
 		if (BaseWindowSingleton<ConfirmationWindow>.Instance.IsOpen)
-		{
-			BaseWindowSingleton<ConfirmationWindow>.Instance.OnYes();
-		}
+			GameHost.Play("ConfirmationWindow.OnYes");
 		Assert.True(Play(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
-		Assert.Equal(50000 - GameParametersDatabase.Instance.PokerLimit2 + tableMoney, GameManager.State.Jack.Money);
+		Assert.Equal(50000 - limit + tableMoney, GameManager.State.Jack.Money);
+	}
+
+	/// <summary>Each unread message of the map opened with a click, its window then closed as its close button would.</summary>
+	private static void ReadTheMessages()
+	{
+		for (int i = 0; i < 10 && MessageList.Instance.NumUnreadMessages > 0; i++)
+		{
+			GameHost.Play("wait 1.1", "click ListRoot/MessageItemTemplate(Clone)");
+			var window = WindowManager.TopMostWindow;
+			Assert.True(Play(() => { if (window != null && window.CompletelyOpen) window.Close(); return window == null || !window.IsOpen; }, 5f));
+		}
+		Assert.Equal(0, MessageList.Instance.NumUnreadMessages);
 	}
 
 	/// <summary>Runs frames of a tenth of a second (the table waits whole seconds between actions) until the condition holds.</summary>
