@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 public class MiniGamesTests
 {
 	[Fact]
-	public void PillPuzzleDayHurtsTheStaffThenPlaysUntilTheEntryIsBlockedAndTheBlackoutEnds()
+	public void PillPuzzleDayHurtsTheStaffThenThePlayerClearsARunOfFourUntilTheEntryIsBlockedAndTheBlackoutEnds()
 	{
 		int deadBefore = GoToWorkOn(GameParametersDatabase.Instance.SecondBlackoutStartDay, "DrBoyd");
 
@@ -22,22 +22,67 @@ public class MiniGamesTests
 		Assert.Equal(deadBefore + 2, GameManager.State.Employees.Employees.Count(e => e.IsDead && e.IsDeclaredDead));
 		Assert.True(GameManager.State.Mafia.Loyalty >= GameParametersDatabase.Instance.MafiaDissatisfactionThreshold);
 
-		// The doctor throws a pill each time his throw clip ends (the clip's event is called here); the pills fall
-		// and stack in the middle columns until the entry is blocked.
+		// The doctor throws a pill each time his throw clip ends (the clip's event is called here). The player steers each
+		// one with the host's lines until a run of four clears.
 		var doctor = Object.FindObjectOfType<DrBoydDoctor>();
 		var tube = Object.FindObjectOfType<DrBoydTube>();
-		bool sawAPill = false;
+		Assert.True(PokerTests.Play(() =>
+		{
+			if (doctor.IsThrowing)
+			{
+				GameHost.Play("mouse 940 540");
+				doctor.OnThrowAnimationEnded();
+				Steer(Object.FindObjectsOfType<PillPiece>().Single(p => p.Row == 14 && p.Col == 3).Pill);
+			}
+			return tube.Score > 0;
+		}, 120f));
+
+		// Left alone, the pills stack in the middle columns until the entry is blocked.
 		Assert.True(PokerTests.Play(() =>
 		{
 			if (doctor != null && doctor.IsThrowing)
 			{
 				doctor.OnThrowAnimationEnded();
 			}
-			sawAPill |= Object.FindObjectsOfType<PillPiece>().Any(p => p.Row < 14);
 			return SceneManager.GetActiveScene().name == "DayStart";
 		}, 200f));
-		Assert.True(sawAPill);
 		Assert.Equal(GameParametersDatabase.Instance.SecondBlackoutEndDay, GameManager.State.Day);
+	}
+
+	/// <summary>
+	/// The player's lines for the pill at the entry (columns 3 and 4 of the top row): Submit turns it upright (its first
+	/// half below after one turn, its second after three), the pointer over column c (x = 820 + 40 c) steers it there, and
+	/// the stick held down drops it. It goes, of columns 0-2 and 5-7, where it clears a run or leaves the longest run of one
+	/// colour on top.
+	/// </summary>
+	private static void Steer(Pill pill)
+	{
+		var best = (score: int.MinValue, column: 0, turns: 0);
+		foreach (int column in new[] { 0, 1, 2, 5, 6, 7 })
+		{
+			var stack = Object.FindObjectsOfType<DrBoydPiece>().Where(p => p.Col == column && p != pill.Piece1 && p != pill.Piece2).OrderByDescending(p => p.Row).ToList();
+			foreach (var (below, above, turns) in new[] { (pill.Piece1, pill.Piece2, 1), (pill.Piece2, pill.Piece1, 3) })
+			{
+				int under = stack.TakeWhile(p => p.PieceType == below.PieceType).Count();
+				bool same = above.PieceType == below.PieceType;
+				int score = (under + (same ? 2 : 1) >= 4 ? 1000 : 0) + (same ? under + 2 : 1) * 20 - stack.Count;
+				if (score > best.score)
+				{
+					best = (score, column, turns);
+				}
+			}
+		}
+		for (int i = 0; i < best.turns; i++)
+		{
+			GameHost.Play("wait 0.15", "press Submit");
+		}
+		GameHost.Play("wait 0.15", "mouse " + (820 + 40 * best.column) + " 540");
+		var (bottom, top) = best.turns == 1 ? (pill.Piece1, pill.Piece2) : (pill.Piece2, pill.Piece1);
+		Assert.Equal((bottom.Row + 1, bottom.Col), (top.Row, top.Col));
+		Assert.True(GameHost.RunUntil(() => pill.Piece1.Col == best.column, 2f));
+		GameHost.Play("axis Vertical -1");
+		Assert.True(GameHost.RunUntil(() => pill.IsStuck || pill.IsDestroyed, 5f));
+		GameHost.Play("axis Vertical 0");
 	}
 
 	[Fact]
