@@ -21,7 +21,7 @@ public static class Program
         ("MainMenu", new[] { "MainMenu", "MapWindowManager", "WindowManager", "OptionsManager", "UpdateDataButton", "ClearCacheButton", "BugReportUploader", "BugReportWindow", "UnityEngine.EventSystems.EventSystem" }),
         ("DayStart", new[] { "DayStartScreen", "MapWindowManager", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("ShiftStart", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
-        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "AssaultButton", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "AffairsButton", "DeputySevicesButton", "InvestigationsButton", "MusicRoom", "CatalogWindow", "MapDayNightCycle", "ChristmasTree", "UnityEngine.EventSystems.EventSystem" }),
+        ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "AssaultButton", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "AffairsButton", "DeputySevicesButton", "InvestigationsButton", "MusicRoom", "MapDayNightCycle", "ChristmasTree", "UnityEngine.EventSystems.EventSystem" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Credits", new[] { "CreditsScreen" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),

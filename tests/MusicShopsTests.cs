@@ -43,13 +43,16 @@ public class MusicShopsTests
 		var button = Live<MusicRoomButton>();
 		Assert.True(button.GetComponent<Button>().interactable);
 
-		GameHost.Click(button);
-		GameHost.Run(2f);
+		GameHost.Play("click MusicRoomButton", "wait 2");
 
 		Assert.True(MusicRoom.Instance.IsOpen);
 		Assert.NotNull(MusicRoom.Instance.GetComponentInChildren<Gramophone>());
 		var covers = MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>().Where(c => c.gameObject.activeSelf).ToList();
 		Assert.Equal(GameManager.State.Jack.UnlockedVinyls.Count, covers.Count);
+
+		// Its back-to-map button leaves it for the map.
+		GameHost.Play("click MusicRoom/GoToMapButton");
+		Assert.True(GameHost.RunUntil(() => !MusicRoom.Instance.IsOpen, 5f));
 	}
 
 	[Fact]
@@ -67,19 +70,17 @@ public class MusicShopsTests
 	public void ARecordChosenOnTheShelfIsPutOnAndPlayedAndTheRoomGoesBackToTheMap()
 	{
 		StartMapOnDay(3);
-		GameHost.Click(Live<MusicRoomButton>());
-		GameHost.Run(2f);
-		var cover = MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>().First(c => c.gameObject.activeSelf);
-		GameHost.Click(cover);
-		GameHost.Run(1f);
+		GameHost.Play("click MusicRoomButton", "wait 2", "click Covers0", "wait 1");
 
+		// The cover window steps through the covers (one step each 0.6 s); a click on a cover chooses the middle one.
 		var window = CoverWindow.Instance;
 		Assert.True(window.IsOpen);
 		Assert.Equal(0, window.CurrentIndex);
-		GameHost.Run(1f);
-		window.Next();
+		GameHost.Play("wait 1", "click NextButton", "wait 0.7");
 		Assert.Equal(1, window.CurrentIndex);
-		window.SelectCurrentItem();
+		GameHost.Play("click PreviousButton", "wait 0.7");
+		Assert.Equal(0, window.CurrentIndex);
+		GameHost.Play("click NextButton", "click CoverWindowItemTemplate(Clone)");
 		var item = window.GetComponentsInChildren<BaseCoverWindowItem>().Single(i => i.Vinyl == GameManager.State.Jack.UnlockedVinyls[1]);
 		var chosen = item.Vinyl;
 
@@ -106,11 +107,8 @@ public class MusicShopsTests
 	{
 		StartMapOnDay(4);
 		GameManager.State.Jack.Money = 1310;
-		GameHost.Click(Live<MusicRoomButton>());
-		GameHost.Run(2f);
-		GameHost.Click(MusicRoom.Instance.GetComponentInChildren<CatalogButton>());
-		CatalogWindow.Instance.Open();
-		GameHost.Run(1f);
+		GameHost.Play("click MusicRoomButton", "wait 2", "click CatalogButton", "wait 1");
+		Assert.True(CatalogWindow.Instance.IsOpen);
 		Assert.Equal(1, GameManager.State.Jack.LastCatalogOpened);
 		Assert.Equal(1, CatalogWindow.Instance.Pages.IssueNumber);
 		CatalogWindow.Instance.Pages.FlipToNextPage();
@@ -217,10 +215,7 @@ public class MusicShopsTests
 	public void CatalogBookletTurnsItsPagesOneAtATimeBetweenTheCovers()
 	{
 		StartMapOnDay(4);
-		GameHost.Click(Live<MusicRoomButton>());
-		GameHost.Run(2f);
-		CatalogWindow.Instance.Open();
-		GameHost.Run(1f);
+		GameHost.Play("click MusicRoomButton", "wait 2", "click CatalogButton", "wait 1");
 		var booklet = CatalogWindow.Instance.Pages;
 		Assert.Equal(3, booklet.NumPages);
 

@@ -26,8 +26,8 @@ namespace UnityEngine
     /// `Path.m_LocalPosition := {"x": 0, "y": 0, "z": 0}` where it sits in its parent (`m_LocalScale` its scale),
     /// a path may start with a root component's class name (`Shop.List`) where two root components have a field of that name,
     /// `Path += Target.Method` the event at Path wired to that method (no arguments) of the object at Target (a field path,
-    /// or a component class of the root); `Path += Target.Method(value)` wired to the method taking one int, float, string or
-    /// bool, called with that constant value, as the editor's persistent call with an argument.
+    /// a component class of the root, or `&Name` a `+Name` child); `Path += Target.Method(value)` wired to the method taking
+    /// one int, float, string or bool, called with that constant value, as the editor's persistent call with an argument.
     /// A scene root is laid out by `Scenes/&lt;scene&gt;/&lt;RootComponent&gt;.prefab` when that file exists.
     /// </summary>
     internal static class PrefabLayout
@@ -89,7 +89,14 @@ namespace UnityEngine
                 var targetPath = call.Substring(0, dot);
                 var rootComponent = targetPath.Contains(".") ? null : Resources.FindType(targetPath);
                 object callTarget = rootComponent != null ? root.GetComponent(rootComponent) : null;
-                if (callTarget == null)
+                if (targetPath.StartsWith("&"))
+                {
+                    // A `+Name` child that no field holds: its component with that method.
+                    var method = call.Substring(dot + 1);
+                    callTarget = Array.Find(((GameObject)Linked(root, children, targetPath, typeof(GameObject))).GetComponents<Component>(),
+                        c => Array.Exists(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), m => m.Name == method));
+                }
+                else if (callTarget == null)
                 {
                     var (targetPathHolder, targetName) = Walk(root, targetPath, children);
                     var (holderOfTarget, targetField) = Find(targetPathHolder, targetName);
