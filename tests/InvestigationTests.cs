@@ -48,8 +48,8 @@ public class InvestigationTests
 	}
 
 	/// <summary>
-	/// Day 5's case, the shift's free detectives dealt by its dispatch window's card list put into its
-	/// slots and sent, as the player does, and arrived.
+	/// Day 5's case clicked on the map's call list, the shift's free detectives dealt by its dispatch
+	/// window's card list clicked into its slots and sent, as the player does, and arrived.
 	/// </summary>
 	private static Investigation StartCase()
 	{
@@ -62,7 +62,7 @@ public class InvestigationTests
 		var window = InvestigationDispatchWindow.Instance;
 		try
 		{
-			Map.ShowDispatchWindow(investigation);
+			GameHost.Play("click " + investigation.Title);
 			Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
 			GameHost.Run(0.1f);
 		}
@@ -73,10 +73,11 @@ public class InvestigationTests
 		Assert.Empty(errors);
 		var cards = DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>();
 		Assert.Equal(FreeDetectives(), cards.Select(c => c.Resource));
-		foreach (var card in cards)
+		foreach (Employee detective in FreeDetectives())
 		{
-			Assert.True(window.AddResource(card));
+			GameHost.Play("click " + detective.Surname);
 		}
+		Assert.Equal(FreeDetectives(), window.GetComponentsInChildren<ResourceSlot>().Select(s => s.GetComponentInChildren<ResourceCard>()?.Resource).Where(r => r != null));
 		GameHost.Run(0.1f);
 		window.Send();
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations[investigation.Id] != null, 5f));
@@ -98,7 +99,7 @@ public class InvestigationTests
 	/// <summary>Clicks the message with that text, as the player does.</summary>
 	private static void OpenMessage(string key)
 	{
-		GameHost.Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Message == TextDatabase.GetLocalizedText(key)));
+		GameHost.Play("click " + TextDatabase.GetLocalizedText(key));
 	}
 
 
@@ -111,8 +112,8 @@ public class InvestigationTests
 	}
 
 	/// <summary>
-	/// The Red Masks' case opened and its first caught member in the interrogation room, past his
-	/// dossier.
+	/// The Red Masks' case opened from its first caught member's window, and that member (the last,
+	/// caught) taken from the board's frame to the interrogation room, past his dossier.
 	/// </summary>
 	private static GangInterrogation Interrogate()
 	{
@@ -120,15 +121,16 @@ public class InvestigationTests
 		var gang = new Gang();
 		gang.Initialize("GANG0001");
 		BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance.Show(gang, () => { });
-		BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance.Accept();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance.CompletelyOpen, 3f));
+		GameHost.Play("click AcceptButton");
 		Assert.Contains(gang, state.Gangs);
 		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.CompletelyOpen, 3f));
-		var screen = BaseWindowSingleton<GangInterrogationScreen>.Instance;
-		var interrogation = new GangInterrogation(gang);
-		screen.Show(interrogation);
+		GameHost.Play("wait 1", "click " + gang.Members[2].Name, "wait 0.5", "click Interrogate", "wait 0.5");
 		var dossier = BaseWindowSingleton<GangInterrogationDossier>.Instance;
 		Assert.True(GameHost.RunUntil(() => dossier.CompletelyOpen, 3f));
-		dossier.Close();
+		var interrogation = (GangInterrogation)typeof(GangInterrogationScreen).GetField("interrogation", Private).GetValue(BaseWindowSingleton<GangInterrogationScreen>.Instance);
+		Assert.Same(gang, interrogation.Gang);
+		GameHost.Play("click GangInterrogationDossier(Clone)/CloseButton");
 		return interrogation;
 	}
 
@@ -136,9 +138,7 @@ public class InvestigationTests
 	private static void Ask(string question)
 	{
 		Assert.True(GameHost.RunUntil(() => Option(question) != null, 3f));
-		GameHost.Run(1f);
-		GameHost.Click(Option(question));
-		GameHost.Run(1f);
+		GameHost.Play("wait 1", "click " + TextDatabase.GetLocalizedText(question), "wait 1");
 		// Any button goes on once the answer has been read; the options then leave.
 		Assert.True(GameHost.RunUntil(() =>
 		{
@@ -155,7 +155,7 @@ public class InvestigationTests
 		Ask("GANGINTERROGATION0001_QUESTION");
 		Ask("GANGINTERROGATION0003_QUESTION");
 		Assert.True(GameHost.RunUntil(() => Option("StartTorture") != null, 3f));
-		GameHost.Click(Option("StartTorture"));
+		GameHost.Play("click " + TextDatabase.GetLocalizedText("StartTorture"));
 		return interrogation;
 	}
 
@@ -163,7 +163,7 @@ public class InvestigationTests
 	private static void Use(string key)
 	{
 		Assert.True(GameHost.RunUntil(() => Option(key) != null, 3f));
-		GameHost.Click(Option(key));
+		GameHost.Play("click " + TextDatabase.GetLocalizedText(key));
 		Assert.True(GameHost.RunUntil(() => Option(key) == null, 3f));
 		GameHost.Run(1f);
 	}
@@ -181,9 +181,11 @@ public class InvestigationTests
 	}
 
 	[Fact]
-	public void RightAnswersBringTheConfession()
+	public void AWrongAnswerThenTheRightOnesBringTheConfession()
 	{
 		var interrogation = Interrogate();
+		// The wrong answer asks the same pack again, without it.
+		Ask("GANGINTERROGATION0001_QUESTION");
 		Ask("GANGINTERROGATION0002_QUESTION");
 		Ask("GANGINTERROGATION0004_QUESTION");
 
@@ -191,7 +193,7 @@ public class InvestigationTests
 		Assert.True(GameHost.RunUntil(() => confession.CompletelyOpen, 3f));
 		Assert.True(interrogation.Gang.Members[2].IsInterrogated);
 		Assert.True(interrogation.Gang.Members[1].CanBeInvestigated);
-		confession.Close();
+		GameHost.Play("click InterrogationConfessionWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
 	}
 
@@ -205,7 +207,7 @@ public class InvestigationTests
 		Assert.True(GameHost.RunUntil(() => Option("EndInterrogation") != null, 3f));
 		Assert.NotNull(Option("StartTorture"));
 		Assert.Null(Option("GANGINTERROGATION0002_QUESTION"));
-		GameHost.Click(Option("EndInterrogation"));
+		GameHost.Play("click " + TextDatabase.GetLocalizedText("EndInterrogation"));
 		var confirmation = BaseWindowSingleton<ConfirmationWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => confirmation.CompletelyOpen, 3f));
 		confirmation.OnYes();
@@ -228,7 +230,7 @@ public class InvestigationTests
 		var confession = BaseWindowSingleton<InterrogationConfessionWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => confession.CompletelyOpen, 3f));
 		Assert.True(interrogation.Gang.Members[2].IsInterrogated);
-		confession.Close();
+		GameHost.Play("click InterrogationConfessionWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
 
 		var state = GameManager.State;
@@ -252,7 +254,7 @@ public class InvestigationTests
 		Assert.False(interrogation.IsDead);
 		var message = BaseWindowSingleton<GangInterrogationMessageWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => message.CompletelyOpen, 3f));
-		message.Close();
+		GameHost.Play("click GangInterrogationMessageWindow(Clone)/CloseButton");
 
 		Assert.True(GameHost.RunUntil(() => Option("Reanimate") != null, 3f));
 		Assert.Null(Option("TortureBeating"));
@@ -263,7 +265,7 @@ public class InvestigationTests
 		Assert.True(interrogation.IsDead);
 		Assert.True(interrogation.Gang.IsClosed);
 		Assert.True(GameHost.RunUntil(() => message.CompletelyOpen, 3f));
-		message.Close();
+		GameHost.Play("click GangInterrogationMessageWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GangScreen>.Instance.IsOpen, 3f));
 		Assert.Null(Option("Reanimate"));
 	}
@@ -288,6 +290,8 @@ public class InvestigationTests
 		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 3f));
 		var frames = (Transform)typeof(InvestigationReportWindow).GetField("FramesList", Private).GetValue(report);
 		Assert.Equal(3, frames.childCount);
+		GameHost.Play("click InvestigationReportWindow(Clone)/CloseButton");
+		Assert.True(GameHost.RunUntil(() => !report.IsOpen, 3f));
 	}
 
 	[Fact]
@@ -333,6 +337,15 @@ public class InvestigationTests
 		Assert.True(investigation.SuspectHasEscaped);
 		Assert.True(investigation.CaseIsClosed);
 		Assert.True(investigation.CaseClosedProfessionalismChanges[investigation.LeadDetective.Id].Change < 0);
+
+		// The message opens the closed case's window; its close lets the lead go.
+		GameHost.Run(0.5f);
+		OpenMessage("SuspectEscapedMessage");
+		var closed = BaseWindowSingleton<CaseClosedWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => closed.CompletelyOpen, 3f));
+		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		GameHost.Play("click CaseClosedWindow(Clone)/CloseButton");
+		Assert.True(GameHost.RunUntil(() => !investigation.LeadDetective.IsWorkingOnACase, 3f));
 	}
 
 	[Fact]
@@ -360,20 +373,22 @@ public class InvestigationTests
 		investigation.FramesOnTheWall[2] = 1;
 		Assert.True(investigation.CheckSolution());
 		var field = typeof(CallListItem).GetField("call", Private);
-		var arrests = Object.FindObjectsOfType<CallListItem>().Select(i => field.GetValue(i)).OfType<InvestigationArrest>().ToList();
-		Assert.Equal(2, arrests.Count);
-		var hideout = arrests.Single(a => !a.IsWrongPlace);
+		var items = Object.FindObjectsOfType<CallListItem>().Where(i => field.GetValue(i) is InvestigationArrest).ToList();
+		Assert.Equal(2, items.Count);
+		var item = items.Single(i => !((InvestigationArrest)field.GetValue(i)).IsWrongPlace);
+		var hideout = (InvestigationArrest)field.GetValue(item);
 		Assert.DoesNotContain(TextDatabase.GetLocalizedText("INVESTIGATION0001_SUSPECTNAME3"), hideout.ArrestTitle);
 
-		// Two officers' cards from the map's list go into the window's slots and are sent; the lead, on shift, goes first.
-		Map.ShowDispatchWindow(hideout);
+		// The hideout's call (by its place) opens the window; two officers' cards from the map's list are clicked into its
+		// slots and sent; the lead, on shift, goes first.
+		GameHost.Play("click " + item.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(t => t.name == "PlaceText").text);
 		var window = ArrestDispatchWindow.Instance;
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
 		Assert.Same(hideout, window.Assignment);
-		var cops = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && GameManager.State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
-		Assert.All(cops, c => Assert.True(window.AddResource(c)));
+		var cops = GameManager.State.Employees.CurrentShiftCops.Take(2).ToList();
+		GameHost.Play(cops.Select(c => "click " + c.Surname).ToArray());
 		window.Send();
-		Assert.Equal(cops.Select(c => c.Resource).Prepend(investigation.LeadDetective), hideout.AllocatedResources);
+		Assert.Equal(cops.Cast<Resource>().Prepend(investigation.LeadDetective), hideout.AllocatedResources);
 		Assert.True(GameHost.RunUntil(() => hideout.IsCallFinished, 5f));
 		Assert.True(investigation.ArrestLocationsInvestigated[0]);
 		Assert.True(investigation.CaseIsClosed);
@@ -385,21 +400,27 @@ public class InvestigationTests
 	{
 		var investigation = StartCase();
 		var lead = investigation.LeadDetective;
-		investigation.Archive();
+		// The case's card in the investigations window archives it: the card greys out.
+		GameHost.Play("click InvestigationsButton", "wait 1", "click ArchiveButton");
 		Assert.True(investigation.IsArchived);
+		Assert.False(InvestigationsWindow.Instance.GetComponentInChildren<InvestigationCard>().GetComponent<UnityEngine.UI.Button>().interactable);
 		Assert.Null(investigation.LeadDetective);
 		Assert.False(lead.IsWorkingOnACase);
 		investigation.Simulate();
 		Assert.Empty(investigation.FramesFound);
+		GameHost.Play("click InvestigationsWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(InvestigationsWindow.Instance.IsOpen);
 
 		investigation.SendOfficers(new List<Resource> { lead });
 		Assert.False(investigation.IsArchived);
 		Assert.True(investigation.HasReopened);
 		Assert.Same(lead, investigation.LeadDetective);
 
-		var extra = GameManager.State.Employees.Employees.First(e => e.Type == ResourceTypes.Detective && e != lead);
+		// The reopened case's card opens its detectives window.
+		GameHost.Play("click InvestigationsButton", "wait 1", "click DetectivesButton", "wait 1");
 		var window = BaseWindowSingleton<InvestigationDetectivesWindow>.Instance;
-		window.Show(investigation, () => { });
+		Assert.True(window.IsOpen);
+		var extra = GameManager.State.Employees.Employees.First(e => e.Type == ResourceTypes.Detective && e != lead);
 		// A detective's card as the card list deals it.
 		var card = Object.Instantiate(Resources.Load<ResourceCard>("Prefabs/ResourceCard"));
 		card.GetComponentInChildren<EmployeeCard>().Initialize(extra);
@@ -409,13 +430,8 @@ public class InvestigationTests
 		Assert.True(window.RemoveResource(card));
 		Assert.DoesNotContain(extra, investigation.Detectives);
 		Assert.False(extra.IsWorkingOnACase);
-	}
-
-	/// <summary>The gang board's frame of that member.</summary>
-	private static GangFrame Frame(GangMember member)
-	{
-		var field = typeof(GangFrame).GetField("member", Private);
-		return Object.FindObjectsOfType<GangFrame>().Single(f => field.GetValue(f) == member);
+		GameHost.Play("click InvestigationDetectivesWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(window.IsOpen);
 	}
 
 	[Fact]
@@ -439,7 +455,7 @@ public class InvestigationTests
 		LayOutCanvas();
 		var caught = BaseWindowSingleton<FirstGangMemberCaughtWindow>.Instance;
 		Assert.True(RunDayStartUntil(() => caught.CompletelyOpen));
-		caught.Accept();
+		GameHost.Play("click AcceptButton");
 		var board = BaseWindowSingleton<GangScreen>.Instance;
 		Assert.True(GameHost.RunUntil(() => board.CompletelyOpen && Object.FindObjectsOfType<GangFrame>().Length > 1, 3f));
 		var gang = board.Gang;
@@ -451,10 +467,12 @@ public class InvestigationTests
 		// Once the caught member has talked, the board sends detectives after the next one.
 		new GangInterrogation(gang).Success();
 		var frames = Object.FindObjectsOfType<GangFrame>().Length;
+		GameHost.Run(1f);
 		board.Show(gang);
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<GangFrame>().Length == frames, 3f));
 		Assert.True(gang.Members[1].CanBeInvestigated);
-		Frame(gang.Members[1]).Investigate();
+		// The member's frame opens its menu, whose item sends detectives after him.
+		GameHost.Play("wait 1", "click " + gang.Members[1].Name, "wait 0.5", "click Investigate");
 		var dispatch = InvestigationDispatchWindow.Instance;
 		Assert.True(GameHost.RunUntil(() => dispatch.CompletelyOpen, 3f));
 		Assert.Equal("INVESTIGATION0003", dispatch.Assignment.Id);
@@ -462,12 +480,22 @@ public class InvestigationTests
 
 		// The leader caught, eliminating the gang pays his reward.
 		gang.Members[0].IsCaught = true;
+		GameHost.Run(1f);
 		board.Show(gang);
 		Assert.True(GameHost.RunUntil(() => board.CompletelyOpen && Object.FindObjectsOfType<GangFrame>().Length == frames, 3f));
 		int money = state.Jack.Money;
-		Frame(gang.Members[0]).EliminateGang();
+		GameHost.Play("wait 1", "click " + gang.Members[0].Name, "wait 0.5", "click Eliminate", "wait 0.5");
 		Assert.True(gang.IsEliminated);
 		Assert.Equal(money + gang.Members[0].ArrestReward, state.Jack.Money);
+	}
+
+	/// <summary>Clicks the grid's slots holding those frames, in that order.</summary>
+	private static void PutOnTheWall(Transform grid, params int[] frames)
+	{
+		foreach (int frame in frames)
+		{
+			GameHost.Play("wait 0.1", "click Grid/" + grid.GetComponentsInChildren<InvestigationFrameSlot>().First(s => s.Frame != null && s.Frame.FrameId == frame).name, "wait 0.1");
+		}
 	}
 
 	[Fact]
@@ -480,27 +508,32 @@ public class InvestigationTests
 		// The map's investigations button lists the case (on the introduction day too, once a case is open); its card opens the screen.
 		GameManager.State.Day = GameParametersDatabase.Instance.InvestigationIntroductionDay;
 		GameHost.Run(0.05f);
-		GameHost.PointerClick(Object.FindObjectOfType<InvestigationsButton>());
+		GameHost.Play("click InvestigationsButton");
 		GameManager.State.Day = 5;
 		Assert.True(GameHost.RunUntil(() => InvestigationsWindow.Instance.CompletelyOpen, 3f));
-		InvestigationsWindow.Instance.GetComponentsInChildren<InvestigationCard>().Single().ShowDetails();
+		GameHost.Play("click DetailsButton");
 		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
 
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
 		Application.logMessageReceived += log;
-		foreach (int frame in new[] { 2, 5, 1 })
-		{
-			GameHost.Run(0.1f);
-			GameHost.Click(grid.GetComponentsInChildren<InvestigationFrameSlot>().First(s => s.Frame != null && s.Frame.FrameId == frame));
-		}
+		// A click on a grid slot puts its frame on the wall; a wrong order solves nothing, and the clear-all button takes
+		// the frames back to the grid.
+		PutOnTheWall(grid, 5, 2, 1);
+		Assert.Equal(new[] { 5, 2, 1 }, investigation.FramesOnTheWall);
+		Assert.False(investigation.SequenceIsSolved);
+		GameHost.Play("press Action1", "wait 0.2", "press Action1", "wait 0.2", "press Action1", "wait 0.2");
+		Assert.Equal(new[] { 0, 0, 0 }, investigation.FramesOnTheWall);
+		PutOnTheWall(grid, 2, 5, 1);
 		Assert.True(GameHost.RunUntil(() => investigation.SequenceIsSolved, 2f));
-		// The solved window names the lead detective.
+		// The solved window names the lead detective; its close closes the screen and the investigations window.
 		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<EmployeeCard>().Any(c => c.Employee == investigation.LeadDetective), 2f));
+		Assert.Equal(3, grid.GetComponentsInChildren<InvestigationFrame>().Single().FrameId);
+		GameHost.Play("click Solved/CloseButton");
+		Assert.True(GameHost.RunUntil(() => !screen.IsOpen && !InvestigationsWindow.Instance.IsOpen, 3f));
 		Application.logMessageReceived -= log;
 		Assert.Empty(errors);
 		Assert.Equal(new[] { 2, 5, 1 }, investigation.FramesOnTheWall);
-		Assert.Equal(3, grid.GetComponentsInChildren<InvestigationFrame>().Single().FrameId);
 		Assert.NotNull(Call<InvestigationArrest>());
 	}
 }
