@@ -38,8 +38,6 @@ public class PersonnelTests
 	private static void StartTheShift()
 	{
 		GameHost.Load("Map");
-		// The message item is laid out with its animator in the editor.
-		Object.FindObjectOfType<MessageList>().transform.Find("MessageItemTemplate").gameObject.AddComponent<Animator>();
 		GameHost.Run(0.5f);
 	}
 

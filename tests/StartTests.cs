@@ -22,12 +22,13 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var shown = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 4", "NewspaperScreen.GoToWork", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
+		var shown = GameHost.Play("wait 3", "MainMenu.NewGame", "wait 6", "show TheFact", "click Go to work", "wait 30", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
 
+		Assert.Contains("NewspaperScreen(Clone)/TheFact/Title: \"" + TextDatabase.GetLocalizedText("NEWS0001_TEXT") + "\"", shown);
 		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
-		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
-		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
-		Assert.Contains("CrimeDispatchWindow(Clone)/Slots1/EmployeeCardObject(Clone)/SurnameText: \"Hill\"", shown);
+		Assert.Contains("MapCardList/List/EmployeeCard(Clone)/SurnameText: \"Doyle\"", shown);
+		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCard(Clone)/SurnameText: \"Doyle\"", shown);
+		Assert.Contains("CrimeDispatchWindow(Clone)/Slots1/EmployeeCard(Clone)/SurnameText: \"Hill\"", shown);
 		Assert.Contains("Can't convert the arguments of: Map.ShowDispatchWindow x", shown);
 	}
 
