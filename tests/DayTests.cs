@@ -45,12 +45,20 @@ public class DayTests
 		return OpenNewestCall(before);
 	}
 
-	/// <summary>Sends two of the shift's officers, as the dispatch window's Send does with its filled slots.</summary>
-	private static List<Employee> SendOfficers(Assignment call)
+	/// <summary>The map's cards of the shift's officers.</summary>
+	private static List<ResourceCard> OfficerCards()
 	{
-		var cops = State.Employees.CurrentShiftCops.Take(2).ToList();
-		call.SendOfficers(cops.Cast<Resource>().ToList());
-		return cops;
+		return Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer && State.Employees.CurrentShiftCops.Contains(e)).ToList();
+	}
+
+	/// <summary>Clicks the cards into the open window's slots, then its Send button.</summary>
+	private static void Send(params ResourceCard[] cards)
+	{
+		foreach (var card in cards)
+		{
+			GameHost.PointerClick(card);
+		}
+		GameHost.Play("wait 0.1", "click SendButton");
 	}
 
 	[Fact]
@@ -75,11 +83,9 @@ public class DayTests
 		StartFirstShift();
 		var crime = (Crime)WaitForFirstCrime();
 		// Two officer cards of the map's list go into the window's slots, and Send dispatches them.
-		var window = DispatchWindow.CurrentDispatch;
-		var cards = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer && State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
+		var cards = OfficerCards().Take(2).ToList();
 		Assert.Equal(2, cards.Count);
-		Assert.All(cards, c => Assert.True(window.AddResource(c)));
-		window.Send();
+		Send(cards.ToArray());
 		Assert.True(crime.OfficersSent);
 		var cops = cards.Select(c => (Employee)c.Resource).ToList();
 		var professionalism = cops.Select(c => c.Professionalism).ToList();
@@ -108,11 +114,34 @@ public class DayTests
 	}
 
 	[Fact]
+	public void AnOfficerOnTheRoadToOneCallCannotBePutIntoAnotherWindowsSlots()
+	{
+		StartFirstShift();
+		WaitForFirstCrime();
+		var cards = OfficerCards();
+		var busy = cards[0];
+		Send(busy);
+		Assert.True(((Employee)busy.Resource).TravelTimer > 0f);
+
+		// City Hall's request (10:30) opens from its message; the busy officer's card stays in the list, a free one goes in.
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<MessageListItem>().Any(), 5f));
+		GameManager.TimeScale = 1f;
+		GameHost.PointerClick(Object.FindObjectsOfType<MessageListItem>().Single());
+		var window = Assert.IsType<SendCopDispatchWindow>(DispatchWindow.CurrentDispatch);
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
+		GameHost.PointerClick(busy);
+		Assert.NotNull(busy.GetComponentInParent<MapCardList>());
+		GameHost.PointerClick(cards[1]);
+		Assert.Null(cards[1].GetComponentInParent<MapCardList>());
+	}
+
+	[Fact]
 	public void ACallLeftAloneTimesOutWithItsWorstResult()
 	{
 		StartFirstShift();
 		var crime = (Crime)WaitForFirstCrime();
-		DispatchWindow.CurrentDispatch.Close();
+		GameHost.Play("click CloseButton");
 		GameManager.TimeScale = 10f;
 
 		Assert.True(GameHost.RunUntil(() => crime.TimedOut, 6f));
@@ -134,7 +163,8 @@ public class DayTests
 		Assert.Equal("CRIME0007", late.Id);
 		Assert.False(DayManager.Instance.HasPendingCalls);
 
-		SendOfficers(late);
+		Send(OfficerCards().Take(2).ToArray());
+		Assert.True(late.OfficersSent);
 		Assert.True(DayManager.Instance.HasPendingCalls);
 		GameManager.TimeScale = 5f;
 		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
@@ -198,7 +228,7 @@ public class DayTests
 		var window = DispatchWindow.CurrentDispatch;
 		Assert.IsType<SendCopDispatchWindow>(window);
 		var request = Assert.IsType<SendCopAssignment>(window.Assignment);
-		window.Close();
+		GameHost.Play("click CloseButton");
 
 		Assert.Equal(loyalty - 10, State.CityHall.Loyalty);
 		Assert.False(request.OfficersSent);
@@ -213,12 +243,8 @@ public class DayTests
 		Assert.True(GameHost.RunUntil(() => State.HoursPassed >= 2.4f, 5f));
 		var crime = (Crime)WaitForFirstCrime();
 		Assert.True(crime.CanSendSwat);
-		var window = DispatchWindow.CurrentDispatch;
 		var swat = Object.FindObjectsOfType<ResourceCard>().First(c => c.Resource == State.Swat && c.gameObject.activeInHierarchy);
-		var cop = Object.FindObjectsOfType<ResourceCard>().First(c => c.Resource is Employee e && State.Employees.CurrentShiftCops.Contains(e));
-		Assert.True(window.AddResource(swat));
-		Assert.True(window.AddResource(cop));
-		window.Send();
+		Send(swat, OfficerCards().First());
 
 		Assert.True(crime.HasSwat);
 		Assert.Contains(State.Swat, crime.AllocatedResources);

@@ -34,6 +34,18 @@ public class EventsTests
 		}, maxSeconds);
 	}
 
+	/// <summary>Clicks the cards, one by one, into the open dispatch window: whether each went into a slot.</summary>
+	private static bool[] ClickIntoSlots(params ResourceCard[] cards)
+	{
+		return cards.Select(c => { GameHost.PointerClick(c); return c.GetComponentInParent<ResourceSlot>() != null; }).ToArray();
+	}
+
+	/// <summary>Clicks the open dispatch window's Send button.</summary>
+	private static void ClickSend()
+	{
+		GameHost.Play("wait 0.1", "click SendButton");
+	}
+
 	[Fact]
 	public void PressConferenceAnswersChangeLoyaltiesAndTomorrowsPaperThenTheShiftStarts()
 	{
@@ -186,8 +198,8 @@ public class EventsTests
 		var window = Assert.IsType<ClimaxDispatchWindow>(DispatchWindow.CurrentDispatch);
 		Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
 		var detective = Assert.Single(DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>());
-		Assert.True(window.AddResource(detective));
-		window.Send();
+		Assert.Equal(new[] { true }, ClickIntoSlots(detective));
+		ClickSend();
 		GameManager.TimeScale = 10f;
 		Assert.True(RunClosingMessages(() => state.Climax.Notes.Count == 1, 20f));
 		Assert.Equal("CLIMAX1", state.Climax.Notes[0].Id);
@@ -350,7 +362,7 @@ public class EventsTests
 		Assert.Equal(BacklogItemProgress.InProgress, order.Progress);
 
 		Assert.True(RunClosingMessages(() => RiotDispatchWindow.Instance.IsOpen, 30f));
-		RiotDispatchWindow.Instance.Close();
+		GameHost.Play("click CloseButton");
 		ConfirmationWindow.Instance.OnYes();
 		GameHost.Run(1f);
 
@@ -366,10 +378,9 @@ public class EventsTests
 		string title = TextDatabase.GetLocalizedText("SPECIALEVENT001_TITLE");
 		GameHost.Load("Map");
 		Assert.True(RunClosingMessages(() => RiotDispatchWindow.Instance.CompletelyOpen, 30f));
-		var window = RiotDispatchWindow.Instance;
-		var cards = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).Take(3).ToList();
-		Assert.Equal(new[] { true, true, false }, cards.Select(c => window.AddResource(c)).ToArray());
-		window.Send();
+		var cards = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).Take(3).ToArray();
+		Assert.Equal(new[] { true, true, false }, ClickIntoSlots(cards));
+		ClickSend();
 		Assert.True(GameHost.RunUntil(() => TotemShopWindow.Instance.IsOpen, 2f));
 		Assert.NotNull(state.SpecialEvents.TodayEvent.OfficerToBlame);
 		TotemShopWindow.Instance.Close();
@@ -594,11 +605,11 @@ public class EventsTests
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
 		var quest = (SideQuest)window.Assignment;
 		var cards = officerCards();
-		Assert.Equal(new[] { true, true, false }, cards.Select(c => window.AddResource(c)).ToArray());
+		Assert.Equal(new[] { true, true, false }, ClickIntoSlots(cards.ToArray()));
 		var cops = cards.Take(2).Select(c => (Employee)c.Resource).ToList();
 		var before = cops.Select(c => (c.Energy, c.Professionalism)).ToList();
 		int money = state.Jack.Money;
-		window.Send();
+		ClickSend();
 		GameManager.TimeScale = 10f;
 
 		OpenMessage(quest.Name);
@@ -643,15 +654,15 @@ public class EventsTests
 		var crime = (Crime)DispatchWindow.CurrentDispatch.Assignment;
 		Assert.Equal(2, crime.NumReinforcements);
 		var cards = officers();
-		Assert.True(DispatchWindow.CurrentDispatch.AddResource(cards[0]));
-		DispatchWindow.CurrentDispatch.Send();
+		Assert.Equal(new[] { true }, ClickIntoSlots(cards[0]));
+		ClickSend();
 
 		var window = ReinforcementsDispatchWindow.Instance;
 		Assert.True(RunClosingMessages(() => window.CompletelyOpen, 20f));
 		Assert.Same(crime.Reinforcement, window.Assignment);
-		Assert.True(window.AddResource(cards[1]));
-		Assert.True(window.AddResource(cards[2]));
-		window.Send();
+		// The officer on scene is no reinforcement of his own.
+		Assert.Equal(new[] { false, true, true }, ClickIntoSlots(cards[0], cards[1], cards[2]));
+		ClickSend();
 		Assert.True(GameHost.RunUntil(() => crime.Reinforcement.OfficersSent && !crime.IsCallFinished, 1f));
 		Assert.Equal(new[] { cards[0].Resource }, crime.Cops);
 
@@ -680,11 +691,13 @@ public class EventsTests
 			GameHost.Click(sites().First(c => ((SerialKillerAssignment)CallOf(c)).ShouldGiveXP == right));
 			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
 			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
-			foreach (var card in DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToList())
+			Assert.All(ClickIntoSlots(DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToArray()), Assert.True);
+			if (right)
 			{
-				Assert.True(window.AddResource(card));
+				// The first visit cost a detective: SWAT must go along from now on.
+				Assert.Equal(new[] { true }, ClickIntoSlots(Object.FindObjectsOfType<ResourceCard>().First(c => c.Resource == state.Swat)));
 			}
-			window.Send();
+			ClickSend();
 			OpenMessage(TextDatabase.GetLocalizedText("MURDER1_TITLE"));
 			Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
 			Assert.Contains(report.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText(right ? "SerialKillerEvidenceFoundMessage" : "SerialKillerEvidenceNotFoundMessage"));

@@ -75,10 +75,10 @@ public class InvestigationTests
 		Assert.Equal(FreeDetectives(), cards.Select(c => c.Resource));
 		foreach (var card in cards)
 		{
-			Assert.True(window.AddResource(card));
+			GameHost.PointerClick(card);
+			Assert.NotNull(card.GetComponentInParent<ResourceSlot>());
 		}
-		GameHost.Run(0.1f);
-		window.Send();
+		GameHost.Play("wait 0.1", "click SendButton");
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations[investigation.Id] != null, 5f));
 		return investigation;
 	}
@@ -371,8 +371,8 @@ public class InvestigationTests
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
 		Assert.Same(hideout, window.Assignment);
 		var cops = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && GameManager.State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
-		Assert.All(cops, c => Assert.True(window.AddResource(c)));
-		window.Send();
+		cops.ForEach(GameHost.PointerClick);
+		GameHost.Play("wait 0.1", "click SendButton");
 		Assert.Equal(cops.Select(c => c.Resource).Prepend(investigation.LeadDetective), hideout.AllocatedResources);
 		Assert.True(GameHost.RunUntil(() => hideout.IsCallFinished, 5f));
 		Assert.True(investigation.ArrestLocationsInvestigated[0]);

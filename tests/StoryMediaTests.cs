@@ -234,10 +234,10 @@ public class StoryMediaTests
 
 		// Two officers sent from its window: the departure cue.
 		Object.FindObjectsOfType<CallListItem>().Except(cards).Single().GetComponent<Button>().onClick.Invoke();
-		var window = DispatchWindow.CurrentDispatch;
+		Assert.True(GameHost.RunUntil(() => DispatchWindow.CurrentDispatch.CompletelyOpen, 2f));
 		var officers = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && GameManager.State.Employees.CurrentShiftCops.Contains(e)).Take(2).ToList();
-		Assert.All(officers, c => Assert.True(window.AddResource(c)));
-		window.Send();
+		officers.ForEach(GameHost.PointerClick);
+		GameHost.Play("wait 0.1", "click SendButton");
 		Assert.True(radio.isPlaying);
 	}
 
