@@ -138,6 +138,18 @@ public class FactionsTests
 		NextShift();
 		Assert.Empty(state.Mafia.BoughtServices);
 		Assert.True(GameHost.RunUntil(() => Call<CrimeTrap>() != null, 30f));
+
+		// It comes in as a crime, and the officer sent through its window never comes back.
+		var trap = Call<CrimeTrap>();
+		Assert.Contains(trap.Title, new[] { 1, 2, 3 }.Select(i => TextDatabase.GetLocalizedText("MafiaCrimeTrapTitle" + i)));
+		GameManager.TimeScale = 1f;
+		GameHost.PointerClick(UnityEngine.Object.FindObjectsOfType<CallListItem>().Single(i => typeof(CallListItem).GetField("call", Private).GetValue(i) == trap));
+		Assert.True(GameHost.RunUntil(() => CrimeTrapDispatchWindow.Instance.CompletelyOpen, 2f));
+		var officer = UnityEngine.Object.FindObjectsOfType<ResourceCard>().First(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer && c.IsInteractable);
+		GameHost.PointerClick(officer);
+		GameHost.Play("wait 0.1", "click SendButton");
+		Assert.True(trap.OfficersSent);
+		Assert.True(GameHost.RunUntil(() => ((Employee)officer.Resource).IsDead, 30f));
 	}
 
 	[Fact]
