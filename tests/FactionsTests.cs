@@ -141,7 +141,8 @@ public class FactionsTests
 
 		// It comes in as a crime, and the officer sent through its window never comes back.
 		var trap = Call<CrimeTrap>();
-		Assert.Contains(trap.Title, new[] { 1, 2, 3 }.Select(i => TextDatabase.GetLocalizedText("MafiaCrimeTrapTitle" + i)));
+		Assert.Contains(trap.Title, new[] { 1, 2, 3 }.Select(i => TextDatabase.GetLocalizedText("MafiaCrimeTrapTitle" + i)).Where(t => t.Length > 0));
+		Assert.NotEmpty(trap.Description);
 		GameManager.TimeScale = 1f;
 		GameHost.PointerClick(UnityEngine.Object.FindObjectsOfType<CallListItem>().Single(i => typeof(CallListItem).GetField("call", Private).GetValue(i) == trap));
 		Assert.True(GameHost.RunUntil(() => CrimeTrapDispatchWindow.Instance.CompletelyOpen, 2f));
