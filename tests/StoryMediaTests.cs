@@ -149,8 +149,10 @@ public class StoryMediaTests
 	{
 		GameHost.StartNewGame();
 		GameSettings.Current.CreditsEnabled = false;
-
-		DayStartScreen.ShowEnding();
+		// The last day's morning: its Go, once the papers are out, shows the ending.
+		GameManager.State.Day = GameParametersDatabase.Instance.NumDays - 1;
+		GameHost.Load("DayStart");
+		GameHost.Play("wait 6", "click Go");
 
 		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
 		Assert.True(GameSettings.Current.CreditsEnabled);
