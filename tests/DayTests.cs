@@ -74,6 +74,8 @@ public class DayTests
 		Assert.True(GameHost.RunUntil(() => CallCards().Count == cards + 1, 2f));
 		Assert.True(State.HoursPassed >= FirstCrimeHour - 0.001f);
 		Assert.Equal(pins + 1, Object.FindObjectsOfType<MapPin>().Length);
+		// Its card shows the colour of the call's stage.
+		Assert.All(CallCards(), c => Assert.Equal(1f, c.transform.Find("TitleBackground").GetComponent<Image>().color.a));
 		Assert.Equal("CRIME0001", OpenNewestCall(CallCards().Take(cards).ToList()).Id);
 	}
 
