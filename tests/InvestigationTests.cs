@@ -78,8 +78,7 @@ public class InvestigationTests
 			GameHost.Play("click " + detective.Surname);
 		}
 		Assert.Equal(FreeDetectives(), window.GetComponentsInChildren<ResourceSlot>().Select(s => s.GetComponentInChildren<ResourceCard>()?.Resource).Where(r => r != null));
-		GameHost.Run(0.1f);
-		window.Send();
+		GameHost.Play("wait 0.1", "click SendButton");
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Investigations[investigation.Id] != null, 5f));
 		return investigation;
 	}
@@ -387,7 +386,7 @@ public class InvestigationTests
 		Assert.Same(hideout, window.Assignment);
 		var cops = GameManager.State.Employees.CurrentShiftCops.Take(2).ToList();
 		GameHost.Play(cops.Select(c => "click " + c.Surname).ToArray());
-		window.Send();
+		GameHost.Play("wait 0.1", "click SendButton");
 		Assert.Equal(cops.Cast<Resource>().Prepend(investigation.LeadDetective), hideout.AllocatedResources);
 		Assert.True(GameHost.RunUntil(() => hideout.IsCallFinished, 5f));
 		Assert.True(investigation.ArrestLocationsInvestigated[0]);

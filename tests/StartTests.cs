@@ -22,12 +22,13 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var shown = GameHost.Play("wait 12", "click New game", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "click No", "click StartShiftButton", "wait 18", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
+		var shown = GameHost.Play("wait 12", "click New game", "wait 6", "show TheFact", "click Go to work", "wait 12", "click No", "click StartShiftButton", "wait 18", "show", "click Theft", "click Doyle", "click Hill", "show Slots", "Map.ShowDispatchWindow x");
 
+		Assert.Contains("NewspaperScreen(Clone)/TheFact/Title: \"" + TextDatabase.GetLocalizedText("NEWS0001_TEXT") + "\"", shown);
 		Assert.Contains("CallListItem(Clone)/TitleText: \"Theft\"", shown);
-		Assert.Contains("MapCardList/List/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
-		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCardObject(Clone)/SurnameText: \"Doyle\"", shown);
-		Assert.Contains("CrimeDispatchWindow(Clone)/Slots1/EmployeeCardObject(Clone)/SurnameText: \"Hill\"", shown);
+		Assert.Contains("MapCardList/List/EmployeeCard(Clone)/SurnameText: \"Doyle\"", shown);
+		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCard(Clone)/SurnameText: \"Doyle\"", shown);
+		Assert.Contains("CrimeDispatchWindow(Clone)/Slots1/EmployeeCard(Clone)/SurnameText: \"Hill\"", shown);
 		Assert.Contains("Can't convert the arguments of: Map.ShowDispatchWindow x", shown);
 	}
 
@@ -36,7 +37,7 @@ public class StartTests
 	{
 		GameHost.Reset();
 		GameHost.Load("Startup");
-		var question = GameHost.Play("wait 12", "click New game", "wait 4", "NewspaperScreen.GoToWork", "wait 12", "show TutorialStartWindow");
+		var question = GameHost.Play("wait 12", "click New game", "wait 6", "click Go to work", "wait 12", "show TutorialStartWindow");
 		Assert.Contains(TextDatabase.GetLocalizedText("TutorialStartQuestion"), question);
 
 		GameHost.Play("click Yes", "wait 1");
@@ -56,7 +57,7 @@ public class StartTests
 		GameHost.StartTheShift();
 		GameLevelManager.LoadLevel("DayStart", true);
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == 2 && Object.FindObjectOfType<NewspaperScreen>() != null, 10f));
-		GameHost.Play("NewspaperScreen.GoToWork");
+		GameHost.Play("wait 1", "click Go to work");
 		GameHost.StartTheShift();
 		GameManager.TimeScale = 10f;
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<CallListItem>() != null, 20f));
