@@ -79,7 +79,7 @@ public class PokerTests
 	{
 		for (int i = 0; i < 10 && MessageList.Instance.NumUnreadMessages > 0; i++)
 		{
-			GameHost.Play("wait 1.1", "click ListRoot/MessageItemTemplate(Clone)");
+			GameHost.Play("wait 1.1", "click ListRoot/MessageListItem(Clone)");
 			var window = WindowManager.TopMostWindow;
 			Assert.True(Play(() => { if (window != null && window.CompletelyOpen) window.Close(); return window == null || !window.IsOpen; }, 5f));
 		}

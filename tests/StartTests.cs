@@ -57,7 +57,7 @@ public class StartTests
 		GameHost.StartTheShift();
 		GameLevelManager.LoadLevel("DayStart", true);
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == 2 && Object.FindObjectOfType<NewspaperScreen>() != null, 10f));
-		GameHost.Play("wait 1", "click Go to work");
+		GameHost.Play("wait 6", "click Go to work");
 		GameHost.StartTheShift();
 		GameManager.TimeScale = 10f;
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<CallListItem>() != null, 20f));
