@@ -127,11 +127,12 @@ public class DispatchWindow : BaseWindow
 
 	/// <summary>
 	/// Sent must be true before Close, because Close reads it to choose between sending and
-	/// refusing.
+	/// refusing. Only what the Send button allows is sent: a Send with the button off would leave
+	/// Sent set with nothing to send, and every later close would send nothing.
 	/// </summary>
 	public void Send()
 	{
-		if (OnSendPressed())
+		if (SendButton.interactable && OnSendPressed())
 		{
 			Sent = true;
 			Close();

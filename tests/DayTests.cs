@@ -200,7 +200,7 @@ public class DayTests
 		GameHost.Load("Map");
 		GameManager.TimeScale = 10f;
 		Assert.True(GameHost.RunUntil(() => CallCards().Any(c => c.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == "Jewellery store robbery"), 10f));
-		GameHost.Play("click Jewellery store robbery", "wait 1", "click Mori", "InvestigationDispatchWindow.Send");
+		GameHost.Play("click Jewellery store robbery", "wait 1", "click Mori", "wait 0.1", "click SendButton");
 		Assert.True(GameHost.RunUntil(() => State.Investigations["INVESTIGATION0001"] != null, 5f));
 		var investigation = State.Investigations["INVESTIGATION0001"];
 		var button = Object.FindObjectOfType<EndTheDayButton>().GetComponent<Button>();
