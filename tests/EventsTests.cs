@@ -339,6 +339,36 @@ public class EventsTests
 	}
 
 	[Fact]
+	public void UnmetCityHallAssignmentIsRemindedOnItsLastDayAndItsFailureReportClosesOffTheMap()
+	{
+		var state = NewGameOnDay(8);
+		GameHost.Load("Map");
+		GameHost.Run(1f);
+		string title = TextDatabase.GetLocalizedText("SPECIALASSIGNMENT001_TITLE");
+
+		state.Day = 9;
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		OpenMessage(title);
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.CompletelyOpen, 2f));
+		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("SPECIALASSIGNMENT001_WARNING") + "\"", GameHost.Play("show GenericMessageWindow"));
+		GenericMessageWindow.Instance.Close();
+
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		OpenMessage(title);
+		var report = SpecialAssignmentReportWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+		GameHost.Run(1.5f);
+		string screen = GameHost.Play("show SpecialAssignmentReportWindow");
+		Assert.Contains(TextDatabase.GetLocalizedText("AssignmentFailedMessage"), screen);
+		Assert.Contains(TextDatabase.GetLocalizedText("AssignmentFailedTitle"), screen);
+		GameHost.Play("click SpecialAssignmentReportWindow(Clone)/CloseButton");
+		Assert.True(GameHost.RunUntil(() => !report.IsOpen, 2f));
+		Assert.Null(WindowManager.TopMostWindow);
+	}
+
+	[Fact]
 	public void MayorsOrderPutsARiotOnTheMapAndRefusingItCostsCityHallsLoyalty()
 	{
 		var state = NewGameOnDay(12);
