@@ -146,27 +146,19 @@ public class EventsTests
 	}
 
 	/// <summary>
-	/// Places units as a player with a gamepad does: a press on the squad list's stack of the type picks one up, the stick
-	/// steers it onto the slot's marker, Submit drops it there. The gamepad stays the device in use until the test ends.
+	/// Places a unit as a player with the stick does: with the gamepad in use a click on the squad list's stack of the type
+	/// picks one up, the stick steers it onto the slot's marker (750 canvas units a second at full tilt), Submit drops it there.
 	/// </summary>
 	private static void PlaceUnit(AssaultUnits type, AssaultSlots slot)
 	{
-		Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Joystick);
 		var stack = Object.FindObjectsOfType<SquadListItem>().Single(i => i.gameObject.activeInHierarchy && Field<AssaultUnits>(i, "UnitType") == type);
 		var marker = Object.FindObjectsOfType<AssaultMarker>().Single(m => m.gameObject.activeInHierarchy && m.SlotType == slot);
-		GameHost.Click(stack);
+		GameHost.Play("axis Horizontal 0", "click " + stack.transform.parent.name + "/" + stack.name);
 		var unit = Object.FindObjectsOfType<AssaultUnitObject>().Single(u => u.IsDragging);
-		Assert.True(GameHost.RunUntil(() =>
-		{
-			var d = marker.transform.position - unit.transform.position;
-			Rewired.ReInput.SetAxis("Horizontal", Mathf.Clamp(d.x / 20f, -1f, 1f));
-			Rewired.ReInput.SetAxis("Vertical", Mathf.Clamp(d.y / 20f, -1f, 1f));
-			return d.magnitude < 1f;
-		}, 3f));
-		Rewired.ReInput.SetAxis("Horizontal", 0f);
-		Rewired.ReInput.SetAxis("Vertical", 0f);
-		Rewired.ReInput.PressButton("Submit");
-		GameHost.Run(0.05f);
+		var d = marker.transform.position - stack.transform.position;
+		int frames = Mathf.CeilToInt(Mathf.Max(Mathf.Abs(d.x), Mathf.Abs(d.y)) / 12.5f);
+		GameHost.Play(System.FormattableString.Invariant($"axis Horizontal {d.x / (12.5f * frames)}"), System.FormattableString.Invariant($"axis Vertical {d.y / (12.5f * frames)}"),
+			System.FormattableString.Invariant($"wait {frames / 60f}"), "axis Horizontal 0", "axis Vertical 0", "press Submit", "wait 0.05");
 		Assert.False(unit.IsDragging);
 		Assert.Equal(slot, unit.Unit.CurrentSlot);
 	}
@@ -195,6 +187,24 @@ public class EventsTests
 		OpenAssaultScreen();
 		var note = Assert.Single(Object.FindObjectsOfType<ClimaxNoteItem>().Where(i => i.transform.parent.GetComponent<UIGroupNavigation>() != null));
 		Assert.True(note.IsNew);
+
+		// A click on the note reads it in its window over the screen, whose button closes it.
+		GameHost.Play("click " + state.Climax.Notes[0].Name, "wait 1");
+		Assert.Contains("/Info: \"" + state.Climax.Notes[0].Info + "\"", GameHost.Play("show ClimaxNotesWindow"));
+		Assert.False(note.IsNew);
+		GameHost.Play("click ClimaxNotesWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(ClimaxNotesWindow.Instance.IsOpen);
+	}
+
+	[Fact]
+	public void WithTheMouseAClickOnASquadStackDescribesItsUnitInAWindowOverTheAssaultScreen()
+	{
+		ClimaxDayOnTheMap(true);
+		OpenAssaultScreen();
+		GameHost.Play("mouse 0 0", "click NationalGuard/Sniper", "wait 1");
+		Assert.Contains("/Description: \"" + AssaultUnits.Sniper.GetDescription(false) + "\"", GameHost.Play("show AssaultUnitDescriptionWindow"));
+		GameHost.Play("click AssaultUnitDescriptionWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(AssaultUnitDescriptionWindow.Instance.IsOpen);
 	}
 
 	[Fact]
@@ -261,7 +271,7 @@ public class EventsTests
 		Assert.Equal(2, state.Climax.Units.Count(u => u.CurrentSlot != AssaultSlots.None));
 
 		// Clear All takes the placed units back to the squad list.
-		GameHost.Click(Field<Button>(Object.FindObjectOfType<AssaultScreenInputManager>(), "ClearAllButton"));
+		GameHost.Play("click ClearAllButton");
 		Assert.All(state.Climax.Units, u => Assert.Equal(AssaultSlots.None, u.CurrentSlot));
 	}
 
