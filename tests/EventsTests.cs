@@ -714,10 +714,13 @@ public class EventsTests
 		Assert.True(GameHost.RunUntil(() => sites().Length == 3, 2f));
 		var murder = Assert.Single(state.SerialKiller.Murders);
 		var report = SerialKillerEvidenceReportWindow.Instance;
+		// Three places: the player goes by the place's name on the call card, first to a wrong one.
+		Assert.Equal(3, sites().Select(c => CallOf(c).Location.Name).Distinct().Count());
+		int rightSite = SerialKillerDatabase.Instance["MURDER1"].RightLocationIndex;
 
 		foreach (bool right in new[] { false, true })
 		{
-			GameHost.Click(sites().First(c => ((SerialKillerAssignment)CallOf(c)).ShouldGiveXP == right));
+			GameHost.Play("click " + murder.GetLocation(right ? rightSite : rightSite % 3 + 1).Name);
 			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
 			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
 			foreach (var card in DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToList())
