@@ -180,8 +180,7 @@ public class MiniGamesTests
 		Assert.True(state.MadDoctor.AskedForBodies);
 
 		int money = state.Jack.Money;
-		window.OnYes();
-		PokerTests.Play(() => false, 0.2f);
+		GameHost.Play("click MadDoctorMessageWindow(Clone)/YesButton", "wait 0.2");
 
 		Assert.Equal(2, men.Count(e => e.IsDeclaredDead));
 		Assert.Equal(1, women.Count(e => e.IsDeclaredDead));
