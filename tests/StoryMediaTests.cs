@@ -115,12 +115,9 @@ public class StoryMediaTests
 		Assert.Equal(-80f, during);
 	}
 
-	[Fact]
-	public void IntroPlaysAtStartupThenTheMainMenuLoads()
+	/// <summary>Every text shown until the main menu loads.</summary>
+	private static System.Collections.Generic.HashSet<string> TextsSeenUntilTheMainMenu()
 	{
-		GameHost.Reset();
-		GameHost.Load("Startup");
-		// The layout gives the intro's track and video their length: the titles and both subtitles show before the menu.
 		var seen = new System.Collections.Generic.HashSet<string>();
 		Assert.True(GameHost.RunUntil(() =>
 		{
@@ -130,6 +127,16 @@ public class StoryMediaTests
 			}
 			return SceneManager.GetActiveScene().name == "MainMenu";
 		}, 20f));
+		return seen;
+	}
+
+	[Fact]
+	public void IntroPlaysAtStartupThenTheMainMenuLoads()
+	{
+		GameHost.Reset();
+		GameHost.Load("Startup");
+		// The layout gives the intro's track and video their length: the titles and both subtitles show before the menu.
+		var seen = TextsSeenUntilTheMainMenu();
 		Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("PublisherName2")));
 		Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("DeveloperName")));
 		Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_01_TEXT"), seen);
@@ -149,15 +156,7 @@ public class StoryMediaTests
 		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
 		Assert.True(GameSettings.Current.CreditsEnabled);
 		// The layout gives the ending's track and video their length: both subtitles show, then the credits roll to the end of the track.
-		var seen = new System.Collections.Generic.HashSet<string>();
-		Assert.True(GameHost.RunUntil(() =>
-		{
-			foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>())
-			{
-				seen.Add(text.text);
-			}
-			return SceneManager.GetActiveScene().name == "MainMenu";
-		}, 20f));
+		var seen = TextsSeenUntilTheMainMenu();
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_01_TEXT"), seen);
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_02_TEXT"), seen);
 	}
