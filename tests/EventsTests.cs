@@ -17,6 +17,26 @@ public class EventsTests
 		return GameManager.State;
 	}
 
+	/// <summary>
+	/// Day 12's special event with the chosen officer to blame, its hearing scheduled and the totems bought at 800 each,
+	/// moved on to the hearing's day 18; returns that event.
+	/// </summary>
+	private static SpecialEvent HearingDay(System.Func<GameState, Employee> blamed, params TotemTypes[] totems)
+	{
+		var state = NewGameOnDay(12);
+		state.SpecialEvents.StartTheDay();
+		var hearing = state.SpecialEvents.TodayEvent;
+		hearing.SetOfficerToBlame(blamed(state));
+		state.SpecialEvents.ScheduleHearing();
+		foreach (var totem in totems)
+		{
+			state.SpecialEvents.BuyTotem(totem, 800);
+		}
+		state.Day = 18;
+		GameManager.InitializeNewDay();
+		return hearing;
+	}
+
 	private static PCAnswerButton[] Answers()
 	{
 		return Object.FindObjectsOfType<PCAnswerButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.AnswerIndex).ToArray();
@@ -72,14 +92,8 @@ public class EventsTests
 	[Fact]
 	public void HearingOffersOnlyTheBoughtTotemsAnswerAndItsChoiceReachesTheMafiaAndThePapers()
 	{
-		var state = NewGameOnDay(12);
-		state.SpecialEvents.StartTheDay();
-		var hearing = state.SpecialEvents.TodayEvent;
-		hearing.SetOfficerToBlame(state.Employees.Employees[0]);
-		state.SpecialEvents.ScheduleHearing();
-		state.SpecialEvents.BuyTotem(TotemTypes.BlameMafia, 800);
-		state.Day = 18;
-		GameManager.InitializeNewDay();
+		var hearing = HearingDay(s => s.Employees.Employees[0], TotemTypes.BlameMafia);
+		var state = GameManager.State;
 		Assert.Same(hearing, state.SpecialEvents.Hearing);
 		int ml = state.Mafia.Loyalty;
 
@@ -100,12 +114,7 @@ public class EventsTests
 	[Fact]
 	public void TakingTheBlameAtTheHearingEndsTheGame()
 	{
-		var state = NewGameOnDay(12);
-		state.SpecialEvents.StartTheDay();
-		state.SpecialEvents.TodayEvent.SetOfficerToBlame(state.Employees.Employees[0]);
-		state.SpecialEvents.ScheduleHearing();
-		state.Day = 18;
-		GameManager.InitializeNewDay();
+		HearingDay(s => s.Employees.Employees[0]);
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
@@ -786,14 +795,9 @@ public class EventsTests
 	[Fact]
 	public void OfficerBlamedAtTheHearingLeavesTheForceAndTheProsecutorSaysSoTheNextDay()
 	{
-		var state = NewGameOnDay(12);
-		state.SpecialEvents.StartTheDay();
-		var officer = state.Employees.Employees.First(e => e.Type == ResourceTypes.Officer);
-		state.SpecialEvents.TodayEvent.SetOfficerToBlame(officer);
-		state.SpecialEvents.ScheduleHearing();
-		state.SpecialEvents.BuyTotem(TotemTypes.BlameOfficer, 800);
-		state.Day = 18;
-		GameManager.InitializeNewDay();
+		Employee officer = null;
+		HearingDay(s => officer = s.Employees.Employees.First(e => e.Type == ResourceTypes.Officer), TotemTypes.BlameOfficer);
+		var state = GameManager.State;
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
