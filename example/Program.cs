@@ -1,6 +1,6 @@
 // The host's part at start-up: the scene table, the start-up methods, the first scene, and frames at 60 per second,
 // with typed lines on standard input: "Type.Method [args]", "press Action", "wait N", "quit", and the engine's screen and
-// pointer: "show [TEXT]", "click TEXT", "drag FROM TO", "mouse X Y", "axis ACTION VALUE".
+// pointer and keyboard: "show [TEXT]", "click TEXT [#N]", "drag FROM TO", "mouse X Y", "axis ACTION VALUE", "type PATH TEXT".
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -105,7 +105,10 @@ public static class Program
                 Show(Rest(line));
                 return true;
             case "click":
-                Click(Rest(line));
+                Click(Find(Rest(line), true));
+                return true;
+            case "type":
+                TypeInto(Rest(line));
                 return true;
             case "drag":
                 var ends = Rest(line).Split('"', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Where(p => p.Length > 0).ToArray();
@@ -177,7 +180,7 @@ public static class Program
         while (stack.Count > 0)
         {
             var t = stack.Pop();
-            if (!t.gameObject.activeInHierarchy)
+            if (!t.gameObject.activeInHierarchy || !EngineLoop.IsDrawn(t.gameObject))
             {
                 continue;
             }
@@ -229,10 +232,13 @@ public static class Program
         }
     }
 
-    /// <summary>The first active object, clickable when asked, whose path ends with the name or that holds a text equal to it.</summary>
+    /// <summary>The first active object (the N-th for "NAME #N"), clickable when asked, whose path ends with the name or that holds a text equal to it.</summary>
     private static GameObject Find(string name, bool clickable)
     {
-        var found = OnScreen().FirstOrDefault(go => (!clickable || IsClickable(go)) && (PathOf(go.transform).EndsWith(name) || TextsOf(go).Contains(name)));
+        var nth = System.Text.RegularExpressions.Regex.Match(name, @"^(.*?)\s*#(\d+)$");
+        int skip = nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0;
+        name = nth.Success ? nth.Groups[1].Value : name;
+        var found = OnScreen().Where(go => (!clickable || IsClickable(go)) && (PathOf(go.transform).EndsWith(name) || TextsOf(go).Contains(name))).Skip(skip).FirstOrDefault();
         if (found == null)
         {
             Console.WriteLine("Nothing on the screen to point at: " + name);
@@ -241,9 +247,8 @@ public static class Program
     }
 
     /// <summary>The pointer's click, as the event system sends it: down, up and click to the object's handlers.</summary>
-    private static void Click(string name)
+    private static void Click(GameObject go)
     {
-        var go = Find(name, true);
         if (go == null)
         {
             return;
@@ -252,6 +257,27 @@ public static class Program
         ExecuteEvents.Execute<IPointerDownHandler>(go, pointer, (h, d) => h.OnPointerDown((PointerEventData)d));
         ExecuteEvents.Execute<IPointerUpHandler>(go, pointer, (h, d) => h.OnPointerUp((PointerEventData)d));
         ExecuteEvents.Execute<IPointerClickHandler>(go, pointer, (h, d) => h.OnPointerClick((PointerEventData)d));
+    }
+
+    /// <summary>The player's keyboard: the input field at the path (in double quotes when it holds a space) clicked, then the text
+    /// typed after what it holds, raising its value-changed event.</summary>
+    private static void TypeInto(string rest)
+    {
+        int quote = rest.StartsWith("\"") ? rest.IndexOf('"', 1) : -1;
+        var path = quote > 0 ? rest.Substring(1, quote - 1) : rest.Split(' ')[0];
+        var text = rest.Substring(quote > 0 ? quote + 1 : path.Length).Trim();
+        var go = Find(path, true);
+        var field = go != null ? go.GetComponent<UnityEngine.UI.InputField>() : null;
+        if (field == null)
+        {
+            Console.WriteLine("No input field to type into: " + path);
+            return;
+        }
+        Click(go);
+        if (field.isFocused)
+        {
+            field.text += text;
+        }
     }
 
     /// <summary>The pointer's drag from one object onto another: begin-drag and drag on the first, then, with the second under

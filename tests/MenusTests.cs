@@ -87,6 +87,12 @@ public class MenusTests
 		// July 1985 starts on a Monday: the first day, Monday the 8th (the 7th day's save) and the 9th (the last save).
 		Assert.Equal(new[] { 1, 8, 9 }, days.Where(d => d.Value.interactable).Select(d => d.Key).OrderBy(d => d));
 
+		// Back closes the calendar (the options' hidden pages hold a Back too), and Load opens it again.
+		var calendar = UnityEngine.Object.FindObjectOfType<LoadGameWindow>();
+		GameHost.Play("click Back", "wait 0.5");
+		Assert.False(calendar.IsOpen);
+		GameHost.Play("click Load", "wait 0.5");
+
 		// A click on a day selects it (its day and money show) and loads it after the confirmation.
 		Assert.Contains("LoadGameWindow/InfoDate: \"Day 8\"", GameHost.Play("click 8", "wait 0.5", "show Info", "click Yes"));
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart" && GameManager.State.Day == 8, 10f));

@@ -150,11 +150,14 @@ public class WebServicesTests
 
 		GameHost.Play("click Report a bug");
 		Assert.True(GameHost.RunUntil(() => window.IsOpen, 5f));
-		GameHost.Play("click Send");
+		GameHost.Play("type Email chief@example.org", "type Description The map froze", "click Send");
 
-		// The endpoint makes the report's folder, then writes its files one by one.
-		System.Func<string> log = () => Path.Combine(Directory.GetDirectories(Reports).Max(), "log.txt");
-		Assert.True(GameHost.RunUntil(() => Directory.GetDirectories(Reports).Length > before && File.Exists(log()) && File.ReadAllText(log()).Contains("gameVersion"), 10f, true));
-		Assert.True(File.Exists(Path.Combine(Directory.GetDirectories(Reports).Max(), "screenshot.jpg")));
+		// The endpoint makes the report's folder, then writes its files one by one (the description last).
+		System.Func<string, string> file = name => Path.Combine(Directory.GetDirectories(Reports).Max(), name);
+		Assert.True(GameHost.RunUntil(() => Directory.GetDirectories(Reports).Length > before && File.Exists(file("description.txt")), 10f, true));
+		Assert.Contains("gameVersion", File.ReadAllText(file("log.txt")));
+		Assert.True(File.Exists(file("screenshot.jpg")));
+		Assert.Equal("chief@example.org", File.ReadAllText(file("email.txt")));
+		Assert.Equal("The map froze", File.ReadAllText(file("description.txt")));
 	}
 }

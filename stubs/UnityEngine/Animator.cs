@@ -155,6 +155,16 @@ namespace UnityEngine
 			return -1;
 		}
 
+		/// <summary>The stand-in's own, for the host's screen: the animator has hidden its object, its "IsVisible" set false.</summary>
+		internal bool HidesItsObject
+		{
+			get
+			{
+				bool visible;
+				return enabled && bools.TryGetValue(StringToHash("IsVisible"), out visible) && !visible;
+			}
+		}
+
 		/// <summary>Forgets the parameters and played states, as rebinding to the controller's defaults does.</summary>
 		public void Rebind()
 		{

@@ -103,6 +103,13 @@ namespace UnityEngine
             s_Operations.Add(op);
         }
 
+        /// <summary>What the screen draws of an active object: not what an animator has hidden (its "IsVisible" false).</summary>
+        public static bool IsDrawn(GameObject go)
+        {
+            var animator = go.GetComponent<Animator>();
+            return animator == null || !animator.HidesItsObject;
+        }
+
         /// <summary>Runs one frame of dt seconds.</summary>
         public static void Frame(float dt)
         {
