@@ -24,7 +24,8 @@ public class MenusTests
 		GameHost.Reset();
 		GameHost.Load("MainMenu");
 		GameHost.Run(0.5f);
-		GameHost.Play("click Options");
+		// The options' menu takes the main buttons' place.
+		Assert.DoesNotContain("MainButtons/NewGame", GameHost.Play("click Options", "show"));
 		Assert.True(UnityEngine.Object.FindObjectOfType<OptionsManager>().transform.Find("OptionsMenu").GetComponent<Animator>().GetBool("IsVisible"));
 		GameHost.Play("click Graphics");
 		var resolutions = UnityEngine.Object.FindObjectOfType<ResolutionSelector>().GetComponentInChildren<OptionsList>();

@@ -19,7 +19,8 @@ namespace UnityEngine
     /// `+ = Components` those components added to the root object itself,
     /// `+Name = Components` a fresh child object of the root named Name, which later paths may start with
     /// (`+Name/Child = Components` a fresh child of that child),
-    /// `Path = &Name` the object made by such a line (or its component of the field's type; `&` alone: the root),
+    /// `Path = &Name` the object made by such a line (or its component of the field's type; `&` alone: the root; in a scene,
+    /// `&Root/Child` the child of another root of the scene, made by that root's file),
     /// `Path = &Name, &Name` an array or list of them,
     /// `Path := [json]` or `{json}` a value read as a data asset's field,
     /// `Path.m_ActiveSelf := false` the object of that field (or of a `+Name` line) starts inactive,
@@ -101,7 +102,7 @@ namespace UnityEngine
                     // A `+Name` child (`&` alone: the root): its component of a class (`&Name.Component`), else its component
                     // that has the method, else the object itself (the editor wires an event to any object).
                     int componentDot = targetPath.IndexOf('.');
-                    var linked = (GameObject)Linked(root, children, componentDot < 0 ? targetPath : targetPath.Substring(0, componentDot), typeof(GameObject));
+                    var linked = (GameObject)Linked(root, children, componentDot < 0 ? targetPath : targetPath.Substring(0, componentDot), typeof(GameObject), sceneRoots);
                     callTarget = componentDot >= 0 ? linked.GetComponent(Resources.FindType(targetPath.Substring(componentDot + 1)))
                         : (object)Array.Find(linked.GetComponents<Component>(), c => Array.Exists(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), m => m.Name == methodName)) ?? linked;
                 }
@@ -156,7 +157,7 @@ namespace UnityEngine
                 links = what.Split(',');
                 if (links.Length == 1)
                 {
-                    field.SetValue(target, Linked(root, children, what, field.FieldType));
+                    field.SetValue(target, Linked(root, children, what, field.FieldType, sceneRoots));
                     return;
                 }
                 count = links.Length;
@@ -189,7 +190,7 @@ namespace UnityEngine
             var array = Array.CreateInstance(elementType, count);
             for (int i = 0; i < count; i++)
             {
-                array.SetValue(links != null ? Linked(root, children, links[i], elementType) : NewChild(owner, last + i, what, elementType), i);
+                array.SetValue(links != null ? Linked(root, children, links[i], elementType, sceneRoots) : NewChild(owner, last + i, what, elementType), i);
             }
             if (fieldType.IsArray)
             {
@@ -206,11 +207,15 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The object made by a `+Name` line (the root for `&` alone), or its component of the type.</summary>
-        private static object Linked(GameObject root, Dictionary<string, GameObject> children, string link, Type type)
+        /// <summary>The object made by a `+Name` line (the root for `&` alone; in a scene, `&Root/Child` another root's child), or
+        /// its component of the type.</summary>
+        private static object Linked(GameObject root, Dictionary<string, GameObject> children, string link, Type type, IList<GameObject> sceneRoots)
         {
             var name = link.Trim().Substring(1);
-            var linked = name.Length == 0 ? root : children[name];
+            int slash = name.IndexOf('/');
+            var otherRoot = children.ContainsKey(name) || slash < 0 || sceneRoots == null ? null
+                : System.Linq.Enumerable.FirstOrDefault(sceneRoots, r => r.name == name.Substring(0, slash));
+            var linked = name.Length == 0 ? root : otherRoot != null ? otherRoot.transform.Find(name.Substring(slash + 1)).gameObject : children[name];
             return type == typeof(GameObject) ? (object)linked : linked.GetComponent(type);
         }
 
