@@ -18,21 +18,39 @@ public class EventsTests
 	}
 
 	/// <summary>
-	/// Day 12's special event with the chosen officer to blame, its hearing scheduled and the totems bought at 800 each,
-	/// moved on to the hearing's day 18; returns that event.
+	/// Day 12's riot played on the map: two officers sent (one of them put up for blame), the totems bought at 800 each
+	/// while the shop is open, the quest's option obeying the mayor clicked, and the prosecutor's letter that follows read and
+	/// closed, which schedules the hearing; then moved on to the hearing's day. Returns the event.
 	/// </summary>
-	private static SpecialEvent HearingDay(System.Func<GameState, Employee> blamed, params TotemTypes[] totems)
+	private static SpecialEvent HearingDay(params TotemTypes[] totems)
 	{
 		var state = NewGameOnDay(12);
-		state.SpecialEvents.StartTheDay();
+		GameHost.Load("Map");
+		Assert.True(RunClosingMessages(() => RiotDispatchWindow.Instance.CompletelyOpen, 30f));
+		Assert.All(ClickIntoSlots(Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).Take(2).ToArray()), Assert.True);
+		ClickSend();
+		Assert.True(GameHost.RunUntil(() => TotemShopWindow.Instance.IsOpen, 2f));
 		var hearing = state.SpecialEvents.TodayEvent;
-		hearing.SetOfficerToBlame(blamed(state));
-		state.SpecialEvents.ScheduleHearing();
 		foreach (var totem in totems)
 		{
 			state.SpecialEvents.BuyTotem(totem, 800);
 		}
-		state.Day = 18;
+		TotemShopWindow.Instance.Close();
+
+		GameManager.TimeScale = 10f;
+		Assert.True(RunClosingMessages(() => RiotTextQuestWindow.Instance.CompletelyOpen, 20f));
+		// The options come in random order; the first of the data's is obeying the mayor.
+		GameHost.Play("click " + TextDatabase.GetLocalizedText("SPECIALEVENT001_OPTION1"), "wait 0.5");
+		Assert.Equal(BacklogItemProgress.Success, state.Backlog.Single(m => m.Title == hearing.Title).Progress);
+		Assert.Empty(state.SpecialEvents.ScheduledHearings);
+		// The letter comes 13 hours into the shift (the quest's close set the time back to its normal speed).
+		GameManager.TimeScale = 20f;
+		OpenMessage(hearing.Title);
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.CompletelyOpen, 2f));
+		GameHost.Play("click GenericMessageWindow(Clone)/CloseButton", "wait 0.5");
+		Assert.Same(hearing, Assert.Single(state.SpecialEvents.ScheduledHearings));
+
+		state.Day = hearing.HearingDay - 1;
 		GameManager.InitializeNewDay();
 		return hearing;
 	}
@@ -40,6 +58,12 @@ public class EventsTests
 	private static PCAnswerButton[] Answers()
 	{
 		return Object.FindObjectsOfType<PCAnswerButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.AnswerIndex).ToArray();
+	}
+
+	/// <summary>Clicks the hearing's answer button of that number (from 0), as the player does.</summary>
+	private static void ClickAnswer(int index)
+	{
+		GameHost.Play("click PCAnswerButton(Clone) #" + (index + 1));
 	}
 
 	/// <summary>Runs the day, closing whatever message comes up as a player would, until the condition holds.</summary>
@@ -92,18 +116,18 @@ public class EventsTests
 	[Fact]
 	public void HearingOffersOnlyTheBoughtTotemsAnswerAndItsChoiceReachesTheMafiaAndThePapers()
 	{
-		var hearing = HearingDay(s => s.Employees.Employees[0], TotemTypes.BlameMafia);
+		var hearing = HearingDay(TotemTypes.BlameMafia);
 		var state = GameManager.State;
 		Assert.Same(hearing, state.SpecialEvents.Hearing);
 		int ml = state.Mafia.Loyalty;
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
-		GameHost.Click(Answers()[1]);
+		ClickAnswer(1);
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
 		var answers = Answers();
 		Assert.Equal(new[] { true, true, true, false }, answers.Select(a => a.IsInteractable).ToArray());
-		GameHost.Click(answers[1]);
+		ClickAnswer(1);
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
 
 		Assert.Equal(ml + 10, state.Mafia.Loyalty);
@@ -114,13 +138,13 @@ public class EventsTests
 	[Fact]
 	public void TakingTheBlameAtTheHearingEndsTheGame()
 	{
-		HearingDay(s => s.Employees.Employees[0]);
+		HearingDay();
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
-		GameHost.Click(Answers()[0]);
+		ClickAnswer(0);
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
-		GameHost.Click(Answers()[0]);
+		ClickAnswer(0);
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GameOverWindow>() != null && Object.FindObjectOfType<GameOverWindow>().IsOpen, 10f));
 		Assert.Equal("Hearing", SceneManager.GetActiveScene().name);
 		GameHost.Play("click GameOverWindow(Clone)/MainMenu");
@@ -424,7 +448,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void OfficersSentToTheRiotPutOneUpForBlameOfferTheTotemsAndObeyingTheMayorCarriesOutTheOrder()
+	public void OfficersSentToTheRiotPutOneUpForBlameOfferTheTotemsAndDisobeyingTheMayorDisappointsHimLater()
 	{
 		var state = NewGameOnDay(12);
 		string title = TextDatabase.GetLocalizedText("SPECIALEVENT001_TITLE");
@@ -438,14 +462,19 @@ public class EventsTests
 		TotemShopWindow.Instance.Close();
 
 		GameManager.TimeScale = 10f;
-		var quest = RiotTextQuestWindow.Instance;
-		Assert.True(RunClosingMessages(() => quest.CompletelyOpen, 20f));
-		// The options come in random order; the first of the data's is obeying the mayor.
-		string obey = TextDatabase.GetLocalizedText("SPECIALEVENT001_OPTION1"), disobey = TextDatabase.GetLocalizedText("SPECIALEVENT001_OPTION2");
-		var options = quest.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text).Where(t => t == obey || t == disobey).ToList();
-		quest.OnOptionSelected(options.IndexOf(obey));
-		GameHost.Run(0.5f);
-		Assert.Equal(BacklogItemProgress.Success, state.Backlog.Single(m => m.Title == title).Progress);
+		Assert.True(RunClosingMessages(() => RiotTextQuestWindow.Instance.CompletelyOpen, 20f));
+		// The options come in random order; the second of the data's is disobeying the mayor.
+		GameHost.Play("click " + TextDatabase.GetLocalizedText("SPECIALEVENT001_OPTION2"), "wait 0.5");
+		Assert.Equal(BacklogItemProgress.Fail, state.Backlog.Single(m => m.Title == title).Progress);
+
+		// The mayor's disappointment comes 13 hours into the shift, and City Hall's loyalty drops only then.
+		int chl = state.CityHall.Loyalty;
+		GameManager.TimeScale = 20f;
+		OpenMessage(title);
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.CompletelyOpen, 2f));
+		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("SpecialEventDisobeyMessage") + "\"", GameHost.Play("show GenericMessageWindow"));
+		Assert.Equal(chl - 10, state.CityHall.Loyalty);
+		Assert.Empty(state.SpecialEvents.ScheduledHearings);
 	}
 
 	private static string[] Titles(BacklogDayItem day)
@@ -795,15 +824,14 @@ public class EventsTests
 	[Fact]
 	public void OfficerBlamedAtTheHearingLeavesTheForceAndTheProsecutorSaysSoTheNextDay()
 	{
-		Employee officer = null;
-		HearingDay(s => officer = s.Employees.Employees.First(e => e.Type == ResourceTypes.Officer), TotemTypes.BlameOfficer);
+		var officer = HearingDay(TotemTypes.BlameOfficer).OfficerToBlame;
 		var state = GameManager.State;
 
 		GameHost.Load("Hearing");
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 2, 2f));
-		GameHost.Click(Answers()[1]);
+		ClickAnswer(1);
 		Assert.True(GameHost.RunUntil(() => Answers().Length == 4, 10f));
-		GameHost.Click(Answers()[3]);
+		ClickAnswer(3);
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 15f));
 		Assert.DoesNotContain(officer, state.Employees.Employees);
 		Assert.Contains(officer, state.Employees.FiredEmployees);
