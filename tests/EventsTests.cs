@@ -729,11 +729,10 @@ public class EventsTests
 		Assert.Contains(report.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == quest.ResultText && t.text.Length > 0);
 		var cardsRoot = report.GetComponentsInChildren<EmployeeCardReport>().Select(c => c.transform.parent).First(p => p != report.transform);
 		Assert.Equal(2, cardsRoot.childCount);
-		// The first close skips the card animations, the second closes.
-		report.Close();
-		GameHost.Run(2f);
-		report.Close();
+		// The first click on Close skips the card animations, the second closes.
+		GameHost.Play("click SideQuestReportWindow(Clone)/Accordion/Cards/CloseButton", "wait 2", "click SideQuestReportWindow(Clone)/Accordion/Cards/CloseButton");
 		Assert.True(GameHost.RunUntil(() => MoneyRecievedWindow.Instance.IsOpen, 2f));
+		Assert.False(report.IsOpen);
 
 		// Atticus' sweet war quest: nobody goes, and once its time is up it leaves the map with no report, the war lost to Atticus.
 		state.Day = SideQuestDatabase.Instance[GameParametersDatabase.Instance.SweetWarQuestId].Day - 1;
@@ -748,6 +747,35 @@ public class EventsTests
 		Assert.DoesNotContain(Object.FindObjectsOfType<MessageListItem>(), m => m.Title == quest.Name);
 		Assert.True(state.Atticus.SweetWarsDone);
 		Assert.False(state.Atticus.IsDefeated);
+	}
+
+	[Fact]
+	public void SideQuestTwentyFourAsksBeforeClosingAndYesKeepsItsTwoCopsAtTheAcademy()
+	{
+		var state = NewGameOnDay(7);
+		GameHost.Load("Map");
+		GameManager.TimeScale = 10f;
+		Assert.True(RunClosingMessages(() => CallCard<SideQuest>() != null, 10f));
+		GameHost.Click(CallCard<SideQuest>());
+		var window = Assert.IsType<SideQuestDispatchWindow>(DispatchWindow.CurrentDispatch);
+		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
+		var quest = (SideQuest)window.Assignment;
+		Assert.Equal("SIDE0024", quest.Id);
+		var cards = Object.FindObjectsOfType<ResourceCard>().Where(c => c.Resource is Employee e && e.Type == ResourceTypes.Officer).Take(2).ToArray();
+		Assert.All(ClickIntoSlots(cards), Assert.True);
+		var cops = cards.Select(c => (Employee)c.Resource).ToList();
+		ClickSend();
+
+		OpenMessage(quest.Name);
+		var report = SideQuestReportWindow.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+		// The first click on Close skips the card animations; the second asks the choice instead of closing.
+		GameHost.Play("click SideQuestReportWindow(Clone)/Accordion/Cards/CloseButton", "wait 2", "click SideQuestReportWindow(Clone)/Accordion/Cards/CloseButton", "wait 1");
+		Assert.True(report.IsOpen);
+		Assert.Contains("/Message: \"" + string.Format(TextDatabase.GetLocalizedText("SideQuest24ChoiceText"), cops[0].Surname, cops[1].Surname) + "\"", GameHost.Play("show SideQuestReportWindow"));
+		GameHost.Play("click " + TextDatabase.GetLocalizedText("Yes"));
+		Assert.True(GameHost.RunUntil(() => !report.IsOpen, 2f));
+		Assert.All(cops, c => Assert.Equal(state.Day + 1 + 4, c.AcademyEndDay));
 	}
 
 	[Fact]
