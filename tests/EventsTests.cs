@@ -518,17 +518,17 @@ public class EventsTests
 
 		SerialKillerFramesReportWindow.Instance.Show(scene);
 		Assert.True(GameHost.RunUntil(() => SerialKillerFramesReportWindow.Instance.CompletelyOpen, 2f));
-		SerialKillerFramesReportWindow.Instance.Close();
+		GameHost.Play("click SerialKillerFramesReportWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => SerialKillerMessageWindow.Instance.IsOpen, 2f));
 		Assert.False(murder.ClueFound);
-		SerialKillerMessageWindow.Instance.Close();
+		GameHost.Play("click SerialKillerMessageWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => murder.ClueFound, 2f));
 		Assert.Equal(state.Day, murder.EvidenceDay);
 
 		// Once the clue is read, a later report of the same scene shows no message again.
 		SerialKillerFramesReportWindow.Instance.Show(scene);
 		GameHost.Run(0.5f);
-		SerialKillerFramesReportWindow.Instance.Close();
+		GameHost.Play("click SerialKillerFramesReportWindow(Clone)/CloseButton");
 		GameHost.Run(1f);
 		Assert.False(SerialKillerMessageWindow.Instance.IsOpen);
 	}
@@ -632,7 +632,7 @@ public class EventsTests
 		Assert.True(state.HoursPassed > 5);
 		var murder = Assert.Single(state.SerialKiller.Murders);
 		Assert.False(murder.ClueFound);
-		SerialKillerMessageWindow.Instance.Close();
+		GameHost.Play("click SerialKillerMessageWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => murder.ClueFound, 2f));
 		Assert.Equal(state.Day, murder.EvidenceDay);
 	}
@@ -817,7 +817,7 @@ public class EventsTests
 		GameHost.Load("Map");
 		GameManager.TimeScale = 20f;
 		Assert.True(RunClosingMessages(() => SerialKillerMessageWindow.Instance.IsOpen, 30f));
-		SerialKillerMessageWindow.Instance.Close();
+		GameHost.Play("click SerialKillerMessageWindow(Clone)/CloseButton");
 		System.Func<CallListItem[]> sites = () => Object.FindObjectsOfType<CallListItem>().Where(c => CallOf(c) is SerialKillerEvidenceAssignment).ToArray();
 		Assert.True(GameHost.RunUntil(() => sites().Length == 3, 2f));
 		var murder = Assert.Single(state.SerialKiller.Murders);
@@ -843,7 +843,7 @@ public class EventsTests
 			Assert.Contains(report.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText(right ? "SerialKillerEvidenceFoundMessage" : "SerialKillerEvidenceNotFoundMessage"));
 			Assert.Equal(right, report.GetComponentsInChildren<SVGImporter.SVGImage>().Any());
 			Assert.Equal(right, murder.EvidenceFound);
-			report.Close();
+			GameHost.Play("click SerialKillerEvidenceReportWindow(Clone)/CloseButton");
 			Assert.True(GameHost.RunUntil(() => !report.IsOpen, 2f));
 		}
 		Assert.True(GameHost.RunUntil(() => sites().Length == 0, 2f));
