@@ -313,7 +313,7 @@ public class EventsTests
 		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
 		Assert.False(state.Climax.Won);
 
-		AssaultFailedWindow.Instance.Retry();
+		GameHost.Play("click AssaultFailedWindow(Clone)/RetryButton");
 		Assert.True(GameHost.RunUntil(() => !AssaultFailedWindow.Instance.IsOpen, 5f));
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
 		Assert.Equal(2, state.Climax.Units.Count(u => u.CurrentSlot != AssaultSlots.None));
