@@ -1,4 +1,5 @@
-// Stands in for the engine's Collider2D: a 2D shape's settings; there is no physics here, so it never touches anything.
+// Stands in for the engine's Collider2D: a 2D shape's settings and the world rectangle it covers (its bounds), by which a body
+// moved raises the trigger messages (Rigidbody2D); there is no other physics.
 namespace UnityEngine
 {
 	public class Collider2D : Behaviour
@@ -24,5 +25,20 @@ namespace UnityEngine
 		{
 			return false;
 		}
+
+		/// <summary>The world rectangle the shape covers: its size about its offset, scaled with its transform.</summary>
+		internal Rect WorldBounds
+		{
+			get
+			{
+				var scale = transform.lossyScale;
+				var size = Vector2.Scale(Size, new Vector2(Mathf.Abs(scale.x), Mathf.Abs(scale.y)));
+				var center = (Vector2)transform.position + Vector2.Scale(m_Offset, scale);
+				return new Rect(center - size * 0.5f, size);
+			}
+		}
+
+		/// <summary>The shape's size; a plain collider covers no area.</summary>
+		internal virtual Vector2 Size { get { return Vector2.zero; } }
 	}
 }

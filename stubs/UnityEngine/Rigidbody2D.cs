@@ -1,4 +1,7 @@
-// Stands in for the engine's Rigidbody2D: moving it moves its transform at once; there is no simulation.
+// Stands in for the engine's Rigidbody2D: moving it moves its transform at once and raises the trigger messages of the
+// colliders it moves into or out of; there is no simulation.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public enum RigidbodyType2D
@@ -26,6 +29,9 @@ namespace UnityEngine
 		public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = value; } }
 		public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
+		// Each of this body's colliders and another collider whose bounds overlapped it, a trigger among the two, at its last move.
+		private List<(Collider2D, Collider2D)> m_Overlaps = new List<(Collider2D, Collider2D)>();
+
 		public Vector2 velocity { get; set; }
 		public float angularVelocity { get; set; }
 
@@ -57,6 +63,7 @@ namespace UnityEngine
 		public void MovePosition(Vector2 position)
 		{
 			this.position = position;
+			UpdateTriggers();
 		}
 
 		public void MoveRotation(float angle)
@@ -74,6 +81,54 @@ namespace UnityEngine
 
 		public void WakeUp()
 		{
+		}
+
+		/// <summary>
+		/// OnTriggerEnter2D on both objects' scripts for each of this body's colliders and another collider, a trigger among the
+		/// two, whose bounds have started to overlap; OnTriggerExit2D for each pair that no longer does (the other turned off
+		/// or destroyed too).
+		/// </summary>
+		private void UpdateTriggers()
+		{
+			var overlaps = new List<(Collider2D, Collider2D)>();
+			foreach (var own in GetComponentsInChildren<Collider2D>())
+			{
+				foreach (var other in FindObjectsOfType<Collider2D>())
+				{
+					if (own.enabled && other.enabled && other.attachedRigidbody != this && (own.isTrigger || other.isTrigger)
+						&& own.WorldBounds.Overlaps(other.WorldBounds))
+					{
+						overlaps.Add((own, other));
+					}
+				}
+			}
+			foreach (var pair in m_Overlaps)
+			{
+				if (!overlaps.Contains(pair))
+				{
+					Send(pair, "OnTriggerExit2D");
+				}
+			}
+			foreach (var pair in overlaps)
+			{
+				if (!m_Overlaps.Contains(pair))
+				{
+					Send(pair, "OnTriggerEnter2D");
+				}
+			}
+			m_Overlaps = overlaps;
+		}
+
+		private static void Send((Collider2D own, Collider2D other) pair, string message)
+		{
+			if (pair.own != null)
+			{
+				pair.own.SendMessage(message, pair.other);
+			}
+			if (pair.other != null)
+			{
+				pair.other.SendMessage(message, pair.own);
+			}
 		}
 	}
 }
