@@ -146,22 +146,20 @@ public class MiniGamesTests
 		Assert.Equal(GameParametersDatabase.Instance.ComaEndDay - 1, GameManager.State.Day);
 		Assert.Equal(deadBefore + 2, GameManager.State.Employees.Employees.Count(e => e.IsDead && e.IsDeclaredDead));
 
-		// The menu's item starts the game; every target is shot as soon as it aims (the hit collider's event
-		// calls Kill, or KillCouple for each of the couple).
-		Object.FindObjectOfType<WCMenu>().ItemSelected();
+		// The menu's item is clicked; then every target is shot with the pointer until the game is won: the pointer held
+		// over each one (where the scene's camera shows it; the couple stand side by side) and Submit pressed. A shot counts
+		// only once the target aims, so each is shot until it falls.
+		GameHost.Play("wait 0.5", "click Start");
+		var camera = wc.GetComponent<Canvas>().worldCamera;
 		var youWin = (GameObject)GetField(wc, "YouWinText");
 		Assert.True(PokerTests.Play(() =>
 		{
 			foreach (var character in Object.FindObjectsOfType<WCCharacter>())
 			{
-				if (character.name.StartsWith("Couple"))
+				var at = camera.WorldToScreenPoint(character.transform.position);
+				foreach (float dx in character.name.StartsWith("Couple") ? new[] { -60f, 60f } : new[] { 0f })
 				{
-					character.KillCouple(1);
-					character.KillCouple(2);
-				}
-				else
-				{
-					character.Kill();
+					GameHost.Play(FormattableString.Invariant($"mouse {at.x + dx} {at.y}"), "wait 0.02", "press Submit", "wait 0.02");
 				}
 			}
 			return youWin.activeSelf;
