@@ -23,7 +23,7 @@ public static class Program
         ("ShiftStart", new[] { "ShiftWindow", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "AssaultButton", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "AffairsButton", "DeputySevicesButton", "InvestigationsButton", "MusicRoom", "MapDayNightCycle", "ChristmasTree", "BugReportButton", "BugReportUploader", "BugReportWindow", "UnityEngine.EventSystems.EventSystem" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
-        ("Credits", new[] { "CreditsScreen" }),
+        ("Credits", new[] { "CreditsScreen", "UnityEngine.EventSystems.EventSystem" }),
         ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("MapLastDay", new[] { "LastDayManager", "MapRoutePlanner", "MapWindowManager", "WindowManager", "MessageList", "UnityEngine.EventSystems.EventSystem" }),
         ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),

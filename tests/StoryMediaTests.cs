@@ -186,7 +186,7 @@ public class StoryMediaTests
 		GameHost.Load("Credits");
 
 		Assert.Contains(Object.FindObjectsOfType<TextMeshProUGUI>(), t => t.text == "<b>Credits</b>\nMade by the development team\n<b>Thank you for playing</b>\n".Replace("\n", System.Environment.NewLine));
-		Object.FindObjectOfType<CreditsScreen>().End();
+		GameHost.Play("click Back");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 5f));
 	}
 
