@@ -71,6 +71,22 @@ public class MenusTests
 	}
 
 	[Fact]
+	public void TheMainMenuPlaysTheFirstActsMusicInALoop()
+	{
+		GameHost.Reset();
+		GameHost.Load("MainMenu");
+		var menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+		var fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		var music = (AudioSource)typeof(MainMenu).GetField("MusicSource", fields).GetValue(menu);
+
+		// It starts once the first start's performance test is done, and goes on past its track's end.
+		var act1Music = typeof(MainMenu).GetField("Act1Music", fields).GetValue(menu);
+		Assert.True(GameHost.RunUntil(() => music.clip == act1Music, 5f));
+		GameHost.Run(music.clip.length + 1f);
+		Assert.True(music.isPlaying);
+	}
+
+	[Fact]
 	public void TheLoadGameCalendarOffersTheStartTheLastSaveAndMondaysAndLoadsOneOnConfirmation()
 	{
 		GameHost.StartNewGame();
