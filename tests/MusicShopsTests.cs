@@ -196,19 +196,32 @@ public class MusicShopsTests
 		riot.SetOfficerToBlame(GameManager.State.Employees.CurrentShift.Last());
 		GameManager.State.Jack.Money = 700;
 
-		BaseWindowSingleton<TotemShopWindow>.Instance.Show(riot);
+		// The Mafia's totem is beyond the money: its click asks nothing. The officer's is asked about and refused, and the
+		// shop is closed with nothing bought.
 		var shop = BaseWindowSingleton<TotemShopWindow>.Instance;
-		var totems = shop.GetComponentsInChildren<TotemButton>();
-		var officer = totems.Single(t => t.name == "OfficerTotem");
-		var mafia = totems.Single(t => t.name == "MafiaTotem");
-		Assert.False(mafia.GetComponent<Button>().interactable);
-		Assert.True(officer.GetComponent<Button>().interactable);
+		shop.Show(riot);
+		var mafiaQuestion = shop.transform.Find("MafiaTotem/Confirmation").gameObject;
+		GameHost.Play("click MafiaTotem", "click OfficerTotem", "click No", "click TotemShopWindow(Clone)/CloseButton");
+		Assert.False(mafiaQuestion.activeSelf);
+		Assert.True(GameHost.RunUntil(() => !shop.IsOpen, 3f));
+		Assert.Equal(TotemTypes.None, riot.BoughtTotem);
 
-		GameHost.Click(officer);
-		officer.OnYes();
+		// Opened again, the officer's is bought at its own price and the shop closes.
+		shop.Show(riot);
+		GameHost.Play("wait 0.5", "click OfficerTotem", "click Yes");
 		Assert.Equal(700 - riot.BlameOfficerPrice, GameManager.State.Jack.Money);
 		Assert.Equal(TotemTypes.BlameOfficer, riot.BoughtTotem);
 		Assert.True(GameHost.RunUntil(() => !shop.IsOpen, 3f));
+
+		// In another game, with the money for it, the Mafia's.
+		StartMapOnDay(12);
+		riot = GameManager.State.SpecialEvents.TodayEvent;
+		riot.SetOfficerToBlame(GameManager.State.Employees.CurrentShift.Last());
+		GameManager.State.Jack.Money = 900;
+		BaseWindowSingleton<TotemShopWindow>.Instance.Show(riot);
+		GameHost.Play("wait 0.5", "click MafiaTotem", "click Yes");
+		Assert.Equal(900 - riot.BlameMafiaPrice, GameManager.State.Jack.Money);
+		Assert.Equal(TotemTypes.BlameMafia, riot.BoughtTotem);
 	}
 
 	[Fact]
