@@ -111,26 +111,29 @@ public class MusicShopsTests
 		Assert.True(CatalogWindow.Instance.IsOpen);
 		Assert.Equal(1, GameManager.State.Jack.LastCatalogOpened);
 		Assert.Equal(1, CatalogWindow.Instance.Pages.IssueNumber);
-		CatalogWindow.Instance.Pages.FlipToNextPage();
+		GameHost.Play("click NextPage");
 
-		// The record of the next issue costs 15% less and waits for its issue off the shelf.
-		var preorder = CatalogItemFor("SHOP03");
-		GameHost.Click(preorder);
-		var message = preorder.GetComponentInChildren<ConfirmationMessage>(true);
-		message.OnYes();
-		message.OnOK();
+		// The record of the next issue costs 15% less and waits for its issue off the shelf: its panel asks, then tells when it comes.
+		Assert.Contains("Buy it for $510?", GameHost.Play("click Green Fields", "show Back/Record1/Message"));
+		GameHost.Play("click Back/Record1/Message/Question/Yes", "click Back/Record1/Message/Result/OK");
 		Assert.Equal(1310 - 510, GameManager.State.Jack.Money);
 		Assert.Equal(2, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
 
-		var inStore = CatalogItemFor("SHOP02");
-		Assert.True(inStore.GetComponent<Button>().interactable);
-		GameHost.Click(inStore);
-		inStore.GetComponentInChildren<ConfirmationMessage>(true).OnYes();
+		// A record in store, refused once, then bought at its full price onto the shelf.
+		GameHost.Play("click Golden Hour", "click Front/Record2/Message/Question/No");
+		Assert.Equal(1310 - 510, GameManager.State.Jack.Money);
+		GameHost.Play("click Golden Hour", "click Front/Record2/Message/Question/Yes");
 		Assert.Equal(0, GameManager.State.Jack.Money);
 		Assert.Equal(3, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
 
 		// Nothing is left to pay with.
 		Assert.False(CatalogItemFor("SHOP01").GetComponent<Button>().interactable);
+
+		// The catalog closed, the room is left for the map.
+		GameHost.Play("click CatalogWindow/CloseButton", "wait 1");
+		Assert.False(CatalogWindow.Instance.IsOpen);
+		GameHost.Play("click MusicRoom/GoToMapButton");
+		Assert.True(GameHost.RunUntil(() => !MusicRoom.Instance.IsOpen, 5f));
 	}
 
 	[Fact]
@@ -232,18 +235,17 @@ public class MusicShopsTests
 		var booklet = CatalogWindow.Instance.Pages;
 		Assert.Equal(3, booklet.NumPages);
 
-		booklet.FlipToNextPage();
-		booklet.FlipToNextPage();
+		GameHost.Play("click NextPage", "click NextPage");
 		Assert.Equal(1, booklet.CurrentPageIndex);
 		EndPageTurns(booklet);
 		for (int i = 0; i < 3; i++)
 		{
-			booklet.FlipToNextPage();
+			GameHost.Play("click NextPage");
 			EndPageTurns(booklet);
 		}
 		Assert.Equal(3, booklet.CurrentPageIndex);
 
-		booklet.FlipToPreviousPage();
+		GameHost.Play("click PreviousPage");
 		Assert.Equal(2, booklet.CurrentPageIndex);
 		EndPageTurns(booklet);
 		Assert.Equal(new[] { false, true, true }, booklet.GetComponentsInChildren<CatalogPage>(true).Where(p => p.transform.parent == booklet.transform && p.name.Contains("Clone")).Select(p => p.gameObject.activeSelf).OrderBy(a => a));
