@@ -160,33 +160,29 @@ public class MusicShopsTests
 		}
 		Assert.True(GameHost.RunUntil(() => Live<ShoppingItemMessageWindow>() != null && Live<ShoppingItemMessageWindow>().IsOpen, 10f));
 
+		// Each item's message goes on with its Proceed; the closing message with its Continue.
 		for (int item = 1; item <= 4; item++)
 		{
-			var window = Live<ShoppingItemMessageWindow>();
-			Assert.Contains(Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText("ShoppingDayItem" + item + "Description"));
-			window.Proceed();
-			GameHost.Run(0.5f);
+			Assert.Contains(TextDatabase.GetLocalizedText("ShoppingDayItem" + item + "Description"), GameHost.Play("show Message"));
+			GameHost.Play("click Proceed", "wait 0.5");
 		}
 		Assert.True(GameHost.RunUntil(() => Live<ShoppingMessageWindow>() != null && Live<ShoppingMessageWindow>().IsOpen, 3f));
-		Live<ShoppingMessageWindow>().Close();
+		GameHost.Play("click Continue");
 
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesGreetings")), 5f));
-		GameHost.Run(0.6f);
-		Rewired.ReInput.PressButton("Submit");
 		var screen = Live<BuyingGlassesScreen>();
+		GameHost.Play("wait 0.6", "press Submit");
 		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 4, 5f));
-		var answer = screen.GetComponentsInChildren<GangInterrogationButton>().First(b => b.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesAnswer2")));
-		GameHost.Click(answer);
-		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<CanvasGroup>().Single(c => c.name == "HeadsListCanvas").interactable, 5f));
-
-		screen.Buy(1);
-		Assert.True(GameHost.RunUntil(() => Live<BuyGlassesWindow>() != null && Live<BuyGlassesWindow>().IsOpen, 2f));
-		var glasses = Live<BuyGlassesWindow>().GetComponentsInChildren<GlassesItem>();
-		Assert.Equal(new[] { GlassesLocation.Left, GlassesLocation.Center, GlassesLocation.Right }, glasses.Select(g => g.Location));
-
+		// The heads are locked until an answer is picked; then a head's click opens the buy window with its pair in the middle.
+		GameHost.Play("wait 1", "click " + TextDatabase.GetLocalizedText("BuyingGlassesAnswer2"), "click Head1", "wait 0.5");
+		Assert.Null(Live<BuyGlassesWindow>());
+		GameHost.Play("wait 3", "click Head1", "wait 0.5");
 		var buyWindow = Live<BuyGlassesWindow>();
+		Assert.True(buyWindow != null && buyWindow.IsOpen);
+		Assert.Equal(new[] { GlassesLocation.Left, GlassesLocation.Center, GlassesLocation.Right }, buyWindow.GetComponentsInChildren<GlassesItem>().Select(g => g.Location));
+
 		int day = GameManager.State.Day;
-		buyWindow.Buy();
+		GameHost.Play("click Buy");
 		Assert.True(GameHost.RunUntil(() => !buyWindow.IsOpen, 3f));
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == day + 1, 5f));
 	}
