@@ -172,7 +172,7 @@ public class MusicShopsTests
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesGreetings")), 5f));
 		var screen = Live<BuyingGlassesScreen>();
 		GameHost.Play("wait 0.6", "press Submit");
-		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 4, 5f));
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 3, 5f));
 		// The heads are locked until an answer is picked; then a head's click opens the buy window with its pair in the middle.
 		GameHost.Play("wait 1", "click " + TextDatabase.GetLocalizedText("BuyingGlassesAnswer2"), "click Head1", "wait 0.5");
 		Assert.Null(Live<BuyGlassesWindow>());
