@@ -111,26 +111,29 @@ public class MusicShopsTests
 		Assert.True(CatalogWindow.Instance.IsOpen);
 		Assert.Equal(1, GameManager.State.Jack.LastCatalogOpened);
 		Assert.Equal(1, CatalogWindow.Instance.Pages.IssueNumber);
-		CatalogWindow.Instance.Pages.FlipToNextPage();
+		GameHost.Play("click NextPage");
 
-		// The record of the next issue costs 15% less and waits for its issue off the shelf.
-		var preorder = CatalogItemFor("SHOP03");
-		GameHost.Click(preorder);
-		var message = preorder.GetComponentInChildren<ConfirmationMessage>(true);
-		message.OnYes();
-		message.OnOK();
+		// The record of the next issue costs 15% less and waits for its issue off the shelf: its panel asks, then tells when it comes.
+		Assert.Contains("Buy it for $510?", GameHost.Play("click Green Fields", "show Back/Record1/Message"));
+		GameHost.Play("click Back/Record1/Message/Question/Yes", "click Back/Record1/Message/Result/OK");
 		Assert.Equal(1310 - 510, GameManager.State.Jack.Money);
 		Assert.Equal(2, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
 
-		var inStore = CatalogItemFor("SHOP02");
-		Assert.True(inStore.GetComponent<Button>().interactable);
-		GameHost.Click(inStore);
-		inStore.GetComponentInChildren<ConfirmationMessage>(true).OnYes();
+		// A record in store, refused once, then bought at its full price onto the shelf.
+		GameHost.Play("click Golden Hour", "click Front/Record2/Message/Question/No");
+		Assert.Equal(1310 - 510, GameManager.State.Jack.Money);
+		GameHost.Play("click Golden Hour", "click Front/Record2/Message/Question/Yes");
 		Assert.Equal(0, GameManager.State.Jack.Money);
 		Assert.Equal(3, MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>(true).Count(c => c.gameObject.activeSelf));
 
 		// Nothing is left to pay with.
 		Assert.False(CatalogItemFor("SHOP01").GetComponent<Button>().interactable);
+
+		// The catalog closed, the room is left for the map.
+		GameHost.Play("click CatalogWindow/CloseButton", "wait 1");
+		Assert.False(CatalogWindow.Instance.IsOpen);
+		GameHost.Play("click MusicRoom/GoToMapButton");
+		Assert.True(GameHost.RunUntil(() => !MusicRoom.Instance.IsOpen, 5f));
 	}
 
 	[Fact]
@@ -157,33 +160,29 @@ public class MusicShopsTests
 		}
 		Assert.True(GameHost.RunUntil(() => Live<ShoppingItemMessageWindow>() != null && Live<ShoppingItemMessageWindow>().IsOpen, 10f));
 
+		// Each item's message goes on with its Proceed; the closing message with its Continue.
 		for (int item = 1; item <= 4; item++)
 		{
-			var window = Live<ShoppingItemMessageWindow>();
-			Assert.Contains(Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => t.text == TextDatabase.GetLocalizedText("ShoppingDayItem" + item + "Description"));
-			window.Proceed();
-			GameHost.Run(0.5f);
+			Assert.Contains(TextDatabase.GetLocalizedText("ShoppingDayItem" + item + "Description"), GameHost.Play("show Message"));
+			GameHost.Play("click Proceed", "wait 0.5");
 		}
 		Assert.True(GameHost.RunUntil(() => Live<ShoppingMessageWindow>() != null && Live<ShoppingMessageWindow>().IsOpen, 3f));
-		Live<ShoppingMessageWindow>().Close();
+		GameHost.Play("click Continue");
 
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesGreetings")), 5f));
-		GameHost.Run(0.6f);
-		Rewired.ReInput.PressButton("Submit");
 		var screen = Live<BuyingGlassesScreen>();
-		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 4, 5f));
-		var answer = screen.GetComponentsInChildren<GangInterrogationButton>().First(b => b.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesAnswer2")));
-		GameHost.Click(answer);
-		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<CanvasGroup>().Single(c => c.name == "HeadsListCanvas").interactable, 5f));
-
-		screen.Buy(1);
-		Assert.True(GameHost.RunUntil(() => Live<BuyGlassesWindow>() != null && Live<BuyGlassesWindow>().IsOpen, 2f));
-		var glasses = Live<BuyGlassesWindow>().GetComponentsInChildren<GlassesItem>();
-		Assert.Equal(new[] { GlassesLocation.Left, GlassesLocation.Center, GlassesLocation.Right }, glasses.Select(g => g.Location));
-
+		GameHost.Play("wait 0.6", "press Submit");
+		Assert.True(GameHost.RunUntil(() => screen.GetComponentsInChildren<GangInterrogationButton>().Length == 3, 5f));
+		// The heads are locked until an answer is picked; then a head's click opens the buy window with its pair in the middle.
+		GameHost.Play("wait 1", "click " + TextDatabase.GetLocalizedText("BuyingGlassesAnswer2"), "click Head1", "wait 0.5");
+		Assert.Null(Live<BuyGlassesWindow>());
+		GameHost.Play("wait 3", "click Head1", "wait 0.5");
 		var buyWindow = Live<BuyGlassesWindow>();
+		Assert.True(buyWindow != null && buyWindow.IsOpen);
+		Assert.Equal(new[] { GlassesLocation.Left, GlassesLocation.Center, GlassesLocation.Right }, buyWindow.GetComponentsInChildren<GlassesItem>().Select(g => g.Location));
+
 		int day = GameManager.State.Day;
-		buyWindow.Buy();
+		GameHost.Play("click Buy");
 		Assert.True(GameHost.RunUntil(() => !buyWindow.IsOpen, 3f));
 		Assert.True(GameHost.RunUntil(() => GameManager.State.Day == day + 1, 5f));
 	}
@@ -196,19 +195,32 @@ public class MusicShopsTests
 		riot.SetOfficerToBlame(GameManager.State.Employees.CurrentShift.Last());
 		GameManager.State.Jack.Money = 700;
 
-		BaseWindowSingleton<TotemShopWindow>.Instance.Show(riot);
+		// The Mafia's totem is beyond the money: its click asks nothing. The officer's is asked about and refused, and the
+		// shop is closed with nothing bought.
 		var shop = BaseWindowSingleton<TotemShopWindow>.Instance;
-		var totems = shop.GetComponentsInChildren<TotemButton>();
-		var officer = totems.Single(t => t.name == "OfficerTotem");
-		var mafia = totems.Single(t => t.name == "MafiaTotem");
-		Assert.False(mafia.GetComponent<Button>().interactable);
-		Assert.True(officer.GetComponent<Button>().interactable);
+		shop.Show(riot);
+		var mafiaQuestion = shop.transform.Find("MafiaTotem/Confirmation").gameObject;
+		GameHost.Play("click MafiaTotem", "click OfficerTotem", "click No", "click TotemShopWindow(Clone)/CloseButton");
+		Assert.False(mafiaQuestion.activeSelf);
+		Assert.True(GameHost.RunUntil(() => !shop.IsOpen, 3f));
+		Assert.Equal(TotemTypes.None, riot.BoughtTotem);
 
-		GameHost.Click(officer);
-		officer.OnYes();
+		// Opened again, the officer's is bought at its own price and the shop closes.
+		shop.Show(riot);
+		GameHost.Play("wait 0.5", "click OfficerTotem", "click Yes");
 		Assert.Equal(700 - riot.BlameOfficerPrice, GameManager.State.Jack.Money);
 		Assert.Equal(TotemTypes.BlameOfficer, riot.BoughtTotem);
 		Assert.True(GameHost.RunUntil(() => !shop.IsOpen, 3f));
+
+		// In another game, with the money for it, the Mafia's.
+		StartMapOnDay(12);
+		riot = GameManager.State.SpecialEvents.TodayEvent;
+		riot.SetOfficerToBlame(GameManager.State.Employees.CurrentShift.Last());
+		GameManager.State.Jack.Money = 900;
+		BaseWindowSingleton<TotemShopWindow>.Instance.Show(riot);
+		GameHost.Play("wait 0.5", "click MafiaTotem", "click Yes");
+		Assert.Equal(900 - riot.BlameMafiaPrice, GameManager.State.Jack.Money);
+		Assert.Equal(TotemTypes.BlameMafia, riot.BoughtTotem);
 	}
 
 	[Fact]
@@ -219,18 +231,17 @@ public class MusicShopsTests
 		var booklet = CatalogWindow.Instance.Pages;
 		Assert.Equal(3, booklet.NumPages);
 
-		booklet.FlipToNextPage();
-		booklet.FlipToNextPage();
+		GameHost.Play("click NextPage", "click NextPage");
 		Assert.Equal(1, booklet.CurrentPageIndex);
 		EndPageTurns(booklet);
 		for (int i = 0; i < 3; i++)
 		{
-			booklet.FlipToNextPage();
+			GameHost.Play("click NextPage");
 			EndPageTurns(booklet);
 		}
 		Assert.Equal(3, booklet.CurrentPageIndex);
 
-		booklet.FlipToPreviousPage();
+		GameHost.Play("click PreviousPage");
 		Assert.Equal(2, booklet.CurrentPageIndex);
 		EndPageTurns(booklet);
 		Assert.Equal(new[] { false, true, true }, booklet.GetComponentsInChildren<CatalogPage>(true).Where(p => p.transform.parent == booklet.transform && p.name.Contains("Clone")).Select(p => p.gameObject.activeSelf).OrderBy(a => a));
