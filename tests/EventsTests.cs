@@ -645,7 +645,7 @@ public class EventsTests
 		GameHost.Load("Map");
 		OpenMessage(TextDatabase.GetLocalizedText("CityHallRequestResultMessageTitle"));
 		Assert.True(GameHost.RunUntil(() => CityHallRequestResultWindow.Instance.CompletelyOpen, 2f));
-		CityHallRequestResultWindow.Instance.Close();
+		GameHost.Play("click Proceed");
 		Assert.True(GameHost.RunUntil(() => SwatUpgradeWindow.Instance.CompletelyOpen, 2f));
 
 		var items = SwatUpgradeWindow.Instance.GetComponentsInChildren<SwatUpgradeItem>();

@@ -82,11 +82,6 @@ public class FactionsTests
 		return UnityEngine.Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == TextDatabase.GetLocalizedText(titleKey));
 	}
 
-	private static void Click(ListUIItem item)
-	{
-		typeof(ListUIItem).GetMethod("OnClick", Private).Invoke(item, null);
-	}
-
 	/// <summary>Clicks the map's button of that kind, as the player does (a disabled button does nothing).</summary>
 	private static void ClickMapButton<T>() where T : NoFocusButton
 	{
@@ -112,6 +107,16 @@ public class FactionsTests
 		lines.AddRange(FreeOfficers(state).Take(numCops).SelectMany(cop => new[] { "click " + cop.Surname, "wait 0.2" }));
 		lines.Add("click SendButton");
 		GameHost.Play(lines.ToArray());
+	}
+
+	/// <summary>A faction's answer to its trigger mission: its Proceed closes it, and the pay's window comes.</summary>
+	private static void ReadTheMissionsResult()
+	{
+		var result = BaseWindowSingleton<GenericMessageWithPortraitWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => result.CompletelyOpen, 2f));
+		GameHost.Play("click Proceed", "wait 1");
+		Assert.False(result.IsOpen);
+		Assert.True(BaseWindowSingleton<MoneyRecievedWindow>.Instance.IsOpen);
 	}
 
 	// Mafia
@@ -158,8 +163,9 @@ public class FactionsTests
 		var shown = GameHost.Play("wait 1", "click Mafia", "click InvestigationTrap", "show InvestigationTrap");
 		Assert.Contains("InvestigationTrap (off)", shown);
 		Assert.DoesNotContain("/Yes", shown);
-		MafiaServicesWindow.Instance.Close();
-		GameHost.Run(1f);
+		// Its close button closes it, and reopened with the money the card is on.
+		GameHost.Play("click MafiaServicesWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(MafiaServicesWindow.Instance.IsOpen);
 
 		state.Jack.Money = 5000;
 		GameHost.Play("click Mafia", "click InvestigationTrap", "click Yes", "click OK");
@@ -251,9 +257,12 @@ public class FactionsTests
 		var state = StartShift(GameParametersDatabase.Instance.MafiaWarsStartDay);
 		Assert.True(GameHost.RunUntil(() => Call<MafiaWarsAssignment>() != null, 60f));
 		var job = Call<MafiaWarsAssignment>();
-		Map.ShowDispatchWindow(job);
-		Assert.Same(job, MafiaWarsDispatchWindow.Instance.Assignment);
-		job.SendOfficers(FreeOfficers(state).Take(2).Cast<Resource>().ToList());
+		// Its call opens its window, with a slot for each officer it needs; two officers' cards are clicked into them and sent.
+		Assert.Equal(2, job.NumNeededCops);
+		GameManager.TimeScale = 1f;
+		SendThroughItsWindow(state, job.Title, job.NumNeededCops);
+		Assert.Equal(FreeOfficers(state).Take(2), job.AllocatedResources);
+		GameManager.TimeScale = 10f;
 		Assert.True(GameHost.RunUntil(() => state.Mafia.Wars.OldMafiaPoints + state.Mafia.Wars.NewMafiaPoints == 1, 30f));
 	}
 
@@ -306,16 +315,28 @@ public class FactionsTests
 	{
 		var state = StartShift(8);
 		int slots = state.Employees.CopSlots;
-		GameHost.Play("wait 1", "click CityHall", "click NewOfficer", "wait 0.1", "click SendButton");
+		// Its close button closes the requests window and sends nothing.
+		GameHost.Play("wait 1", "click CityHall", "wait 1", "click CityHallRequestsWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(CityHallRequestsWindow.Instance.IsOpen);
+		Assert.True(state.CityHall.CanSendARequest);
+		GameHost.Play("click CityHall", "click NewOfficer", "wait 0.1", "click SendButton");
 
 		Assert.False(state.CityHall.CanSendARequest);
 		Assert.False(HasMessage("CityHallRequestResultMessageTitle"));
 
 		NextShift();
-		OpenMessage("CityHallRequestResultMessageTitle");
+		GameHost.Play("click " + TextDatabase.GetLocalizedText("CityHallRequestResultMessageTitle"), "wait 1");
 		Assert.True(CityHallRequestResultWindow.Instance.IsOpen);
 		Assert.Equal(slots + 1, state.Employees.CopSlots);
 		Assert.Empty(state.CityHall.Requests);
+		// The answer's Proceed opens the labour market to hire the new officer; the station's close button closes it.
+		GameHost.Play("click Proceed", "wait 1");
+		Assert.False(CityHallRequestResultWindow.Instance.IsOpen);
+		var station = BaseWindowSingleton<PoliceStationWindow>.Instance;
+		Assert.True(station.IsOpen);
+		Assert.True(UnityEngine.Object.FindObjectOfType<LabourMarketTab>().gameObject.activeInHierarchy);
+		GameHost.Play("click PoliceStationWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(station.IsOpen);
 	}
 
 	[Fact]
@@ -358,11 +379,15 @@ public class FactionsTests
 		SendThroughItsWindow(state, mission.Title, mission.NumCops);
 		Assert.True(GameHost.RunUntil(() => state.LabourUnion.IsAvailable, 30f));
 		Assert.True(ClickableBuildingSingleton<LabourUnionBuildingOnTheMap>.Instance.Interactable);
+		// The chief's message's Proceed closes it and brings the pay.
+		ReadTheMissionsResult();
 
 		state.Jack.Money = 5000;
 		GameHost.Play("click LabourUnion", "click NoMunicipal", "click NoMunicipal/Confirmation/Yes");
 		Assert.True(state.LabourUnion.NoMunicipalServiceBought);
 		Assert.Contains("NoMunicipal (off)", GameHost.Play("click OK", "show NoMunicipal"));
+		GameHost.Play("click LabourUnionServicesWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(LabourUnionServicesWindow.Instance.IsOpen);
 	}
 
 	[Fact]
@@ -386,8 +411,8 @@ public class FactionsTests
 		Assert.True(state.LabourUnion.KnowTheNames);
 		Assert.Equal(2, GenericMessageWindow.Instance.GetComponentsInChildren<EmployeeCard>().Count(c => c.Employee != null && state.LabourUnion.WitnessIds.Contains(c.Employee.Id)));
 		// The silence is on sale once the names are known, when the deputy's window opens again.
-		DeputyServicesWindow.Instance.Close();
-		GameHost.Run(1f);
+		GameHost.Play("click DeputyServicesWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(DeputyServicesWindow.Instance.IsOpen);
 		ClickMapButton<DeputySevicesButton>();
 		GameHost.Play("click BuySilence", "click Yes");
 		Assert.True(state.LabourUnion.SilenceBought);
@@ -406,6 +431,18 @@ public class FactionsTests
 	// Church
 
 	[Fact]
+	public void ChurchTriggerMissionOpensTheChurchAndTheBishopsAnswerBringsThePay()
+	{
+		var state = StartShift(GameParametersDatabase.Instance.ChurchTriggerDayStart);
+		var mission = Call<ChurchMission>();
+		Assert.True(mission.IsTriggerMission);
+		SendThroughItsWindow(state, mission.Location.Name, mission.NumCops);
+		Assert.True(GameHost.RunUntil(() => state.Church.IsAvailable, 30f));
+		Assert.True(ClickableBuildingSingleton<ChurchBuildingOnTheMap>.Instance.Interactable);
+		ReadTheMissionsResult();
+	}
+
+	[Fact]
 	public void ChurchSellsOneBurialAndEliminationClosesIt()
 	{
 		var state = StartShift(8);
@@ -418,6 +455,8 @@ public class FactionsTests
 		Assert.Contains("BurialInAbsentia (off)", shown);
 		Assert.Contains("/Homily", shown);
 		Assert.DoesNotContain("Homily (off)", shown);
+		GameHost.Play("click ChurchServicesWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(ChurchServicesWindow.Instance.IsOpen);
 		state.Church.Eliminate();
 		Assert.False(ClickableBuildingSingleton<ChurchBuildingOnTheMap>.Instance.Interactable);
 	}
@@ -432,6 +471,7 @@ public class FactionsTests
 		Assert.True(mission.IsTriggerMission);
 		SendThroughItsWindow(state, mission.Title, mission.NumCops);
 		Assert.True(GameHost.RunUntil(() => state.Atticus.IsAvailable, 30f));
+		ReadTheMissionsResult();
 
 		// After the sweet war is lost, his factory's income comes each morning and is paid when its message is read.
 		state.Atticus.Defeat();
@@ -466,6 +506,8 @@ public class FactionsTests
 		GameHost.Play("click Withdraw");
 		Assert.Equal(0, state.Atticus.SecretAccountAmount);
 		Assert.Equal(1500, state.Jack.Money);
+		GameHost.Play("click AtticusServicesWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(AtticusServicesWindow.Instance.IsOpen);
 	}
 
 	// The affairs window and the buildings
@@ -480,13 +522,16 @@ public class FactionsTests
 		var button = affairs.GetComponentInChildren<AffairsWindowAtticusCorpButton>();
 		Assert.True(button.IsUnknown);
 		Assert.False(affairs.GetComponentInChildren<AffairsWindowMafiaButton>().IsUnknown);
+		// An unknown faction's button is off: a click opens nothing.
+		Assert.Contains("AffairsWindow(Clone)/Atticus (off)", GameHost.Play("click AffairsWindow(Clone)/Atticus", "wait 0.5", "show AffairsWindow(Clone)/Atticus"));
+		Assert.False(AtticusServicesWindow.Instance.IsOpen);
 
 		state.Atticus.IsAvailable = true;
-		affairs.Close();
-		GameHost.Run(1f);
+		GameHost.Play("click AffairsWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(affairs.IsOpen);
 		ClickMapButton<AffairsButton>();
 		Assert.False(button.IsUnknown);
-		Click(button);
+		GameHost.Play("click AffairsWindow(Clone)/Atticus", "wait 0.5");
 		Assert.True(AtticusServicesWindow.Instance.IsOpen);
 	}
 
@@ -505,8 +550,15 @@ public class FactionsTests
 			ClickMapButton<DeputySevicesButton>();
 			Assert.Equal(day == 8, DeputyServicesWindow.Instance.IsOpen);
 		}
+		// The cop selection's close button closes it with no one sent and nothing paid.
 		GameHost.Play("click PoliceAcademy", "click Yes", "wait 1");
 		var window = CopSelectionWindow.Instance;
+		Assert.True(window.IsOpen);
+		GameHost.Play("click CopSelectionWindow(Clone)/CloseButton", "wait 1");
+		Assert.False(window.IsOpen);
+		Assert.Empty(state.Deputy.CopsSentToAcademy);
+		Assert.Equal(5000, state.Jack.Money);
+		GameHost.Play("click PoliceAcademy", "click Yes", "wait 1");
 		Assert.True(window.IsOpen);
 		var card = window.GetComponentsInChildren<EmployeeCard>().Where(c => c.Employee != null && c.Employee.Type == ResourceTypes.Officer).Select(c => c.GetComponent<ResourceCard>()).First(c => c.IsInteractable);
 		var cop = (Employee)card.Resource;

@@ -214,7 +214,7 @@ public class MenusTests
 		var portrait = BaseWindowSingleton<GenericMessageWithPortraitWindow>.Instance;
 		bool blessed = false;
 		portrait.Show("Bishop", "The bishop", "Bless you.", "Thanks", "Church/Bishop", () => blessed = true);
-		portrait.Close();
+		GameHost.Play("click Thanks");
 		Assert.True(blessed);
 
 		GameSettings.Current.Tutorial.ShownArrest = true;
