@@ -48,12 +48,12 @@ public class InvestigationTests
 	}
 
 	/// <summary>
-	/// Day 5's case clicked on the map's call list, the shift's free detectives dealt by its dispatch
-	/// window's card list clicked into its slots and sent, as the player does, and arrived.
+	/// The day's case (day 5's unless another day is given) clicked on the map's call list, the shift's free
+	/// detectives dealt by its dispatch window's card list clicked into its slots and sent, as the player does, and arrived.
 	/// </summary>
-	private static Investigation StartCase()
+	private static Investigation StartCase(int day = 5)
 	{
-		StartShift(5);
+		StartShift(day);
 		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
 		var investigation = Call<Investigation>();
 		var errors = new List<string>();
@@ -436,15 +436,23 @@ public class InvestigationTests
 	[Fact]
 	public void TheFirstCaughtMemberOpensTheGangsCaseAndTheBoardInvestigatesArrestsAndEliminates()
 	{
-		var state = StartShift(6);
-		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
-		var investigation = Call<Investigation>();
+		// Day 6's case, the gang's first: its message and its card open its screen, where its frames put in order solve it.
+		var investigation = StartCase(6);
+		var state = GameManager.State;
 		Assert.True(investigation.WillOpenGangInvestigation);
-		investigation.SendOfficers(FreeDetectives());
-		Assert.True(GameHost.RunUntil(() => state.Investigations[investigation.Id] != null, 5f));
-		investigation.FramesOnTheWall.Clear();
-		investigation.FramesOnTheWall.AddRange(new[] { 3, 6, 1, 4 });
-		Assert.True(investigation.CheckSolution());
+		investigation.FramesFound.AddRange(new[] { 1, 3, 4, 6 });
+		var screen = InvestigationScreen.Instance;
+		var grid = (Transform)typeof(InvestigationScreen).GetField("FramesGrid", Private).GetValue(screen);
+		OpenMessage("InvestigationStartedMessage");
+		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
+		GameHost.Play("click InvestigationScreen(Clone)/CloseButton");
+		Assert.True(GameHost.RunUntil(() => !screen.IsOpen, 3f));
+		GameHost.Play("click InvestigationsButton", "wait 1", "click DetailsButton");
+		Assert.True(GameHost.RunUntil(() => screen.CompletelyOpen && grid.GetComponentsInChildren<InvestigationFrame>().Length == 4, 3f));
+		PutOnTheWall(grid, 3, 6, 1, 4);
+		Assert.True(GameHost.RunUntil(() => investigation.SequenceIsSolved, 2f));
+		GameHost.Play("click Solved/CloseButton");
+		Assert.True(GameHost.RunUntil(() => !screen.IsOpen, 3f));
 		investigation.OnArrestLocationInvestigated(0, true);
 		Assert.Equal(new[] { "GANG0001" }, state.Investigations.GangInvestigationsToOpen);
 
@@ -486,6 +494,14 @@ public class InvestigationTests
 		GameHost.Play("wait 1", "click " + gang.Members[0].Name, "wait 0.5", "click Eliminate", "wait 0.5");
 		Assert.True(gang.IsEliminated);
 		Assert.Equal(money + gang.Members[0].ArrestReward, state.Jack.Money);
+		// The gang's eliminated window, then the leader's reward, each closed by its button; then the board closes.
+		var eliminated = BaseWindowSingleton<GangEliminatedWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => eliminated.CompletelyOpen, 5f));
+		GameHost.Play("click GangEliminatedWindow(Clone)/CloseButton");
+		var reward = BaseWindowSingleton<GangMemberArrestRewardWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => reward.CompletelyOpen, 3f));
+		GameHost.Play("click GangMemberArrestRewardWindow(Clone)/CloseButton");
+		Assert.True(GameHost.RunUntil(() => !reward.IsOpen && !board.IsOpen, 3f));
 	}
 
 	/// <summary>Clicks the grid's slots holding those frames, in that order.</summary>

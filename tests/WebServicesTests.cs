@@ -122,6 +122,7 @@ public class WebServicesTests
 		var path = LocationDatabase.Instance.Items.Select(l => LocationDatabase.GetLocationDayImagePath(l.Id))
 			.Concat(InvestigationDatabase.Instance.Items.Select(i => InvestigationDatabase.GetInvestigationImagePath(i.Id)))
 			.Concat(EmployeeDatabase.Instance.Items.Select(e => EmployeeDatabase.GetEmployeePortraitPath(e.Id)))
+			.Concat(TextQuestDatabase.Instance.Items.Select(q => TextQuestDatabase.GetQuestImagePath(q.Id)))
 			.First(p => !MyResourceManager.HasResource(p));
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Assets, path)));
 		File.WriteAllBytes(Path.Combine(Assets, path + ".png"), new Texture2D(32, 32).EncodeToPNG());
