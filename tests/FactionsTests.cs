@@ -50,7 +50,7 @@ public class FactionsTests
 			var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
 			if (complaint.IsOpen && complaint.CompletelyOpen)
 			{
-				complaint.OnNo();
+				GameHost.Play("click ComplaintWindow(Clone)/No");
 			}
 			foreach (BaseWindow window in new BaseWindow[] { BaseWindowSingleton<GenericMessageWindow>.Instance, BaseWindowSingleton<EmployeeSlotPenaltyWindow>.Instance })
 			{

@@ -41,7 +41,7 @@ public class InvestigationTests
 			var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
 			if (complaint.IsOpen && complaint.CompletelyOpen)
 			{
-				complaint.OnNo();
+				GameHost.Play("click ComplaintWindow(Clone)/No");
 			}
 			return condition();
 		}, 5f);

@@ -205,7 +205,7 @@ public class MenusTests
 		var complaint = BaseWindowSingleton<ComplaintWindow>.Instance;
 		complaint.Show(cop, r => answers.Add(r));
 		Assert.Contains(complaint.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true), t => t.text == TextDatabase.GetLocalizedText("EmployeeTiredMessage"));
-		complaint.OnYesButComeTomorrow();
+		GameHost.Play("click ComeTomorrowButton");
 		Assert.True(GameHost.RunUntil(() => answers.Count == 2, 2f));
 
 		var salary = BaseWindowSingleton<MoneyRecievedWindow>.Instance;

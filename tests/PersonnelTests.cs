@@ -306,22 +306,19 @@ public class PersonnelTests
 		var staff = State.Employees;
 		var tired = staff.CurrentShiftCops[0];
 		var drunk = staff.CurrentShiftCops[1];
+		var home = staff.CurrentShiftCops[2];
 		tired.Energy = Parameters.EmployeeTiredExcuseEnergyLevel;
 		drunk.GetDrunkOnSideQuest();
+		home.Energy = Parameters.EmployeeTiredExcuseEnergyLevel;
 		StartTheShift();
 
+		// Each request answered by the window's own buttons: the tired officer comes in tomorrow, the drunk one stays, the third goes home.
 		var window = BaseWindowSingleton<ComplaintWindow>.Instance;
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < 3; i++)
 		{
-			Assert.True(GameHost.RunUntil(() => window.IsOpen && window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("EmployeeTiredMessage") || t.text == Text("EmployeeDrunkMessage")), 5f));
-			if (window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("EmployeeTiredMessage")))
-			{
-				window.OnYesButComeTomorrow();
-			}
-			else
-			{
-				window.OnNo();
-			}
+			Assert.True(GameHost.RunUntil(() => window.CompletelyOpen && window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("EmployeeTiredMessage") || t.text == Text("EmployeeDrunkMessage")), 5f));
+			var asking = window.GetComponentInChildren<EmployeeCard>().Employee;
+			GameHost.Play("click " + (asking == tired ? Text("DayOffComeTomorrow") : asking == drunk ? "No" : "Yes"));
 			GameHost.Run(1f);
 		}
 
@@ -330,6 +327,9 @@ public class PersonnelTests
 		Assert.True(tired.WorksExtra);
 		Assert.Contains(drunk, staff.CurrentShift);
 		Assert.False(drunk.SentHome);
+		Assert.DoesNotContain(home, staff.CurrentShift);
+		Assert.True(home.SentHome);
+		Assert.False(home.WorksExtra);
 		Assert.Equal(Parameters.InitialTL + Parameters.NoDayOffTLPenalty, staff.TeamLoyalty);
 	}
 
@@ -500,6 +500,17 @@ public class PersonnelTests
 		StartTheShift();
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == Text("FuneralMessageTitle") && m.Message == dead.FullName), 5f));
 		Assert.True(dead.HadFuneral);
+
+		// The message opens the funeral's window with the officer's card; its Close button closes it.
+		GameHost.Play("click " + dead.FullName, "wait 0.5");
+		var window = BaseWindowSingleton<EmployeeDiedWindow>.Instance;
+		Assert.True(window.CompletelyOpen);
+		Assert.Same(dead, window.GetComponentInChildren<EmployeeCard>().Employee);
+		Assert.Contains(window.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text == Text(dead.Gender == GenderTypes.Male ? "FuneralMessageMan" : "FuneralMessageWoman"));
+		// The card names the officer: the message has no name to fill in.
+		Assert.DoesNotContain(window.GetComponentsInChildren<TextMeshProUGUI>(), t => t.text.Contains("{0}"));
+		GameHost.Play("click " + Text("Close"), "wait 0.5");
+		Assert.False(window.IsOpen);
 	}
 
 	[Fact]
@@ -510,12 +521,15 @@ public class PersonnelTests
 		int money = state.Jack.Money;
 
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == Text("SalaryTitle")), 5f));
-		Click(Object.FindObjectsOfType<MessageListItem>().First(m => m.Title == Text("SalaryTitle")));
-		GameHost.Run(0.5f);
+		GameHost.Play("click " + Text("SalaryTitle"), "wait 0.5");
 
+		var window = BaseWindowSingleton<MoneyRecievedWindow>.Instance;
+		Assert.True(window.CompletelyOpen);
 		Assert.Equal(money + Parameters.InitialSalary, state.Jack.Money);
 		Assert.Equal(Parameters.InitialSalary, state.Jack.MoneyEarned);
 		Assert.Equal(0, state.Jack.OutstandingSalray);
+		GameHost.Play("click " + Text("Close"), "wait 0.5");
+		Assert.False(window.IsOpen);
 	}
 
 	[Fact]
