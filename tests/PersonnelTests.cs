@@ -514,6 +514,22 @@ public class PersonnelTests
 	}
 
 	[Fact]
+	public void AClickOnAnOfficersCardOnTheMapShowsTheirDetailsUntilClosed()
+	{
+		StartDayOnTheMap(3);
+		var officer = State.Employees.CurrentShiftCops[0];
+		GameHost.Run(2f);
+
+		GameHost.Play("click " + officer.Surname, "wait 0.5");
+		var window = BaseWindowSingleton<EmployeeInfoWindow>.Instance;
+		Assert.True(window.CompletelyOpen);
+		// Hired on the first day, July 1st: the third day is their third.
+		Assert.Contains("EmployeeInfoWindow(Clone)/WorksSince: \"Works since Jul 1 (3 days)\"", GameHost.Play("show WorksSince"));
+		GameHost.Play("click " + Text("Close"), "wait 0.5");
+		Assert.False(window.IsOpen);
+	}
+
+	[Fact]
 	public void SalaryArrivesOnPaydayAsAMessageAndIsPaidOnce()
 	{
 		var state = StartDayOnTheMap(5);
