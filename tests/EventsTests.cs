@@ -763,6 +763,14 @@ public class EventsTests
 		SerialKillerMessageWindow.Instance.Close();
 		System.Func<CallListItem[]> sites = () => Object.FindObjectsOfType<CallListItem>().Where(c => CallOf(c) is SerialKillerEvidenceAssignment).ToArray();
 		Assert.True(GameHost.RunUntil(() => sites().Length == 3, 2f));
+		// On the killer's first day the deputy asks whether to show the investigation's tutorial; the window's No answers.
+		GameSettings.Current.Tutorial.SerialKillerEnabled = true;
+		System.Func<BaseWindow> question = () => Object.FindObjectsOfType<BaseWindow>().SingleOrDefault(w => w.GetType().Name == "DeputyTutorialStartWindow" && w.IsOpen);
+		Assert.True(GameHost.RunUntil(() => question() != null && question().CompletelyOpen, 5f));
+		Assert.Contains(TextDatabase.GetLocalizedText("SerialKillerTutorial1Message"), GameHost.Play("show DeputyTutorialStartWindow"));
+		GameHost.Play("click DeputyTutorialStartWindow(Clone)/No", "wait 0.5");
+		Assert.Null(question());
+		Assert.False(GameSettings.Current.Tutorial.SerialKillerEnabled);
 		var murder = Assert.Single(state.SerialKiller.Murders);
 		var report = SerialKillerEvidenceReportWindow.Instance;
 		// Three places: the player goes by the place's name on the call card, first to a wrong one.
@@ -814,5 +822,7 @@ public class EventsTests
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 2f));
 		Assert.Contains(window.GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text == string.Format(TextDatabase.GetLocalizedText("SpecialEventOfficerUnderInvestigationMessage"), officer.FullName));
 		Assert.Same(officer, window.GetComponentInChildren<EmployeeCard>().Employee);
+		GameHost.Play("click EmployeeUnderInvestigationWindow(Clone)/CloseButton", "wait 0.5");
+		Assert.False(window.IsOpen);
 	}
 }

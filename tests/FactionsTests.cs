@@ -292,7 +292,8 @@ public class FactionsTests
 		var tutorial = (DeputyGenericTutorialWindow)typeof(MafiaWarsScreen).GetField("TutorialWindow", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => tutorial.IsOpen, 5f));
 		Assert.Equal(TextDatabase.GetLocalizedText("MafiaWarsVargasTutorial"), ((TMPro.TextMeshProUGUI)typeof(DeputyGenericTutorialWindow).GetField("Message", Private).GetValue(tutorial)).text);
-		tutorial.Close();
+		GameHost.Play("click TutorialWindow/CloseButton", "wait 0.5");
+		Assert.False(tutorial.IsOpen);
 		var continueButton = (UnityEngine.UI.Button)typeof(MafiaWarsScreen).GetField("ContinueButton", Private).GetValue(screen);
 		Assert.True(GameHost.RunUntil(() => continueButton.interactable, 10f));
 		var sands = (TMPro.TextMeshProUGUI)typeof(MafiaWarsScreen).GetField("SandsPoints", Private).GetValue(screen);
@@ -520,6 +521,15 @@ public class FactionsTests
 			NextShift();
 		}
 		Assert.DoesNotContain(cop.Id, state.Deputy.CopsSentToAcademy);
+
+		// The deputy's message opens the academy's report on the officer; its Close button closes it.
+		Assert.True(GameHost.RunUntil(() => HasMessage("Deputy"), 2f));
+		GameHost.Play("click " + TextDatabase.GetLocalizedText("Deputy"), "wait 0.5");
+		var report = BaseWindowSingleton<PoliceAcademyReportWindow>.Instance;
+		Assert.True(report.CompletelyOpen);
+		Assert.Same(cop, report.GetComponentInChildren<EmployeeCard>().Employee);
+		GameHost.Play("wait 1.5", "click PoliceAcademyReportWindow(Clone)/CloseButton", "wait 0.5");
+		Assert.False(report.IsOpen);
 	}
 
 	[Fact]
