@@ -524,7 +524,7 @@ public class PersonnelTests
 		var window = BaseWindowSingleton<EmployeeInfoWindow>.Instance;
 		Assert.True(window.CompletelyOpen);
 		// Hired on the first day, July 1st: the third day is their third.
-		Assert.Contains("EmployeeInfoWindow(Clone)/WorksSince: \"Works since Jul 1 (3 days)\"", GameHost.Play("show WorksSince"));
+		Assert.Contains("EmployeeInfoWindow(Clone)/WorksSince: \"Works since Jul 1 (3 day(s))\"", GameHost.Play("show WorksSince"));
 		GameHost.Play("click " + Text("Close"), "wait 0.5");
 		Assert.False(window.IsOpen);
 	}

@@ -64,6 +64,13 @@ public class StartTests
 		Assert.Null(Object.FindObjectOfType<GenericTutorialWindow>());
 		GameHost.PointerClick(Object.FindObjectOfType<CallListItem>());
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectOfType<GenericTutorialWindow>() != null, 2f));
+
+		// Its button closes it, and the officers' cards then go into the call's slots.
+		Assert.Contains("CiPTutorialWindow/Title: \"" + TextDatabase.GetLocalizedText("CrimeDispatchTutorialTitle") + "\"", GameHost.Play("wait 0.5", "show CiPTutorialWindow"));
+		GameHost.Play("click CiPTutorialWindow/Button", "wait 1");
+		Assert.Null(Object.FindObjectOfType<GenericTutorialWindow>());
+		var officer = GameManager.State.Employees.CurrentShiftCops[0].Surname;
+		Assert.Contains("CrimeDispatchWindow(Clone)/Slots0/EmployeeCard(Clone)/SurnameText: \"" + officer + "\"", GameHost.Play("click " + officer, "show Slots"));
 	}
 
 	[Fact]
