@@ -740,6 +740,8 @@ public class EventsTests
 		var window = ReinforcementsDispatchWindow.Instance;
 		Assert.True(RunClosingMessages(() => window.CompletelyOpen, 20f));
 		Assert.Same(crime.Reinforcement, window.Assignment);
+		// The window asks for the reinforcements; none has come yet.
+		Assert.Contains("The officers ask for reinforcements.", GameHost.Play("show reinforcements"));
 		// The officer on scene is no reinforcement of his own.
 		Assert.Equal(new[] { false, true, true }, ClickIntoSlots(cards[0], cards[1], cards[2]));
 		ClickSend();

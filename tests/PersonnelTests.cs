@@ -500,6 +500,9 @@ public class PersonnelTests
 		StartTheShift();
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<MessageListItem>().Any(m => m.Title == Text("FuneralMessageTitle") && m.Message == dead.FullName), 5f));
 		Assert.True(dead.HadFuneral);
+		// Its message opens the funeral, whose text leaves no blank to fill.
+		Assert.Contains("Today we bury", GameHost.Play("click " + dead.FullName, "wait 1", "show Today we bury"));
+		Assert.DoesNotContain("{0}", GameHost.Play("show Today we bury"));
 	}
 
 	[Fact]
