@@ -56,6 +56,9 @@ public class InvestigationTests
 		StartShift(5);
 		Assert.True(GameHost.RunUntil(() => Call<Investigation>() != null, 5f));
 		var investigation = Call<Investigation>();
+		// The map's call cards and pins show their calls' colours.
+		Assert.All(Object.FindObjectsOfType<CallListItem>(), c => Assert.Equal(1f, c.transform.Find("TitleBackground").GetComponent<UnityEngine.UI.Image>().color.a));
+		Assert.All(Object.FindObjectsOfType<MapPin>(), p => Assert.Equal(1f, p.transform.Find("Background").GetComponent<UnityEngine.UI.Image>().color.a));
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
 		Application.logMessageReceived += log;
@@ -175,6 +178,9 @@ public class InvestigationTests
 		Assert.Same(investigation, GameManager.State.Investigations["INVESTIGATION0001"]);
 		Assert.Same(GameManager.State.Employees.CurrentShiftDetectives.Single(), investigation.LeadDetective);
 		Assert.True(investigation.LeadDetective.IsWorkingOnACase);
+		// The detectives' route is headed in its colour.
+		Assert.NotEmpty(Object.FindObjectsOfType<RouteHead>());
+		Assert.All(Object.FindObjectsOfType<RouteHead>(), h => Assert.Equal(1f, h.Color.a));
 		Assert.False(InvestigationDispatchWindow.Instance.IsOpen);
 		Assert.Contains(Object.FindObjectsOfType<MessageListItem>(), m => m.Message == TextDatabase.GetLocalizedText("InvestigationStartedMessage"));
 	}
