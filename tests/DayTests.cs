@@ -89,6 +89,8 @@ public class DayTests
 		Assert.Equal(2, cards.Count);
 		Send(cards.ToArray());
 		Assert.True(crime.OfficersSent);
+		// The jewellery shop lies beyond the second travel distance from the station: the longest trip.
+		Assert.Equal(GameParametersDatabase.Instance.CallTravelDuration3, crime.TravelDuration);
 		var cops = cards.Select(c => (Employee)c.Resource).ToList();
 		var professionalism = cops.Select(c => c.Professionalism).ToList();
 		GameManager.TimeScale = 10f;
