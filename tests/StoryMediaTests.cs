@@ -115,8 +115,8 @@ public class StoryMediaTests
 		Assert.Equal(-80f, during);
 	}
 
-	/// <summary>Every text shown until the main menu loads.</summary>
-	private static System.Collections.Generic.HashSet<string> TextsSeenUntilTheMainMenu()
+	/// <summary>Every text shown until the main menu loads (and each frame's texts in screens, when given).</summary>
+	private static System.Collections.Generic.HashSet<string> TextsSeenUntilTheMainMenu(System.Collections.Generic.List<string[]> screens = null)
 	{
 		var seen = new System.Collections.Generic.HashSet<string>();
 		Assert.True(GameHost.RunUntil(() =>
@@ -125,6 +125,7 @@ public class StoryMediaTests
 			{
 				seen.Add(text.text);
 			}
+			screens?.Add(Object.FindObjectsOfType<TextMeshProUGUI>().Select(t => t.text).ToArray());
 			return SceneManager.GetActiveScene().name == "MainMenu";
 		}, 20f));
 		return seen;
@@ -136,11 +137,14 @@ public class StoryMediaTests
 		GameHost.Reset();
 		GameHost.Load("Startup");
 		// The layout gives the intro's track and video their length: the titles and both subtitles show before the menu.
-		var seen = TextsSeenUntilTheMainMenu();
+		var screens = new System.Collections.Generic.List<string[]>();
+		var seen = TextsSeenUntilTheMainMenu(screens);
 		Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("PublisherName2")));
 		Assert.Contains(seen, t => t.Contains(TextDatabase.GetLocalizedText("DeveloperName")));
 		Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_01_TEXT"), seen);
 		Assert.Contains(TextDatabase.GetLocalizedText("SINTRO_02_TEXT"), seen);
+		// The developer's title is gone after its time, before the second subtitle shows.
+		Assert.DoesNotContain(screens, s => s.Contains(TextDatabase.GetLocalizedText("SINTRO_02_TEXT")) && s.Any(t => t.Contains(TextDatabase.GetLocalizedText("DeveloperName"))));
 	}
 
 	[Fact]
