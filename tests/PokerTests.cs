@@ -50,10 +50,12 @@ public class PokerTests
 		GameHost.Play("wait 0.1", "click FoldButton");
 		Assert.True(human.HasFolded);
 		Assert.True(Play(() => game.Players.Any(p => p.LastAction == PokerActions.Win), 120f));
+		AssertSeatsShowTheirLastAction(game);
 
 		// In the next he bets two minimum bets through the amount panel, then checks or calls (all in when short) at
 		// each turn, until the hand is won; a split's odd chips stay in the pot for the next hand.
 		Assert.True(Play(() => human.IsBetting, 10f));
+		AssertSeatsShowTheirLastAction(game);
 		GameHost.Play("wait 0.1", "click Actions/BetButton", "click IncreaseButton", "click BetControls/BetButton");
 		Assert.Equal(PokerActions.Bet, human.LastAction);
 		Assert.Equal(2 * minimumBet, human.LastBetAmount);
@@ -72,6 +74,25 @@ public class PokerTests
 			GameHost.Play("ConfirmationWindow.OnYes");
 		Assert.True(Play(() => SceneManager.GetActiveScene().name == "DayStart", 5f));
 		Assert.Equal(50000 - limit + tableMoney, GameManager.State.Jack.Money);
+	}
+
+	/// <summary>
+	/// Each seat shows a bet only while its player's last action is a bet or a raise, winnings only while it is a win, and a hand's
+	/// name only with its cards (the chief's while he plays, the others' at the showdown).
+	/// </summary>
+	private static void AssertSeatsShowTheirLastAction(PokerGame game)
+	{
+		GameHost.Run(0.1f);
+		var screen = GameHost.Play("show PlayerItems").Split('\n');
+		for (int i = 0; i < game.Players.Count; i++)
+		{
+			var seat = screen.Where(l => l.Contains("PlayerItems" + i + "/")).ToList();
+			var action = game.Players[i].LastAction;
+			Assert.True(action == PokerActions.Bet || action == PokerActions.Raise || !seat.Any(l => l.Contains("BetAmount")), action + ": " + string.Join(", ", seat));
+			Assert.True(action == PokerActions.Win || !seat.Any(l => l.Contains("WonAmount")), action + ": " + string.Join(", ", seat));
+			bool cards = action == PokerActions.ShowHand || (game.Players[i] is PokerPlayerHuman && action != PokerActions.Win && action != PokerActions.Fold);
+			Assert.True(cards || !seat.Any(l => l.Contains("HandName")), action + ": " + string.Join(", ", seat));
+		}
 	}
 
 	/// <summary>Each unread message of the map opened with a click, its window then closed as its close button would.</summary>
