@@ -13,12 +13,18 @@ public class PokerTests
 	[Fact]
 	public void PokerNightFromTheInvitationToTheNextDay()
 	{
-		// The first Saturday, the Labour Union won over and the chief with money enough for the middle limit.
+		// The union's first Saturday (the first after its trigger mission's first day), the Labour Union won over and the
+		// chief with money enough for the middle limit.
 		GameHost.Reset();
 		GameManager.NewGame();
 		GameManager.InitializeNewDay();
 		var state = GameManager.State;
-		state.Day = 5;
+		int saturday = GameParametersDatabase.Instance.LabourUnionTriggerDayStart + 1;
+		while (GameParametersDatabase.Instance.StartingDate.AddDays(saturday - 1).DayOfWeek != System.DayOfWeek.Saturday)
+		{
+			saturday++;
+		}
+		state.Day = saturday - 1;
 		GameManager.InitializeNewDay();
 		state.LabourUnion.IsAvailable = true;
 		state.Jack.Money = 50000;
