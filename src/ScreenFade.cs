@@ -104,10 +104,11 @@ public class ScreenFade : MonoBehaviour
     }
 
     /// <summary>
-    /// Unscaled time, so fades also run while the game time is stopped. A fade asked for when the
-    /// screen is already there finishes on the next frame; at most one fade finishes per frame.
+    /// Unscaled time, so fades also run while the game time is stopped. Fades finish after the
+    /// frame's updates, and a fade asked for when the screen is already there finishes with the one
+    /// before it.
     /// </summary>
-    private void Update()
+    private void LateUpdate()
     {
         if (fades.Count == 0)
         {
@@ -119,9 +120,9 @@ public class ScreenFade : MonoBehaviour
         alpha = fade.Target > alpha ? Mathf.Min(alpha + step, fade.Target) : Mathf.Max(alpha - step, fade.Target);
         ApplyAlpha();
 
-        if (alpha == fade.Target)
+        while (fades.Count > 0 && alpha == fades.Peek().Target)
         {
-            fades.Dequeue();
+            fade = fades.Dequeue();
             if (fade.Callback != null)
             {
                 fade.Callback();

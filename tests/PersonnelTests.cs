@@ -531,6 +531,23 @@ public class PersonnelTests
 		Assert.True(GameHost.RunUntil(() => State.Jack.ShouldBeArrested, 5f));
 		var window = BaseWindowSingleton<GenericMessageWindow>.Instance;
 		Assert.True(GameHost.RunUntil(() => window.IsOpen && window.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == Text("ArrestMessageTitle")), 5f));
+
+		// The message closed, the story of the arrest skipped: the game is over, and its button leads to the main menu with nothing thrown on the way.
+		GameHost.Play("wait 0.5", "click GenericMessageWindow(Clone)/CloseButton", "wait 1", "click Skip", "wait 1");
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GameOverWindow>.Instance.CompletelyOpen, 5f));
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+		Application.logMessageReceived += log;
+		try
+		{
+			GameHost.Play("click GameOverWindow(Clone)/MainMenu");
+			Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 5f));
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
+		Assert.Empty(errors);
 	}
 
 	// Rules
