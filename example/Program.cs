@@ -24,7 +24,7 @@ public static class Program
         ("Map", new[] { "DayManager", "Map", "MapRoutePlanner", "MapUIManager", "MapWindowManager", "WindowManager", "MapCardList", "MessageList", "AssaultButton", "MapBuildingsManager", "MapSoundManager", "EndTheDayButton", "FastForwardButton", "PauseButton", "MusicRoomButton", "AffairsButton", "DeputySevicesButton", "InvestigationsButton", "MusicRoom", "MapDayNightCycle", "ChristmasTree", "BugReportButton", "BugReportUploader", "BugReportWindow", "UnityEngine.EventSystems.EventSystem" }),
         ("ShiftEnd", new[] { "StartCarAnimation", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Credits", new[] { "CreditsScreen" }),
-        ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("MafiaWars", new[] { "MafiaWarsSelectionScreen", "MafiaWarsScreen", "MapWindowManager", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("MapLastDay", new[] { "LastDayManager", "MapRoutePlanner", "MapWindowManager", "WindowManager", "MessageList", "UnityEngine.EventSystems.EventSystem" }),
         ("PressConference", new[] { "PressConferenceScreen", "CameraFlashes", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),

@@ -297,6 +297,14 @@ public class FactionsTests
 		Assert.True(GameHost.RunUntil(() => continueButton.interactable, 10f));
 		var sands = (TMPro.TextMeshProUGUI)typeof(MafiaWarsScreen).GetField("SandsPoints", Private).GetValue(screen);
 		Assert.Equal("1", sands.text);
+
+		// On the war's last day the winner's message stands in for the continue button, and closing it goes on to the shift's end.
+		state.Day = GameParametersDatabase.Instance.MafiaWarsStartDay + GameParametersDatabase.Instance.MafiaWarsDuration - 1;
+		GameLevelManager.LoadLevel("MafiaWars");
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GenericMessageWindow>.Instance != null && BaseWindowSingleton<GenericMessageWindow>.Instance.CompletelyOpen, 10f));
+		Assert.Contains(TextDatabase.GetLocalizedText("MafiaWarsSandsWonTitle"), GameHost.Play("show GenericMessageWindow"));
+		GameHost.Play("click GenericMessageWindow(Clone)/CloseButton");
+		Assert.True(GameHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "ShiftEnd", 5f));
 	}
 
 	// City Hall
