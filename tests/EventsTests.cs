@@ -753,9 +753,11 @@ public class EventsTests
 	[Fact]
 	public void DetectivesAtTheKillersEvidenceSitesFindNothingAtAWrongOneAndTheEvidenceAtTheRightOne()
 	{
-		// Today's detective is kept on for tomorrow, as the shift window does, so the killer's first day has two (the first visit kills one).
+		// Today's detective is kept on for tomorrow, as the shift window does, and a third is hired: the window asks for two, and
+		// the first visit kills one of them.
 		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay - 1);
 		state.Employees.CurrentShiftDetectives.Single().WorksExtra = true;
+		state.Employees.Candidates.Hire(state.Employees.Candidates.Candidates.First(e => e.Type == ResourceTypes.Detective), state.Shift.NextShift());
 		GameManager.InitializeNewDay();
 		GameHost.Load("Map");
 		GameManager.TimeScale = 20f;
@@ -774,7 +776,10 @@ public class EventsTests
 			GameHost.Play("click " + murder.GetLocation(right ? rightSite : rightSite % 3 + 1).Name);
 			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
 			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
-			Assert.All(ClickIntoSlots(DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToArray()), Assert.True);
+			var detectives = DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToArray();
+			Assert.Equal(new[] { true }, ClickIntoSlots(detectives[0]));
+			Assert.Contains("SendButton (off)", GameHost.Play("wait 0.1", "show SendButton"));
+			Assert.Equal(new[] { true }, ClickIntoSlots(detectives[1]));
 			if (right)
 			{
 				// The first visit cost a detective: SWAT must go along from now on.
