@@ -280,8 +280,9 @@ public static class Program
         }
     }
 
-    /// <summary>The pointer's drag from one object onto another: begin-drag and drag on the first, then, with the second under
-    /// the pointer, drop on it (or the nearest parent that takes drops) and end-drag on the first.</summary>
+    /// <summary>The pointer's drag from one object onto another, with the left button held from begin-drag to end-drag: begin-drag
+    /// and drag on the first, then a frame with the pointer over the second (at its screen position where a camera draws it),
+    /// then drop on it (or the nearest parent that takes drops) and end-drag on the first. The mouse becomes the device in use.</summary>
     private static void Drag(string[] ends)
     {
         var from = ends.Length == 2 ? Find(ends[0], false) : null;
@@ -291,12 +292,22 @@ public static class Program
             Console.WriteLine(ends.Length == 2 ? "Nothing dragged." : "drag takes two objects: drag FROM TO");
             return;
         }
+        Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+        Input.SetMouseButton(0, true);
         var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerDrag = from, pointerCurrentRaycast = new RaycastResult { gameObject = from } };
         ExecuteEvents.Execute<IBeginDragHandler>(from, pointer, (h, d) => h.OnBeginDrag((PointerEventData)d));
         ExecuteEvents.Execute<IDragHandler>(from, pointer, (h, d) => h.OnDrag((PointerEventData)d));
+        var canvas = to.GetComponentInParent<Canvas>();
+        if (canvas != null && canvas.worldCamera != null)
+        {
+            Input.SetMousePosition(canvas.worldCamera.WorldToScreenPoint(to.transform.position));
+        }
+        EngineLoop.Frame(1f / FramesPerSecond);
+        pointer.position = Input.mousePosition;
         pointer.pointerCurrentRaycast = new RaycastResult { gameObject = to };
         var dropTarget = to.GetComponentsInParent<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.GetComponent<IDropHandler>() != null);
         ExecuteEvents.Execute<IDropHandler>(dropTarget, pointer, (h, d) => h.OnDrop((PointerEventData)d));
         ExecuteEvents.Execute<IEndDragHandler>(from, pointer, (h, d) => h.OnEndDrag((PointerEventData)d));
+        Input.SetMouseButton(0, false);
     }
 }
