@@ -140,6 +140,17 @@ public class EventsTests
 		return state;
 	}
 
+	/// <summary>The final climax day on the map (Rogers' roster), its shift over: only then can the assault be launched.</summary>
+	private static GameState FinalClimaxDayAfterTheShift()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxEndDay);
+		GameHost.Load("Map");
+		GameManager.TimeScale = 60f;
+		Assert.True(RunClosingMessages(() => state.ShiftFinished, 60f));
+		GameManager.TimeScale = 1f;
+		return state;
+	}
+
 	/// <summary>Places every unit of the roster on the slot the plan expects of its type, then moves the given ones.</summary>
 	private static void PlaceUnits(ClimaxEvent climax, AssaultSlots wrongSlot, int numWrong)
 	{
@@ -187,10 +198,19 @@ public class EventsTests
 		Assert.Equal(slot, unit.Unit.CurrentSlot);
 	}
 
+	/// <summary>Places a unit with the pointer: the squad list's stack of the type dragged onto the slot's marker.</summary>
+	private static void DragUnit(AssaultUnits type, AssaultSlots slot)
+	{
+		var marker = Object.FindObjectsOfType<AssaultMarker>().Single(m => m.gameObject.activeInHierarchy && m.SlotType == slot);
+		int placed = GameManager.State.Climax.Units.Count(u => u.UnitType == type && u.CurrentSlot == slot);
+		GameHost.Play("drag NationalGuard/" + type + " " + marker.name);
+		Assert.Equal(placed + 1, GameManager.State.Climax.Units.Count(u => u.UnitType == type && u.CurrentSlot == slot));
+	}
+
+	/// <summary>The screen's Assault button, then Yes to its question.</summary>
 	private static void LaunchAssault()
 	{
-		Object.FindObjectOfType<AssaultScreenInputManager>().StartTheAssault();
-		ConfirmationWindow.Instance.OnYes();
+		GameHost.Play("wait 0.1", "click AssaultScreen(Clone)/AssaultButton", "wait 1", "click Yes");
 	}
 
 	[Fact]
@@ -244,7 +264,7 @@ public class EventsTests
 	[Fact]
 	public void WonAssaultShowsTheLetterAndLeadsToTheNextDay()
 	{
-		var state = ClimaxDayOnTheMap(true);
+		var state = FinalClimaxDayAfterTheShift();
 		OpenAssaultScreen();
 		try
 		{
@@ -262,28 +282,26 @@ public class EventsTests
 		{
 			Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
 		}
-		Assert.True(Field<Button>(Object.FindObjectOfType<AssaultScreenInputManager>(), "AssaultButton").interactable);
 		LaunchAssault();
 		Assert.True(RunClosingMessages(() => ClimaxLetterWindow.Instance.IsOpen, 15f));
 		Assert.True(state.Climax.Won);
-		ClimaxLetterWindow.Instance.Close();
+		GameHost.Play("wait 1", "click ClimaxLetterWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
-		Assert.Equal(GameParametersDatabase.Instance.ClimaxStartingDay + 1, GameManager.State.Day);
+		Assert.Equal(GameParametersDatabase.Instance.ClimaxEndDay + 1, GameManager.State.Day);
 	}
 
 	[Fact]
 	public void LostAssaultOffersRetryWhichRestoresThePlan()
 	{
-		var state = ClimaxDayOnTheMap(true);
+		var state = FinalClimaxDayAfterTheShift();
 		OpenAssaultScreen();
-		try
+		// With the pointer, most units go onto the wrong markers.
+		foreach (var (type, slot) in new[] { (AssaultUnits.Sniper, AssaultSlots.Slot1), (AssaultUnits.Sniper, AssaultSlots.Slot1), (AssaultUnits.Assault, AssaultSlots.Slot1),
+			(AssaultUnits.Assault, AssaultSlots.Slot2), (AssaultUnits.Assault, AssaultSlots.Slot2), (AssaultUnits.Assault, AssaultSlots.Slot2),
+			(AssaultUnits.Breacher, AssaultSlots.Slot3), (AssaultUnits.Breacher, AssaultSlots.Slot3), (AssaultUnits.Breacher, AssaultSlots.Slot3),
+			(AssaultUnits.TeamLead, AssaultSlots.Slot4), (AssaultUnits.Assault, AssaultSlots.Slot4), (AssaultUnits.ArmoredVehicle, AssaultSlots.ArmoredVehicle1) })
 		{
-			PlaceUnit(AssaultUnits.TeamLead, AssaultSlots.Slot4);
-			PlaceUnit(AssaultUnits.Sniper, AssaultSlots.Slot1);
-		}
-		finally
-		{
-			Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+			DragUnit(type, slot);
 		}
 		LaunchAssault();
 		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
@@ -292,7 +310,7 @@ public class EventsTests
 		AssaultFailedWindow.Instance.Retry();
 		Assert.True(GameHost.RunUntil(() => !AssaultFailedWindow.Instance.IsOpen, 5f));
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
-		Assert.Equal(2, state.Climax.Units.Count(u => u.CurrentSlot != AssaultSlots.None));
+		Assert.All(state.Climax.Units, u => Assert.NotEqual(AssaultSlots.None, u.CurrentSlot));
 
 		// Clear All takes the placed units back to the squad list.
 		GameHost.Play("click ClearAllButton");
