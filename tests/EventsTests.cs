@@ -164,6 +164,17 @@ public class EventsTests
 		return state;
 	}
 
+	/// <summary>The final climax day on the map (Rogers' roster), its shift over: only then can the assault be launched.</summary>
+	private static GameState FinalClimaxDayAfterTheShift()
+	{
+		var state = NewGameOnDay(GameParametersDatabase.Instance.ClimaxEndDay);
+		GameHost.Load("Map");
+		GameManager.TimeScale = 60f;
+		Assert.True(RunClosingMessages(() => state.ShiftFinished, 60f));
+		GameManager.TimeScale = 1f;
+		return state;
+	}
+
 	/// <summary>Places every unit of the roster on the slot the plan expects of its type, then moves the given ones.</summary>
 	private static void PlaceUnits(ClimaxEvent climax, AssaultSlots wrongSlot, int numWrong)
 	{
@@ -211,10 +222,19 @@ public class EventsTests
 		Assert.Equal(slot, unit.Unit.CurrentSlot);
 	}
 
+	/// <summary>Places a unit with the pointer: the squad list's stack of the type dragged onto the slot's marker.</summary>
+	private static void DragUnit(AssaultUnits type, AssaultSlots slot)
+	{
+		var marker = Object.FindObjectsOfType<AssaultMarker>().Single(m => m.gameObject.activeInHierarchy && m.SlotType == slot);
+		int placed = GameManager.State.Climax.Units.Count(u => u.UnitType == type && u.CurrentSlot == slot);
+		GameHost.Play("drag NationalGuard/" + type + " " + marker.name);
+		Assert.Equal(placed + 1, GameManager.State.Climax.Units.Count(u => u.UnitType == type && u.CurrentSlot == slot));
+	}
+
+	/// <summary>The screen's Assault button, then Yes to its question.</summary>
 	private static void LaunchAssault()
 	{
-		Object.FindObjectOfType<AssaultScreenInputManager>().StartTheAssault();
-		ConfirmationWindow.Instance.OnYes();
+		GameHost.Play("wait 0.1", "click AssaultScreen(Clone)/AssaultButton", "wait 1", "click Yes");
 	}
 
 	[Fact]
@@ -268,7 +288,7 @@ public class EventsTests
 	[Fact]
 	public void WonAssaultShowsTheLetterAndLeadsToTheNextDay()
 	{
-		var state = ClimaxDayOnTheMap(true);
+		var state = FinalClimaxDayAfterTheShift();
 		OpenAssaultScreen();
 		try
 		{
@@ -286,28 +306,26 @@ public class EventsTests
 		{
 			Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
 		}
-		Assert.True(Field<Button>(Object.FindObjectOfType<AssaultScreenInputManager>(), "AssaultButton").interactable);
 		LaunchAssault();
 		Assert.True(RunClosingMessages(() => ClimaxLetterWindow.Instance.IsOpen, 15f));
 		Assert.True(state.Climax.Won);
-		ClimaxLetterWindow.Instance.Close();
+		GameHost.Play("wait 1", "click ClimaxLetterWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "DayStart", 10f));
-		Assert.Equal(GameParametersDatabase.Instance.ClimaxStartingDay + 1, GameManager.State.Day);
+		Assert.Equal(GameParametersDatabase.Instance.ClimaxEndDay + 1, GameManager.State.Day);
 	}
 
 	[Fact]
 	public void LostAssaultOffersRetryWhichRestoresThePlan()
 	{
-		var state = ClimaxDayOnTheMap(true);
+		var state = FinalClimaxDayAfterTheShift();
 		OpenAssaultScreen();
-		try
+		// With the pointer, most units go onto the wrong markers.
+		foreach (var (type, slot) in new[] { (AssaultUnits.Sniper, AssaultSlots.Slot1), (AssaultUnits.Sniper, AssaultSlots.Slot1), (AssaultUnits.Assault, AssaultSlots.Slot1),
+			(AssaultUnits.Assault, AssaultSlots.Slot2), (AssaultUnits.Assault, AssaultSlots.Slot2), (AssaultUnits.Assault, AssaultSlots.Slot2),
+			(AssaultUnits.Breacher, AssaultSlots.Slot3), (AssaultUnits.Breacher, AssaultSlots.Slot3), (AssaultUnits.Breacher, AssaultSlots.Slot3),
+			(AssaultUnits.TeamLead, AssaultSlots.Slot4), (AssaultUnits.Assault, AssaultSlots.Slot4), (AssaultUnits.ArmoredVehicle, AssaultSlots.ArmoredVehicle1) })
 		{
-			PlaceUnit(AssaultUnits.TeamLead, AssaultSlots.Slot4);
-			PlaceUnit(AssaultUnits.Sniper, AssaultSlots.Slot1);
-		}
-		finally
-		{
-			Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+			DragUnit(type, slot);
 		}
 		LaunchAssault();
 		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
@@ -316,7 +334,7 @@ public class EventsTests
 		GameHost.Play("click AssaultFailedWindow(Clone)/RetryButton");
 		Assert.True(GameHost.RunUntil(() => !AssaultFailedWindow.Instance.IsOpen, 5f));
 		Assert.Equal("Map", SceneManager.GetActiveScene().name);
-		Assert.Equal(2, state.Climax.Units.Count(u => u.CurrentSlot != AssaultSlots.None));
+		Assert.All(state.Climax.Units, u => Assert.NotEqual(AssaultSlots.None, u.CurrentSlot));
 
 		// Clear All takes the placed units back to the squad list.
 		GameHost.Play("click ClearAllButton");
@@ -812,9 +830,11 @@ public class EventsTests
 	[Fact]
 	public void DetectivesAtTheKillersEvidenceSitesFindNothingAtAWrongOneAndTheEvidenceAtTheRightOne()
 	{
-		// Today's detective is kept on for tomorrow, as the shift window does, so the killer's first day has two (the first visit kills one).
+		// Today's detective is kept on for tomorrow, as the shift window does, and a third is hired: the window asks for two, and
+		// the first visit kills one of them.
 		var state = NewGameOnDay(GameParametersDatabase.Instance.SerialKillerStartDay - 1);
 		state.Employees.CurrentShiftDetectives.Single().WorksExtra = true;
+		state.Employees.Candidates.Hire(state.Employees.Candidates.Candidates.First(e => e.Type == ResourceTypes.Detective), state.Shift.NextShift());
 		GameManager.InitializeNewDay();
 		GameHost.Load("Map");
 		GameManager.TimeScale = 20f;
@@ -841,7 +861,10 @@ public class EventsTests
 			GameHost.Play("click " + murder.GetLocation(right ? rightSite : rightSite % 3 + 1).Name);
 			var window = Assert.IsType<SerialKillerDispatchWindow>(DispatchWindow.CurrentDispatch);
 			Assert.True(GameHost.RunUntil(() => DetectiveCardList.Current != null, 2f));
-			Assert.All(ClickIntoSlots(DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToArray()), Assert.True);
+			var detectives = DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>().Where(c => c.Resource is Employee e && !e.IsDead).Take(2).ToArray();
+			Assert.Equal(new[] { true }, ClickIntoSlots(detectives[0]));
+			Assert.Contains("SendButton (off)", GameHost.Play("wait 0.1", "show SendButton"));
+			Assert.Equal(new[] { true }, ClickIntoSlots(detectives[1]));
 			if (right)
 			{
 				// The first visit cost a detective: SWAT must go along from now on.
