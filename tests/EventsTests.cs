@@ -234,7 +234,7 @@ public class EventsTests
 	/// <summary>The screen's Assault button, then Yes to its question.</summary>
 	private static void LaunchAssault()
 	{
-		GameHost.Play("wait 0.1", "click AssaultScreen(Clone)/AssaultButton", "wait 1", "click Yes");
+		GameHost.Play("wait 0.1", "click AssaultScreen(Clone)/AssaultButton", "wait 1", "click ConfirmationWindow(Clone)/Yes");
 	}
 
 	[Fact]
