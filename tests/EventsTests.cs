@@ -273,6 +273,14 @@ public class EventsTests
 		Assert.Contains("/Description: \"" + AssaultUnits.Sniper.GetDescription(false) + "\"", GameHost.Play("show AssaultUnitDescriptionWindow"));
 		GameHost.Play("click AssaultUnitDescriptionWindow(Clone)/CloseButton", "wait 1");
 		Assert.False(AssaultUnitDescriptionWindow.Instance.IsOpen);
+
+		// The plan's picture button shows the plan's picture over the screen until its Close.
+		var plan = GameManager.State.Climax.AssaultPlan;
+		GameHost.Play("click " + plan + "/Picture", "wait 1");
+		var picture = plan == AssaultPlans.CityHall ? (BaseWindow)AssaultPictureCityHallWindow.Instance : AssaultPictureSlaughterHouseWindow.Instance;
+		Assert.True(picture.CompletelyOpen);
+		GameHost.Play("click " + picture.name + "/CloseButton", "wait 1");
+		Assert.False(picture.IsOpen);
 	}
 
 	[Fact]
