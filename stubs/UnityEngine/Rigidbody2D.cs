@@ -91,9 +91,10 @@ namespace UnityEngine
 		private void UpdateTriggers()
 		{
 			var overlaps = new List<(Collider2D, Collider2D)>();
+			var others = FindObjectsOfType<Collider2D>();
 			foreach (var own in GetComponentsInChildren<Collider2D>())
 			{
-				foreach (var other in FindObjectsOfType<Collider2D>())
+				foreach (var other in others)
 				{
 					if (own.enabled && other.enabled && other.attachedRigidbody != this && (own.isTrigger || other.isTrigger)
 						&& own.WorldBounds.Overlaps(other.WorldBounds))
