@@ -30,7 +30,7 @@ public static class Program
         ("Hearing", new[] { "PressConferenceScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("PsychoTest", new[] { "PsychoTestScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("Poker", new[] { "PokerGameManager", "PokerCardGenerator", "MapWindowManager", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
-        ("DrBoyd", new[] { "DrBoyd", "DrBoydGameScreen", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
+        ("DrBoyd", new[] { "DrBoyd", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
         ("WildCorruptionist", new[] { "WildCorruptionist", "WindowManager", "UnityEngine.EventSystems.EventSystem" }),
     };
 

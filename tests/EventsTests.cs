@@ -197,11 +197,22 @@ public class EventsTests
 		return (T)holder.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(holder);
 	}
 
-	/// <summary>The map's assault button, clicked as the player does.</summary>
+	/// <summary>
+	/// The map's assault button, clicked as the player does. The screen's first opening brings its tutorials, each closed by
+	/// its button: its message, then the team lead's description with a message, then the armoured vehicle's.
+	/// </summary>
 	private static void OpenAssaultScreen()
 	{
+		bool first = !GameSettings.Current.Tutorial.AssaultScreenShown;
 		GameHost.PointerClick(Object.FindObjectOfType<AssaultButton>());
 		Assert.True(GameHost.RunUntil(() => AssaultScreen.Instance.CompletelyOpen, 2f));
+		if (first)
+		{
+			Assert.Contains(TextDatabase.GetLocalizedText("ClimaxTutorialTitle2"), GameHost.Play("wait 1", "show GenericTutorialSingletonWindow"));
+			GameHost.Play("click Proceed", "wait 1", "click Proceed", "click AssaultUnitDescriptionWindow(Clone)/CloseButton", "wait 1",
+				"click Proceed", "click AssaultUnitDescriptionWindow(Clone)/CloseButton", "wait 1");
+			Assert.False(GenericTutorialSingletonWindow.Instance.IsOpen || AssaultUnitDescriptionWindow.Instance.IsOpen);
+		}
 	}
 
 	/// <summary>

@@ -384,12 +384,17 @@ public class InvestigationTests
 		var hideout = (InvestigationArrest)field.GetValue(item);
 		Assert.DoesNotContain(TextDatabase.GetLocalizedText("INVESTIGATION0001_SUSPECTNAME3"), hideout.ArrestTitle);
 
-		// The hideout's call (by its place) opens the window; two officers' cards from the map's list are clicked into its
-		// slots and sent; the lead, on shift, goes first.
+		// The hideout's call (by its place) opens the window, with tutorials on (the shift start's Yes) first under its tutorial,
+		// closed by its button; two officers' cards from the map's list are clicked into its slots and sent; the lead, on
+		// shift, goes first.
+		GameSettings.Current.Tutorial.IsEnabled = true;
 		GameHost.Play("click " + item.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Single(t => t.name == "PlaceText").text);
 		var window = ArrestDispatchWindow.Instance;
 		Assert.True(GameHost.RunUntil(() => window.CompletelyOpen, 3f));
 		Assert.Same(hideout, window.Assignment);
+		Assert.Contains(TextDatabase.GetLocalizedText("ArrestTutorialTitle"), GameHost.Play("show ArrestDispatchWindow(Clone)/Tutorial"));
+		GameHost.Play("click ArrestDispatchWindow(Clone)/Tutorial/Window/Button", "wait 1");
+		Assert.True(GameSettings.Current.Tutorial.ShownArrest);
 		var cops = GameManager.State.Employees.CurrentShiftCops.Take(2).ToList();
 		GameHost.Play(cops.Select(c => "click " + c.Surname).ToArray());
 		GameHost.Play("wait 0.1", "click SendButton");

@@ -22,8 +22,10 @@ public class MiniGamesTests
 		Assert.Equal(deadBefore + 2, GameManager.State.Employees.Employees.Count(e => e.IsDead && e.IsDeclaredDead));
 		Assert.True(GameManager.State.Mafia.Loyalty >= GameParametersDatabase.Instance.MafiaDissatisfactionThreshold);
 
-		// The doctor throws a pill each time his throw clip ends (the clip's event is called here). The player steers each
-		// one with the host's lines until a run of four clears.
+		// The menu's Start shows the game. The doctor throws a pill each time his throw clip ends (the clip's event is called
+		// here). The player steers each one with the host's lines until a run of four clears.
+		Assert.Null(Object.FindObjectOfType<DrBoydTube>());
+		GameHost.Play("click Start", "wait 1.1");
 		var doctor = Object.FindObjectOfType<DrBoydDoctor>();
 		var tube = Object.FindObjectOfType<DrBoydTube>();
 		Assert.True(PokerTests.Play(() =>
@@ -260,6 +262,7 @@ public class MiniGamesTests
 	{
 		GameHost.Reset();
 		GameHost.Load("DrBoyd");
+		((GameObject)GetField(DrBoyd.Instance, "Game")).SetActive(true);
 		return Object.FindObjectOfType<DrBoydTube>();
 	}
 

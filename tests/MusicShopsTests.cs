@@ -43,6 +43,8 @@ public class MusicShopsTests
 		var button = Live<MusicRoomButton>();
 		Assert.True(button.GetComponent<Button>().interactable);
 
+		// Tutorials are on (the shift start's Yes).
+		GameSettings.Current.Tutorial.IsEnabled = true;
 		GameHost.Play("click MusicRoomButton", "wait 2");
 
 		Assert.True(MusicRoom.Instance.IsOpen);
@@ -50,8 +52,10 @@ public class MusicShopsTests
 		var covers = MusicRoom.Instance.GetComponentsInChildren<VinylCoverOnShelf>().Where(c => c.gameObject.activeSelf).ToList();
 		Assert.Equal(GameManager.State.Jack.UnlockedVinyls.Count, covers.Count);
 
-		// Its back-to-map button leaves it for the map.
-		GameHost.Play("click MusicRoom/GoToMapButton");
+		// The room's first opening brings its tutorial message, which its button closes; its back-to-map button then leaves
+		// it for the map.
+		Assert.Contains(TextDatabase.GetLocalizedText("MusicRoomTutorialTitle"), GameHost.Play("show MusicRoom/Tutorial"));
+		GameHost.Play("click Proceed", "wait 1", "click MusicRoom/GoToMapButton");
 		Assert.True(GameHost.RunUntil(() => !MusicRoom.Instance.IsOpen, 5f));
 	}
 

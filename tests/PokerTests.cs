@@ -33,8 +33,10 @@ public class PokerTests
 		GameManager.TimeScale = 1000f;
 		Assert.True(Play(() => state.ShiftFinished, 10f));
 
-		// The union's message opens the invitation; the chief comes with the middle limit.
-		GameHost.Play("wait 1.1", "click Poker night", "click YesButton", "click $" + limit, "wait 1.1");
+		// The union's message opens the invitation; the limits, closed until he says he comes, then take the middle one.
+		Assert.Contains("Nothing on the screen", GameHost.Play("wait 1.1", "click Poker night", "click $" + limit));
+		Assert.Equal(50000, state.Jack.Money);
+		GameHost.Play("click YesButton", "click $" + limit, "wait 1.1");
 		Assert.False(BaseWindowSingleton<PokerInvitationWindow>.Instance.IsOpen);
 		Assert.True(state.LabourUnion.IsPokerNight);
 		Assert.Equal(50000 - limit, state.Jack.Money);

@@ -103,11 +103,13 @@ namespace UnityEngine
             s_Operations.Add(op);
         }
 
-        /// <summary>What the screen draws of an active object: not what an animator has hidden (its "IsVisible" false).</summary>
+        /// <summary>What the screen draws of an active object: not what an animator has hidden (its "IsVisible" false), nor the
+        /// content of a closed accordion section (the children of an element that is not on).</summary>
         public static bool IsDrawn(GameObject go)
         {
             var animator = go.GetComponent<Animator>();
-            return animator == null || !animator.HidesItsObject;
+            var section = go.transform.parent == null ? null : go.transform.parent.GetComponent<UI.Extensions.AccordionElement>();
+            return (animator == null || !animator.HidesItsObject) && (section == null || section.isOn);
         }
 
         /// <summary>Runs one frame of dt seconds.</summary>
