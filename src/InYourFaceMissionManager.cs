@@ -34,6 +34,7 @@ public class InYourFaceMissionManager
    public void StartTheDay()
    {
       ScheduleMissions();
+      DayManager.Instance.DoActionWhenStartingDay(ShowShiftMessage);
 
       foreach (var mission in Missions)
       {

@@ -618,6 +618,49 @@ public class EventsTests
 	}
 
 	[Fact]
+	public void AcceptedFishingTripTakesTwoOfTheShiftHomeForFiveDaysAndSaysSoAtTheirNextShiftsStart()
+	{
+		var state = NewGameOnDay(19);
+		GameHost.Load("Map");
+		// Two more officers on the shift, so that two away still leave the two it needs.
+		state.Employees.HireInstantly("COP1025");
+		state.Employees.HireInstantly("COP1053");
+		var shift = state.Employees.CurrentShift.ToList();
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => ConfirmationWithImageWindow.Instance.CompletelyOpen, 30f));
+		Assert.Contains(TextDatabase.GetLocalizedText("INFACE002_TITLE"), GameHost.Play("show ConfirmationWithImageWindow"));
+		GameHost.Play("click ConfirmationWithImageWindow(Clone)/Yes", "wait 0.5");
+		Assert.Equal(GameParametersDatabase.Instance.MaxTL, state.Employees.TeamLoyalty);
+
+		// The shift's next day (the day after is the other shift's) sends two of it home.
+		GameManager.EndTheDay();
+		GameManager.InitializeNewDay();
+		GameManager.EndTheDay();
+		GameManager.InitializeNewDay();
+		var away = state.InYourFaceMissions.Missions.Single().ChosenCopIds.Select(id => state.Employees[id]).ToList();
+		Assert.Equal(2, away.Count);
+		Assert.All(away, e => Assert.True(shift.Contains(e) && e.SentHome));
+		GameHost.Load("Map");
+		var window = AbsentEmployeeWindow.Instance;
+		Assert.True(RunClosingMessages(() => window.CompletelyOpen, 10f));
+		var shown = GameHost.Play("show AbsentEmployeeWindow");
+		Assert.Contains(string.Format(TextDatabase.GetLocalizedText("INFACE002_RESULT"), "<b>" + away[0].Surname + "</b>", "<b>" + away[1].Surname + "</b>"), shown);
+		Assert.All(away, e => Assert.Contains("SurnameText: \"" + e.Surname + "\"", shown));
+		// Its close lets the shift start.
+		GameHost.Play("click AbsentEmployeeWindow(Clone)/CloseButton");
+		Assert.True(RunClosingMessages(() => state.HoursPassed > 0, 10f));
+		Assert.False(window.IsOpen);
+
+		// They stay home on the shift's days within five days, and are back on the one after.
+		for (int day = 22; day <= 27; day++)
+		{
+			GameManager.EndTheDay();
+			GameManager.InitializeNewDay();
+			Assert.All(away, e => Assert.Equal(day == 27, e.IsWorkingToday));
+		}
+	}
+
+	[Fact]
 	public void InspectionsQuestioningTakesTheTwoOfficersLeftWhenFewerThanThreeCanBeQuestioned()
 	{
 		var state = NewGameOnDay(6);
