@@ -397,6 +397,18 @@ public class FactionsTests
 		Assert.Contains("NoMunicipal (off)", GameHost.Play("click OK", "show NoMunicipal"));
 		GameHost.Play("click LabourUnionServicesWindow(Clone)/CloseButton", "wait 1");
 		Assert.False(LabourUnionServicesWindow.Instance.IsOpen);
+
+		// The union's own missions come on their days, after its trigger days.
+		LabourUnionMission job = null;
+		while (job == null && state.Day <= GameParametersDatabase.Instance.LabourUnionTriggerDayEnd + 5)
+		{
+			NextShift();
+			GameManager.TimeScale = 60f;
+			GameHost.RunUntil(() => (job = Call<LabourUnionMission>()) != null || state.ShiftFinished, 10f);
+		}
+		Assert.NotNull(job);
+		Assert.False(job.IsTriggerMission);
+		Assert.True(state.Day > GameParametersDatabase.Instance.LabourUnionTriggerDayEnd);
 	}
 
 	[Fact]
