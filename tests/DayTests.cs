@@ -280,6 +280,37 @@ public class DayTests
 		Assert.Contains(State.Swat, crime.AllocatedResources);
 	}
 
+	[Fact]
+	public void FromTheSmartAssDayAtLowLoyaltyAnOfficerSentAloneToACrimeRefusesUntilAnotherGoes()
+	{
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		State.Day = GameParametersDatabase.Instance.SmartAssStartingDay - 1;
+		GameManager.InitializeNewDay();
+		State.Employees.TeamLoyalty = GameParametersDatabase.Instance.SmartAssMaxTL;
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		// The deputy's warning opens the day; the player reads and closes it.
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.CompletelyOpen, 5f));
+		Assert.Contains(TextDatabase.GetLocalizedText("SmartAssDeputyMessageTitle"), GameHost.Play("show GenericMessageWindow"));
+		GameHost.Play("click GenericMessageWindow(Clone)/CloseButton");
+		var crime = (Crime)WaitForFirstCrime();
+		Assert.True(crime.MaxCops > 1);
+
+		var cards = OfficerCards().Take(2).ToList();
+		Send(cards[0]);
+		var refusal = Object.FindObjectOfType<SmartAssCopsWindow>();
+		Assert.True(refusal != null && refusal.IsOpen);
+		Assert.Contains("SmartAssWindow/Names: \"" + ((Employee)cards[0].Resource).Surname + "\"", GameHost.Play("show SmartAssWindow"));
+		Assert.False(crime.OfficersSent);
+		GameHost.Play("click SmartAssWindow/CloseButton", "wait 0.5");
+		Assert.False(refusal.IsOpen);
+
+		Send(cards[1]);
+		Assert.True(crime.OfficersSent);
+	}
+
 	private class ScoredCall : Assignment
 	{
 		public string Pick(float score)
