@@ -307,6 +307,10 @@ public class FactionsTests
 		Assert.True(GameHost.RunUntil(() => continueButton.interactable, 10f));
 		var sands = (TMPro.TextMeshProUGUI)typeof(MafiaWarsScreen).GetField("SandsPoints", Private).GetValue(screen);
 		Assert.Equal("1", sands.text);
+		// Its Continue goes on to the shift's end, and that to the next day.
+		GameHost.Play("click Continue");
+		Assert.True(GameHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "ShiftEnd", 5f));
+		Assert.True(GameHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DayStart" && state.Day == GameParametersDatabase.Instance.MafiaWarsStartDay + 1, 10f));
 
 		// On the war's last day the winner's message stands in for the continue button, and closing it goes on to the shift's end.
 		state.Day = GameParametersDatabase.Instance.MafiaWarsStartDay + GameParametersDatabase.Instance.MafiaWarsDuration - 1;
