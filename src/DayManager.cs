@@ -42,9 +42,11 @@ public class DayManager : MonoBehaviour
 	private bool startingActionsDone;
 
 	private Queue<Action<Action>> startingActions = new Queue<Action<Action>>();
-	private List<ScheduledAction> scheduledActions = new List<ScheduledAction>();
-	private List<Assignment> scheduledAssignments = new List<Assignment>();
-	private List<Assignment> assignments = new List<Assignment>();
+	// The day's calls and timed actions outlive the map: the music room loads it again mid-shift.
+	private static List<ScheduledAction> scheduledActions = new List<ScheduledAction>();
+	private static List<Assignment> scheduledAssignments = new List<Assignment>();
+	private static List<Assignment> assignments = new List<Assignment>();
+	private static List<Assignment> listedCalls = new List<Assignment>();
 
 	/// <summary>
 	/// True while units are still on the road to a call or its reinforcement.
@@ -103,6 +105,7 @@ public class DayManager : MonoBehaviour
 	public void AddAssignmentInstanly(Assignment assignment)
 	{
 		assignments.Add(assignment);
+		listedCalls.Add(assignment);
 		CallList.AddNewItem(assignment);
 	}
 
@@ -133,7 +136,8 @@ public class DayManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Actions queued by other objects' Start are taken too: the queue starts a frame later.
+	/// Actions queued by other objects' Start are taken too: the queue starts a frame later. A map
+	/// loaded while the day runs goes on with it: the calls still waiting come back on the list.
 	/// </summary>
 	private IEnumerator Start()
 	{
@@ -142,8 +146,19 @@ public class DayManager : MonoBehaviour
 			yield break;
 		}
 
-		GameManager.StartTheDay();
-		AddTodaysAssignments();
+		if (GameManager.DayStarted)
+		{
+			listedCalls.FindAll(call => !call.OfficersSent && !call.TimedOut).ForEach(CallList.AddNewItem);
+		}
+		else
+		{
+			scheduledActions.Clear();
+			scheduledAssignments.Clear();
+			assignments.Clear();
+			listedCalls.Clear();
+			GameManager.StartTheDay();
+			AddTodaysAssignments();
+		}
 
 		yield return null;
 		DoNextStartingAction();

@@ -56,6 +56,39 @@ public class MusicShopsTests
 	}
 
 	[Fact]
+	public void TheMapLoadedBackFromTheMusicRoomGoesOnWithTheDay()
+	{
+		// Day 8, City Hall unhappy: the shift starts with its penalty, which cuts a slot; the robbery comes in at 15:00.
+		StartNewGame();
+		var state = GameManager.State;
+		state.Employees.Employees.ForEach(e => { e.Laziness = 0; e.Alcoholism = e.AlcoholismTendency = 0; });
+		state.Day = 7;
+		GameManager.InitializeNewDay();
+		state.CityHall.Loyalty = 10;
+		GameHost.Load("Map");
+		new GameObject("EventSystem").AddComponent<EventSystem>();
+		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GenericMessageWindow>.Instance.CompletelyOpen, 5f));
+		GameHost.Play("click GenericMessageWindow(Clone)/CloseButton", "wait 1", "click SlotsGrid/CopSlotTemplate(Clone)", "wait 1");
+		int slots = state.Employees.CopSlots;
+		GameManager.TimeScale = 10f;
+		Assert.True(GameHost.RunUntil(() => Live<CallListItem>() != null, 10f));
+		var call = typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		var robbery = (TimedAssignment)call.GetValue(Live<CallListItem>());
+		var map = Live<Map>();
+
+		GameHost.Play("click MusicRoomButton", "wait 2", "click MusicRoom/GoToMapButton");
+		Assert.True(GameHost.RunUntil(() => Live<Map>() != null && Live<Map>() != map, 5f));
+		GameHost.Run(1f);
+
+		// No second penalty; the robbery waiting when the room was entered is back on the list, its clock going on.
+		Assert.False(BaseWindowSingleton<GenericMessageWindow>.Instance.IsOpen);
+		Assert.Equal(slots, state.Employees.CopSlots);
+		Assert.Equal(1, state.CityHall.Inspection.DaysInBadRelations);
+		Assert.Same(robbery, call.GetValue(Live<CallListItem>()));
+		Assert.True(GameHost.RunUntil(() => robbery.TimedOut, 10f));
+	}
+
+	[Fact]
 	public void MusicRoomStaysShutBeforeDayThreeAndTheCassetteEraGetsTheCassettePlayer()
 	{
 		StartMapOnDay(2);
