@@ -49,6 +49,11 @@ public class DayManager : MonoBehaviour
 	private static List<Assignment> listedCalls = new List<Assignment>();
 
 	/// <summary>
+	/// True once the start-of-day actions are done and the clock runs.
+	/// </summary>
+	public bool DayRunning { get { return dayRunning; } }
+
+	/// <summary>
 	/// True while units are still on the road to a call or its reinforcement.
 	/// </summary>
 	public bool HasPendingCalls

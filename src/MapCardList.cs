@@ -87,8 +87,10 @@ public class MapCardList : CardList
 
     IEnumerator Start()
     {
-        // Delay lets the scene settle before cards animate in.
+        // Delay lets the scene settle before cards animate in; officers sent home by the start of
+        // the day's answers get none.
         yield return new WaitForSeconds(1f);
+        yield return new WaitUntil(() => DayManager.Instance.DayRunning);
 
         var sortedList = new List<Employee>(GameManager.State.Employees.CurrentShiftCops);
         // Sorted in reverse of Employee.CompareTo order.

@@ -331,6 +331,13 @@ public class PersonnelTests
 		Assert.True(home.SentHome);
 		Assert.False(home.WorksExtra);
 		Assert.Equal(Parameters.InitialTL + Parameters.NoDayOffTLPenalty, staff.TeamLoyalty);
+
+		// The map's cards, the officers a call can be sent, are those kept at work.
+		GameHost.Run(3f);
+		var carded = MapCardList.Instance.GetComponentsInChildren<EmployeeCard>().Select(c => c.Employee).ToList();
+		Assert.Contains(drunk, carded);
+		Assert.DoesNotContain(tired, carded);
+		Assert.DoesNotContain(home, carded);
 	}
 
 	[Fact]
