@@ -18,16 +18,23 @@ public class MessageList : MonoBehaviour
 
 	private float timeSinceUpdate = 0.0f;
 
+	// The day's messages outlive the map: the music room loads it again mid-shift.
+
 	/// <summary>
 	/// Messages that arrive while a full-screen window is open wait here and are added in order
 	/// once it closes.
 	/// </summary>
-	private List<ScheduledMessage> messagesToAdd = new List<ScheduledMessage>();
+	private static List<ScheduledMessage> messagesToAdd = new List<ScheduledMessage>();
 
 	/// <summary>
 	/// Messages timed to a game hour; they count as unread before they appear.
 	/// </summary>
-	private List<ScheduledMessage> sMessages = new List<ScheduledMessage>();
+	private static List<ScheduledMessage> sMessages = new List<ScheduledMessage>();
+
+	/// <summary>
+	/// Messages on the list, not yet clicked.
+	/// </summary>
+	private static List<ScheduledMessage> listedMessages = new List<ScheduledMessage>();
 
 	public static MessageList Instance
 	{
@@ -85,6 +92,19 @@ public class MessageList : MonoBehaviour
 	private void Awake()
 	{
 		Instance = this;
+		if (!GameManager.DayStarted)
+		{
+			messagesToAdd.Clear();
+			sMessages.Clear();
+			listedMessages.Clear();
+			return;
+		}
+
+		// A map loaded while the day runs lists again the messages not yet clicked, oldest first.
+		var listed = new List<ScheduledMessage>(listedMessages);
+		listedMessages.Clear();
+		listed.Reverse();
+		listed.ForEach(m => AddMessageInternal(m.Title, m.Message, m.ClickCallback));
 	}
 
 	private void Update()
@@ -124,7 +144,16 @@ public class MessageList : MonoBehaviour
 		var item = Instantiate(MessageItemTemplate.gameObject).GetComponent<MessageListItem>();
 		item.transform.SetParent(ListRoot);
 		item.transform.SetAsFirstSibling();
-		item.Initialize(title, message, clickCallback);
+		var listed = new ScheduledMessage { Title = title, Message = message, ClickCallback = clickCallback };
+		listedMessages.Insert(0, listed);
+		item.Initialize(title, message, () =>
+		{
+			listedMessages.Remove(listed);
+			if (clickCallback != null)
+			{
+				clickCallback();
+			}
+		});
 		UpdateCardSizes();
 		if (OnNewMessag != null)
 		{

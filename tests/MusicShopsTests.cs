@@ -79,13 +79,16 @@ public class MusicShopsTests
 		var call = typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		var robbery = (TimedAssignment)call.GetValue(Live<CallListItem>());
 		var map = Live<Map>();
+		int unread = MessageList.Instance.NumUnreadMessages;
 
 		GameHost.Play("click MusicRoomButton", "wait 2", "click MusicRoom/GoToMapButton");
 		Assert.True(GameHost.RunUntil(() => Live<Map>() != null && Live<Map>() != map, 5f));
 		GameHost.Run(1f);
 
-		// No second penalty; the robbery waiting when the room was entered is back on the list, its clock going on.
+		// No second penalty; the messages not yet read are still there, and the robbery waiting when the room was entered is
+		// back on the list, its clock going on.
 		Assert.False(BaseWindowSingleton<GenericMessageWindow>.Instance.IsOpen);
+		Assert.Equal(unread, MessageList.Instance.NumUnreadMessages);
 		Assert.Equal(slots, state.Employees.CopSlots);
 		Assert.Equal(1, state.CityHall.Inspection.DaysInBadRelations);
 		Assert.Same(robbery, call.GetValue(Live<CallListItem>()));
