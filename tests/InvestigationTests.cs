@@ -295,8 +295,30 @@ public class InvestigationTests
 		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 3f));
 		var frames = (Transform)typeof(InvestigationReportWindow).GetField("FramesList", Private).GetValue(report);
 		Assert.Equal(3, frames.childCount);
+		// Its text is its result's own, told apart from every other result's.
+		string text = ((TMPro.TextMeshProUGUI)typeof(InvestigationReportWindow).GetField("Message", Private).GetValue(report)).text;
+		Assert.Equal(investigation.Result, Assert.Single(System.Enum.GetValues<InvestigationResults>(), r => TextDatabase.GetLocalizedText("InvestigationReport" + r) == text));
 		GameHost.Play("click InvestigationReportWindow(Clone)/CloseButton");
 		Assert.True(GameHost.RunUntil(() => !report.IsOpen, 3f));
+
+		// The next day the other shift's starting detective joins the case through its card's detectives window; with one of
+		// the two on each day's shift, the daily rolls bring the three right frames within the case's days.
+		var lead = investigation.LeadDetective;
+		while (GameManager.State.Day < 9 && !new[] { 1, 2, 5 }.All(investigation.FramesFound.Contains))
+		{
+			GameManager.EndTheDay();
+			GameManager.InitializeNewDay();
+			if (investigation.Detectives.Count == 0)
+			{
+				var other = GameManager.State.Employees.CurrentShiftDetectives.Single();
+				GameHost.Play("click InvestigationsButton", "wait 1", "click DetectivesButton", "wait 1", "click " + other.Surname, "wait 0.5",
+					"click InvestigationDetectivesWindow(Clone)/CloseButton", "wait 1", "click InvestigationsWindow(Clone)/CloseButton", "wait 1");
+				Assert.Equal(new[] { other }, investigation.Detectives);
+			}
+			investigation.Simulate();
+		}
+		Assert.Same(lead, investigation.LeadDetective);
+		Assert.Subset(investigation.FramesFound.ToHashSet(), new HashSet<int> { 1, 2, 5 });
 	}
 
 	[Fact]
