@@ -178,6 +178,13 @@ public class FactionsTests
 		Assert.Equal(5000 - price, state.Jack.Money);
 		// Threatening needs a prosecutor to threaten: a scheduled hearing of the union's complaint.
 		Assert.Contains("Threaten (off)", GameHost.Play("show Threaten"));
+
+		// The trap comes in on the next shift under one of its titles, with its description.
+		NextShift();
+		Assert.True(GameHost.RunUntil(() => Call<InvestigationTrap>() != null, 30f));
+		var trap = Call<InvestigationTrap>();
+		Assert.Contains(trap.Title, new[] { 1, 2, 3 }.Select(i => TextDatabase.GetLocalizedText("MafiaInvestigationTrapTitle" + i)).Where(t => t.Length > 0));
+		Assert.NotEmpty(trap.Description);
 	}
 
 	[Fact]
