@@ -498,6 +498,8 @@ public class InvestigationTests
 		Assert.True(gang.IsBeingInvestigated);
 		Assert.True(gang.Members[2].NeedsInterrogation);
 		Assert.False(gang.Members[1].CanBeInvestigated);
+		// City Hall's assignment to eliminate the gang comes with it, its text whole.
+		Assert.DoesNotContain("{0}", state.CityHall.Assignments.Single(a => a.Id == "SPECIALASSIGNMENT002").Message);
 
 		// Once the caught member has talked, the board sends detectives after the next one.
 		new GangInterrogation(gang).Success();
