@@ -111,6 +111,8 @@ public class MusicShopsTests
 		Assert.True(CatalogWindow.Instance.IsOpen);
 		Assert.Equal(1, GameManager.State.Jack.LastCatalogOpened);
 		Assert.Equal(1, CatalogWindow.Instance.Pages.IssueNumber);
+		// No record's panel is on show before its record is clicked.
+		Assert.DoesNotContain("/Message/", GameHost.Play("show Record"));
 		GameHost.Play("click NextPage");
 
 		// The record of the next issue costs 15% less and waits for its issue off the shelf: its panel asks, then tells when it comes.

@@ -8,6 +8,8 @@ namespace UnityEngine
 	{
 		[SerializeField] private RuntimeAnimatorController m_Controller;
 		[SerializeField] private bool m_ApplyRootMotion;
+		/// <summary>The stand-in's own, set by a layout line: the controller's default state hides the object until "IsVisible" is set true.</summary>
+		[SerializeField] private bool m_DefaultStateHidden;
 
 		private float speedValue = 1f;
 		private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
@@ -155,13 +157,13 @@ namespace UnityEngine
 			return -1;
 		}
 
-		/// <summary>The stand-in's own, for the host's screen: the animator has hidden its object, its "IsVisible" set false.</summary>
+		/// <summary>The stand-in's own, for the host's screen: the animator has hidden its object, its "IsVisible" set false (or not yet set, where its default state is hidden).</summary>
 		internal bool HidesItsObject
 		{
 			get
 			{
 				bool visible;
-				return enabled && bools.TryGetValue(StringToHash("IsVisible"), out visible) && !visible;
+				return enabled && (bools.TryGetValue(StringToHash("IsVisible"), out visible) ? !visible : m_DefaultStateHidden);
 			}
 		}
 
