@@ -338,6 +338,8 @@ public class EventsTests
 		LaunchAssault();
 		Assert.True(GameHost.RunUntil(() => AssaultFailedWindow.Instance.IsOpen, 60f));
 		Assert.False(state.Climax.Won);
+		// The window says what it asks.
+		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("AssaultFailedMessage") + "\"", GameHost.Play("show AssaultFailedWindow"));
 
 		GameHost.Play("click AssaultFailedWindow(Clone)/RetryButton");
 		Assert.True(GameHost.RunUntil(() => !AssaultFailedWindow.Instance.IsOpen, 5f));
@@ -435,7 +437,10 @@ public class EventsTests
 		GameHost.Load("Map");
 		OpenMessage(title);
 		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.CompletelyOpen, 2f));
-		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("SPECIALASSIGNMENT001_WARNING") + "\"", GameHost.Play("show GenericMessageWindow"));
+		string shown = GameHost.Play("show GenericMessageWindow");
+		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("SPECIALASSIGNMENT001_WARNING") + "\"", shown);
+		// The officer card template is not listed beside the message.
+		Assert.DoesNotContain("Template", shown);
 		GenericMessageWindow.Instance.Close();
 
 		GameManager.InitializeNewDay();

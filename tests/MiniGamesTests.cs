@@ -221,6 +221,8 @@ public class MiniGamesTests
 			return window.IsOpen;
 		}, 10f));
 		Assert.True(state.MadDoctor.AskedForBodies);
+		// The window says what it asks.
+		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("MadDoctorBodiesQuestion") + "\"", GameHost.Play("show MadDoctorMessageWindow"));
 
 		int money = state.Jack.Money;
 		GameHost.Play("click MadDoctorMessageWindow(Clone)/YesButton", "wait 0.2");

@@ -114,6 +114,7 @@ public class MusicShopsTests
 		// No record's panel is on show before its record is clicked.
 		Assert.DoesNotContain("/Message/", GameHost.Play("show Record"));
 		GameHost.Play("click NextPage");
+		Assert.DoesNotContain("/Message/", GameHost.Play("show Record"));
 
 		// The record of the next issue costs 15% less and waits for its issue off the shelf: its panel asks, then tells when it comes.
 		Assert.Contains("Buy it for $510?", GameHost.Play("click Green Fields", "show Back/Record1/Message"));
@@ -169,6 +170,7 @@ public class MusicShopsTests
 			GameHost.Play("click Proceed", "wait 0.5");
 		}
 		Assert.True(GameHost.RunUntil(() => Live<ShoppingMessageWindow>() != null && Live<ShoppingMessageWindow>().IsOpen, 3f));
+		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("ShoppingDayDone") + "\"", GameHost.Play("show ShoppingMessageWindow"));
 		GameHost.Play("click Continue");
 
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Any(t => t.text == TextDatabase.GetLocalizedText("BuyingGlassesGreetings")), 5f));

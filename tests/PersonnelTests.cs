@@ -240,6 +240,10 @@ public class PersonnelTests
 		window.Show(() => closed++);
 		var slots = window.transform.Find("SlotsGrid");
 		Assert.Equal(staff.CopSlots - staff.NumCops + staff.DetectivesSlots - staff.NumDetectives, slots.childCount);
+		// The window says what it asks, and lists its slots and cards, not their templates.
+		string shown = GameHost.Play("show EmployeeSlotPenaltyWindow");
+		Assert.Contains("/Message: \"" + TextDatabase.GetLocalizedText("EmployeeSlotPenaltyMessage") + "\"", shown);
+		Assert.DoesNotContain("Template", shown);
 		GameHost.PointerClick(slots.GetChild(0));
 		GameHost.Run(1f);
 
