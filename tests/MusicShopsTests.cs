@@ -72,7 +72,7 @@ public class MusicShopsTests
 		GameHost.Load("Map");
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 		Assert.True(GameHost.RunUntil(() => BaseWindowSingleton<GenericMessageWindow>.Instance.CompletelyOpen, 5f));
-		GameHost.Play("click GenericMessageWindow(Clone)/CloseButton", "wait 1", "click SlotsGrid/CopSlotTemplate(Clone)", "wait 1");
+		GameHost.Play("click GenericMessageWindow(Clone)/CloseButton", "wait 1", "click SlotsGrid/CopSlot(Clone)", "wait 1");
 		int slots = state.Employees.CopSlots;
 		GameManager.TimeScale = 10f;
 		Assert.True(GameHost.RunUntil(() => Live<CallListItem>() != null, 10f));
