@@ -76,6 +76,8 @@ public class InvestigationTests
 		Assert.Empty(errors);
 		var cards = DetectiveCardList.Current.GetComponentsInChildren<ResourceCard>();
 		Assert.Equal(FreeDetectives(), cards.Select(c => c.Resource));
+		// The window lists these cards alone, not their template.
+		Assert.Equal(cards.Length, GameHost.Play("show InvestigationDispatchWindow").Split('\n').Count(l => l.Contains("[click]") && l.Contains("EmployeeCardObject")));
 		foreach (Employee detective in FreeDetectives())
 		{
 			GameHost.Play("click " + detective.Surname);
