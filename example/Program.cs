@@ -1,5 +1,5 @@
 // The host's part at start-up: the scene table, the start-up methods, the first scene, and frames at 60 per second,
-// with typed lines on standard input: "Type.Method [args]", "press Action", "wait N", "quit", and the engine's screen and
+// with typed lines on standard input: "Type.Method [args] [#N]", "press Action", "wait N", "quit", and the engine's screen and
 // pointer and keyboard: "show [TEXT]", "click TEXT [#N]", "drag FROM TO", "mouse X Y", "axis ACTION VALUE", "type PATH TEXT".
 using System;
 using System.Collections.Concurrent;
@@ -96,7 +96,10 @@ public static class Program
             case "quit":
                 return false;
             case "wait":
-                EngineLoop.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), FramesPerSecond);
+                if (Number(line, parts, 1) is float seconds)
+                {
+                    EngineLoop.Run(seconds, FramesPerSecond);
+                }
                 return true;
             case "press":
                 Rewired.ReInput.PressButton(parts[1]);
@@ -115,12 +118,18 @@ public static class Program
                 Drag(ends.Length == 2 ? ends : parts.Skip(1).ToArray());
                 return true;
             case "mouse":
-                Input.SetMousePosition(new Vector3(Number(parts[1]), Number(parts[2]), 0f));
-                Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+                if (Number(line, parts, 1) is float x && Number(line, parts, 2) is float y)
+                {
+                    Input.SetMousePosition(new Vector3(x, y, 0f));
+                    Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+                }
                 return true;
             case "axis":
-                Rewired.ReInput.SetAxis(parts[1], Number(parts[2]));
-                Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Joystick);
+                if (Number(line, parts, 2) is float value)
+                {
+                    Rewired.ReInput.SetAxis(parts[1], value);
+                    Rewired.ReInput.SetLastActiveController(Rewired.ControllerType.Joystick);
+                }
                 return true;
         }
         int dot = parts[0].LastIndexOf('.');
@@ -130,8 +139,9 @@ public static class Program
             Console.WriteLine("Unknown command: " + line);
             return true;
         }
-        var target = UnityEngine.Object.FindObjectOfType(type);
-        var argValues = parts.Skip(1).ToArray();
+        var nth = System.Text.RegularExpressions.Regex.Match(parts[parts.Length - 1], @"^#(\d+)$");
+        var target = UnityEngine.Object.FindObjectsOfType(type).Skip(nth.Success ? int.Parse(nth.Groups[1].Value) - 1 : 0).FirstOrDefault();
+        var argValues = parts.Skip(1).Take(parts.Length - (nth.Success ? 2 : 1)).ToArray();
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .FirstOrDefault(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == argValues.Length);
         if (method == null || (!method.IsStatic && target == null))
@@ -168,9 +178,15 @@ public static class Program
         return space < 0 ? "" : line.Substring(space + 1).Trim();
     }
 
-    private static float Number(string text)
+    /// <summary>The line's word at the index as a number; null, said in one line, when it is missing or not a number.</summary>
+    private static float? Number(string line, string[] parts, int index)
     {
-        return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+        if (index < parts.Length && float.TryParse(parts[index], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
+        {
+            return value;
+        }
+        Console.WriteLine("Not a number in: " + line);
+        return null;
     }
 
     /// <summary>Every active object of the screen in hierarchy order (the roots as they were made, each before its children).</summary>

@@ -275,30 +275,26 @@ public class MusicShopsTests
 		var booklet = CatalogWindow.Instance.Pages;
 		Assert.Equal(3, booklet.NumPages);
 
+		// A turn takes no other until its page's clip ends: the clip's end event, typed for the N-th live page as the engine
+		// calls it on that page.
 		GameHost.Play("click NextPage", "click NextPage");
 		Assert.Equal(1, booklet.CurrentPageIndex);
-		EndPageTurns(booklet);
-		for (int i = 0; i < 3; i++)
-		{
-			GameHost.Play("click NextPage");
-			EndPageTurns(booklet);
-		}
+		GameHost.Play("BookletPage.OnFlipNextAnimationEnded #1", "wait 0.2", "click NextPage", "BookletPage.OnFlipNextAnimationEnded #2", "wait 0.2",
+			"click NextPage", "BookletPage.OnFlipNextAnimationEnded #2", "wait 0.2", "click NextPage");
 		Assert.Equal(3, booklet.CurrentPageIndex);
 
-		GameHost.Play("click PreviousPage");
+		GameHost.Play("click PreviousPage", "BookletPage.OnFlipPreviousAnimationEnded #2", "wait 0.2");
 		Assert.Equal(2, booklet.CurrentPageIndex);
-		EndPageTurns(booklet);
-		Assert.Equal(new[] { false, true, true }, booklet.GetComponentsInChildren<CatalogPage>(true).Where(p => p.transform.parent == booklet.transform && p.name.Contains("Clone")).Select(p => p.gameObject.activeSelf).OrderBy(a => a));
+		Assert.Equal(new[] { false, true, true }, Pages(booklet));
+		GameHost.Play("click PreviousPage", "BookletPage.OnFlipPreviousAnimationEnded #2", "wait 0.2", "click PreviousPage", "BookletPage.OnFlipPreviousAnimationEnded #1", "wait 0.2");
+		Assert.Equal(0, booklet.CurrentPageIndex);
+		Assert.False(booklet.TurningPage);
+		Assert.Equal(new[] { false, false, true }, Pages(booklet));
 	}
 
-	/// <summary>The page clips' end events, then the short wait before the next turn is taken.</summary>
-	private static void EndPageTurns(Booklet booklet)
+	/// <summary>Which of the booklet's pages are shown, in order (false first).</summary>
+	private static bool[] Pages(Booklet booklet)
 	{
-		foreach (var page in booklet.GetComponentsInChildren<BookletPage>(true))
-		{
-			page.OnFlipNextAnimationEnded();
-			page.OnFlipPreviousAnimationEnded();
-		}
-		GameHost.Run(0.2f);
+		return booklet.GetComponentsInChildren<CatalogPage>(true).Where(p => p.transform.parent == booklet.transform && p.name.Contains("Clone")).Select(p => p.gameObject.activeSelf).OrderBy(a => a).ToArray();
 	}
 }
