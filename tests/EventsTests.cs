@@ -66,7 +66,8 @@ public class EventsTests
 		GameHost.Play("click PCAnswerButton(Clone) #" + (index + 1));
 	}
 
-	/// <summary>Runs the day, closing whatever message comes up as a player would, until the condition holds.</summary>
+	/// <summary>Runs the day, closing whatever message comes up as a player would, and keeping on duty the staff who ask for the
+	/// day off (a random excuse), until the condition holds.</summary>
 	private static bool RunClosingMessages(System.Func<bool> condition, float maxSeconds)
 	{
 		return GameHost.RunUntil(() =>
@@ -74,6 +75,7 @@ public class EventsTests
 			if (condition()) return true;
 			var top = WindowManager.TopMostWindow;
 			if (top is GenericMessageWindow && top.CompletelyOpen) top.Close();
+			if (top is ComplaintWindow && top.CompletelyOpen) GameHost.Play("click ComplaintWindow(Clone)/No");
 			return false;
 		}, maxSeconds);
 	}
