@@ -139,9 +139,9 @@ public static class Program
             Console.WriteLine("Unknown command: " + line);
             return true;
         }
-        var nth = System.Text.RegularExpressions.Regex.Match(parts[parts.Length - 1], @"^#(\d+)$");
-        var target = UnityEngine.Object.FindObjectsOfType(type).Skip(nth.Success ? int.Parse(nth.Groups[1].Value) - 1 : 0).FirstOrDefault();
-        var argValues = parts.Skip(1).Take(parts.Length - (nth.Success ? 2 : 1)).ToArray();
+        var call = line;
+        var target = UnityEngine.Object.FindObjectsOfType(type).Skip(SkipForNth(ref call)).FirstOrDefault();
+        var argValues = call.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray();
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .FirstOrDefault(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == argValues.Length);
         if (method == null || (!method.IsStatic && target == null))
@@ -248,12 +248,18 @@ public static class Program
         }
     }
 
+    /// <summary>How many matches a trailing "#N" passes by (N - 1, or 0 without one); the text loses it.</summary>
+    private static int SkipForNth(ref string text)
+    {
+        var nth = System.Text.RegularExpressions.Regex.Match(text, @"^(.*?)\s*#(\d+)$");
+        text = nth.Success ? nth.Groups[1].Value : text;
+        return nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0;
+    }
+
     /// <summary>The first active object (the N-th for "NAME #N"), clickable when asked, whose path ends with the name or that holds a text equal to it.</summary>
     private static GameObject Find(string name, bool clickable)
     {
-        var nth = System.Text.RegularExpressions.Regex.Match(name, @"^(.*?)\s*#(\d+)$");
-        int skip = nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0;
-        name = nth.Success ? nth.Groups[1].Value : name;
+        int skip = SkipForNth(ref name);
         var found = OnScreen().Where(go => (!clickable || IsClickable(go)) && (PathOf(go.transform).EndsWith(name) || TextsOf(go).Contains(name))).Skip(skip).FirstOrDefault();
         if (found == null)
         {
