@@ -107,6 +107,16 @@ public class Assignment
             routePlanner.Start();
     }
 
+    /// <summary>
+    /// A map loaded again draws the route of officers on the road anew; Update puts its fill back.
+    /// </summary>
+    public void RestoreRoute()
+    {
+        InitializeNavigation();
+        if (routePlanner != null)
+            routePlanner.Start();
+    }
+
     public virtual void RefuseToSendOfficers()
     {
     }

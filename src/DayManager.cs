@@ -142,7 +142,8 @@ public class DayManager : MonoBehaviour
 
 	/// <summary>
 	/// Actions queued by other objects' Start are taken too: the queue starts a frame later. A map
-	/// loaded while the day runs goes on with it: the calls still waiting come back on the list.
+	/// loaded while the day runs goes on with it: the calls still waiting come back on the list, and the routes of those on
+	/// the road on the map.
 	/// </summary>
 	private IEnumerator Start()
 	{
@@ -166,6 +167,10 @@ public class DayManager : MonoBehaviour
 		}
 
 		yield return null;
+		// A map loaded while officers are on the road draws their routes again, on the routes' graph built by now.
+		List<Assignment> calls = new List<Assignment>(assignments) { GameManager.State.SpecialEvents.Riot };
+		calls.AddRange(assignments.ConvertAll(call => call is Crime ? ((Crime)call).Reinforcement : null));
+		calls.FindAll(call => call != null && IsOnTheRoad(call)).ForEach(call => call.RestoreRoute());
 		DoNextStartingAction();
 	}
 

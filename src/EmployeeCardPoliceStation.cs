@@ -88,8 +88,8 @@ public class EmployeeCardPoliceStation : MonoBehaviour
 
         DeclareDeadButton.gameObject.SetActive(EmployeeCard.Employee.IsDead && !EmployeeCard.Employee.IsDeclaredDead);
 
-        // The employee whose Id matches InYourFaceCopId can never be fired from this card.
-        if (EmployeeCard.Employee.Id == GameParametersDatabase.Instance.InYourFaceCopId)
+        // The employee whose Id matches InYourFaceCopId can never be fired from this card, nor one already fired.
+        if (EmployeeCard.Employee.Id == GameParametersDatabase.Instance.InYourFaceCopId || EmployeeCard.Employee.IsFired)
         {
             FireButton.interactable = false;
         }
@@ -106,6 +106,7 @@ public class EmployeeCardPoliceStation : MonoBehaviour
     private void DisableCard()
     {
         GetComponent<Button>().interactable = false;
+        FireButton.interactable = false;
         EmployeeCard.GrayOutCard();
         LayoutUtils.SelectNextObjectInSiblings(transform);
 

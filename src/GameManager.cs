@@ -85,6 +85,7 @@ public class GameManager : MonoBehaviour
 	{
 		DayStarted = false;
 		TimeScale = 1f;
+		Time.timeScale = 1f;
 
 		State.InitializeNewDay();
 	}

@@ -207,6 +207,16 @@ public class Map : MonoBehaviour
         instance = this;
     }
 
+    void Start()
+    {
+        // A map loaded again mid-shift pins the riot still waiting for its officers.
+        Riot riot = GameManager.State.SpecialEvents.Riot;
+        if (riot != null && !riot.OfficersSent && !riot.TimedOut)
+        {
+            AddRiotPinInternal(riot);
+        }
+    }
+
     void Update()
     {
         // Returns early unless the pause state or time scale changed, or the game asks for time to

@@ -115,9 +115,11 @@ public class MapCardList : CardList
 
         yield return new WaitForSeconds(0.3f);
 
-        // On the giveaway day, accepting activates the wagon and adds its card from the callback.
-        if (GameManager.State.Day == GameParametersDatabase.Instance.PaddyWagonGiveawayDay && !GameManager.State.PaddyWagon.IsActivated)
+        // On the giveaway day, accepting activates the wagon and adds its card from the callback. It is asked once: a map
+        // loaded again that day doesn't ask after a No.
+        if (GameManager.State.Day == GameParametersDatabase.Instance.PaddyWagonGiveawayDay && !GameManager.State.PaddyWagon.IsActivated && !GameManager.State.PaddyWagon.IsOffered)
         {
+            GameManager.State.PaddyWagon.IsOffered = true;
             var title = TextDatabase.GetLocalizedText("PaddyWagonMessageTitle");
             var text = TextDatabase.GetLocalizedText("PaddyWagonMessageText");
             var image = "Messages/PaddyWagon";

@@ -18,6 +18,11 @@ public class PaddyWagon : Resource
     }
 
     public bool IsActivated { get; set; }
+
+    /// <summary>
+    /// Set once the giveaway day has asked whether to take the wagon.
+    /// </summary>
+    public bool IsOffered { get; set; }
     public override float GetMultiplicativeJP(Assignment call)
     {
         return GameParametersDatabase.Instance.PaddyWagonJPMultiplier;

@@ -13,6 +13,7 @@ public class Riot : Assignment
   private bool obeyedTextQuest;
   private float remainingTime;
   private bool openedDispatch;
+  private RiotDispatchWindow dispatch;
 
   public Riot(SpecialEventData data, SpecialEvent specialEvent, Action<bool> doneCallback)
   {
@@ -171,10 +172,13 @@ public class Riot : Assignment
     if (remainingTime < 0)
     {
       remainingTime = 0;
-      if (!openedDispatch)
+      // Opened when the countdown ends, and again on a map loaded back (from the music room) while the riot still waits for
+      // its answer.
+      if (dispatch == null && doneCallback != null && !OfficersSent)
       {
         openedDispatch = true;
-        DispatchWindowSingletone<RiotDispatchWindow>.Instance.Show(this);
+        dispatch = DispatchWindowSingletone<RiotDispatchWindow>.Instance;
+        dispatch.Show(this);
       }
     }
   }

@@ -38,6 +38,11 @@ public class SpecialEventManager
     public bool OfficerBlamed { get; set; }
 
     /// <summary>
+    /// Today's riot once its order is taken, else null.
+    /// </summary>
+    public Riot Riot { get { return riot; } }
+
+    /// <summary>
     /// Call after loading a save, so restored hearings can rebuild whatever their own
     /// OnDeserialization sets up.
     /// </summary>

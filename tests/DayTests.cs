@@ -349,11 +349,15 @@ public class DayTests
 		fastForward.onClick.Invoke();
 		Assert.Equal(1f, Time.timeScale);
 
+		// The shift ends under fast forward; the next day runs at normal speed.
+		fastForward.onClick.Invoke();
 		GameManager.TimeScale = 1000f;
 		Assert.True(GameHost.RunUntil(() => State.ShiftFinished, 5f));
 		GameHost.Run(2f);
 		var stopped = State.HoursPassed;
 		GameHost.Run(1f);
 		Assert.Equal(stopped, State.HoursPassed);
+		GameManager.InitializeNewDay();
+		Assert.Equal(1f, Time.timeScale);
 	}
 }

@@ -78,6 +78,7 @@ public class MusicShopsTests
 		Assert.True(GameHost.RunUntil(() => Live<CallListItem>() != null, 10f));
 		var call = typeof(CallListItem).GetField("call", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		var robbery = (TimedAssignment)call.GetValue(Live<CallListItem>());
+		GameManager.TimeScale = 1f;
 		var map = Live<Map>();
 		int unread = MessageList.Instance.NumUnreadMessages;
 
@@ -92,7 +93,53 @@ public class MusicShopsTests
 		Assert.Equal(slots, state.Employees.CopSlots);
 		Assert.Equal(1, state.CityHall.Inspection.DaysInBadRelations);
 		Assert.Same(robbery, call.GetValue(Live<CallListItem>()));
-		Assert.True(GameHost.RunUntil(() => robbery.TimedOut, 10f));
+		float remaining = robbery.RemainingTime;
+		GameHost.Run(0.5f);
+		Assert.True(robbery.RemainingTime < remaining);
+
+		// Officers sent to it: the map loaded back once more draws their route's head again, and the call goes on to its end.
+		GameHost.Play("click CallListItem(Clone)", "wait 1", "click MapCardList/List/EmployeeCard(Clone)", "wait 0.1", "click SendButton", "wait 0.5");
+		Assert.True(robbery.OfficersSent);
+		map = Live<Map>();
+		GameHost.Play("click MusicRoomButton", "wait 2", "click MusicRoom/GoToMapButton");
+		Assert.True(GameHost.RunUntil(() => Live<Map>() != null && Live<Map>() != map, 5f));
+		GameHost.Run(0.5f);
+		Assert.False(robbery.OfficersArrived);
+		Assert.Contains(Object.FindObjectsOfType<RouteHead>(), head => head.transform.parent.name == "HeadsRoot");
+		Assert.True(GameHost.RunUntil(() => robbery.IsCallFinished, 60f));
+	}
+
+	[Fact]
+	public void TheRiotOrderedBeforeTheMusicRoomIsPinnedAndDispatchedOnTheMapLoadedBack()
+	{
+		// Day 12: the mayor's order taken, the music room visited before the riot's dispatch opens (five seconds on): its pin
+		// stands on the map loaded back.
+		StartMapOnDay(12);
+		Assert.True(GameHost.RunUntil(() => GenericMessageWindow.Instance.CompletelyOpen, 10f));
+		var map = Live<Map>();
+		GameHost.Play("click GenericMessageWindow(Clone)/CloseButton", "click MusicRoomButton", "wait 1", "click MusicRoom/GoToMapButton");
+		Assert.True(GameHost.RunUntil(() => Live<Map>() != map, 3f));
+		GameHost.Run(0.2f);
+		Assert.NotNull(Live<RiotPin>());
+		Assert.False(RiotDispatchWindow.Instance.IsOpen);
+
+		// Visited again while the dispatch opens: the map loaded back opens it, and the riot plays on.
+		map = Live<Map>();
+		GameHost.Play("click MusicRoomButton", "wait 6", "click MusicRoom/GoToMapButton");
+		Assert.True(GameHost.RunUntil(() => Live<Map>() != map && RiotDispatchWindow.Instance.CompletelyOpen, 5f));
+		// The officers' cards come onto the map loaded back a second on, one by one.
+		GameHost.Play("wait 2", "click MapCardList/List/EmployeeCard(Clone)", "wait 0.1", "click SendButton");
+		Assert.True(GameHost.RunUntil(() => TotemShopWindow.Instance.IsOpen, 2f));
+	}
+
+	[Fact]
+	public void ThePaddyWagonRefusedIsNotOfferedAgainOnTheMapLoadedBack()
+	{
+		StartMapOnDay(GameParametersDatabase.Instance.PaddyWagonGiveawayDay);
+		Assert.True(GameHost.RunUntil(() => ConfirmationWithImageWindow.Instance.CompletelyOpen, 10f));
+		GameHost.Play("click ConfirmationWithImageWindow(Clone)/No", "wait 0.5", "click MusicRoomButton", "wait 2", "click MusicRoom/GoToMapButton", "wait 10");
+		Assert.False(ConfirmationWithImageWindow.Instance.IsOpen);
+		Assert.False(GameManager.State.PaddyWagon.IsActivated);
 	}
 
 	[Fact]

@@ -207,6 +207,9 @@ public class PersonnelTests
 
 		Assert.True(second.IsFired);
 		Assert.False(secondCard.GetComponent<Button>().interactable);
+		GameHost.PointerClick(secondCard.transform.Find("FireButton"));
+		GameHost.Run(0.5f);
+		Assert.False(fireWindow.IsOpen);
 		Assert.Equal(Parameters.InitialTL + Parameters.IllegalFireTLPenalty, staff.TeamLoyalty);
 		Assert.True(State.LabourUnion.HadRecentIllegalActivity);
 		Assert.Equal(2, staff.OfficersFired);
@@ -221,6 +224,13 @@ public class PersonnelTests
 		Assert.False(fireWindow.IsOpen);
 		Assert.False(third.IsFired);
 		Assert.True(thirdCard.GetComponent<Button>().interactable);
+
+		// On the map loaded back from the music room, the station's new card of a fired officer refuses Fire too.
+		BaseWindowSingleton<PoliceStationWindow>.Instance.Close();
+		GameHost.Play("wait 1", "click MusicRoomButton", "wait 2", "click MusicRoom/GoToMapButton", "wait 3");
+		GameHost.PointerClick(StaffCard(second).transform.Find("FireButton"));
+		GameHost.Run(0.5f);
+		Assert.False(BaseWindowSingleton<EmployeeFireWindow>.Instance.IsOpen);
 
 		// The fired are archived with the next day.
 		GameManager.InitializeNewDay();
