@@ -14,7 +14,7 @@ public class PokerTests
 	public void PokerNightFromTheInvitationToTheNextDay()
 	{
 		// The union's first Saturday (the first after its trigger mission's first day), the Labour Union won over and the
-		// chief with money enough for the middle limit.
+		// chief with the new game's $1,000.
 		GameHost.Reset();
 		GameManager.NewGame();
 		GameManager.InitializeNewDay();
@@ -27,14 +27,23 @@ public class PokerTests
 		state.Day = saturday - 1;
 		GameManager.InitializeNewDay();
 		state.LabourUnion.IsAvailable = true;
-		state.Jack.Money = 50000;
+		state.Jack.Money = 1000;
 		int limit = GameParametersDatabase.Instance.PokerLimit2, minimumBet = GameParametersDatabase.Instance.PokerMinimumBet;
 		GameHost.Load("Map");
 		GameManager.TimeScale = 1000f;
 		Assert.True(Play(() => state.ShiftFinished, 10f));
 
-		// The union's message opens the invitation; the limits, closed until he says he comes, then take the middle one.
-		Assert.Contains("Nothing on the screen", GameHost.Play("wait 1.1", "click Poker night", "click $" + limit));
+		// The union's message opens the invitation, which asks; at $1,000 its Yes is off and a line says why.
+		var screen = GameHost.Play("wait 1.1", "click Poker night", "show PokerInvitationWindow");
+		Assert.Contains("YesNo/Message: \"" + TextDatabase.GetLocalizedText("PokerInvitationMessage") + "\"", screen);
+		Assert.Contains("YesNo/YesButton (off)", screen);
+		Assert.Contains("YesNo/NotEnoughMoney: \"" + TextDatabase.GetLocalizedText("PokerInvitationNotEnoughMoney") + "\"", screen);
+
+		// Opened again with money enough for the middle limit, Yes is on and the line gone; the limits, closed until he says
+		// he comes, then take the middle one.
+		state.Jack.Money = 50000;
+		Assert.DoesNotContain("NotEnoughMoney", GameHost.Play("PokerInvitationWindow.Open", "show PokerInvitationWindow"));
+		Assert.Contains("Nothing on the screen", GameHost.Play("click $" + limit));
 		Assert.Equal(50000, state.Jack.Money);
 		GameHost.Play("click YesButton", "click $" + limit, "wait 1.1");
 		Assert.False(BaseWindowSingleton<PokerInvitationWindow>.Instance.IsOpen);
