@@ -159,10 +159,17 @@ public class StoryMediaTests
 
 		Assert.True(GameHost.RunUntil(() => EndingVideo.Instance != null, 15f));
 		Assert.True(GameSettings.Current.CreditsEnabled);
+		// The video plays clear under the ending's black screen, which fades in over the video's last second: black when the
+		// video ends, bar the step of that frame.
+		var blackScreen = (CanvasGroup)typeof(EndingVideo).GetField("BlackScreen", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(EndingVideo.Instance);
+		Assert.Equal(0f, blackScreen.alpha);
+		float alphaAtTheEnd = -1f;
+		EndingVideo.Instance.GetComponentInChildren<MoviePlayer>().OnStop += video => alphaAtTheEnd = blackScreen.alpha;
 		// The layout gives the ending's track and video their length: both subtitles show, then the credits roll to the end of the track.
 		var seen = TextsSeenUntilTheMainMenu();
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_01_TEXT"), seen);
 		Assert.Contains(TextDatabase.GetLocalizedText("SENDING_02_TEXT"), seen);
+		Assert.InRange(alphaAtTheEnd, 0.95f, 1f);
 	}
 
 	[Fact]

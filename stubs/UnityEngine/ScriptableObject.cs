@@ -60,7 +60,9 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
+        [SerializeField] private float m_Alpha = 1f;
+
+        public float alpha { get { return m_Alpha; } set { m_Alpha = value; } }
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
