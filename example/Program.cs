@@ -102,6 +102,11 @@ public static class Program
                 }
                 return true;
             case "press":
+                if (parts.Length < 2)
+                {
+                    Console.WriteLine("No action to press in: " + line);
+                    return true;
+                }
                 Rewired.ReInput.PressButton(parts[1]);
                 return true;
             case "show":
@@ -140,7 +145,11 @@ public static class Program
             return true;
         }
         var call = line;
-        var target = UnityEngine.Object.FindObjectsOfType(type).Skip(SkipForNth(ref call)).FirstOrDefault();
+        if (!(SkipForNth(ref call) is int skip))
+        {
+            return true;
+        }
+        var target = UnityEngine.Object.FindObjectsOfType(type).Skip(skip).FirstOrDefault();
         var argValues = call.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray();
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .FirstOrDefault(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == argValues.Length);
@@ -248,18 +257,36 @@ public static class Program
         }
     }
 
-    /// <summary>How many matches a trailing "#N" passes by (N - 1, or 0 without one); the text loses it.</summary>
-    private static int SkipForNth(ref string text)
+    /// <summary>How many matches a trailing "#N" passes by (N - 1, or 0 without one); the text loses it. Null, said in one line,
+    /// when N counts no match (#0, or too big for a number).</summary>
+    private static int? SkipForNth(ref string text)
     {
         var nth = System.Text.RegularExpressions.Regex.Match(text, @"^(.*?)\s*#(\d+)$");
-        text = nth.Success ? nth.Groups[1].Value : text;
-        return nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0;
+        if (!nth.Success)
+        {
+            return 0;
+        }
+        text = nth.Groups[1].Value;
+        if (int.TryParse(nth.Groups[2].Value, out var n) && n > 0)
+        {
+            return n - 1;
+        }
+        Console.WriteLine("Not a count from 1 in: #" + nth.Groups[2].Value);
+        return null;
     }
 
     /// <summary>The first active object (the N-th for "NAME #N"), clickable when asked, whose path ends with the name or that holds a text equal to it.</summary>
     private static GameObject Find(string name, bool clickable)
     {
-        int skip = SkipForNth(ref name);
+        if (!(SkipForNth(ref name) is int skip))
+        {
+            return null;
+        }
+        if (name.Length == 0)
+        {
+            Console.WriteLine("Nothing named to point at.");
+            return null;
+        }
         var found = OnScreen().Where(go => (!clickable || IsClickable(go)) && (PathOf(go.transform).EndsWith(name) || TextsOf(go).Contains(name))).Skip(skip).FirstOrDefault();
         if (found == null)
         {
