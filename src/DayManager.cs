@@ -60,14 +60,9 @@ public class DayManager : MonoBehaviour
 	{
 		get
 		{
-			foreach (Assignment assignment in assignments)
+			foreach (Assignment assignment in CallsAndReinforcements())
 			{
 				if (IsOnTheRoad(assignment))
-				{
-					return true;
-				}
-				Crime crime = assignment as Crime;
-				if (crime != null && crime.Reinforcement != null && IsOnTheRoad(crime.Reinforcement))
 				{
 					return true;
 				}
@@ -168,8 +163,7 @@ public class DayManager : MonoBehaviour
 
 		yield return null;
 		// A map loaded while officers are on the road draws their routes again, on the routes' graph built by now.
-		List<Assignment> calls = new List<Assignment>(assignments) { GameManager.State.SpecialEvents.Riot };
-		calls.AddRange(assignments.ConvertAll(call => call is Crime ? ((Crime)call).Reinforcement : null));
+		List<Assignment> calls = new List<Assignment>(CallsAndReinforcements()) { GameManager.State.SpecialEvents.Riot };
 		calls.FindAll(call => call != null && IsOnTheRoad(call)).ForEach(call => call.RestoreRoute());
 		DoNextStartingAction();
 	}
@@ -278,6 +272,22 @@ public class DayManager : MonoBehaviour
 		assignments.Add(request);
 		MessageList.Instance.AddNewMessage(request.Title, request.Description,
 			() => DispatchWindowSingletone<SendCopDispatchWindow>.Instance.Show(request));
+	}
+
+	/// <summary>
+	/// The day's calls, each followed by its crime's reinforcement when it has one.
+	/// </summary>
+	private static IEnumerable<Assignment> CallsAndReinforcements()
+	{
+		foreach (Assignment assignment in assignments)
+		{
+			yield return assignment;
+			Crime crime = assignment as Crime;
+			if (crime != null && crime.Reinforcement != null)
+			{
+				yield return crime.Reinforcement;
+			}
+		}
 	}
 
 	private static bool IsOnTheRoad(Assignment assignment)
