@@ -316,7 +316,11 @@ public static class Program
         var path = quote > 0 ? rest.Substring(1, quote - 1) : rest.Split(' ')[0];
         var text = rest.Substring(quote > 0 ? quote + 1 : path.Length).Trim();
         var go = Find(path, true);
-        var field = go != null ? go.GetComponent<UnityEngine.UI.InputField>() : null;
+        if (go == null)
+        {
+            return;
+        }
+        var field = go.GetComponent<UnityEngine.UI.InputField>();
         if (field == null)
         {
             Console.WriteLine("No input field to type into: " + path);
