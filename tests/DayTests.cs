@@ -281,6 +281,31 @@ public class DayTests
 	}
 
 	[Fact]
+	public void ThePaddyWagonTakenOnItsDayGoesOutWithTheOfficersAndIsOnTheReport()
+	{
+		// The giveaway day: City Hall offers the wagon as the shift starts; its brawl at 09:00 takes it.
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		State.Day = GameParametersDatabase.Instance.PaddyWagonGiveawayDay - 1;
+		GameManager.InitializeNewDay();
+		GameHost.Load("Map");
+		Assert.True(GameHost.RunUntil(() => ConfirmationWithImageWindow.Instance.CompletelyOpen, 10f));
+		GameHost.Play("click ConfirmationWithImageWindow(Clone)/Yes", "wait 0.5");
+		GameManager.TimeScale = 10f;
+		var crime = (Crime)WaitForFirstCrime();
+		var wagon = Object.FindObjectsOfType<ResourceCard>().Single(c => c.Resource == State.PaddyWagon);
+		Send(wagon, OfficerCards().First());
+		Assert.True(crime.HasPaddyWagon);
+
+		Assert.True(GameHost.RunUntil(() => crime.IsCallFinished, 10f));
+		GameHost.Play("click " + crime.Title);
+		var report = BaseWindowSingleton<CrimeReportWindow>.Instance;
+		Assert.True(GameHost.RunUntil(() => report.CompletelyOpen, 2f));
+		Assert.Contains(report.GetComponentsInChildren<Transform>(), t => t.name == "PaddyWagonCardTemplate(Clone)");
+	}
+
+	[Fact]
 	public void FromTheSmartAssDayAtLowLoyaltyAnOfficerSentAloneToACrimeRefusesUntilAnotherGoes()
 	{
 		GameHost.Reset();
