@@ -23,6 +23,16 @@ public class DayTests
 		GameHost.Load("Map");
 	}
 
+	/// <summary>A new game moved on to the given day, not yet started: the map is loaded next.</summary>
+	private static void StartNewGameOnDay(int day)
+	{
+		GameHost.Reset();
+		GameManager.NewGame();
+		GameManager.InitializeNewDay();
+		State.Day = day - 1;
+		GameManager.InitializeNewDay();
+	}
+
 	private static List<CallListItem> CallCards()
 	{
 		return Object.FindObjectsOfType<CallListItem>().ToList();
@@ -284,11 +294,7 @@ public class DayTests
 	public void ThePaddyWagonTakenOnItsDayGoesOutWithTheOfficersAndIsOnTheReport()
 	{
 		// The giveaway day: City Hall offers the wagon as the shift starts; its brawl at 09:00 takes it.
-		GameHost.Reset();
-		GameManager.NewGame();
-		GameManager.InitializeNewDay();
-		State.Day = GameParametersDatabase.Instance.PaddyWagonGiveawayDay - 1;
-		GameManager.InitializeNewDay();
+		StartNewGameOnDay(GameParametersDatabase.Instance.PaddyWagonGiveawayDay);
 		GameHost.Load("Map");
 		Assert.True(GameHost.RunUntil(() => ConfirmationWithImageWindow.Instance.CompletelyOpen, 10f));
 		GameHost.Play("click ConfirmationWithImageWindow(Clone)/Yes", "wait 0.5");
@@ -308,11 +314,7 @@ public class DayTests
 	[Fact]
 	public void FromTheSmartAssDayAtLowLoyaltyAnOfficerSentAloneToACrimeRefusesUntilAnotherGoes()
 	{
-		GameHost.Reset();
-		GameManager.NewGame();
-		GameManager.InitializeNewDay();
-		State.Day = GameParametersDatabase.Instance.SmartAssStartingDay - 1;
-		GameManager.InitializeNewDay();
+		StartNewGameOnDay(GameParametersDatabase.Instance.SmartAssStartingDay);
 		State.Employees.TeamLoyalty = GameParametersDatabase.Instance.SmartAssMaxTL;
 		GameHost.Load("Map");
 		GameManager.TimeScale = 20f;
