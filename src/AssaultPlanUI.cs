@@ -136,6 +136,8 @@ public class AssaultPlanUI : MonoBehaviour
     /// Cancel path: the unit returns to where it came from, with no drop sound.
     /// </summary>
     private void PutBack() {
+        this.draggingUnit.transform.rotation = Quaternion.identity;
+        this.draggingUnit.IsDragging = false;
         if (this.originalMarker != null) {
             this.originalMarker.AddUnit(this.draggingUnit);
         } else {
