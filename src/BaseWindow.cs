@@ -49,6 +49,7 @@ public class BaseWindow : MonoBehaviour
     public bool CompletelyClosed { get; private set; }
 
     private System.Action closeCallback;
+    private Coroutine closeRoutine;
 
     public event WindowEvent OnOpenEvent;
     public event WindowEvent OnCloseEvent;
@@ -83,6 +84,12 @@ public class BaseWindow : MonoBehaviour
             UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
         }
 
+        if (closeRoutine != null)
+        {
+            StopCoroutine(closeRoutine);
+            closeRoutine = null;
+        }
+
         Animator.SetBool(isVisibleHandle, true);
         WindowManager.OnWindowOpened(this);
         StartCoroutine(RaiseWindowOpenedEvent());
@@ -106,7 +113,7 @@ public class BaseWindow : MonoBehaviour
         Animator.SetBool(isVisibleHandle, false);
         TurnOtherCanvasesBackOn();
         WindowManager.OnWindowClosed(this);
-        StartCoroutine(RaiseWindowClosedEvent(false));
+        closeRoutine = StartCoroutine(RaiseWindowClosedEvent(false));
     }
 
     /// <summary>
