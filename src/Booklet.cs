@@ -182,6 +182,12 @@ public class Booklet : MonoBehaviour
     {
         CurrentPageIndex = 0;
 
+        // A turn cut short by disabling never reaches its end callback, so navigation is restored here.
+        if (TurningPage)
+        {
+            ActivateNavigation();
+        }
+
         for (int i = 0; i < pages.Count; i++)
         {
             pages[i].gameObject.SetActive(i == 0);

@@ -100,6 +100,16 @@ public class BookletPage : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A flip cut short by disabling never reaches its animation-end event, so the page is free to
+    /// turn again.
+    /// </summary>
+    private void OnDisable()
+    {
+        flippingNext = false;
+        flippingPrevious = false;
+    }
+
     private void Reset()
     {
         Animator = GetComponent<Animator>();

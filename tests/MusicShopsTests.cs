@@ -337,6 +337,13 @@ public class MusicShopsTests
 		Assert.Equal(0, booklet.CurrentPageIndex);
 		Assert.False(booklet.TurningPage);
 		Assert.Equal(new[] { false, false, true }, Pages(booklet));
+
+		// A turn cut short by closing the catalog holds nothing: opened again, it turns from the cover.
+		GameHost.Play("click NextPage", "click CatalogWindow/CloseButton", "wait 1", "click CatalogButton", "wait 1");
+		Assert.False(booklet.TurningPage);
+		Assert.DoesNotContain(booklet.GetComponentsInChildren<BookletPage>(true), p => p.IsTurningPage);
+		GameHost.Play("click NextPage");
+		Assert.Equal(1, booklet.CurrentPageIndex);
 	}
 
 	/// <summary>Which of the booklet's pages are shown, in order (false first).</summary>
