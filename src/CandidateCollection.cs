@@ -168,7 +168,7 @@ public class CandidateCollection : List<string>
     /// <param name="numNeeded">Number needed.</param>
     public void MakeCandidatesAvailable(System.Predicate<Employee> match, System.Predicate<EmployeeData> matchData, int numNeeded)
     {
-        List<Employee> candidatesInArea = candidates.FindAll(match);
+        List<Employee> candidatesInArea = Candidates.FindAll(match);
 
         //Do we need more candidates?
         if (candidatesInArea.Count < numNeeded)
