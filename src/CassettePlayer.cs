@@ -136,6 +136,7 @@ public class CassettePlayer : BaseMusicPlayerObject
             () =>
             {
                 Animator.SetBool(IsPlayingHash, true);
+                playing = true;
                 callback();
             });
         });
