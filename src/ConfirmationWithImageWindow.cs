@@ -77,7 +77,8 @@ public class ConfirmationWithImageWindow : BaseWindowSingleton<ConfirmationWithI
 	protected override void OnClose()
 	{
 		base.OnClose();
-		callback(accepted);
+		Action<bool> action = callback;
 		callback = null;
+		action(accepted);
 	}
 }
