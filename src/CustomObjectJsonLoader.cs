@@ -41,7 +41,7 @@ public class CustomObjectJsonLoader
 
             // Fields of any type other than float, string, int or bool are matched but left
             // unchanged.
-            if (fieldInfo.FieldType == typeof(float)) fieldInfo.SetValue(result, (float)(long)jdKeyVal);
+            if (fieldInfo.FieldType == typeof(float)) fieldInfo.SetValue(result, jdKeyVal.IsDouble ? (float)(double)jdKeyVal : (float)(long)jdKeyVal);
             if (fieldInfo.FieldType == typeof(string)) fieldInfo.SetValue(result, (string)jdKeyVal);
             if (fieldInfo.FieldType == typeof(int)) fieldInfo.SetValue(result, (int)jdKeyVal);
             if (fieldInfo.FieldType == typeof(bool)) fieldInfo.SetValue(result, (bool)jdKeyVal);

@@ -59,6 +59,9 @@ public class WebServicesTests
 	public void UpdateDataReplacesADatabasesItemsWithItsSheetsRows()
 	{
 		WriteSheets("[{\"id\":\"Day1\",\"start\":\"09:00\",\"end\":\"11:30\",\"type\":\"Rain\"}]");
+		// A parameter with a fraction in the sheet.
+		File.WriteAllText(Path.Combine(Sheets, "GameParameters.json"), "[{\"key\":\"CrimeWarningTime\",\"value\":12.5}]");
+		var warningTime = GameParametersDatabase.Instance.CrimeWarningTime;
 		var shipped = WeatherDatabase.Instance.Items;
 		var firstDay = new WeatherData();
 		ReflectionUtils.ShallowCopy(shipped[0], firstDay);
@@ -74,9 +77,11 @@ public class WebServicesTests
 			Assert.Equal(WeatherTypes.Rain, day.Type);
 			Assert.Equal(11.5f, day.End);
 			Assert.Equal("Data Retrieved!", Connector.CurrentStatus);
+			Assert.Equal(12.5f, GameParametersDatabase.Instance.CrimeWarningTime);
 		}
 		finally
 		{
+			GameParametersDatabase.Instance.CrimeWarningTime = warningTime;
 			// The refreshed asset stays loaded for the rest of the run, as in the game: the shipped rows go back.
 			WeatherDatabase.Instance.Items = shipped;
 			ReflectionUtils.ShallowCopy(firstDay, shipped[0]);
