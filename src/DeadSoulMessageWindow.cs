@@ -22,6 +22,7 @@ public class DeadSoulMessageWindow : BaseWindowSingleton<DeadSoulMessageWindow>
 
     public void Show(Employee employee, Action<bool> choiceCallback, Action closeCallback)
     {
+        CancelInvoke("Close");
         this.choiceCallback = choiceCallback;
         this.closeCallback = closeCallback;
         DeadSoulIcon.SetActive(false);
@@ -47,9 +48,9 @@ public class DeadSoulMessageWindow : BaseWindowSingleton<DeadSoulMessageWindow>
         DeclareDeadButton.interactable = false;
         DelayButton.interactable = false;
         EmployeeCard.GetComponent<EmployeeCardReport>().PlayDeadSoulAnimation();
-        RaiseChoiceCallback(false);
         // The close is delayed 1.5 s so the dead-soul animation can play first.
         Invoke("Close", 1.5f);
+        RaiseChoiceCallback(false);
     }
 
     protected override void OnClose()
