@@ -87,9 +87,9 @@ public class EmployeeCard : MonoBehaviour
         this.Portrait.sprite.texture.mipMapBias = -0.5f;
 
         var button = GetComponent<Button>();
-        // The button is only turned off here and never turned back on, so a reused card keeps that
-        // state.
-        if (button != null && employee.IsBeingQuestionedForInspection)
+        // The button state is set from the employee each time, so a reused card does not keep the
+        // previous state.
+        if (button != null)
         {
             button.interactable = !employee.IsBeingQuestionedForInspection;
         }
