@@ -42,11 +42,12 @@ public class GenericMessageWithPortraitWindow : BaseWindowSingleton<GenericMessa
     {
         base.Close();
 
-        if (callback != null)
-        {
-            callback();
-        }
-
+        var pending = callback;
         callback = null;
+
+        if (pending != null)
+        {
+            pending();
+        }
     }
 }
