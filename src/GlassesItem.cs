@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class GlassesItem : MonoBehaviour
@@ -34,16 +35,16 @@ public class GlassesItem : MonoBehaviour
             else
             {
                 // Going from one side to the other sets the same instant trigger twice, once per
-                // step through Center.
+                // step through Center, the second time on the next frame.
                 if (value == GlassesLocation.Left)
                 {
                     Animator.SetTrigger(GoLeftInstantHash);
-                    Animator.SetTrigger(GoLeftInstantHash);
+                    StartCoroutine(SetTriggerNextFrame(GoLeftInstantHash));
                 }
                 else
                 {
                     Animator.SetTrigger(GoRightInstantHash);
-                    Animator.SetTrigger(GoRightInstantHash);
+                    StartCoroutine(SetTriggerNextFrame(GoRightInstantHash));
                 }                                
             }
 
@@ -69,6 +70,12 @@ public class GlassesItem : MonoBehaviour
     public void GoToRight()
     {
         Animator.SetTrigger(GoRighttHash);
+    }
+
+    IEnumerator SetTriggerNextFrame(int hash)
+    {
+        yield return null;
+        Animator.SetTrigger(hash);
     }
 
     void Reset()
