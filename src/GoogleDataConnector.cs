@@ -53,7 +53,9 @@ public class GoogleDataConnector : ScriptableObject
 	{
 		// Clear all data stored locally on active data files.
 		foreach (SheetDataLoader loader in Loaders) {
-			((ISheetDataLoader)loader.SheetLoader).DiscardUnflushedData();
+			if (loader.SheetLoader != null && loader.SheetLoader is ISheetDataLoader) {
+				((ISheetDataLoader)loader.SheetLoader).DiscardUnflushedData();
+			}
 		}
 
 		JobScheduler.CancelAll();
