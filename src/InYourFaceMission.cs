@@ -295,6 +295,7 @@ public class InYourFaceMission
       // mission will not try again.
       if (chosenCops.Count < 2)
       {
+         chosenCops = null;
          return;
       }
 
