@@ -105,9 +105,9 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 		closeCallback = callback;
 		initialized = false;
 		this.investigation = investigation;
+		currentGroup = 0;
 		Open();
 		StartCoroutine(Initialize());
-		currentGroup = 0;
 	}
 
 	/// <summary>
@@ -205,9 +205,22 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 				InvestigationFrameSlot component = CrimeSequenceList.GetChild(i).GetComponent<InvestigationFrameSlot>();
 				if (component.Frame != null)
 				{
-					SendFrameToOtherList(component);
+					StartCoroutine(SendFrameWhenFree(component));
 				}
 			}
+		}
+	}
+
+	private IEnumerator SendFrameWhenFree(InvestigationFrameSlot slot)
+	{
+		while (changingLists)
+		{
+			yield return null;
+		}
+		// A frame moved meanwhile, by a click or an earlier press, leaves nothing to send.
+		if (slot.Frame != null)
+		{
+			yield return StartCoroutine(ChangeListCoroutine(slot));
 		}
 	}
 

@@ -574,7 +574,7 @@ public class InvestigationTests
 		PutOnTheWall(grid, 5, 2, 1);
 		Assert.Equal(new[] { 5, 2, 1 }, investigation.FramesOnTheWall);
 		Assert.False(investigation.SequenceIsSolved);
-		GameHost.Play("press Action1", "wait 0.2", "press Action1", "wait 0.2", "press Action1", "wait 0.2");
+		GameHost.Play("press Action1", "wait 0.2");
 		Assert.Equal(new[] { 0, 0, 0 }, investigation.FramesOnTheWall);
 		PutOnTheWall(grid, 2, 5, 1);
 		Assert.True(GameHost.RunUntil(() => investigation.SequenceIsSolved, 2f));
