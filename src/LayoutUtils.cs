@@ -49,10 +49,10 @@ public static class LayoutUtils
         {
             if (index >= transform.parent.childCount)
             {
-                // At the end of the list it turns around. Index minus two steps back over the
-                // overshoot and the start, for example 5 children, start 3: 5 gives 3, and the
-                // search continues from 2 downward.
-                SelectNextObjectInSiblings(transform, index - 2, -1);
+                // At the end of the list it turns around. Index minus one steps back over the
+                // overshoot, for example 5 children, start 3: 5 gives 4, the start 3 is skipped,
+                // and the search continues from 2 downward.
+                SelectNextObjectInSiblings(transform, index - 1, -1);
                 return;
             }
         }
