@@ -136,6 +136,7 @@ public class MafiaAssignment
   public void OnDeserialization()
   {
     data = MafiaAssignmentDatabase.Instance[Id];
+    ShouldShowUp = true;
     if (!string.IsNullOrEmpty(data.CrimeId))
     {
       crimeData = CrimeDatabase.Instance[data.CrimeId];
