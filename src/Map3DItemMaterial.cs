@@ -155,6 +155,7 @@ public class Map3DItemMaterial : MonoBehaviour
 		defaultEmission = Material.GetColor(emissionColorHash);
 		// Emission starts off; the inspector value is only restored on destroy.
 		Material.SetColor(emissionColorHash, Color.black);
+		changed = true;
 	}
 
 	private void Update()
