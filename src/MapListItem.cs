@@ -50,7 +50,7 @@ public class MapListItem : ListUIItem
         selectionFactor = Mathf.Clamp(selectionFactor, 0f, 1f);
         // Example: size 0.5 and selection 0.7 give 1.2, clamped to 1.
         var desiredSize = Mathf.Clamp(size + selectionFactor, 0f, 1f);        
-        layout.minHeight *= desiredSize;        
+        layout.minHeight = desiredSize * itemHeight;
 
         // Enforces a minimum of desiredSize × 90 after the first second, e.g. 0.5 gives 45.
         if (HasMiHeight && layout.minHeight < desiredSize * itemHeight && time > 1f)
