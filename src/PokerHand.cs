@@ -203,12 +203,14 @@ public class PokerHand
         // The two sorted layouts of a full house are three-then-two and two-then-three.
         if (Cards[0].Rank == Cards[1].Rank && Cards[1].Rank == Cards[2].Rank && Cards[3].Rank == Cards[4].Rank)
         {
-            cardsInUse.AddRange(Cards);
+            cardsInUse.AddRange(Cards, 0, 3);
+            cardsNotInUse.AddRange(Cards, 3, 2);
             return true;
         }
         else if (Cards[0].Rank == Cards[1].Rank && Cards[2].Rank == Cards[3].Rank && Cards[3].Rank == Cards[4].Rank)
         {
-            cardsInUse.AddRange(Cards);
+            cardsInUse.AddRange(Cards, 2, 3);
+            cardsNotInUse.AddRange(Cards, 0, 2);
             return true;
         }
         return false;

@@ -227,6 +227,8 @@ public class PokerTests
 		Assert.True(kingsAceKicker.CompareHand(kingsQueenKicker) > 0);
 		Assert.True(kingsQueenKicker.CompareHand(queens) > 0);
 		Assert.Equal(0, Best("Kc Ad", "Kh 2c 5s").CompareHand(Best("Ks Ah", "Kd 2d 5c")));
+		// Full houses: the triple decides before the pair, whichever of the two comes first by rank.
+		Assert.True(Best("5c 5d", "5h 2c 2s 8d 9h").CompareHand(Best("3c 3d", "3h 9c 9s 8d 2h")) > 0);
 
 		var flop = Best("Kc Ad", "Kh 2c 5s");
 		Assert.Equal(PokerHandTypes.OnePair, flop.Type);
