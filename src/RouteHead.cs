@@ -42,6 +42,7 @@ public class RouteHead : MonoBehaviour
 	public void SetPosition(Vector3 position, Vector3 target, bool smooth, bool goingBack)
 	{
 		transform.localPosition = position;
+		UpdateHeading(position, target, smooth);
 
 		if (goingBack)
 		{
@@ -60,6 +61,7 @@ public class RouteHead : MonoBehaviour
 			return;
 
 		{
+			CancelInvoke("DisableMethod");
 			isVisible = true;
 			gameObject.SetActive(true);
 			GetComponent<Animator>().SetBool(IsVisibleHash, true);
