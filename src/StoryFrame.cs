@@ -49,6 +49,7 @@ public class StoryFrame : BaseStoryElement
         this.visibleDuration = visibleDuration;
         this.animationDuration = animationDuration;
         this.anim = animation;
+        time = 0;
         playing = true;
         ChoiceResult = 0;
 
