@@ -84,12 +84,13 @@ public class StoryPauseButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Pauses whenever the application is paused or resumed, since the flag is ignored; the player
-    /// then has to press a button to resume.
+    /// Pauses whenever the application is paused or resumed while the button is enabled, since the
+    /// flag is ignored; the player then has to press a button to resume.
     /// </summary>
     private void OnApplicationPause(bool pause)
     {
-        Pause();
+        if (isEnabled)
+            Pause();
     }
 
     private bool IsPressed
