@@ -232,7 +232,7 @@ public class StoryScenePlayer : MonoBehaviour
         {
             // Canvases tagged VisibleOnFullscreen stay visible during the story; those disabled
             // here are restored afterwards.
-            if (canvas == ownCanvas || canvas.CompareTag("VisibleOnFullscreen"))
+            if (canvas == ownCanvas || !canvas.enabled || canvas.CompareTag("VisibleOnFullscreen"))
                 continue;
             
             canvas.enabled = false;
