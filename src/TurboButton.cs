@@ -90,6 +90,7 @@ public class TurboButton : MonoBehaviour, IPointerDownHandler, IPointerClickHand
                 {
                     isPressing = true;
                     timeSinceLastActivation = 0;
+                    currentDelay = InitialDelay;
                 }
             }
             else
