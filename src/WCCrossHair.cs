@@ -78,6 +78,13 @@ public class WCCrossHair : MonoBehaviour
         colliders.Add(col);
     }
 
+    void OnTriggerStay2D(Collider2D col)
+    {
+        // Picks up overlaps that began while control was off.
+        if (controlling && !colliders.Contains(col))
+            colliders.Add(col);
+    }
+
     void OnTriggerExit2D(Collider2D col)
     {
         colliders.Remove(col);
