@@ -23,9 +23,9 @@ public class AbsentEmployeeWindow : BaseWindowSingleton<AbsentEmployeeWindow>
             }
             return;
         }
-        List<Employee> list = new List<Employee>();
-        list.Add(employee);
-        Show(list, message, callback);
+        List<Employee> employees = new List<Employee>();
+        employees.Add(employee);
+        Show(employees, message, callback);
     }
     public void Show(List<Employee> employees, string message, Action callback)
     {
