@@ -154,7 +154,7 @@ public class Booklet : MonoBehaviour
 
     protected BookletPage AddNewPage()
     {
-        BookletPage newPage = (Instantiate(PageTemplate.gameObject) as GameObject).GetComponent<BookletPage>();
+        BookletPage newPage = Instantiate(PageTemplate.gameObject).GetComponent<BookletPage>();
 
         newPage.transform.SetParent(PageTemplate.transform.parent);
         newPage.transform.localPosition = Vector3.zero;
