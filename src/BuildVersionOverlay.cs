@@ -8,8 +8,7 @@ public class BuildVersionOverlay : MonoBehaviour
         // startup.
         if (BuildInfo.Instance.ShowBetaOverlay)
         {
-            GameObject obj = transform.root.gameObject;
-            DontDestroyOnLoad(obj);
+            DontDestroyOnLoad(transform.root.gameObject);
         }
         else
         {
