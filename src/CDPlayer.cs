@@ -137,9 +137,9 @@ public class CDPlayer : BaseMusicPlayerObject
             else
             {
                 // Example: CurrentTime 125 is shown as " 02:05 ".
-                var seconds = Mathf.FloorToInt(MusicManager.Instance.CurrentTime / 60.0f);
-                var minutes = Mathf.FloorToInt(MusicManager.Instance.CurrentTime % 60.0f);
-                LCDText.text = string.Format(" {0:00}:{1:00} ", seconds, minutes);
+                var minutes = Mathf.FloorToInt(MusicManager.Instance.CurrentTime / 60.0f);
+                var seconds = Mathf.FloorToInt(MusicManager.Instance.CurrentTime % 60.0f);
+                LCDText.text = string.Format(" {0:00}:{1:00} ", minutes, seconds);
             }
         }
         else
