@@ -82,7 +82,7 @@ public class CallList : MonoBehaviour
 	{
 		float totalWidth = ListRoot.GetComponent<RectTransform>().rect.height;
 		int childCount = ListRoot.childCount;
-		float optimalWidth = 90f * childCount;
+		float optimalWidth = MapListItem.itemHeight * childCount;
 		float scale = Mathf.Clamp(totalWidth / optimalWidth, 0f, 1f);
 		for (int i = 0; i < childCount; i++)
 		{
