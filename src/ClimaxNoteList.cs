@@ -70,7 +70,7 @@ public class ClimaxNoteList : MonoBehaviour
 
         // With no children this is 0 and the division yields infinity, which the clamp turns into
         // 1; the loop then does nothing.
-        var expectedSize = 90 * listSize;
+        var expectedSize = MapListItem.itemHeight * listSize;
 
         var elementSize = Mathf.Clamp(scrollHeight / expectedSize, 0.0f, 1.0f);
         for (int i = 0; i < listSize; i++)
