@@ -50,15 +50,15 @@ public class CandidateCollection : List<string>
                 InitializeCandidates();
             }
 
-            int num = 0;
+            int officerCount = 0;
             for (int i = 0; i < candidates.Count; i++)
             {
                 if (candidates[i].Type == ResourceTypes.Officer)
                 {
-                    num++;
+                    officerCount++;
                 }
             }
-            return num;
+            return officerCount;
         }
     }
 
@@ -75,15 +75,15 @@ public class CandidateCollection : List<string>
                 InitializeCandidates();
             }
 
-            int num = 0;
+            int detectiveCount = 0;
             for (int i = 0; i < candidates.Count; i++)
             {
                 if (candidates[i].Type == ResourceTypes.Detective)
                 {
-                    num++;
+                    detectiveCount++;
                 }
             }
-            return num;
+            return detectiveCount;
         }
     }
 
@@ -156,7 +156,7 @@ public class CandidateCollection : List<string>
         GameManager.State.Employees.Employees.Add(employee);
         // Both the id list and the Employee list must drop the hire, or the counts diverge and a
         // rebuild occurs.
-        bool result = this.Remove(employee.Id);
+        this.Remove(employee.Id);
         candidates.Remove(employee);
     }
 
