@@ -96,8 +96,8 @@ public class CardButton : Button
         // num falls from 1 to 0, so the values move from the initial ones toward the targets. With
         // a BlendTime of 0.2, after 0.1 seconds the card is halfway between the two.
         float num = this.duration / this.BlendTime;
-        float num2 = Mathf.Lerp(this.targetScale, this.initialScale, num);
-        base.transform.localScale = new Vector3(num2, num2, num2);
+        float scale = Mathf.Lerp(this.targetScale, this.initialScale, num);
+        base.transform.localScale = new Vector3(scale, scale, scale);
         Color color = Color.Lerp(this.targetColor, this.initialColor, num);
         this.Overlay.color = color;
         this.Overlay.gameObject.SetActive(color.a > 0f);
