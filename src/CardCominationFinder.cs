@@ -26,9 +26,9 @@ public static class CardCominationFinder
 				
 				foreach (var result in GetPermutations(newList, count - 1))
 				{
-					var list = new List<T> { item };
-					list.AddRange(result);
-					yield return list;
+					var combination = new List<T> { item };
+					combination.AddRange(result);
+					yield return combination;
 				}
 			}
 			
