@@ -60,12 +60,12 @@ public class CityHallRequestsWindow : BaseWindowSingleton<CityHallRequestsWindow
         // Closes first and then collects the ticked cards; list order follows the child order of
         // the cards.
         Close();
-        var list = new List<CityHallRequestTypes>();
+        var requests = new List<CityHallRequestTypes>();
         for (int i = 0; i < cards.Length; i++)
         {
             if (cards[i].IsChecked)
-                list.Add(cards[i].RequestType);
+                requests.Add(cards[i].RequestType);
         }
-        GameManager.State.CityHall.SendARequest(list);
+        GameManager.State.CityHall.SendARequest(requests);
     }
 }
