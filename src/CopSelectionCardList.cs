@@ -61,22 +61,22 @@ public class CopSelectionCardList : CardList
 
     private void InitializeCards(Func<Employee, bool> predicate)
     {
-        List<Employee> list = new List<Employee>();
+        List<Employee> employees = new List<Employee>();
         if (this.CurrentShift)
         {
-            list.AddRange(GameManager.State.Employees.CurrentShift);
+            employees.AddRange(GameManager.State.Employees.CurrentShift);
         }
         else if (this.Shift == Shifts.A)
         {
-            list.AddRange(GameManager.State.Employees.ShiftA);
+            employees.AddRange(GameManager.State.Employees.ShiftA);
         }
         else
         {
-            list.AddRange(GameManager.State.Employees.ShiftB);
+            employees.AddRange(GameManager.State.Employees.ShiftB);
         }
         // Sorting with the arguments swapped gives descending order under the employee comparison.
-        list.Sort((Employee a, Employee b) => b.CompareTo(a));
-        foreach (Employee resource in list)
+        employees.Sort((Employee a, Employee b) => b.CompareTo(a));
+        foreach (Employee resource in employees)
         {
             ResourceCard component = UnityEngine.Object.Instantiate(this.EmployeeCardTemplate.gameObject).GetComponent<ResourceCard>();
             // Officers already busy with other tasks can still be dragged here, while the
