@@ -132,16 +132,16 @@ public class CopSelectionWindow : BaseWindowSingleton<CopSelectionWindow>
     protected override void Update()
     {
         base.Update();
-        int num = 0;
+        int filledSlots = 0;
         for (int i = 0; i < this.Slots.Length; i++)
         {
             if (this.Slots[i].Card != null)
             {
-                num++;
+                filledSlots++;
             }
         }
         // Accept needs at least one filled slot, even when more slots are visible.
-        this.AcceptButton.interactable = (num >= 1);
+        this.AcceptButton.interactable = (filledSlots >= 1);
     }
 
     private void Initialize(string title, string hint, int numCops)
