@@ -209,8 +209,8 @@ public class Crime : TimedAssignment
             // report matches.
             if (Result.DeadCops.Count == 0)
             {
-                Result.Result = (CrimeResults)result | (CrimeResults.CopsUnharmed);
-                result = (CrimeResults)result | (CrimeResults.CopsUnharmed);
+                Result.Result = result | (CrimeResults.CopsUnharmed);
+                result = result | (CrimeResults.CopsUnharmed);
                 Debug.Log("Changed results to : " + result);
             }
         }
