@@ -27,23 +27,23 @@ public class CrimeTrapDispatchWindow : DispatchWindowSingletone<CrimeTrapDispatc
 	{
 		if (GameManager.State.Day >= GameParametersDatabase.Instance.SmartAssStartingDay && GameManager.State.Employees.TeamLoyalty <= GameParametersDatabase.Instance.SmartAssMaxTL)
 		{
-			int num = 0;
+			int minimumOfficers = 0;
 			if (trap.MaxCops > 5)
 			{
-				num = 3;
+				minimumOfficers = 3;
 			}
 			else if (trap.MaxCops > 1)
 			{
-				num = 2;
+				minimumOfficers = 2;
 			}
 			List<Resource> selectedResources = GetSelectedResources();
-			List<Resource> list = selectedResources.FindAll((Resource r) => r.Type == ResourceTypes.Officer);
-			if (list.Count < num)
+			List<Resource> officers = selectedResources.FindAll((Resource r) => r.Type == ResourceTypes.Officer);
+			if (officers.Count < minimumOfficers)
 			{
-				Employee item = list[0] as Employee;
-				Employee item2 = ((list.Count <= 1) ? null : (list[1] as Employee));
+				Employee firstOfficer = officers[0] as Employee;
+				Employee secondOfficer = ((officers.Count <= 1) ? null : (officers[1] as Employee));
 				DeactivateCardList();
-				SmartAssWindow.Show(item, item2, ActivateCardList);
+				SmartAssWindow.Show(firstOfficer, secondOfficer, ActivateCardList);
 				return false;
 			}
 		}
