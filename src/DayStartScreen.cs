@@ -87,8 +87,8 @@ public class DayStartScreen : MonoBehaviour
 
     private void InitializeBuyingGlasses()
     {
-        var obj = Instantiate(BuyingGlassesPrefab);
-        this.PutOnMainCanvas(obj.transform);
+        var buyingGlasses = Instantiate(BuyingGlassesPrefab);
+        this.PutOnMainCanvas(buyingGlasses.transform);
     }
 
     private void OnDestroy()
@@ -96,15 +96,15 @@ public class DayStartScreen : MonoBehaviour
         instance = null;
     }
 
-    private void PutOnMainCanvas(Transform obj)
+    private void PutOnMainCanvas(Transform content)
     {
-        obj.gameObject.SetActive(true);
-        obj.SetParent(this.transform);
+        content.gameObject.SetActive(true);
+        content.SetParent(this.transform);
         // First sibling draws beneath the other children of this screen.
-        obj.SetAsFirstSibling();
-        obj.localScale = Vector3.one;
+        content.SetAsFirstSibling();
+        content.localScale = Vector3.one;
         // A zero sizeDelta makes a stretched RectTransform match its parent exactly.
-        obj.GetComponent<RectTransform>().sizeDelta = Vector3.zero;
+        content.GetComponent<RectTransform>().sizeDelta = Vector3.zero;
     }
 
     public static void SetBlur(bool isBlurred)
