@@ -17,10 +17,10 @@ public class DebugMoneyChanger : MonoBehaviour
             return;
         }
 
-        var form = GameManager.State.Jack.Money + Step;
+        var money = GameManager.State.Jack.Money + Step;
         // The lower bound stops Subtract going negative, e.g. 50 minus a Step of 100 gives 0.
-        form = Mathf.Clamp(form, 0, int.MaxValue);
-        GameManager.State.Jack.Money = form;
+        money = Mathf.Clamp(money, 0, int.MaxValue);
+        GameManager.State.Jack.Money = money;
         UpdateText();
     }
 
@@ -31,9 +31,9 @@ public class DebugMoneyChanger : MonoBehaviour
             return;
         }
 
-        var form = GameManager.State.Jack.Money - Step;
-        form = Mathf.Clamp(form, 0, int.MaxValue);
-        GameManager.State.Jack.Money = form;
+        var money = GameManager.State.Jack.Money - Step;
+        money = Mathf.Clamp(money, 0, int.MaxValue);
+        GameManager.State.Jack.Money = money;
         UpdateText();
     }
 
