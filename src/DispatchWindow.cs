@@ -270,29 +270,29 @@ public class DispatchWindow : BaseWindow
 				}
 			}
 		}
-		List<string> list = new List<string>();
+		List<string> parts = new List<string>();
 		string officer = string.Format(TextDatabase.GetLocalizedText("DispatchRequirementOfficer"), numOfficersRequired);
-		list.Add(officer);
+		parts.Add(officer);
 
 		if (SwatSlot != null && SwatSlot.SlotEnabled && SwatSlot.IsMandatory)
 		{
 			string swat = TextDatabase.GetLocalizedText("DispatchRequirementSwat");
-			list.Add(swat);
+			parts.Add(swat);
 		}
 		if (PaddyWagonSlot != null && PaddyWagonSlot.SlotEnabled && PaddyWagonSlot.IsMandatory)
 		{
 			string paddy = TextDatabase.GetLocalizedText("DispatchRequirementPaddyWagon");
-			list.Add(paddy);
+			parts.Add(paddy);
 		}
 
-		string text = list[0];
-		if (list.Count > 2)
+		string text = parts[0];
+		if (parts.Count > 2)
 		{
-			text += ", " + list[1] + " " + TextDatabase.GetLocalizedText("DispatchRequirementAnd") + " " + list[2];
+			text += ", " + parts[1] + " " + TextDatabase.GetLocalizedText("DispatchRequirementAnd") + " " + parts[2];
 		}
-		else if (list.Count > 1)
+		else if (parts.Count > 1)
 		{
-			text += " " + TextDatabase.GetLocalizedText("DispatchRequirementAnd") + " " + list[1];
+			text += " " + TextDatabase.GetLocalizedText("DispatchRequirementAnd") + " " + parts[1];
 		}
 		text += ".";
 		return text;
