@@ -377,9 +377,9 @@ public class Employee : Resource, IComparable<Employee>, IEquatable<Employee>
         // Laziness works as a percentage chance of drawing an excuse today. The excuse's severity
         // comes from a second roll split by the two chance parameters. For example, chances of 50
         // and 30 give severity 1 below 50, severity 2 below 80, and severity 3 otherwise.
-        var laziness = UnityEngine.Random.Range(0f, 100f) < Laziness;
+        var isLazyToday = UnityEngine.Random.Range(0f, 100f) < Laziness;
 
-        if (laziness)
+        if (isLazyToday)
         {
             var lazinessSeverity = UnityEngine.Random.Range(0f, 100f);
 
