@@ -108,10 +108,10 @@ public class EmployeeCard : MonoBehaviour
     private void SetBackground()
     {
         PoliticalViewTypes knownPoliticalView = this.Employee.GetKnownPoliticalView(false);
-        PoliticalViewTypes? politicalViewTypes = this.previousPoliticalViews;
+        PoliticalViewTypes? previousView = this.previousPoliticalViews;
         // The nullable check is needed because GetValueOrDefault alone would treat "never set" as
         // the default view.
-        if (knownPoliticalView == politicalViewTypes.GetValueOrDefault() && politicalViewTypes != null)
+        if (knownPoliticalView == previousView.GetValueOrDefault() && previousView != null)
         {
             return;
         }
@@ -307,9 +307,9 @@ public class EmployeeCard : MonoBehaviour
         this.GrayOutCard();
         // The soul shows for employees not yet declared dead, once a day has passed since death,
         // or when forced. Otherwise the dead icon shows.
-        bool flag = !this.Employee.IsDeclaredDead && (this.forcedshowDeadSoul || this.Employee.DayDied < GameManager.State.Day);
-        this.DeadSoul.SetActive(flag);
-        this.DeadIcon.SetActive(!flag);
+        bool showDeadSoul = !this.Employee.IsDeclaredDead && (this.forcedshowDeadSoul || this.Employee.DayDied < GameManager.State.Day);
+        this.DeadSoul.SetActive(showDeadSoul);
+        this.DeadIcon.SetActive(!showDeadSoul);
     }
 
     /// <summary>
@@ -323,10 +323,10 @@ public class EmployeeCard : MonoBehaviour
             return;
         }
         this.grayedOut = true;
-        Image[] componentsInChildren = base.GetComponentsInChildren<Image>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        Image[] images = base.GetComponentsInChildren<Image>();
+        for (int i = 0; i < images.Length; i++)
         {
-            componentsInChildren[i].material = this.GrayscaleMaterial;
+            images[i].material = this.GrayscaleMaterial;
         }
     }
 
@@ -337,12 +337,12 @@ public class EmployeeCard : MonoBehaviour
             return;
         }
         this.grayedOut = false;
-        Image[] componentsInChildren = base.GetComponentsInChildren<Image>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        Image[] images = base.GetComponentsInChildren<Image>();
+        for (int i = 0; i < images.Length; i++)
         {
             // Null gives back the default UI material, not any custom material the image had
             // before.
-            componentsInChildren[i].material = null;
+            images[i].material = null;
         }
     }
 }
