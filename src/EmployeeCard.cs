@@ -145,7 +145,7 @@ public class EmployeeCard : MonoBehaviour
                     break;
             }
         }
-        this.previousPoliticalViews = new PoliticalViewTypes?(knownPoliticalView);
+        this.previousPoliticalViews = knownPoliticalView;
     }
 
     public void SetEnergy(int energy)
