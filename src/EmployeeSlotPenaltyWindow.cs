@@ -176,9 +176,9 @@ public class EmployeeSlotPenaltyWindow : BaseWindowSingleton<EmployeeSlotPenalty
     /// Each button gets a new listener; they are not removed, so old ones go only when ClearAll
     /// destroys their objects.
     /// </summary>
-    void AddOnClick(GameObject obj,UnityAction callback)
+    void AddOnClick(GameObject buttonObject,UnityAction callback)
     {
-        Button button = obj.GetComponent<Button>();
+        Button button = buttonObject.GetComponent<Button>();
         button.onClick.AddListener(callback);
     }
 
