@@ -81,14 +81,14 @@ public class CatalogWindow : BaseWindow
         }
     }
 
-    private static void GetFristThree(List<VinylData> dataList, List<Vinyl> list)
+    private static void GetFristThree(List<VinylData> dataList, List<Vinyl> vinyls)
     {
         for (int i = 0; i < 3 && dataList.Count > 0; i++)
         {
             VinylData data = dataList[0];
             dataList.RemoveAt(0);
             Vinyl vinyl = new Vinyl(data);
-            list.Add(vinyl);
+            vinyls.Add(vinyl);
         }
     }
 
