@@ -35,8 +35,8 @@ public class AssaultScreenTutorials : MonoBehaviour
     private IEnumerator TutorialCoroutine() {        
         ShowTutorial(2, delegate () {
             // Whichever team lead is active is used to anchor the info tutorial.
-            var temp = TeamLead1.gameObject.activeInHierarchy ? TeamLead1 : TeamLead2;
-            temp.ShowInfo(delegate () {
+            var activeTeamLead = TeamLead1.gameObject.activeInHierarchy ? TeamLead1 : TeamLead2;
+            activeTeamLead.ShowInfo(delegate () {
                 ShowTutorial(3, null);
             }, delegate () {
                 if (ArmoredVehicle.gameObject.activeInHierarchy) {
