@@ -21,14 +21,14 @@ public class AssaultMarkerList : MonoBehaviour
                 Debug.LogError("Item is not correct, index: " + i);
             }
         }
-        var temp = new List<AssaultMarker>(this.Markers);
-        temp.Sort(
+        var sortedMarkers = new List<AssaultMarker>(this.Markers);
+        sortedMarkers.Sort(
             delegate (AssaultMarker a, AssaultMarker b) {
                 return (int)Mathf.Sign(b.transform.position.y - a.transform.position.y);
             }
         );
-        for (var i = 0; i < temp.Count; i++) {
-            temp[i].transform.SetSiblingIndex(i);
+        for (var i = 0; i < sortedMarkers.Count; i++) {
+            sortedMarkers[i].transform.SetSiblingIndex(i);
         }
         Debug.Log("Verification Complete");
     }
