@@ -290,9 +290,9 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 		// each. An empty name hides that witness's row.
 		for (int i = 0; i < 5; i++)
 		{
-			string text = investigation.WitnessNames[i];
-			Witnesses[i].text = text;
-			Witnesses[i].transform.parent.gameObject.SetActive(!string.IsNullOrEmpty(text));
+			string witnessName = investigation.WitnessNames[i];
+			Witnesses[i].text = witnessName;
+			Witnesses[i].transform.parent.gameObject.SetActive(!string.IsNullOrEmpty(witnessName));
 		}
 		FirstClueOption.isOn = true;
 		ClueText.text = investigation.Clues[0];
@@ -401,8 +401,8 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 	/// </summary>
 	private void UpdateHints()
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool gridSlotSelected = false;
+		bool sequenceSlotSelected = false;
 		if (EventSystem.current.currentSelectedGameObject != null)
 		{
 			Selectable component = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>();
@@ -410,27 +410,27 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 			{
 				if (EventSystem.current.currentSelectedGameObject.transform.parent == FramesGrid)
 				{
-					flag = true;
+					gridSlotSelected = true;
 				}
 				if (EventSystem.current.currentSelectedGameObject.transform.parent == CrimeSequenceList)
 				{
-					flag2 = true;
+					sequenceSlotSelected = true;
 				}
 			}
 		}
-		PutOnSequenceHint.SetActive(currentGroup == 0 && flag);
-		PutBackHint.SetActive(currentGroup == 1 && flag2);
-		bool flag3 = false;
+		PutOnSequenceHint.SetActive(currentGroup == 0 && gridSlotSelected);
+		PutBackHint.SetActive(currentGroup == 1 && sequenceSlotSelected);
+		bool sequenceHasFrames = false;
 		for (int i = 1; i < CrimeSequenceList.childCount - 1; i++)
 		{
-			InvestigationFrameSlot component2 = CrimeSequenceList.GetChild(i).GetComponent<InvestigationFrameSlot>();
-			if (component2 != null && component2.Frame != null)
+			InvestigationFrameSlot sequenceSlot = CrimeSequenceList.GetChild(i).GetComponent<InvestigationFrameSlot>();
+			if (sequenceSlot != null && sequenceSlot.Frame != null)
 			{
-				flag3 = true;
+				sequenceHasFrames = true;
 				break;
 			}
 		}
-		ClearAllHint.SetActive(flag3);
+		ClearAllHint.SetActive(sequenceHasFrames);
 	}
 
 	/// <summary>
@@ -447,11 +447,11 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 			{
 				for (int i = 1; i < CrimeSequenceList.childCount - 1; i++)
 				{
-					InvestigationFrameSlot component = CrimeSequenceList.GetChild(i).GetComponent<InvestigationFrameSlot>();
-					if (component.Frame == null)
+					InvestigationFrameSlot sequenceSlot = CrimeSequenceList.GetChild(i).GetComponent<InvestigationFrameSlot>();
+					if (sequenceSlot.Frame == null)
 					{
 						InvestigationFrame frame = slot.ClearSlot();
-						component.PutFrameOnThisSlot(frame);
+						sequenceSlot.PutFrameOnThisSlot(frame);
 						FramePickSound.Play();
 						break;
 					}
@@ -459,10 +459,10 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 				yield return 0;
 				for (int i = 0; i < FramesGrid.childCount; i++)
 				{
-					InvestigationFrameSlot component2 = FramesGrid.GetChild(i).GetComponent<InvestigationFrameSlot>();
-					if (component2.Frame != null)
+					InvestigationFrameSlot gridSlot = FramesGrid.GetChild(i).GetComponent<InvestigationFrameSlot>();
+					if (gridSlot.Frame != null)
 					{
-						EventSystem.current.SetSelectedGameObject(component2.gameObject);
+						EventSystem.current.SetSelectedGameObject(gridSlot.gameObject);
 						break;
 					}
 				}
@@ -471,11 +471,11 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 			{
 				for (int i = 0; i < FramesGrid.childCount; i++)
 				{
-					InvestigationFrameSlot component3 = FramesGrid.GetChild(i).GetComponent<InvestigationFrameSlot>();
-					if (component3.Frame == null)
+					InvestigationFrameSlot gridSlot = FramesGrid.GetChild(i).GetComponent<InvestigationFrameSlot>();
+					if (gridSlot.Frame == null)
 					{
-						InvestigationFrame frame2 = slot.ClearSlot();
-						component3.PutFrameOnThisSlot(frame2);
+						InvestigationFrame frame = slot.ClearSlot();
+						gridSlot.PutFrameOnThisSlot(frame);
 						FramePutSound.Play();
 						break;
 					}
@@ -483,10 +483,10 @@ public class InvestigationScreen : BaseWindowSingleton<InvestigationScreen>
 				yield return 0;
 				for (int i = 1; i < CrimeSequenceList.childCount - 1; i++)
 				{
-					InvestigationFrameSlot component4 = CrimeSequenceList.GetChild(i).GetComponent<InvestigationFrameSlot>();
-					if (component4.Frame != null)
+					InvestigationFrameSlot sequenceSlot = CrimeSequenceList.GetChild(i).GetComponent<InvestigationFrameSlot>();
+					if (sequenceSlot.Frame != null)
 					{
-						EventSystem.current.SetSelectedGameObject(component4.gameObject);
+						EventSystem.current.SetSelectedGameObject(sequenceSlot.gameObject);
 						break;
 					}
 				}
