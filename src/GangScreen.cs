@@ -265,12 +265,12 @@ public class GangScreen : BaseWindowSingleton<GangScreen> {
         for (int i = 0; i < numLevels; i++) {
             frames.Add(new List<GangFrame>());
 
-            int num = i + 1;
+            int framesInRow = i + 1;
             // This is the row's total width, and 52.5 is half a frame width, which centres the row
             // on x = 0. For two frames: 2*105 + 65 = 275, so xPos starts at 52.5 - 137.5 = -85.
-            float startPosix = num * frameWidth + (num-1) * spacingH;
+            float startPosix = framesInRow * frameWidth + (framesInRow-1) * spacingH;
             float xPos = 52.5f - startPosix * 0.5f;
-            for (int j = 0; j < num; j++) {
+            for (int j = 0; j < framesInRow; j++) {
                 // The horizontal jitter moves only this frame, within ±30 of the grid.
                 float randH = Random.Range(minRandH, maxRandH);
 
@@ -374,9 +374,9 @@ public class GangScreen : BaseWindowSingleton<GangScreen> {
 
         wire.transform.position = start;
         wire.transform.LookAt(end);
-        float wireStart = Vector3.Distance(start, end);
-        float num = canvasScale / wireLength * wireStart;
-        wire.transform.localScale = new Vector3(1f, 1f, num);
+        float distance = Vector3.Distance(start, end);
+        float lengthScale = canvasScale / wireLength * distance;
+        wire.transform.localScale = new Vector3(1f, 1f, lengthScale);
     }
 
     void ClearAll() {
