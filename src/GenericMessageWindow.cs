@@ -174,9 +174,9 @@ public class GenericMessageWindow : BaseWindowSingleton<GenericMessageWindow>
         return ret;
     }
 
-    private void ProcessMessage(string m)
+    private void ProcessMessage(string rawMessage)
     {
-        this.message = m;
+        this.message = rawMessage;
         employees.Clear();
 
         while (true)
@@ -184,11 +184,11 @@ public class GenericMessageWindow : BaseWindowSingleton<GenericMessageWindow>
             // Uses the first '[' and first ']'. A ']' before the '[' makes the Substring length
             // negative and throws.
             int openBracket = message.IndexOf('[');
-            int close = message.IndexOf(']');
+            int closeBracket = message.IndexOf(']');
 
-            if (openBracket != -1 && close != -1)
+            if (openBracket != -1 && closeBracket != -1)
             {
-                string id = message.Substring(openBracket + 1, close - openBracket - 1);
+                string id = message.Substring(openBracket + 1, closeBracket - openBracket - 1);
                 Employee employee = GameManager.State.Employees[id];
 
                 // Ids not found in the game state get a temporary Employee, so the card can still
@@ -200,7 +200,7 @@ public class GenericMessageWindow : BaseWindowSingleton<GenericMessageWindow>
                 }
 
                 employees.Add(employee);
-                message = message.Remove(openBracket, close - openBracket + 1).Trim();
+                message = message.Remove(openBracket, closeBracket - openBracket + 1).Trim();
             }
             else
             {
