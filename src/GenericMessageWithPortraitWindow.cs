@@ -31,8 +31,7 @@ public class GenericMessageWithPortraitWindow : BaseWindowSingleton<GenericMessa
         Message.text = message;
         ButtonText.text = buttonText;
 
-        var copPortrait = Resources.Load<Sprite>(portraitPath);
-        Portrait.sprite = copPortrait;
+        Portrait.sprite = Resources.Load<Sprite>(portraitPath);
     }
 
     /// <summary>
