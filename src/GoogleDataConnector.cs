@@ -72,30 +72,30 @@ public class GoogleDataConnector : ScriptableObject
 				continue;
 			}
 
-			SheetDataLoader l = Loaders [j];
+			SheetDataLoader loader = Loaders [j];
 
-			if (l.SheetLoader == null) {
-				Debug.LogError("Select the target sheet loader object for: " + l.SheetNames[0]);
+			if (loader.SheetLoader == null) {
+				Debug.LogError("Select the target sheet loader object for: " + loader.SheetNames[0]);
 				continue;
 			}
 
-			if (!(l.SheetLoader is ISheetDataLoader)) {
-				Debug.LogError("Rhe target sheet loader object doesn't implement ISheetDataLoader for: " + l.SheetNames[0]);
+			if (!(loader.SheetLoader is ISheetDataLoader)) {
+				Debug.LogError("Rhe target sheet loader object doesn't implement ISheetDataLoader for: " + loader.SheetNames[0]);
 				continue;
 			}
 
-			if (l.SheetNames.Length == 0) {
-				((ISheetDataLoader)l.SheetLoader).HadError();
+			if (loader.SheetNames.Length == 0) {
+				((ISheetDataLoader)loader.SheetLoader).HadError();
 				Debug.LogError("Enter the sheet name.");
 				continue;
 			}
 
-			for (int i = 0; i < l.SheetNames.Length; ++i) {
-				if (string.IsNullOrEmpty(l.SheetNames [i])) {
-					((ISheetDataLoader)l.SheetLoader).HadError();
+			for (int i = 0; i < loader.SheetNames.Length; ++i) {
+				if (string.IsNullOrEmpty(loader.SheetNames [i])) {
+					((ISheetDataLoader)loader.SheetLoader).HadError();
 					Debug.LogError("Enter the sheet name.");
 				} else {
-					GetData((ISheetDataLoader)l.SheetLoader, l.SheetNames [i]);
+					GetData((ISheetDataLoader)loader.SheetLoader, loader.SheetNames [i]);
 				}
 			}
 		}
@@ -106,21 +106,21 @@ public class GoogleDataConnector : ScriptableObject
 	/// non-numeric entries are skipped, so "0, x,2" selects loaders 0 and 2.
 	/// </summary>
 	private List<int> GetFilters() {
-		List<int> f = new List<int> ();
+		List<int> filters = new List<int> ();
 
 		if (!Application.isEditor) {
-			return f;
+			return filters;
 		}
 
 		string[] subFilters = Filter.Split(',');
 		foreach (string subFilter in subFilters) {
 			int idx;
 			if (int.TryParse(subFilter, out idx)) {
-				f.Add(idx);
+				filters.Add(idx);
 			}
 		}
 
-		return f;
+		return filters;
 	}
 
 	private void GetData(ISheetDataLoader loader, string sheetName)
@@ -238,8 +238,8 @@ public class GoogleDataConnector : ScriptableObject
 				continue;
 			}
 
-			SheetDataLoader l = Loaders[i];
-			((ISheetDataLoader)l.SheetLoader).FlushData();
+			SheetDataLoader loader = Loaders[i];
+			((ISheetDataLoader)loader.SheetLoader).FlushData();
 		}
 
 		// Every selected loader is flushed before any of them post-processes or saves.
@@ -249,9 +249,9 @@ public class GoogleDataConnector : ScriptableObject
 				continue;
 			}
 
-			SheetDataLoader l = Loaders[i];
-			((ISheetDataLoader)l.SheetLoader).PostProcess();
-			((ISheetDataLoader)l.SheetLoader).SaveData();
+			SheetDataLoader loader = Loaders[i];
+			((ISheetDataLoader)loader.SheetLoader).PostProcess();
+			((ISheetDataLoader)loader.SheetLoader).SaveData();
 		}
 	}
 
