@@ -975,10 +975,10 @@ public class Investigation : Assignment
         {
             foreach (var assist in DetectiveAssists)
             {
-                var v = GameManager.State.Employees[assist.Id];
-                if (!v.IsDead && !v.IsFired && !v.IsUnderInvestigation && v != LeadDetective)
+                var detective = GameManager.State.Employees[assist.Id];
+                if (!detective.IsDead && !detective.IsFired && !detective.IsUnderInvestigation && detective != LeadDetective)
                 {
-                    changeList[v.Id] = new ProfessionalismChange(v, originalsChange, anyoneDied);
+                    changeList[detective.Id] = new ProfessionalismChange(detective, originalsChange, anyoneDied);
                 }
             }
         }
