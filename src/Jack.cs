@@ -259,9 +259,9 @@ public class Jack
          var sender = TextDatabase.GetLocalizedText("Secretary");
          GenericMessageWindow.Instance.Show(title, sender, text, "Messages/Secretary", null, true, () =>
          {
-            var day = GameManager.State.Day < GameParametersDatabase.Instance.ComaEndDay ? "SARREST" : "SARRESTNEW";
+            var sceneId = GameManager.State.Day < GameParametersDatabase.Instance.ComaEndDay ? "SARREST" : "SARRESTNEW";
 
-            StoryScenePlayer.PlayScene(day, result =>
+            StoryScenePlayer.PlayScene(sceneId, result =>
             {
                GameOverWindow.Instance.Show(TextDatabase.GetLocalizedText("GameOverJailMessage"), true);
                var customEvent = "JackArrested";
