@@ -39,12 +39,12 @@ public class LabourMarketTab : MonoBehaviour
 			return;
 		}
 
-		List<Employee> list = GameManager.State.Employees.Candidates.Candidates;
+		List<Employee> candidates = GameManager.State.Employees.Candidates.Candidates;
 		// Added in reverse order, so the last candidate appears first.
-		for (int i = list.Count - 1; i >= 0; i--)
+		for (int i = candidates.Count - 1; i >= 0; i--)
 		{
 			CandidateCard card = Instantiate(CandidateCardTemplate.gameObject).GetComponent<CandidateCard>();
-			card.Initialize(list[i], () => {
+			card.Initialize(candidates[i], () => {
 				UpdateSlots();
 				OnHired?.Invoke();
 			});
