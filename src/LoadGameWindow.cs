@@ -172,9 +172,9 @@ public class LoadGameWindow: BaseWindowSingleton<LoadGameWindow>
         DayButtonTemplate.gameObject.SetActive(false);
         EmptyDayTemplate.gameObject.SetActive(false);
 
-        foreach (var obj in emptyDays)
+        foreach (var emptyDay in emptyDays)
         {
-            DestroyImmediate(obj);
+            DestroyImmediate(emptyDay);
         }
 
         emptyDays.Clear();
@@ -187,25 +187,25 @@ public class LoadGameWindow: BaseWindowSingleton<LoadGameWindow>
 
     private void AddEmptyDay()
     {
-        var obj = Instantiate(EmptyDayTemplate);
-        obj.transform.SetParent(DayButtonTemplate.transform.parent);
+        var emptyDay = Instantiate(EmptyDayTemplate);
+        emptyDay.transform.SetParent(DayButtonTemplate.transform.parent);
         // Each blank takes the template's sibling index, which puts it ahead of the day buttons at
         // the top of the grid.
-        obj.transform.SetSiblingIndex(EmptyDayTemplate.transform.GetSiblingIndex());
-        obj.transform.localScale = Vector3.one;
-        obj.SetActive(true);
+        emptyDay.transform.SetSiblingIndex(EmptyDayTemplate.transform.GetSiblingIndex());
+        emptyDay.transform.localScale = Vector3.one;
+        emptyDay.SetActive(true);
 
-        emptyDays.Add(obj);
+        emptyDays.Add(emptyDay);
     }
 
     private void SetupDayButton(DateTime date)
     {
         // Buttons are reused by day index, so day 1 always uses the first button.
-        var obj = GetDayButton(date.Day - 1);
+        var dayButton = GetDayButton(date.Day - 1);
 
         var available = ShouldBeAvailable(date);
 
-        obj.Initialize(date.Day, available, OnDaySelected, OnDayClick);
+        dayButton.Initialize(date.Day, available, OnDaySelected, OnDayClick);
     }
 
     /// <summary>
