@@ -42,9 +42,9 @@ public class LogoPieceAnimation : MonoBehaviour
     [ContextMenu("Sort Nodes")]
 	private void SortNodes()
     {
-		var list = new List<Transform>(Pieces);
-		list.Sort(new NodeComparer());
-        Pieces = list.ToArray();
+		var sortedPieces = new List<Transform>(Pieces);
+		sortedPieces.Sort(new NodeComparer());
+        Pieces = sortedPieces.ToArray();
     }
 
 	private void Start()
