@@ -159,8 +159,8 @@ public class MapRoutePlanner : MonoBehaviour {
 		yield return new WaitForSeconds(3f);
 
 		for (int i = 0; i < TestGoalObjects.Length; i++) {
-			Transform obj = TestGoalObjects[i];
-			if(obj==null) {
+			Transform testGoal = TestGoalObjects[i];
+			if(testGoal==null) {
 				continue;
 			}
 			SingleRoutePlanner planner = new SingleRoutePlanner(graph,edgeMap,InstantiateNewHead(),ActionColor,GoingBackColor,EpsilonDistance);
@@ -172,7 +172,7 @@ public class MapRoutePlanner : MonoBehaviour {
 			if(Random.Range(0,100)<30) {
 				color = ReinforcementColor;
 			}
-			planner.SetGoal(obj.localPosition);
+			planner.SetGoal(testGoal.localPosition);
 			planner.SetColor(color);
 			planner.Start();
 			testPlanners.Add(planner);
