@@ -163,22 +163,22 @@ public class Map3DItemMaterial : MonoBehaviour
 		if (time >= 1f)
 			return;
 
-		Color color0, emission0;
+		Color targetColor, targetEmission;
 
 		// Dusty wins over darkened, and both win over selected or active; selected only counts
 		// when also active.
 		if (isDusty)
 		{
 			time += Time.deltaTime * 2f;
-			color0 = dustyColor;
-			emission0 = Color.black;
+			targetColor = dustyColor;
+			targetEmission = Color.black;
 		}
 
 		else if (isDarkened)
 		{
 			time += Time.deltaTime * 2f;
-			color0 = darkenedColor;
-			emission0 = Color.black;
+			targetColor = darkenedColor;
+			targetEmission = Color.black;
 		}
 
 		else
@@ -186,29 +186,29 @@ public class Map3DItemMaterial : MonoBehaviour
 			if (isSelected && isActive)
 			{
 				time += Time.deltaTime * 2f;
-				color0 = selectedColor;
-				emission0 = selectedEmission;
+				targetColor = selectedColor;
+				targetEmission = selectedEmission;
 			}
 
 			else if (isActive)
 			{
 				time += Time.deltaTime * 2f;
-				color0 = activeColor;
-				emission0 = activiceEmission;
+				targetColor = activeColor;
+				targetEmission = activiceEmission;
 			}
 
 			else
 			{
 				time += Time.deltaTime * 2f;
-				color0 = defaultColor;
-				emission0 = Color.black;
+				targetColor = defaultColor;
+				targetEmission = Color.black;
 			}
 		}
 
 		changed = true;
 		time = Mathf.Clamp01(time);
-		Material.color = Color.Lerp(snapshotColor, color0, time);
-		Material.SetColor(emissionColorHash, Color.Lerp(snapshopEmissionColor, emission0, time));
+		Material.color = Color.Lerp(snapshotColor, targetColor, time);
+		Material.SetColor(emissionColorHash, Color.Lerp(snapshopEmissionColor, targetEmission, time));
 	}
 
 	/// <summary>
