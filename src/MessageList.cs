@@ -29,7 +29,7 @@ public class MessageList : MonoBehaviour
 	/// <summary>
 	/// Messages timed to a game hour; they count as unread before they appear.
 	/// </summary>
-	private static List<ScheduledMessage> sMessages = new List<ScheduledMessage>();
+	private static List<ScheduledMessage> scheduledMessages = new List<ScheduledMessage>();
 
 	/// <summary>
 	/// Messages on the list, not yet clicked.
@@ -46,7 +46,7 @@ public class MessageList : MonoBehaviour
 	/// <summary>
 	/// Counts shown items plus timed ones not yet shown.
 	/// </summary>
-	public int NumUnreadMessages => ListRoot.childCount + sMessages.Count;
+	public int NumUnreadMessages => ListRoot.childCount + scheduledMessages.Count;
 
 	public bool CanAdd => !WindowManager.IsFullScreenWindowOpened;
 
@@ -58,33 +58,33 @@ public class MessageList : MonoBehaviour
 		}
 		else
 		{
-			var m = new ScheduledMessage();
-			m.Title = title;
-			m.Message = message;
-			m.ClickCallback = clickCallback;
-			messagesToAdd.Add(m);
+			var queued = new ScheduledMessage();
+			queued.Title = title;
+			queued.Message = message;
+			queued.ClickCallback = clickCallback;
+			messagesToAdd.Add(queued);
 		}
 	}
 
 	public void ScheduleNewMessage(string title, string message, Action clickCallback, Action timeCallback, float time)
 	{
-		var m = new ScheduledMessage();
-		m.Title = title;
-		m.Message = message;
-		m.ClickCallback = clickCallback;
-		m.Time = time;
-		m.TimeCallback = timeCallback;
-		sMessages.Add(m);
+		var scheduled = new ScheduledMessage();
+		scheduled.Title = title;
+		scheduled.Message = message;
+		scheduled.ClickCallback = clickCallback;
+		scheduled.Time = time;
+		scheduled.TimeCallback = timeCallback;
+		scheduledMessages.Add(scheduled);
 	}
 
 	public void ShowNotification()
 	{
 		for (int i = 0; i < ListRoot.childCount; i++)
 		{
-			var it = ListRoot.GetChild(i).GetComponent<MessageListItem>();
-			if (it != null)
+			var item = ListRoot.GetChild(i).GetComponent<MessageListItem>();
+			if (item != null)
 			{
-				it.PlayNotify();
+				item.PlayNotify();
 			}
 		}
 	}
@@ -95,7 +95,7 @@ public class MessageList : MonoBehaviour
 		if (!GameManager.DayStarted)
 		{
 			messagesToAdd.Clear();
-			sMessages.Clear();
+			scheduledMessages.Clear();
 			listedMessages.Clear();
 			return;
 		}
@@ -115,9 +115,9 @@ public class MessageList : MonoBehaviour
 		}
 
 		// Queued messages go in every frame, while timed ones are only checked once a second.
-		foreach (var it in messagesToAdd)
+		foreach (var queued in messagesToAdd)
 		{
-			AddMessageInternal(it.Title, it.Message, it.ClickCallback);
+			AddMessageInternal(queued.Title, queued.Message, queued.ClickCallback);
 		}
 		messagesToAdd.Clear();
 
@@ -163,22 +163,22 @@ public class MessageList : MonoBehaviour
 
 	private void AddScheduledMessages()
 	{
-		for (int i = 0; i < sMessages.Count; i++)
+		for (int i = 0; i < scheduledMessages.Count; i++)
 		{
-			var m = sMessages[i];
+			var scheduled = scheduledMessages[i];
 			// A finished shift releases every timed message regardless of its hour.
-			if (GameManager.State.HoursPassed >= m.Time || GameManager.State.ShiftFinished)
+			if (GameManager.State.HoursPassed >= scheduled.Time || GameManager.State.ShiftFinished)
 			{
 				// Only one message is removed per call, since the list is changed while it is
 				// being looped over; the rest follow on later seconds.
-				sMessages.Remove(m);
-				if (m.TimeCallback != null)
+				scheduledMessages.Remove(scheduled);
+				if (scheduled.TimeCallback != null)
 				{
-					m.TimeCallback();
+					scheduled.TimeCallback();
 				}
 				// Goes through AddNewMessage, so it is queued again if a full-screen window has
 				// opened.
-				AddNewMessage(m.Title, m.Message, m.ClickCallback);
+				AddNewMessage(scheduled.Title, scheduled.Message, scheduled.ClickCallback);
 				break;
 			}
 		}
