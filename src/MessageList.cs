@@ -190,7 +190,7 @@ public class MessageList : MonoBehaviour
 		int numChildren = ListRoot.childCount;
 		// Each card wants 90 units. Example: 6 cards in a 360-tall list give scale 360/540 ≈ 0.67;
 		// fewer cards clamp the scale to 1.
-		float expectedHeight = 90.0f * numChildren;
+		float expectedHeight = MapListItem.itemHeight * numChildren;
 		float scale = Mathf.Clamp(height / expectedHeight, 0.0f, 1.0f);
 
 		for (int i = 0; i < numChildren; i++)
