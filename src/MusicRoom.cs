@@ -244,10 +244,10 @@ public class MusicRoom : BaseWindow
         yield return new WaitForSeconds(1f);
         MusicManager.Instance.PlayMusic(selectedVinyl);
         yield return new WaitForSeconds(1f);
-        ScreenFade.FadeOut(new System.Action(() =>
+        ScreenFade.FadeOut(() =>
        {
            currentObjects.Shelf.PutBack();
            Close();
-       }));
+       });
     }
 }
