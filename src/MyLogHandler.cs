@@ -32,11 +32,11 @@ public class MyLogHandler
             return null;
         }
         MemoryStream memoryStream = instance.stream;
-        byte[] array = new byte[memoryStream.Length];
+        byte[] logData = new byte[memoryStream.Length];
         memoryStream.Position = 0L;
         // Reading the full length leaves Position at the end again, so later writes still append.
-        memoryStream.Read(array, 0, (int)memoryStream.Length);
-        return array;
+        memoryStream.Read(logData, 0, (int)memoryStream.Length);
+        return logData;
     }
 
     [RuntimeInitializeOnLoadMethod]
