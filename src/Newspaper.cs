@@ -20,15 +20,15 @@ public class Newspaper : MonoBehaviour
         this.Date.text = GameManager.State.Date.ToString("dddd, MMMM d", CultureInfo.CurrentCulture);
         this.Title.text = title;
         // Exactly one column layout is shown, picked at random; an empty array shows none.
-        int i = Random.Range(0, this.ColumnVariations.Length);
+        int shownColumn = Random.Range(0, this.ColumnVariations.Length);
         for (int j = 0; j < this.ColumnVariations.Length; j++)
         {
-            this.ColumnVariations[j].SetActive(j == i);
+            this.ColumnVariations[j].SetActive(j == shownColumn);
         }
         // About half the papers get a stain, placed within ±330 by ±220 and rotated at random.
-        bool flag = Random.Range(0, 100) < 50;
-        this.Stain.gameObject.SetActive(flag);
-        if (flag)
+        bool hasStain = Random.Range(0, 100) < 50;
+        this.Stain.gameObject.SetActive(hasStain);
+        if (hasStain)
         {
             this.Stain.rectTransform.anchoredPosition = new Vector2((float)Random.Range(-330, 330), (float)Random.Range(-220, 220));
             this.Stain.rectTransform.transform.localEulerAngles = new Vector3(0f, 0f, (float)Random.Range(0, 360));
