@@ -30,8 +30,8 @@ public class Newspaper : MonoBehaviour
         this.Stain.gameObject.SetActive(hasStain);
         if (hasStain)
         {
-            this.Stain.rectTransform.anchoredPosition = new Vector2((float)Random.Range(-330, 330), (float)Random.Range(-220, 220));
-            this.Stain.rectTransform.transform.localEulerAngles = new Vector3(0f, 0f, (float)Random.Range(0, 360));
+            this.Stain.rectTransform.anchoredPosition = new Vector2(Random.Range(-330, 330), Random.Range(-220, 220));
+            this.Stain.rectTransform.transform.localEulerAngles = new Vector3(0f, 0f, Random.Range(0, 360));
         }
     }
 }
