@@ -70,8 +70,7 @@ public class NewspaperManager
 	public string GetNewspaperTitle(NewspaperTypes paper)
 	{
 		// Throws if InitializeNewDay has not run yet, since the dictionary is only filled there.
-		var title = titlesDic[paper];
-		return title;
+		return titlesDic[paper];
 	}
 
 	public void OnConferenceAnswer(string conferenceId, int answerIndex)
