@@ -116,7 +116,7 @@ public class IntroVideoMovie : MonoBehaviour {
                 evaluated = true;
                 // Example: 120 frames in 5 s gives 24 fps, below the 30 target, so the intro
                 // switches to low quality once.
-                float averageFramerate = ((float)numFrames) / time;
+                float averageFramerate = numFrames / time;
                 if (averageFramerate < TargetFramerate) {
                     Debug.Log("Fps is too low: " + averageFramerate);
                     StartCoroutine(LowerQuality());
