@@ -89,7 +89,7 @@ public class PokerPot
 		// Orders contributors by total stake so each distinct stake level can form a side pot.
 		players.Sort((p1, p2) => p1.CurrentBet - p2.CurrentBet);
         
-		List<List<PokerPlayer>> lists = new List<List<PokerPlayer>>();
+		List<List<PokerPlayer>> layers = new List<List<PokerPlayer>>();
 
 		int currentBet = 0;
 		for (int i = 0; i < players.Count; i++)
@@ -99,40 +99,40 @@ public class PokerPot
                 currentBet = players[i].CurrentBet;
 
                 List<PokerPlayer> newList = new List<PokerPlayer>();
-                lists.Add(newList);
+                layers.Add(newList);
 
                 // Each layer holds everyone who staked at least this level, e.g. stakes 100, 100,
                 // 300 give layers {all three} and {the 300 player}.
                 for (int j = i; j < players.Count; j++)
                 {
-                    lists[lists.Count - 1].Add(players[j]);
+                    layers[layers.Count - 1].Add(players[j]);
                 }
             }
 		}
 
 		int lastCount = 0;
 		int lastRemainer = 0;
-		for (int i = 0; i < lists.Count; i++)
+		for (int i = 0; i < layers.Count; i++)
         {
-			List<PokerPlayer> list = lists[i];
+			List<PokerPlayer> layer = layers[i];
 
 			// A layer is worth the stake increment times its members plus any chips not paid out
 			// at the layer below, e.g. (300-100)*1.
-			int totalWin = (list[0].CurrentBet - lastCount) * list.Count + lastRemainer;
+			int totalWin = (layer[0].CurrentBet - lastCount) * layer.Count + lastRemainer;
 
 			//The top bet doesn't have anyone to match it, always return to player
-			if (i == lists.Count - 1)
+			if (i == layers.Count - 1)
 			{
 				// The top layer takes whatever is left, so rounding leftovers from lower layers
 				// are paid out.
 				totalWin = Amount;
 			}
 
-			int winnings = SplitWinnings(list, totalWin);
+			int winnings = SplitWinnings(layer, totalWin);
 
             Amount -= winnings;
 
-			lastCount = list[0].CurrentBet;
+			lastCount = layer[0].CurrentBet;
 			// Chips lost to rounding down carry into the next layer.
 			lastRemainer = totalWin - winnings;
 		}
@@ -142,10 +142,10 @@ public class PokerPot
     /// Splits the winnings.
     /// </summary>
     /// <returns>The winnings.</returns>
-    /// <param name="list">List.</param>
-    private int SplitWinnings(List<PokerPlayer> list, int moneyToWin)
+    /// <param name="layer">List.</param>
+    private int SplitWinnings(List<PokerPlayer> layer, int moneyToWin)
     {
-        List<PokerPlayer> remaining = list.FindAll(p => !p.HasLost && !p.HasFolded);
+        List<PokerPlayer> remaining = layer.FindAll(p => !p.HasLost && !p.HasFolded);
 
         // Sorting ascending by hand comparison puts the best hand last; every hand equal to it
         // shares the layer.
