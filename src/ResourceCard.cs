@@ -420,9 +420,9 @@ public class ResourceCard : ListUIItem, IDragHandler, IEndDragHandler, IEventSys
         {
             selectionFactor -= Time.deltaTime * 3f;
         }
-        selectionFactor = Mathf.Clamp(selectionFactor, 0f, 1.0833334f);
+        selectionFactor = Mathf.Clamp(selectionFactor, 0f, maxSize);
 
-        float sizeMultiply = Mathf.Clamp(size + selectionFactor, 0f, 1.0833334f);
+        float sizeMultiply = Mathf.Clamp(size + selectionFactor, 0f, maxSize);
         // The width before this frame's change is kept for restoring after a drag.
         actualWidth = Layout.minWidth;
         // While animating the width compounds on its current value instead of being set from
