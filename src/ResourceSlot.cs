@@ -132,7 +132,7 @@ public class ResourceSlot : ListUIItem, IDropHandler
             else
             {
                 //card is always 120 in width
-                Card.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 120);
+                Card.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, ResourceCard.cardWidth);
             }
         }
     }
