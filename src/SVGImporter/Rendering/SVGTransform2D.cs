@@ -38,7 +38,7 @@ namespace SVGImporter.Rendering
 		[HideInInspector]
 		public Vector2 position {
 			get {
-				return (Vector2)this._position;
+				return this._position;
 			}
 			set {
 				if (this._position == value) {
@@ -50,7 +50,7 @@ namespace SVGImporter.Rendering
 
 		public float rotation {
 			get {
-				return (float)this._rotation;
+				return this._rotation;
 			}
 			set {
 				if (this._rotation == value) {
@@ -62,7 +62,7 @@ namespace SVGImporter.Rendering
 
 		public Vector2 scale {
 			get {
-				return (Vector2)this._scale;
+				return this._scale;
 			}
 			set {
 				if (this._scale == value) {
