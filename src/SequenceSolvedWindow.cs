@@ -77,16 +77,16 @@ public class SequenceSolvedWindow : BaseWindowSingleton<SequenceSolvedWindow>
 			component.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
 		LeadDetectiveCard.Initialize(investigation.LeadDetective);
-		ProfessionalismChange value;
-		if (investigation.SequenceFinishedProfessionalismChanges.TryGetValue(investigation.LeadDetective.Id, out value))
+		ProfessionalismChange professionalismChange;
+		if (investigation.SequenceFinishedProfessionalismChanges.TryGetValue(investigation.LeadDetective.Id, out professionalismChange))
 		{
-			LeadDetectiveCard.GetComponent<EmployeeCardReport>().InitializeProfessionalism(value.Original, value.Change);
+			LeadDetectiveCard.GetComponent<EmployeeCardReport>().InitializeProfessionalism(professionalismChange.Original, professionalismChange.Change);
 		}
-		if (value.Change > 0)
+		if (professionalismChange.Change > 0)
 		{
 			changeUp = true;
 		}
-		if (value.Change < 0)
+		if (professionalismChange.Change < 0)
 		{
 			changeDown = true;
 		}
@@ -129,22 +129,22 @@ public class SequenceSolvedWindow : BaseWindowSingleton<SequenceSolvedWindow>
 	/// </summary>
 	private void AddCopCard(Employee cop)
 	{
-		EmployeeCard component = UnityEngine.Object.Instantiate(EmployeeCardTemplate).GetComponent<EmployeeCard>();
-		component.transform.SetParent(DetectivesListRoot);
-		component.transform.localScale = Vector3.one;
-		component.Initialize(cop);
-		cards.Add(component.gameObject);
-		EmployeeCardReport component2 = component.GetComponent<EmployeeCardReport>();
-		ProfessionalismChange value;
-		if (investigation.SequenceFinishedProfessionalismChanges.TryGetValue(cop.Id, out value))
+		EmployeeCard card = UnityEngine.Object.Instantiate(EmployeeCardTemplate).GetComponent<EmployeeCard>();
+		card.transform.SetParent(DetectivesListRoot);
+		card.transform.localScale = Vector3.one;
+		card.Initialize(cop);
+		cards.Add(card.gameObject);
+		EmployeeCardReport reportCard = card.GetComponent<EmployeeCardReport>();
+		ProfessionalismChange professionalismChange;
+		if (investigation.SequenceFinishedProfessionalismChanges.TryGetValue(cop.Id, out professionalismChange))
 		{
-			component2.InitializeProfessionalism(value.Original, value.Change);
-			reportCards.Add(component2);
-			if (value.Change > 0)
+			reportCard.InitializeProfessionalism(professionalismChange.Original, professionalismChange.Change);
+			reportCards.Add(reportCard);
+			if (professionalismChange.Change > 0)
 			{
 				changeUp = true;
 			}
-			if (value.Change < 0)
+			if (professionalismChange.Change < 0)
 			{
 				changeDown = true;
 			}
