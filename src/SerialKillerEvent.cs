@@ -44,14 +44,14 @@ public class SerialKillerEvent
 	{
 		get
 		{
-			int num = 0;
-			for (int l = 0; l < Murders.Count; l++)
+			int collectedFrames = 0;
+			for (int i = 0; i < Murders.Count; i++)
 			{
 				// Each murder whose frames were found contributes three frames, so five murders
 				// give the 15 that CollectedAllFrames expects.
-				if (Murders[l].FramesFound) num += 3;
+				if (Murders[i].FramesFound) collectedFrames += 3;
 			}
-			return num;
+			return collectedFrames;
 		}
 	}
 
@@ -61,14 +61,14 @@ public class SerialKillerEvent
 	{
 		get
 		{
-			int num = 0;
-			for (int l = 0; l < Murders.Count; l++)
+			int selectedFrames = 0;
+			for (int i = 0; i < Murders.Count; i++)
 			{
 				// A SelectedFrameIndex of zero means no frame has been chosen; frame indices start
 				// at 1.
-				if (Murders[l].SelectedFrameIndex != 0) num++;
+				if (Murders[i].SelectedFrameIndex != 0) selectedFrames++;
 			}
-			return num;
+			return selectedFrames;
 		}
 	}
 
