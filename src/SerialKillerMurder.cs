@@ -149,7 +149,7 @@ public class SerialKillerMurder
 	{
 		this.data = data;
 		this.Id = data.Id;
-		for (int l = 0; l < data.EvidenceLocationIds.Count; l++)
+		for (int i = 0; i < data.EvidenceLocationIds.Count; i++)
 		{
 			LocationsChecked.Add(false);
 		}
@@ -181,11 +181,11 @@ public class SerialKillerMurder
 		}
 
 		spawnedMurderPins = true;
-		SerialKillerMurderAssignment a = new SerialKillerMurderAssignment(this, () =>
+		SerialKillerMurderAssignment assignment = new SerialKillerMurderAssignment(this, () =>
 			{
 				FramesFound = true;
 			});
-		DayManager.Instance.AddAssignmentInstanly(a);
+		DayManager.Instance.AddAssignmentInstanly(assignment);
 	}
 
 	public void SpawnEvidencePins()
@@ -197,24 +197,24 @@ public class SerialKillerMurder
 
 		spawnedEvidencePins = true;
 		List<SerialKillerEvidenceAssignment> assignments = new List<SerialKillerEvidenceAssignment>();
-		for (int l = 0; l < data.EvidenceLocationIds.Count; l++)
+		for (int i = 0; i < data.EvidenceLocationIds.Count; i++)
 		{
 			// Sites already checked without success are not offered again.
-			if (LocationsChecked[l]) continue;
+			if (LocationsChecked[i]) continue;
 
-			int num2 = l + 1;
-			SerialKillerEvidenceAssignment a = new SerialKillerEvidenceAssignment(this, num2, num2 == data.RightLocationIndex, OnDetectivesArrived);
-			assignments.Add(a);
+			int locationIndex = i + 1;
+			SerialKillerEvidenceAssignment assignment = new SerialKillerEvidenceAssignment(this, locationIndex, locationIndex == data.RightLocationIndex, OnDetectivesArrived);
+			assignments.Add(assignment);
 		}
 
 		// Assignments are added in random order so the right site cannot be told apart by its
 		// position.
 		while (assignments.Count > 0)
 		{
-			int num = UnityEngine.Random.Range(0, assignments.Count);
-			SerialKillerEvidenceAssignment a = assignments[num];
-			assignments.RemoveAt(num);
-			DayManager.Instance.AddAssignmentInstanly(a);
+			int randomIndex = UnityEngine.Random.Range(0, assignments.Count);
+			SerialKillerEvidenceAssignment assignment = assignments[randomIndex];
+			assignments.RemoveAt(randomIndex);
+			DayManager.Instance.AddAssignmentInstanly(assignment);
 		}
 
 		ShowStartTutorial();
