@@ -410,32 +410,27 @@ public class SideQuest : TimedAssignment
 
 	private void AddDrunk(Employee cop)
 	{
-		EmployeeChange cop1 = GetChangeObject(cop);
-		cop1.ApplyDrunk();
+		GetChangeObject(cop).ApplyDrunk();
 	}
 
 	private void AddProfessionalism(Employee cop, int pChange)
 	{
-		EmployeeChange cop1 = GetChangeObject(cop);
-		cop1.ApplyProfessionalityChange(pChange);
+		GetChangeObject(cop).ApplyProfessionalityChange(pChange);
 	}
 
 	private void AddEnergy(Employee cop, int eChange)
 	{
-		EmployeeChange cop1 = GetChangeObject(cop);
-		cop1.ApplyEnergyChange(eChange);
+		GetChangeObject(cop).ApplyEnergyChange(eChange);
 	}
 
 	private void SendToAcademy(Employee cop)
 	{
-		EmployeeChange cop1 = GetChangeObject(cop);
-		cop1.SendToAcademy();
+		GetChangeObject(cop).SendToAcademy();
 	}
 
 	private void PromoteCop(Employee cop)
 	{
-		EmployeeChange cop1 = GetChangeObject(cop);
-		cop1.Promote();
+		GetChangeObject(cop).Promote();
 	}
 
 	/// <summary>
