@@ -149,8 +149,7 @@ public class SideQuestReportWindow : BaseWindowSingleton<SideQuestReportWindow>
 
 		foreach (var change in sideQuest.Changes)
 		{
-			var change2 = change.Value;
-			AddCard(change2);
+			AddCard(change.Value);
 		}
 
 		// Allocated employees without a change still get a card; the check avoids duplicates.
@@ -253,55 +252,55 @@ public class SideQuestReportWindow : BaseWindowSingleton<SideQuestReportWindow>
 			return card;
 		}
 
-		var c = Instantiate(EmployeeCardTemplate.gameObject).GetComponent<EmployeeCardReport>();
-		c.transform.SetParent(CardsRoot);
-		c.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-		c.GetComponent<EmployeeCard>().Initialize(cop);
+		var newCard = Instantiate(EmployeeCardTemplate.gameObject).GetComponent<EmployeeCardReport>();
+		newCard.transform.SetParent(CardsRoot);
+		newCard.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+		newCard.GetComponent<EmployeeCard>().Initialize(cop);
 
 		if (cop.IsStayingOnCall)
 		{
-			c.GetComponent<Button>().interactable = false;
+			newCard.GetComponent<Button>().interactable = false;
 		}
 
-		cards[cop] = c;
+		cards[cop] = newCard;
 
-		return c;
+		return newCard;
 	}
 
 	private void AddCard(SideQuest.EmployeeChange change)
 	{
-		var a = AddCard(change.Cop);
+		var card = AddCard(change.Cop);
 
 		if (change.GotDrunk)
 		{
-			a.InitializeDrunkAnimation();
-			drunkCards.Add(a);
+			card.InitializeDrunkAnimation();
+			drunkCards.Add(card);
 		}
 
 		if (change.SentToAcademy)
 		{
-			a.InitializeAcademyAnimation();
-			academyCards.Add(a);
+			card.InitializeAcademyAnimation();
+			academyCards.Add(card);
 		}
 
 		if (change.NewEnergy != change.OriginalEnergy)
 		{
-			a.InitializeEnergyAnimation(change.OriginalEnergy, change.NewEnergy);
-			energyCards.Add(a);
+			card.InitializeEnergyAnimation(change.OriginalEnergy, change.NewEnergy);
+			energyCards.Add(card);
 		}
 
 		if (change.Promoted)
 		{
-			promotionCards.Add(a);
-			Debug.Log("Adding to promoted: " + a.Employee.Surname);
+			promotionCards.Add(card);
+			Debug.Log("Adding to promoted: " + card.Employee.Surname);
 			// Shows one badge fewer until the promotion animation sets the real count.
-			a.GetComponent<EmployeeCard>().SetBadges(a.Employee.Badges - 1);
+			card.GetComponent<EmployeeCard>().SetBadges(card.Employee.Badges - 1);
 		}
 
 		if (change.PChange != 0)
 		{
-			a.InitializeProfessionalism(change.OriginalP, change.PChange);
-			professionalismCards.Add(a);
+			card.InitializeProfessionalism(change.OriginalP, change.PChange);
+			professionalismCards.Add(card);
 		}
 	}
 
