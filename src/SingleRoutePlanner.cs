@@ -247,11 +247,11 @@ public class SingleRoutePlanner
 		{
 			int i0 = results.PathIndices[i - 1];
 			int i1 = results.PathIndices[i];
-			var list = edgeMap[i0];
+			var edges = edgeMap[i0];
 
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < edges.Count; j++)
 			{
-				var edge = list[j];
+				var edge = edges[j];
 
 				if (edge.Connects(i1))
 				{
@@ -281,11 +281,11 @@ public class SingleRoutePlanner
 		// LastEdgeOtherNodeIndex; this fill is not clamped.
 		if (sum < fill - epsilonDistance)
 		{
-			var list = edgeMap[results.PathIndices[results.PathIndices.Count - 1]];
+			var edges = edgeMap[results.PathIndices[results.PathIndices.Count - 1]];
 
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < edges.Count; i++)
 			{
-				var edge = list[i];
+				var edge = edges[i];
 
 				if (edge.Connects(results.LastEdgeOtherNodeIndex))
 				{
