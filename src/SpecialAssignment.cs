@@ -266,13 +266,13 @@ public class SpecialAssignment
             case SpecialAssignmentTypes.EliminateRedMask:
                 return gang != null && gang.IsEliminated;
             case SpecialAssignmentTypes.HireFemaleCops:
-                var num = 0;
+                var numActive = 0;
                 var numFemale = 0;
                 foreach (var cop in GameManager.State.Employees.Employees)
                 {
                     if (!cop.IsDead && !cop.IsFired && !cop.IsUnderInvestigation)
                     {
-                        num ++;
+                        numActive ++;
                         if (cop.Gender == GenderTypes.Female)
                         {
                             numFemale ++;
@@ -281,7 +281,7 @@ public class SpecialAssignment
                 }
                 // At least half, rounded up: 7 active cops need 4 women; with 0 active cops, 0 >=
                 // 0 counts as done.
-                return numFemale >= Mathf.CeilToInt(num / 2f);
+                return numFemale >= Mathf.CeilToInt(numActive / 2f);
             case SpecialAssignmentTypes.ReplaceDetectives:
                 foreach (var detective in GameManager.State.Employees.Employees.FindAll(e => e.Type == ResourceTypes.Detective 
                     && !e.IsFired && !e.IsUnderInvestigation && !(e.IsDead && e.IsDeclaredDead)))
