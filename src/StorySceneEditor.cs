@@ -81,23 +81,23 @@ public class StorySceneEditor : MonoBehaviour
 
         anim.runtimeAnimatorController = VectorFaceAnimationController;
 
-        var obj = new GameObject("Overlay");
-        obj.transform.SetParent(frame.transform);
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localScale = Vector3.one;
-        obj.transform.SetAsLastSibling();
+        var overlay = new GameObject("Overlay");
+        overlay.transform.SetParent(frame.transform);
+        overlay.transform.localPosition = Vector3.zero;
+        overlay.transform.localScale = Vector3.one;
+        overlay.transform.SetAsLastSibling();
 
-        var rt = obj.GetComponent<RectTransform>();
+        var rt = overlay.GetComponent<RectTransform>();
         if (rt == null)
         {
-            rt = obj.AddComponent<RectTransform>();
+            rt = overlay.AddComponent<RectTransform>();
         }
         
         rt.anchorMin = Vector2.zero;
         rt.anchorMax = Vector2.one;
         rt.offsetMin = Vector2.zero;
         rt.offsetMax = Vector2.zero;
-        var im = obj.AddComponent<Image>();
+        var im = overlay.AddComponent<Image>();
         im.sprite = OverlayImage;
         // Starts fully transparent; the overlay is placed last so it draws over the rest of the
         // frame.
@@ -109,31 +109,31 @@ public class StorySceneEditor : MonoBehaviour
     /// Swaps RectMask2D for a stencil Mask whose graphic stays hidden, so the frame keeps clipping
     /// its children.
     /// </summary>
-    void ReplaceRectMask(GameObject obj)
+    void ReplaceRectMask(GameObject frameObject)
     {
-        var rect = obj.GetComponent<RectMask2D>();
-        if (rect != null)
-            DestroyImmediate(rect);
+        var rectMask = frameObject.GetComponent<RectMask2D>();
+        if (rectMask != null)
+            DestroyImmediate(rectMask);
 
-        var image = obj.GetComponent<Image>();
+        var image = frameObject.GetComponent<Image>();
         if (image == null)
         {
-            image = obj.AddComponent<Image>();
+            image = frameObject.AddComponent<Image>();
         }
 
         image.sprite = null;
         image.raycastTarget = false;
         
-        var mask = obj.GetComponent<Mask>();
+        var mask = frameObject.GetComponent<Mask>();
         if (mask == null)
         {
-            mask = obj.AddComponent<Mask>();
+            mask = frameObject.AddComponent<Mask>();
         }
 
         mask.showMaskGraphic = false;
     }
     
-    private static string GetAssetPath(Object obj)
+    private static string GetAssetPath(Object asset)
     {
         return string.Empty;
     }
