@@ -122,8 +122,8 @@ public class StoryScenePlayer : MonoBehaviour
         IsPlaying = true;
         if (instance == null)
         {
-            var go = Resources.Load<StoryScenePlayer>("Prefabs/StoryScenePlayer");
-            instance = Instantiate(go.gameObject).GetComponent<StoryScenePlayer>();
+            var prefab = Resources.Load<StoryScenePlayer>("Prefabs/StoryScenePlayer");
+            instance = Instantiate(prefab.gameObject).GetComponent<StoryScenePlayer>();
             instance.gameObject.SetActive(false);
         }
         
@@ -183,11 +183,11 @@ public class StoryScenePlayer : MonoBehaviour
                 EnableOtherCanvases();
                 CustomCursor.FadeIn();
 
-                var e = callback;
-                if (e != null)
+                var pendingCallback = callback;
+                if (pendingCallback != null)
                 {
                     callback = null;
-                    e.Invoke(result);
+                    pendingCallback.Invoke(result);
                 }
             });
         }
