@@ -56,8 +56,7 @@ public class TextDatabase : BaseDatabase<TextDatabase, TextData>
   /// </summary>
   public SystemLanguage GetPossibleLanguage (SystemLanguage language)
   {
-    int i = GetLanguageIndex(language);
-    return Languages[i];
+    return Languages[GetLanguageIndex(language)];
   }
 
   /// <summary>
@@ -93,15 +92,15 @@ public class TextDatabase : BaseDatabase<TextDatabase, TextData>
   /// </summary>
   public static string GetLocalizedText (string id)
   {
-    TextData x;
-    if (!Instance.TryGetValue(id, out x))
+    TextData textData;
+    if (!Instance.TryGetValue(id, out textData))
     {
       return string.Empty;
     }
-    var text = x.Texts[Instance.currentLangugeIndex];
+    var text = textData.Texts[Instance.currentLangugeIndex];
     if (string.IsNullOrEmpty(text))
     {
-      text = x.Texts[0];
+      text = textData.Texts[0];
     }
     return text;
   }
@@ -109,16 +108,16 @@ public class TextDatabase : BaseDatabase<TextDatabase, TextData>
   public static string GetLocalizedLanguageName (SystemLanguage language)
   {
     var id = "LocalizedLanguageName";
-    TextData x;
-    if (!Instance.TryGetValue(id, out x))
+    TextData textData;
+    if (!Instance.TryGetValue(id, out textData))
     {
       return string.Empty;
     }
     // Each language name is shown in its own entry of the one shared "LocalizedLanguageName" item.
-    var text = x.Texts[Instance.GetLanguageIndex(language)];
+    var text = textData.Texts[Instance.GetLanguageIndex(language)];
     if (string.IsNullOrEmpty(text))
     {
-      text = x.Texts[0];
+      text = textData.Texts[0];
     }
     return text;
   }
