@@ -90,19 +90,19 @@ public class UIButtonActionActivator : MonoBehaviour
         }
     }
 
-    private static bool IsInParent(Transform t, GameObject obj)
+    private static bool IsInParent(Transform t, GameObject ancestor)
     {
         if (t.parent == null)
         {
             return false;
         }
             
-        if(t.parent.gameObject == obj)
+        if(t.parent.gameObject == ancestor)
         {
             return true;
         }
 
-        return IsInParent(t.parent, obj);
+        return IsInParent(t.parent, ancestor);
     }
 
     private bool IsDown
