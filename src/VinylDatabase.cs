@@ -60,16 +60,16 @@ public class VinylDatabase : BaseDatabase<VinylDatabase, VinylData>
   /// </summary>
   public List<VinylData> GetNewVinyls (int issueNumber)
   {
-    var list = new List<VinylData>();
+    var vinyls = new List<VinylData>();
     for (int i = 0; i < Items.Length; i++)
     {
       VinylData item = Items[i];
       if (item.IssueStart == issueNumber)
       {
-        list.Add(item);
+        vinyls.Add(item);
       }
     }
-    return list;
+    return vinyls;
   }
 
   /// <summary>
@@ -77,17 +77,17 @@ public class VinylDatabase : BaseDatabase<VinylDatabase, VinylData>
   /// </summary>
   public List<VinylData> GetInStoreVinyls (int issueNumber)
   {
-    var list = new List<VinylData>();
+    var vinyls = new List<VinylData>();
     for (int i = 0; i < Items.Length; i++)
     {
       VinylData item = Items[i];
       if (item.IssueStart < issueNumber && 
           item.IssueEnd >= issueNumber)
       {
-        list.Add(item);
+        vinyls.Add(item);
       }
     }
-    return list;
+    return vinyls;
   }
 
   /// <summary>
@@ -95,15 +95,15 @@ public class VinylDatabase : BaseDatabase<VinylDatabase, VinylData>
   /// </summary>
   public List<VinylData> GetComingSoonVinyls (int issueNumber)
   {
-    var list = new List<VinylData>();
+    var vinyls = new List<VinylData>();
     for (int i = 0; i < Items.Length; i++)
     {
       VinylData item = Items[i];
       if (item.IssueStart == issueNumber + 1)
       {
-        list.Add(item);
+        vinyls.Add(item);
       }
     }
-    return list;
+    return vinyls;
   }
 }
