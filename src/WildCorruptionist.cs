@@ -87,8 +87,8 @@ public class WildCorruptionist : MonoBehaviour {
         Instance = this;
         CustomCursor.FadeOut();
         this.Background.SetActive(false);
-        for (int a = 0; a < this.Screens.Length; a++) {
-            this.Screens[a].gameObject.SetActive(false);
+        for (int i = 0; i < this.Screens.Length; i++) {
+            this.Screens[i].gameObject.SetActive(false);
         }
         this.currentScreen = 0;
         // Every screen is deactivated first, then only the first is entered, with no transition.
@@ -103,26 +103,26 @@ public class WildCorruptionist : MonoBehaviour {
         GameManager.State.Day = GameParametersDatabase.Instance.ComaEndDay - 1;
         GameManager.State.IsForcedCheckPoint = true;
         GameManager.State.Jack.ClearMusicLibrary();
-        var list = ListRandomizer.Randomize(GameManager.State.Employees.Employees);
+        var staff = ListRandomizer.Randomize(GameManager.State.Employees.Employees);
         // Detectives and staff already fired, under investigation or dead are never picked.
-        list.RemoveAll((Employee e) => { return e.Type == ResourceTypes.Detective || e.IsFired || e.IsUnderInvestigation || e.IsDead; });
+        staff.RemoveAll((Employee e) => { return e.Type == ResourceTypes.Detective || e.IsFired || e.IsUnderInvestigation || e.IsDead; });
         // Indexes 0 and 1 are killed, 2 and 3 are scaled by 0.7, and 4 is scaled by 1.5. With
         // fewer than five eligible staff, the later steps are the ones skipped.
-        for (int a = 0; a < 5 && a < list.Count; a++) {
-            if (a < 2) {
+        for (int i = 0; i < 5 && i < staff.Count; i++) {
+            if (i < 2) {
                 //Kill 2 random people
-                list[a].Kill();
-                list[a].DeclareDead();
-                list[a].HadFuneral = true;
-                Debug.Log("Killed " + list[a].FullName);
+                staff[i].Kill();
+                staff[i].DeclareDead();
+                staff[i].HadFuneral = true;
+                Debug.Log("Killed " + staff[i].FullName);
             }
-            else if (a < 4) {
+            else if (i < 4) {
                 //Make next 2 poeple unprofessional
-                this.ChangeProfessionalism(list[a], 0.7f);
+                this.ChangeProfessionalism(staff[i], 0.7f);
             }
             else {
                 //And make the next one professional
-                this.ChangeProfessionalism(list[a], 1.5f);
+                this.ChangeProfessionalism(staff[i], 1.5f);
             }
         }
         GameManager.State.Employees.DeclareAllSoulsDead();
@@ -165,16 +165,15 @@ public class WildCorruptionist : MonoBehaviour {
     }
 
     void ChangeProfessionalism(Employee employee, float coef) {
-        int a = employee.Professionalism;
+        int previous = employee.Professionalism;
         // Scales, then rounds to the nearest multiple of 5, with no clamp. For example, 50 × 0.7
         // gives 35, and 43 × 1.5 = 64.5, which becomes 12.9, then 13, then 65.
-        int b = Mathf.RoundToInt(a*coef/5f) * 5;
-        employee.Professionalism = b;
+        employee.Professionalism = Mathf.RoundToInt(previous*coef/5f) * 5;
         if (coef < 1f) {
-            Debug.Log($"Decreased professionalism of {employee.FullName} from {a} to {employee.Professionalism}");
+            Debug.Log($"Decreased professionalism of {employee.FullName} from {previous} to {employee.Professionalism}");
         }
         else {
-            Debug.Log($"Increase professionalism of {employee.FullName} from {a} to {employee.Professionalism}");
+            Debug.Log($"Increase professionalism of {employee.FullName} from {previous} to {employee.Professionalism}");
         }
     }
 }
