@@ -66,7 +66,7 @@ public class WindowLoadable<T> where T : BaseWindow
 
     private void CreateWindow(T prefab)
     {
-        instance = Object.Instantiate(prefab) as T;
+        instance = Object.Instantiate(prefab);
         MapWindowManager.AddWindow(instance, instance.Layer);
     }
 
