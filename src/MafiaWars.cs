@@ -83,7 +83,7 @@ public class MafiaWars
         {
             // The new family needs at least 15 points and a strict lead; otherwise the old family
             // keeps control.
-            if (NewMafiaPoints >= 15 && NewMafiaPoints > OldMafiaPoints)
+            if (NewMafiaPoints >= GameParametersDatabase.Instance.NewMafiaWinMinPoints && NewMafiaPoints > OldMafiaPoints)
             {
                 NewMafiaWon = true;
 
