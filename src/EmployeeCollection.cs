@@ -288,6 +288,12 @@ public class EmployeeCollection
         CurrentShift.Add(e);
         CurrentShift.Sort();
 
+        if (e.Type == ResourceTypes.Officer) {
+            CurrentShiftCops.Add(e);
+        } else {
+            CurrentShiftDetectives.Add(e);
+        }
+
         if (GameManager.State.Shift == Shifts.A) {
             ShiftA.Add(e);
             ShiftA.Sort();

@@ -636,6 +636,20 @@ public class EventsTests
 	}
 
 	[Fact]
+	public void TheMayorsNephewHiredMidShiftKeepsHisCardWhenTheMapLoadsAgain()
+	{
+		var state = NewGameOnDay(23);
+		GameHost.Load("Map");
+		GameManager.TimeScale = 20f;
+		Assert.True(RunClosingMessages(() => state.Employees[GameParametersDatabase.Instance.InYourFaceCopId] != null, 30f));
+		var nephew = state.Employees[GameParametersDatabase.Instance.InYourFaceCopId];
+
+		// The music room loads the map again, whose card list is built from the shift's officers.
+		GameHost.Load("Map");
+		Assert.True(RunClosingMessages(() => Object.FindObjectsOfType<EmployeeCard>().Any(c => c.Employee == nephew), 10f));
+	}
+
+	[Fact]
 	public void AcceptedFishingTripTakesTwoOfTheShiftHomeForFiveDaysAndSaysSoAtTheirNextShiftsStart()
 	{
 		var state = NewGameOnDay(19);
