@@ -42,6 +42,20 @@ public class PokerHand
         // end, so they look at the deciding cards first.
         cardsInUse.Sort(PokerCard.RankComparison);
         cardsNotInUse.Sort(PokerCard.RankComparison);
+        // In a straight from the ace (A 2 3 4 5) the ace counts low, so it goes below the two.
+        if ((Type == PokerHandTypes.Straight || Type == PokerHandTypes.StraightFlush) && cardsInUse[0].Rank == PokerCardRanks.Two && cardsInUse[4].Rank == PokerCardRanks.Ace)
+        {
+            cardsInUse.Insert(0, cardsInUse[4]);
+            cardsInUse.RemoveAt(5);
+        }
+    }
+
+    /// <summary>
+    /// The ace that ends a sorted 2 3 4 5 A, the straight from the ace.
+    /// </summary>
+    private bool IsAceAfterFive(int i)
+    {
+        return Cards[i - 1].Rank == PokerCardRanks.Five && Cards[i].Rank == PokerCardRanks.Ace;
     }
 
     /// <summary>
@@ -153,7 +167,7 @@ public class PokerHand
             {
                 return false;
             }
-            if (Cards[i - 1].RankNumber != Cards[i].RankNumber - 1)
+            if (Cards[i - 1].RankNumber != Cards[i].RankNumber - 1 && !IsAceAfterFive(i))
             {
                 return false;
             }
@@ -241,7 +255,7 @@ public class PokerHand
         }
         for (int i = 1; i < Cards.Count; i++)
         {
-            if (Cards[i - 1].RankNumber != Cards[i].RankNumber - 1)
+            if (Cards[i - 1].RankNumber != Cards[i].RankNumber - 1 && !IsAceAfterFive(i))
             {
                 return false;
             }

@@ -203,6 +203,12 @@ public class PokerTests
 				Assert.True(hands[i - 1].Item2.CompareHand(hands[i].Item2) < 0);
 			}
 		}
+
+		// From the ace the ace counts low: a straight, and a straight flush in one suit, below the straight to the six.
+		var fromTheAce = Best("Ac 2d", "3h 4c 5s Kd 9h");
+		Assert.Equal(PokerHandTypes.Straight, fromTheAce.Type);
+		Assert.True(Best("6c 2d", "3h 4c 5s Kd 9h").CompareHand(fromTheAce) > 0);
+		Assert.Equal(PokerHandTypes.StraightFlush, Best("Ah 2h", "3h 4h 5h Kd 9c").Type);
 	}
 
 	[Fact]
